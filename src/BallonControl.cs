@@ -1,0 +1,133 @@
+using UnityEngine;
+using System.Collections;
+
+using Holoville.HOTween;
+
+public class BallonControl : MonoBehaviour {
+
+	public ParticleSystem levelButtonEffect;
+	private TweenParms paramPos;
+	private bool duringTransform = false;
+	private bool initialized = false;
+	private WorldMapScene worldMap;
+	public bool allowMove = false;
+	
+	public bool DuringTransform{
+		get{ return duringTransform; }
+		set{ duringTransform = value;}
+	}
+	
+	public bool Initialized{
+		get{ return initialized; }
+	}
+	
+	// Use this for initialization
+	void Start () {
+		
+		worldMap = FindObjectOfType<WorldMapScene>().GetComponent<WorldMapScene>();
+		
+		StartCoroutine(SetStartPos());
+	}
+	
+	void OnDestroy(){
+				
+	}
+	
+	//--- functions
+	private bool CheckIsNoWindows(){
+		
+		if(HOTween.GetAllPlayingTweens().Count <= 0 && TouchManager.currentWindow.Equals(string.Empty) && TouchManager.Instance.isWaiting == false )
+			return true;
+		
+		return false;
+		
+	}
+	void AllowAvatarMove(bool value)
+	{
+		allowMove = value;
+	}
+	//--- coroutines
+	public IEnumerator SetStartPos(){
+		while(!ProgressManager.Instance.MapLevelControlsInitialized){
+			yield return null;
+		}
+		int currentLevel = ProgressManager.Instance.FindLastAvailableLevel().Id - 1;
+		
+		WorldMapScene worldmap = ElementManager.Instance.Get("WorldMapSceneComponentId").GetComponent<WorldMapScene>();
+		
+		Vector3 tempPos = worldmap.MapLevelControls[currentLevel].transform.position;
+		gameObject.transform.position = new Vector3(tempPos.x, tempPos.y, gameObject.transform.position.z);
+		SetPartticle(true);
+		
+		if(currentLevel < worldmap.MapLevelControls.Length - 2)
+			SetAvatarView(transform.position.x < worldmap.MapLevelControls[currentLevel + 1].transform.position.x);
+		else
+			SetAvatarView(transform.position.x < worldmap.MapLevelControls[currentLevel].transform.position.x);
+		
+		initialized = true;
+	}
+	
+	public IEnumerator MoveTo(Vector3 _targetPos, float _durationTime, EaseType _easyType){
+		
+		yield return new WaitForSeconds(2);
+		
+		while(!initialized)		
+			yield return null;
+		
+		while(!allowMove)
+		{
+			if(CheckIsNoWindows())
+				allowMove = true;
+			
+			yield return new WaitForSeconds(0.1f);
+		}
+		
+		SoundManager.Instance.PlayOneSound("footsteps");
+		SetAvatarView(transform.position.x < _targetPos.x);
+		SetPartticle(false);
+		duringTransform = true;
+
+		paramPos = new TweenParms().Prop("position",  new Vector3(_targetPos.x, _targetPos.y, gameObject.transform.position.z)).Ease(_easyType).OnComplete(FinishMoveTo);
+		HOTween.To(this.transform, _durationTime, paramPos);	
+	}
+	
+	public float CalculateDuration(Vector3 targetPos, float _durationTime)
+	{
+		Vector2 targPos = new Vector2(targetPos.x,targetPos.y);
+		Vector2 currPos = new Vector2(transform.position.x,transform.position.y);
+		float dur = 0;
+		if(targPos == currPos)
+			return dur;
+		else
+			return _durationTime;
+	}
+	
+	private void FinishMoveTo(){
+		SetPartticle(true);
+		StartCoroutine(worldMap.StartCurrentLevel());
+		duringTransform = false;
+	}
+	
+	private void SetAvatarView(bool isRight){
+		
+		Vector3 avatarScale = transform.localScale;
+		
+		if(isRight)
+			avatarScale.x = Mathf.Abs(avatarScale.x);
+		else
+			avatarScale.x = Mathf.Abs(avatarScale.x) * -1;
+		
+		transform.localScale = avatarScale;
+	}
+	
+	private void SetPartticle(bool value){
+		if(levelButtonEffect)
+		{
+			if(value)
+			levelButtonEffect.Play();
+			else
+				levelButtonEffect.Stop();
+		}
+	}
+	
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DontDestroyObject : MonoBehaviour {
+
+	void Awake() {
+		DontDestroyOnLoad(gameObject);
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class EditorHelperScript : MonoBehaviour {
+	
+	public bool apply = true;
+}

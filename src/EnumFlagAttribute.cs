@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class EnumFlagAttribute : PropertyAttribute
+{
+    public EnumFlagAttribute()
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+using CatlikeCoding.TextBox;
+
+public class GUIGoalItem : MonoBehaviour
+{
+    public GameObject goal;
+    public TextBox goalCount;
+}

@@ -1,0 +1,67 @@
+using UnityEngine;
+using CatlikeCoding.TextBox;
+
+public class GUITimerEpic : MonoBehaviour
+{
+	private Animator clockLandscape;
+	private Animator clockPortrait;
+
+	private TextBox timerLandscape;
+	private TextBox timerPortrait;
+
+	private int currentTime = 0;
+	private int lastTime = 15;
+
+	void Start () {
+		GameObject _tmpTimerPortraitGO = ElementManager.Instance.Get("TimerEpicP");
+		GameObject _tmpTimerLandscapeGO = ElementManager.Instance.Get("TimerEpicL");
+
+		clockPortrait = _tmpTimerPortraitGO.GetComponent<Animator> ();
+		timerPortrait = _tmpTimerPortraitGO.GetComponent<ReferenceManager>().Get<TextBox>("timerTextBox");
+
+		clockLandscape = _tmpTimerLandscapeGO.GetComponent<Animator> ();
+		timerLandscape = _tmpTimerLandscapeGO.GetComponent<ReferenceManager>().Get<TextBox>("timerTextBox");
+
+        UpdateTextBox(timerPortrait, (currentTime.ToString() + " s"));
+        UpdateTextBox(timerLandscape, (currentTime .ToString()+ " s"));
+	}
+	
+	public void UpdateTime (float time)
+	{
+		lastTime = (int)time;
+	}
+
+	public void SetTime (float time)
+	{
+		currentTime = (int)time;
+
+		if (currentTime < lastTime) {
+			lastTime = currentTime;
+
+			Tick (lastTime);
+		}
+	}
+
+	void Tick (int time)
+	{
+        SoundManager.Instance.PlayOneSound("tick-tock");
+
+		if(clockPortrait != null)
+		{
+			clockPortrait.SetTrigger("tick");
+		}
+
+		if(clockLandscape != null)
+		{
+			clockLandscape.SetTrigger("tick");
+		}
+
+        UpdateTextBox(timerLandscape, time.ToString() + " s");
+		UpdateTextBox (timerPortrait, time.ToString() + " s");
+	}
+
+	private void UpdateTextBox (TextBox textBox, string text)
+	{
+        FontManager.Instance.SetTextBoxWithText(textBox, text, FontManager.Style.NORMAL, 0);
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class InstantiateOnlyOnce : MonoBehaviour 
+{
+
+	public static bool instantiateOnlyOnce;
+	
+}

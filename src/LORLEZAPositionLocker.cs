@@ -1,0 +1,44 @@
+using UnityEngine;
+
+[DisallowMultipleComponent]
+[ExecuteInEditMode]
+public class LORLEZAPositionLocker : MonoBehaviour 
+{
+    [SerializeField]
+    public Vector3 LockedPosition = Vector3.zero;
+    [SerializeField]
+    public bool OnlyOnStart = true;
+
+    public void Start()
+    {
+        RefreshPosition();
+    }
+
+    public void OnTransformParentChanged()
+    {
+        if(!OnlyOnStart)
+        {
+            if(LockedPosition != transform.localPosition)
+                RefreshPosition();
+        }
+    }
+
+    public void RefreshPosition()
+    {
+        transform.localPosition = LockedPosition;
+    }
+    
+    /// <summary>
+    /// Add LORLEZAPositionLocker to object and return it
+    /// </summary>
+    public static LORLEZAPositionLocker AddToObject(GameObject t_GameObject)
+    {
+        Vector3 p = t_GameObject.transform.position;
+
+        LORLEZAPositionLocker scaler = t_GameObject.AddComponent<LORLEZAPositionLocker>();
+        scaler.LockedPosition = p;
+        scaler.RefreshPosition();
+
+        return scaler;
+    }
+}

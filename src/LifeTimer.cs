@@ -1,0 +1,52 @@
+using UnityEngine;
+using CatlikeCoding.TextBox;
+
+public class LifeTimer : MonoBehaviour {
+
+	public TextBox timer;
+		
+	void Awake()
+	{
+		//Register Events
+		EventManager.onLifeCounterChanged += OnLifeCounterChanged;
+	}
+
+	void OnDestroy()
+	{
+		//Unregister Events
+		EventManager.onLifeCounterChanged -= OnLifeCounterChanged;
+	}
+
+	private void OnLifeCounterChanged(bool _show, int _hours, int _minutes, int _seconds)
+	{
+		//If should show
+		if(_show)
+		{
+			ShowCounter(_hours, _minutes, _seconds);
+		}
+		//If should hide
+		else
+		{
+			FontManager.Instance.SetTextBoxWithText(timer, string.Empty , FontManager.Style.NORMAL, 0);
+		}
+		
+	}
+
+	private void ShowCounter(int hours, int minutes, int seconds)
+	{
+		string timerText = string.Empty;
+		
+		if(hours > 0)
+		{
+			timerText += hours < 10 ? "0" + hours.ToString() + ":" : hours.ToString() + ":";
+		}
+		
+		timerText += minutes < 10 ? "0" + minutes.ToString() + ":" : minutes.ToString() + ":";
+		
+		timerText += seconds < 10 ? "0" + seconds.ToString() : seconds.ToString();;
+		
+		//Set the counter
+		FontManager.Instance.SetTextBoxWithText(timer, timerText , FontManager.Style.NORMAL, 0);
+		
+	}
+}

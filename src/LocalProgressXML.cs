@@ -1,0 +1,278 @@
+using System;
+using System.Xml.Serialization;
+using System.Runtime.Serialization;
+using System.Collections.Generic;
+using System.Linq;
+
+[Serializable, XmlRoot("LocalProgress")] public class LocalProgressXML : ISerializable
+{
+        [XmlAttribute("Points")] public int Points;    
+        
+        [XmlAttribute("Unlocked")] public bool Unlocked;
+        
+        [XmlArray("Levels"), XmlArrayItem("Level")] public LocalProgressLevelXML[] Levels = new LocalProgressLevelXML[100];
+        [XmlIgnore] public int LastPlayedLevel = -1;
+
+        public LocalProgressXML()
+        {
+            Points=0;
+        }
+        
+        public LocalProgressXML(int levelsCount)
+        {
+            Levels = new LocalProgressLevelXML[levelsCount];
+        }
+        
+        public LocalProgressXML(SerializationInfo info, StreamingContext ctxt)
+        {
+            Points = (int)info.GetValue("Points", typeof(int));
+            Unlocked = (bool)info.GetValue("Unlocked", typeof(bool));
+            Levels = (LocalProgressLevelXML[])info.GetValue("Levels", typeof(LocalProgressLevelXML[]));
+        }
+        
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("Points", Points);
+            info.AddValue("Unlocked", Unlocked);
+            info.AddValue("Levels", Levels);
+        }
+
+        public void UpdateLevel(LocalProgressLevelXML newLvl)
+        {
+            int LvlIndex = newLvl.Id-1;
+
+            Levels[LvlIndex].State = newLvl.State;
+            Levels[LvlIndex].Points = newLvl.Points;
+            Levels[LvlIndex].Stars = newLvl.Stars;
+        }
+
+        
+        public void UpdateLocalProgress()
+        {
+            int points = 0;
+
+            foreach (LocalProgressLevelXML lvl in Levels)
+            {
+                points += lvl.Points;
+            }
+
+            Points = points;
+        }
+
+        
+        public void SetLevelState(int lvlId, int state)
+        {
+            int lvlIndex = lvlId-1;
+            Levels[lvlIndex].State = state;
+        }
+
+        public LocalProgressLevelXML FindLastAvailableLevel()
+        {
+            for(int i=(Levels.Length-1); i>=0; i--)
+            {
+                if(Levels[i].State >= 1)
+                {
+                    return Levels[i];
+                }
+            }
+
+            return Levels[0];
+        }
+        
+        public int FindLastAvailableLevelIndex()
+        {
+            for(int i=(Levels.Length-1);i>=0;i--)
+            {
+                if(Levels[i].State >=1)
+                {
+                    return i;
+                }
+            }
+            return 0;
+        }
+
+        public string GetWorldName(int lvlId)
+        {
+            string result;
+            string worldId = string.Empty;
+
+            if (lvlId <= 20)
+            {
+                worldId = "Island_1.Title.1";
+            }
+            else if (lvlId > 20 && lvlId <= 40)
+            {
+                worldId = "Island_2.Title.2";
+            }
+            else if (lvlId > 40 && lvlId <= 60)
+            {
+                worldId = "Island_3.Title.3";
+            }
+            else if (lvlId > 60 && lvlId <= 80)
+            {
+                worldId = "Island_4.Title.4";
+            }
+            else if (lvlId > 80 && lvlId <= 100)
+            {
+                worldId = "Island_5.Title.5";
+            }
+
+            if ((result = ProgressManager.Instance.GetLanguageValue(worldId, false)) != null)
+            {
+                return result;
+            }
+
+            return "Missed value";
+        }
+}
+
+[Serializable, XmlTypeAttribute(TypeName="Achievment")]
+    public class PlayerDataAchievmentXml :  ISerializable
+    {
+        [XmlAttribute("Id")]
+        public string Id;
+
+        [XmlAttribute("Step")]
+        public int Step;
+        
+        [XmlAttribute("URL")]
+        public string URL;
+        
+        [XmlAttribute("IsShared")]
+        public bool IsShared;
+        
+        [XmlAttribute("IsLocal")]
+        public bool IsLocal;
+        
+        [XmlAttribute("MaxStep")]
+        public double MaxStep;
+            
+        [XmlAttribute("GoogleId")]
+        public string GoogleId;
+        
+        [XmlAttribute("AppleId")]
+        public string AppleId;
+    
+        [XmlAttribute("IsHidden")]
+        public bool IsHidden;
+        
+        public PlayerDataAchievmentXml()
+        {}
+        
+        public PlayerDataAchievmentXml(SerializationInfo info, StreamingContext ctxt)
+        {
+            Id = (string)info.GetValue("Id", typeof(string));
+            IsLocal = (bool)info.GetValue("IsLocal", typeof(bool));
+            AppleId = (string)info.GetValue("AppleId", typeof(string));
+            GoogleId = (string)info.GetValue("GoogleId", typeof(string));
+            Step = (int)info.GetValue("Step", typeof(int));
+            MaxStep = (double)info.GetValue("MaxStep", typeof(double));
+            URL = (string)info.GetValue("URL", typeof(string));
+            IsShared = (bool)info.GetValue("IsShared", typeof(bool));
+            IsHidden = (bool)info.GetValue("IsHidden", typeof(bool));
+        }
+        
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {   
+            info.AddValue("Id", Id); 
+            info.AddValue("IsLocal", IsLocal);
+            info.AddValue("AppleId", AppleId);
+            info.AddValue("GoogleId", GoogleId);
+            info.AddValue("Step", Step);
+            info.AddValue("MaxStep", MaxStep);
+            info.AddValue("URL", URL);
+            info.AddValue("IsShared", IsShared);
+            info.AddValue("IsHidden", IsHidden);
+        }
+        
+    }
+    
+    [Serializable, XmlRoot("PlayerAchievments")]
+    public class PlayerDataAchievmentsXml : ISerializable
+    {
+        [XmlArray("Achievments"), XmlArrayItem("Achievment")]
+        public PlayerDataAchievmentXml[] Achievments;
+
+        public PlayerDataAchievmentsXml()
+        {}
+        
+        public PlayerDataAchievmentsXml(SerializationInfo info, StreamingContext ctxt)
+        {
+            Achievments = (PlayerDataAchievmentXml[])info.GetValue("Achievments", typeof(PlayerDataAchievmentXml[]));
+        }
+        
+        public PlayerDataAchievmentXml this[string t_lp_AchievmentId]
+        {
+            get
+            {
+                PlayerDataAchievmentXml tt_Achievment = Achievments.FirstOrDefault(s => s.Id == t_lp_AchievmentId);
+                return tt_Achievment;
+            }
+        }
+        
+        public void GetObjectData(SerializationInfo info, StreamingContext context)
+        {   
+            info.AddValue("Achievments", Achievments); 
+        }
+    }
+    
+    [XmlRoot("Dictionary")]
+    public class SerializableDictionary<TKey,TValue>
+    : Dictionary<TKey,TValue>, IXmlSerializable
+    {
+        public SerializableDictionary() {}
+        public System.Xml.Schema.XmlSchema GetSchema() { return null; }
+
+        public void ReadXml(System.Xml.XmlReader reader) 
+        {
+            XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
+            XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
+
+            bool wasEmpty = reader.IsEmptyElement;
+            reader.Read();
+
+            if (wasEmpty)
+                return;
+
+            while (reader.NodeType != System.Xml.XmlNodeType.EndElement)
+            {
+                reader.ReadStartElement("item");
+
+                reader.ReadStartElement("key");
+                TKey key = (TKey)keySerializer.Deserialize(reader);
+                reader.ReadEndElement();
+
+                reader.ReadStartElement("value");
+                TValue value = (TValue)valueSerializer.Deserialize(reader);
+                reader.ReadEndElement();
+
+                this.Add(key, value);
+
+                reader.ReadEndElement();
+                reader.MoveToContent();
+            }
+            reader.ReadEndElement();
+        }
+
+        public void WriteXml(System.Xml.XmlWriter writer)
+        {
+            XmlSerializer keySerializer = new XmlSerializer(typeof(TKey));
+            XmlSerializer valueSerializer = new XmlSerializer(typeof(TValue));
+
+            foreach (TKey key in this.Keys)
+            {
+                writer.WriteStartElement("item");
+
+                writer.WriteStartElement("key");
+                keySerializer.Serialize(writer, key);
+                writer.WriteEndElement();
+
+                writer.WriteStartElement("value");
+                TValue value = this[key];
+                valueSerializer.Serialize(writer, value);
+                writer.WriteEndElement();
+
+                writer.WriteEndElement();
+            }
+        }
+    }

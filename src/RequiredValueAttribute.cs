@@ -1,0 +1,6 @@
+using System;
+
+ [AttributeUsage(AttributeTargets.Property | AttributeTargets.Field, AllowMultiple = false)]
+ class RequiredValueAttribute : Attribute
+ {
+ }
