@@ -5,6 +5,8 @@ using System.Linq;
 
 public class Avatar : MonoBehaviour
 {
+    public enum AvatarStatus { LOCKED, OWNED }
+
     public int CurrentLevel { get; set; }
     WorldMapScene WorldMapScene { get; set; }
 

@@ -358,7 +358,7 @@ public class EventManager : MonoBehaviour
         }
     }
 
-    public void OnHideGUIWindow(string nameWindow, string elementName)
+    public void OnHideGUIWindow(string nameWindow, string elementName, bool showAnother = false)
     {
         if (onHideGUIWindow != null)
         {

@@ -8,7 +8,6 @@ using UnityEngine;
 using System;
 using System.Xml.Serialization;
 using System.Runtime.Serialization;
-using syraria;
 
 [Serializable]
 [XmlTypeAttribute(TypeName = "Item")]

@@ -13,7 +13,8 @@ public enum RewardType
 	Gold,
 	Bundle,
 	Life,
-	Avatar
+	Avatar,
+	INVALID
 }
 
 public enum TransactionType

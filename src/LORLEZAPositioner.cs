@@ -2,15 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum en_Publisher
-{
-    TAPJOY,
-    CHARTBOOST,
-    LIVEGAME,
-    LORLEZA,
-    FALCON
-};
-
 [Serializable]
 public class PublisherPosition
 {

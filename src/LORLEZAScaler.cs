@@ -2,33 +2,12 @@ using System;
 using System.Linq;
 using UnityEngine;
 
-using LORLEZAHelpers;
 
 public enum en_ScalerModes
 {
     Free,
     Proportional,
     ProportionalMax
-};
-
-/// <summary>
-/// Horizontal alignment that equal to IMGUI
-/// </summary>
-public enum en_HorizontalAlign
-{
-    Left,
-    Middle,
-    Right
-};
-
-/// <summary>
-/// Vertical alignment that equal to IMGUI
-/// </summary>
-public enum en_VerticalAlign
-{
-    Top,
-    Middle,
-    Bottom
 };
 
 [DisallowMultipleComponent]

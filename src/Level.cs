@@ -739,7 +739,7 @@ public class Level : MonoBehaviour
                                 int playTime = FacebookManager.daysSinceStart;
                                 int completedLevelsCount = SaveManager.GetTotalCompletedLevelsCount();
 
-                                AnalyticsGlobalScript.SendLevelResult(gameplay.CurrentScore >= limitPointsStar_1 ? en_LevelResult.Win : en_LevelResult.Fail, gameplay, 0);
+                                AnalyticsGlobalScript.SendLevelResult(gameplay.CurrentScore >= limitPointsStar_1 ? en_LevelResult.Won : en_LevelResult.Lost, gameplay, 0);
 
                                 AnalyticsGlobalScript.SendLogScreenLevel(ProgressManager.Instance.CurrentWorldId, ProgressManager.Instance.CurrentLevel.Id, hasFacebookConnected, playTime, totalStarsCount, completedLevelsCount, true);
 

@@ -1352,7 +1352,7 @@ public class ProgressManager : MonoBehaviour
         
         if (state == 0 || state == 1)
         {
-            var result = state == 0 ? en_LevelResult.LOSE : en_LevelResult.WIN;
+            var result = state == 0 ? en_LevelResult.Lost : en_LevelResult.Won;
             AnalyticsGlobalScript.SendLevelResult(result, gameplay, 0);
         }
 

@@ -99,6 +99,16 @@ public static class SecurePlayerPrefs
         return string.Empty;
     }
 
+    public static void SetString(string key, string value)
+    {
+        SetString(key, value, Serializer.PKey);
+    }
+
+    public static string GetString(string key)
+    {
+        return GetString(key, Serializer.PKey);
+    }
+
     public static string GetString(string key, string defaultValue, string password)
     {
         if (HasKey(key))

@@ -1210,7 +1210,7 @@ public class ShopManager : MonoBehaviour
     /// and otherwise the result of IAPManager.getCurrencyValue. Without onlyNumbers it returns the
     /// store's formatted Price.
     /// </summary>
-    public string GetPriceInCurrency(string productSku, bool onlyNumbers)
+    public string GetPriceInCurrency(string productSku, bool onlyNumbers = false)
     {
         if (skusDetails.Count > 0)
         {

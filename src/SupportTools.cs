@@ -13,7 +13,7 @@ public class UserSupportModule_Log : UserSupportModule
 		return "Log";
 	}
 
-	public override void FillMail (MailMessage t_Mail)
+	public override void FillMail (System.Net.Mail.MailMessage t_Mail)
 	{
 		string body = string.Empty;
 		
@@ -35,7 +35,7 @@ class UserSupportModule_PlayerInfo : UserSupportModule
 {
 	public override string GetName (){return "Player info";}
 	
-	public override void FillMail (MailMessage t_Mail)
+	public override void FillMail (System.Net.Mail.MailMessage t_Mail)
 	{
 		string body = string.Empty;
 		
@@ -60,7 +60,7 @@ class UserSupportModule_SystemInfo : UserSupportModule
 		return "System info";
 	}
 
-	public override void FillMail (MailMessage t_Mail)
+	public override void FillMail (System.Net.Mail.MailMessage t_Mail)
 	{
 		string body = string.Empty;
 
@@ -121,7 +121,7 @@ class UserSupportModule_GameplayBoard : UserSupportModule
 
     public override string GetName() { return "GameplayBoard"; }
 
-    public override void FillMail(MailMessage t_Mail)
+    public override void FillMail(System.Net.Mail.MailMessage t_Mail)
     {
         Level level = UnityEngine.Object.FindObjectsOfType<Level>().FirstOrDefault();
         if (level == null) return;

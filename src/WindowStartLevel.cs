@@ -58,7 +58,7 @@ public class WindowStartLevel : MonoBehaviour
 
 		spGoals.ReplaceChildren(ScoreElementPrefab).GetComponent<WindowStartLevel_ScoreElement>().SetBinding(ProgressManager.Instance.LevelDataXML.Score);
 
-        BinderUtil.CreateElements<WindowStartLevel_GoalElement>(spGoals, GoalElementPrefab, ProgressManager.Instance.LevelDataXML.Goals);
+        BinderUtil.CreateElements<WindowStartLevel_GoalElement>(spGoals, GoalElementPrefab, ProgressManager.Instance.LevelDataXML.Goals, Vector3.one);
 	}
 	#endregion
 

@@ -172,7 +172,7 @@ public class DebugManager : MonoBehaviour
 	/// </summary>
 	public void SendMessageToSupport( bool t_bl_WithDebugInfo = true )
 	{
-		MailMessage mail = new MailMessage()
+		System.Net.Mail.MailMessage mail = new System.Net.Mail.MailMessage()
 		{
 			Subject = "Info",
 			Body = string.Empty
@@ -333,7 +333,7 @@ public class UserSupportModule
 		return "Unknown. Type : " + GetType().Name;
 	}
 
-	public virtual void FillMail( MailMessage t_Mail ) { }
+	public virtual void FillMail( System.Net.Mail.MailMessage t_Mail ) { }
 }
 
 #endregion

@@ -1,0 +1,77 @@
+// The start: builds the first scene, runs frames and takes the player's input as typed commands
+// from standard input (one a line): wait N, look, tap NAME, quit.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        Scenes.Register();
+        EngineLoop.Boot(Scenes.BootScene);
+        string line;
+        while ((line = Console.ReadLine()) != null)
+            if (!Command(line.Trim())) return 0;
+        EngineLoop.Quit();
+        return 0;
+    }
+
+    public static bool Command(string line)
+    {
+        var words = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return true;
+        string arg = words.Length > 1 ? words[1] : "";
+        switch (words[0])
+        {
+            case "wait":
+                EngineLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                break;
+            case "look":
+                Look();
+                break;
+            case "tap":
+                var target = FindActive(arg);
+                if (target == null) Console.WriteLine("no active object named " + arg);
+                else if (!EngineLoop.Tap(target)) Console.WriteLine("nothing to tap on " + arg);
+                break;
+            case "quit":
+                EngineLoop.Quit();
+                return false;
+            default:
+                Console.WriteLine("commands: wait N, look, tap NAME, quit");
+                break;
+        }
+        return true;
+    }
+
+    public static GameObject FindActive(string name)
+    {
+        return EngineLoop.Roots.SelectMany(r => r.GetComponentsInChildren<Transform>())
+            .Select(t => t.gameObject).FirstOrDefault(g => g.activeInHierarchy && g.name == name);
+    }
+
+    static void Look()
+    {
+        Console.WriteLine("scene: " + Application.loadedLevelName);
+        Console.WriteLine("window: " + TouchManager.currentWindow);
+        foreach (var root in EngineLoop.Roots)
+            if (root.activeSelf) Print(root.transform, 0);
+    }
+
+    static void Print(Transform t, int depth)
+    {
+        var p = t.position;
+        string line = new string(' ', depth * 2) + t.name + string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##})", p.x, p.y);
+        var sprite = t.GetComponent<SpriteRenderer>();
+        if (sprite != null && sprite.sprite != null) line += " sprite=" + sprite.sprite.name;
+        var box = t.GetComponent<CatlikeCoding.TextBox.TextBox>();
+        if (box != null) line += " text=\"" + box.text + "\"";
+        var mesh = t.GetComponent<TextMesh>();
+        if (mesh != null) line += " text=\"" + mesh.text + "\"";
+        Console.WriteLine(line);
+        foreach (Transform child in t)
+            if (child.gameObject.activeSelf) Print(child, depth + 1);
+    }
+}

@@ -1,0 +1,86 @@
+// The scenes that the code loads by name, built in code with only the objects, components and
+// fields that the code finds by name, tag or type. Registration order gives the build index
+// (island_1, the level scene, is index 3 as VersionScript expects).
+using System;
+using UnityEngine;
+
+public static class Scenes
+{
+    public const string BootScene = "Boot";
+
+    public static void Register()
+    {
+        EngineLoop.RegisterScene(BootScene, Boot);
+        EngineLoop.RegisterScene("MainMenuScene", MainMenu);
+        EngineLoop.RegisterScene("WorldChooser", Camera);
+        EngineLoop.RegisterScene("island_1", Camera);
+        EngineLoop.RegisterScene("WorldMapScene", Camera);
+    }
+
+    // Builds an object inactive, lets setup add its components and fields, then activates it, so
+    // Awake and OnEnable run once everything is in place.
+    public static GameObject Build(string name, Action<GameObject> setup, Transform parent = null)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        if (parent != null) go.transform.parent = parent;
+        setup(go);
+        go.SetActive(true);
+        return go;
+    }
+
+    static void Boot()
+    {
+        Build("EventManager", g => g.AddComponent<EventManager>());
+        Build("ElementManager", g => g.AddComponent<ElementManager>());
+        Build("OrientationManager", g => g.AddComponent<OrientationManager>());
+        Build("CORE", g =>
+        {
+            var app = g.AddComponent<AppManager>();
+            app.adsManager = g.AddComponent<AdsManager>();
+            g.AddComponent<IAPManager>();
+            app.saveManager = g.AddComponent<SaveManager>();
+        });
+        Build("ProgressManager", g => g.AddComponent<ProgressManager>());
+        Build("ConditionsManager", g => g.AddComponent<ConditionsManager>());
+        Build("ShopManager", g => g.AddComponent<ShopManager>());
+        Build("MusicManager", g => { g.AddComponent<AudioSource>(); g.AddComponent<MusicManager>(); });
+        Build("SoundManager", g => g.AddComponent<SoundManager>());
+        Build("TouchManager", g => g.AddComponent<TouchManager>());
+        Build("Clouds_splash", g =>
+        {
+            var background = new GameObject("Background");
+            background.transform.parent = g.transform;
+            var bar = new GameObject("ProgressBar");
+            bar.transform.parent = g.transform;
+            g.AddComponent<ManagedElement>().key = "Clouds_splash";
+            var loader = g.AddComponent<SceneLoader>();
+            loader.background = background;
+            loader.progressBar = bar.transform;
+            g.AddComponent<DontDestroyObject>();
+        });
+        Build("GUI", g =>
+        {
+            g.AddComponent<ManagedElement>().key = "GUI";
+            var loader = g.AddComponent<ResourcesLoader>();
+            loader.InstantiateOnAwake = false;
+            loader.FolderPath = new[] { "Prefabs", "GUI" };
+            loader.Prefabs = new[] { "GUI" };
+        });
+        Camera();
+    }
+
+    static void MainMenu()
+    {
+        Camera();
+    }
+
+    static void Camera()
+    {
+        Build("Main Camera", g =>
+        {
+            g.tag = "MainCamera";
+            g.AddComponent<UnityEngine.Camera>().orthographic = true;
+        });
+    }
+}

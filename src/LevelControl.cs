@@ -1,0 +1,6 @@
+// A level button on the world map; WorldMapScene.MapLevelControls lists them in level order.
+using UnityEngine;
+
+public class LevelControl : MonoBehaviour
+{
+}

@@ -1,0 +1,29 @@
+/* One avatar of the shop window's avatar list: its price (empty once bought) and a buy button carrying the avatar id. */
+using UnityEngine;
+using CatlikeCoding.TextBox;
+
+public class WindowShop_AvatarElement : BinderComponent
+{
+	[HideInInspector]
+	public int index;
+
+	public TextBox priceText;
+	public ButtonControl buyButton;
+	public GameObject boughtMark;
+
+	public void SetBinding(PlayerDataAvatarXml t_Avatar, int t_Index)
+	{
+		index = t_Index;
+		SetBinding(t_Avatar);
+	}
+
+	public override void RefreshBindings()
+	{
+		PlayerDataAvatarXml avatar = (PlayerDataAvatarXml)BindingSource;
+		bool isBought = AvatarsManager.GetAvatarIsBought(avatar.Id);
+		boughtMark.SetActive(isBought);
+		buyButton.onClickParameter = avatar.Id;
+		string price = isBought || !ShopManager.Instance.IsAvatarShowInShop(avatar.Id) ? string.Empty : ShopManager.Instance.GetAvatarPrice(avatar.Id).ToString();
+		FontManager.Instance.SetTextBoxWithText(priceText, price, FontManager.Style.CLIP);
+	}
+}
