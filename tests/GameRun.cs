@@ -1,0 +1,44 @@
+// Runs the start as a player does: a child process on its own data folder, fed typed commands.
+// Saved state is then read back through the game's own Serializer.
+using System;
+using System.Diagnostics;
+using System.IO;
+using UnityEngine;
+
+public static class GameRun
+{
+    public static string NewDataDir()
+    {
+        return Directory.CreateTempSubdirectory("game-").FullName;
+    }
+
+    public static string Play(string dataDir, params string[] commands)
+    {
+        var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+        {
+            RedirectStandardInput = true,
+            RedirectStandardOutput = true,
+            RedirectStandardError = true,
+            UseShellExecute = false,
+        };
+        start.Environment["GAME_DATA_DIR"] = dataDir;
+        using var process = Process.Start(start);
+        var output = process.StandardOutput.ReadToEndAsync();
+        var errors = process.StandardError.ReadToEndAsync();
+        foreach (var command in commands) process.StandardInput.WriteLine(command);
+        process.StandardInput.Close();
+        if (!process.WaitForExit(600000))
+        {
+            process.Kill(true);
+            throw new TimeoutException(string.Join("; ", commands));
+        }
+        return output.Result + errors.Result;
+    }
+
+    public static T Saved<T>(string dataDir, string key)
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataDir);
+        EngineLoop.Reset();
+        return Serializer.Crypto2DeserializeXML<T>(key);
+    }
+}
