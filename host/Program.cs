@@ -3,12 +3,15 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Net;
 using UnityEngine;
 
 public static class Program
 {
     public static int Main(string[] args)
     {
+        // .NET's own WebClient (the public-IP lookup) reaches the replacement server as a proxy, or nothing when none is set.
+        WebRequest.DefaultWebProxy = new WebProxy("http://" + (Environment.GetEnvironmentVariable("GAME_HTTP_HOST") ?? "127.0.0.1:9"));
         Scenes.Register();
         EngineLoop.Boot(Scenes.BootScene);
         string line;
@@ -36,6 +39,15 @@ public static class Program
                 if (target == null) Console.WriteLine("no active object named " + arg);
                 else if (!EngineLoop.Tap(target)) Console.WriteLine("nothing to tap on " + arg);
                 break;
+            case "turn":
+                EngineLoop.Turn();
+                Console.WriteLine("screen: " + Screen.width + "x" + Screen.height);
+                break;
+            case "swap":
+                var cells = arg.Split(' ').Select(int.Parse).ToArray();
+                var board = GameObject.Find("LevelMain").GetComponent<Board>().board;
+                EngineLoop.Drag(board[cells[0], cells[1]].gameObject, board[cells[2], cells[3]].gameObject);
+                break;
             case "quit":
                 EngineLoop.Quit();
                 return false;
@@ -56,6 +68,9 @@ public static class Program
     {
         Console.WriteLine("scene: " + Application.loadedLevelName);
         Console.WriteLine("window: " + TouchManager.currentWindow);
+        var level = UnityEngine.Object.FindObjectOfType<Level>();
+        if (level != null)
+            Console.WriteLine("moves: " + level.CurrentMoves + " score: " + level.gameplay.CurrentScore + " goals: " + string.Join(",", level.gameplay.GoalsAmount) + " coins: " + level.gameplay.CurrentCoin);
         foreach (var root in EngineLoop.Roots)
             if (root.activeSelf) Print(root.transform, 0);
     }
@@ -70,6 +85,9 @@ public static class Program
         if (box != null) line += " text=\"" + box.text + "\"";
         var mesh = t.GetComponent<TextMesh>();
         if (mesh != null) line += " text=\"" + mesh.text + "\"";
+        if (t.localScale != Vector3.one) line += string.Format(CultureInfo.InvariantCulture, " scale={0:0.##}", t.localScale.x);
+        var camera = t.GetComponent<Camera>();
+        if (camera != null) line += string.Format(CultureInfo.InvariantCulture, " size={0:0.##}", camera.orthographicSize);
         Console.WriteLine(line);
         foreach (Transform child in t)
             if (child.gameObject.activeSelf) Print(child, depth + 1);

@@ -11,10 +11,10 @@ public static class Scenes
     public static void Register()
     {
         EngineLoop.RegisterScene(BootScene, Boot);
-        EngineLoop.RegisterScene("MainMenuScene", MainMenu);
-        EngineLoop.RegisterScene("WorldChooser", Camera);
-        EngineLoop.RegisterScene("island_1", Camera);
-        EngineLoop.RegisterScene("WorldMapScene", Camera);
+        EngineLoop.RegisterScene("MainMenuScene", MenuScenes.MainMenu);
+        EngineLoop.RegisterScene("WorldChooser", MenuScenes.WorldChooser);
+        EngineLoop.RegisterScene("island_1", LevelScene.Island);
+        EngineLoop.RegisterScene("WorldMapScene", MenuScenes.WorldMap);
     }
 
     // Builds an object inactive, lets setup add its components and fields, then activates it, so
@@ -67,15 +67,12 @@ public static class Scenes
             loader.FolderPath = new[] { "Prefabs", "GUI" };
             loader.Prefabs = new[] { "GUI" };
         });
+        Build("GameSparks", g => g.AddComponent<GameSparksUnity>());
+        Build("_Facebook_", g => g.AddComponent<FacebookManager>());
         Camera();
     }
 
-    static void MainMenu()
-    {
-        Camera();
-    }
-
-    static void Camera()
+    public static void Camera()
     {
         Build("Main Camera", g =>
         {

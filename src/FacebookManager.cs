@@ -64,7 +64,7 @@ public class FacebookManager : MonoBehaviour
                     SecurePlayerPrefs.SetString("facebook","failed");
                     PlayerPrefs.Save();
                     EventManager.Instance.OnFacebookLoginChanged(true);
-                    if(Application.loadedLevelName=="MainMenu")
+                    if(Application.loadedLevelName=="MainMenuScene")
                     {
                         EventManager.Instance.OnHideGUIWindow("WindowSmall", string.Empty, false);
                         EventManager.Instance.OnShowGUIWindow("WindowSmall", "WindowConnectionFailed", false);
@@ -479,9 +479,9 @@ public class FacebookManager : MonoBehaviour
                                                         if(downloaded)
                                                         {
                                                             success(true);
-                                                            if(!String.IsNullOrEmpty(response.ScriptData.GetString("PROGRESS")))
+                                                            if(!String.IsNullOrEmpty(answer.ScriptData.GetString("PROGRESS")))
                                                             {
-                                                                ProgressManager.Instance.LocalProgress = Serializer.DeserializeXMLFromString<LocalProgressXML>(response.ScriptData.GetString("PROGRESS"));
+                                                                ProgressManager.Instance.LocalProgress = Serializer.DeserializeXMLFromString<LocalProgressXML>(answer.ScriptData.GetString("PROGRESS"));
                                                                 StartCoroutine(ProgressManager.Instance.SaveProgress());
 
                                                                 LevelsManager.OverrideProgressToNewSystem(ProgressManager.Instance.LocalProgress);
@@ -1169,9 +1169,9 @@ public class FacebookManager : MonoBehaviour
     void SendMovesRequestCallback(FBResult result)
     {
         
-        Debug.Log(result.Text);
         if (result != null)
         {
+            Debug.Log(result.Text);
             var responseObject = Json.Deserialize(result.Text) as Dictionary<string, object>;
             object obj = 0;
             if (responseObject.TryGetValue("cancelled", out obj))

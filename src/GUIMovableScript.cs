@@ -353,7 +353,7 @@ public class GUIMovableScript : MonoBehaviour
     {
         objectShowed = IsObjectShowed();
 
-        if (targetObject.transform.localPosition.Equals(positionShow) || targetObject.transform.localPosition.Equals(positionHide))
+        if (targetObject.transform.localPosition.Equals(positionShow.localPosition) || targetObject.transform.localPosition.Equals(positionHide.localPosition))
         {
             if (objectShowed)
             {

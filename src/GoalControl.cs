@@ -91,7 +91,7 @@ public class GoalControl : MonoBehaviour
 	public Gameplay gameplay;
 	
 	//Goal number for Internal System
-	private int goalNameNumber;
+	public int goalNameNumber = 1;
 	
 	private int limitPoints;
 	
@@ -207,6 +207,7 @@ public class GoalControl : MonoBehaviour
 
 			CurrentPoints = 0;
 			
+			goalType = ProgressManager.Instance.LevelDataXML.Goals[goalNameNumber - 1].Type;
 			LimitPoints = ProgressManager.Instance.LevelDataXML.Goals[goalNameNumber - 1].Limit;
 		}
 		
@@ -248,7 +249,7 @@ public class GoalControl : MonoBehaviour
 	#region OnResetGUIElement
 	private void OnResetGUIElement(string elementName)
 	{
-		if(elementName.Equals(goalType))
+		if(elementName.Equals(goalType.ToString()))
 		{
 			ResetGUIElements();
 		}

@@ -125,7 +125,7 @@ public class LORLEZAScaler : MonoBehaviour
         LORLEZAScaler scaler = t_SpriteRenderer.gameObject.GetComponent<LORLEZAScaler>();
         if (!scaler && t_bl_AddScaler)
         {
-            Sprite prevSprite = t_SpriteRenderer.sprite = null;
+            Sprite prevSprite = t_SpriteRenderer.sprite;
             if (!prevSprite)
                 AddToObject(t_SpriteRenderer.gameObject);
             t_SpriteRenderer.sprite = t_TargetSprite;

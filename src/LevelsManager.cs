@@ -92,10 +92,8 @@ class LevelsManager
                     Debug.Log("New levels downloading unzip in another thread.");
                     var t =
                         new Thread(
-                            UnpackLevelsLogic);
+                            bytes => { if (UnpackLevelsLogic(bytes)) LevelConf.CurrentVersion = server_version; });
                     t.Start(w2.bytes.Take(w2.bytesDownloaded).ToArray());
-
-                    LevelConf.CurrentVersion = server_version;
                 }
                 else
                 {
@@ -114,7 +112,7 @@ class LevelsManager
         }
     }
 
-    private static void UnpackLevelsLogic(object obj)
+    private static bool UnpackLevelsLogic(object obj)
     {
         using (var zipMemoryStream = new MemoryStream(obj as byte[]))
         {
@@ -123,7 +121,7 @@ class LevelsManager
                 if (!EntriesStayInFolder(zipMemoryStream, m_OnlineLevelsFolder))
                 {
                     Debug.LogWarning("Levels archive contains entries outside the levels folder.");
-                    return;
+                    return false;
                 }
 
                 var fastZip = new FastZip();
@@ -134,11 +132,13 @@ class LevelsManager
                 LevelConf.UseLevelsFromResources = false;
 
                 Debug.Log("Extract new levels completed.");
+                return true;
             }
             catch (Exception e)
             {
                 Debug.LogException(e);
                 DebugConsole.LogError(e);
+                return false;
             }
         }
     }

@@ -77,7 +77,7 @@ public class MailBox :MonoBehaviour
 				for(int i = 0; i <list["data"].Count; i++) {
 					if(list["data"][i]["data"].ToString().Contains("ASK_LIFE")) { // ASK FOR LIFE
 						if(!asks.Contains((string)list["data"][i]["from"]["id"])) {
-							messages.Add(new MailMessage((string)list["data"][i]["from"]["id"],  list["data"][i]["from"]["name"].ToString().Substring(1,list["data"][i]["from"]["name"].ToString().IndexOf(' ')), "ASK_LIFE", (string)list["data"][i]["id"]));
+							messages.Add(new MailMessage((string)list["data"][i]["from"]["id"],  ((string)list["data"][i]["from"]["name"]).Split(' ')[0], "ASK_LIFE", (string)list["data"][i]["id"]));
 							asks.Add((string)list["data"][i]["from"]["id"]);
 						}
 						else {
@@ -86,7 +86,7 @@ public class MailBox :MonoBehaviour
 					}
 					else if(list["data"][i]["data"].ToString().Contains("SEND_LIFE")) { // SEND LIFE
 						if(!sends.Contains((string)list["data"][i]["from"]["id"])) {
-							messages.Add(new MailMessage((string)list["data"][i]["from"]["id"],  list["data"][i]["from"]["name"].ToString().Substring(1,list["data"][i]["from"]["name"].ToString().IndexOf(' ')), "SEND_LIFE", (string)list["data"][i]["id"]));
+							messages.Add(new MailMessage((string)list["data"][i]["from"]["id"],  ((string)list["data"][i]["from"]["name"]).Split(' ')[0], "SEND_LIFE", (string)list["data"][i]["id"]));
 							sends.Add((string)list["data"][i]["from"]["id"]);
 						}
 						else {
@@ -94,7 +94,7 @@ public class MailBox :MonoBehaviour
 						}
 					}
 					else if(list["data"][i]["data"].ToString().Contains("SEND_MOVES")) { // SEND MOVES
-						messages.Add(new MailMessage((string)list["data"][i]["from"]["id"],  list["data"][i]["from"]["name"].ToString().Substring(1,list["data"][i]["from"]["name"].ToString().IndexOf(' ')), "SEND_MOVES", (string)list["data"][i]["id"]));
+						messages.Add(new MailMessage((string)list["data"][i]["from"]["id"],  ((string)list["data"][i]["from"]["name"]).Split(' ')[0], "SEND_MOVES", (string)list["data"][i]["id"]));
 						moveSends.Add((string)list["data"][i]["from"]["id"]);
 					}
 				}

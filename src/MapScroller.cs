@@ -20,6 +20,7 @@ public class MapScroller : MonoBehaviour
 
     public MapButton[] maps;
     float alpha;
+    IEnumerator moveToMap;
 
     public float X;
     public float Z;
@@ -256,14 +257,14 @@ public class MapScroller : MonoBehaviour
 
     void MoveToNearestMap()
     {
-        StopCoroutine("MoveToMap");
+        if (moveToMap != null) StopCoroutine(moveToMap);
 
         int index = GetNearestMapIndex();
         
         // Maps on the right (x ≥ 0) step the angle negative, and maps on the left step it
         // positive.
         float step = maps[index].transform.localPosition.x >= 0 ? -0.01f : 0.01f;
-        StartCoroutine(MoveToMap(index, step));
+        StartCoroutine(moveToMap = MoveToMap(index, step));
     }
 
     int GetNearestMapIndex()

@@ -104,8 +104,8 @@ public class MusicManager : MonoBehaviour {
 			{
 				audioSource.Stop();
 				audioSource.volume=1;
-				audioSource.clip=GetClip("theme");
-				currentClip = GetClip("theme");
+				audioSource.clip=GetClip(audioClip);
+				currentClip = GetClip(audioClip);
 				
 				audioSource.Play();
 			}

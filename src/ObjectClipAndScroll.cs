@@ -105,10 +105,10 @@ public class ObjectClipAndScroll : MonoBehaviour {
 	
 	public void StartUpdateCouroutine(){
 		
-		StopCoroutine(UpdateShaderElementCoroutine());
+		StopCoroutine("UpdateShaderElementCoroutine");
 		
 		duringTransition = true;
-		StartCoroutine(UpdateShaderElementCoroutine());
+		StartCoroutine("UpdateShaderElementCoroutine");
 	}
 	
 	public void StopUpdateCoroutine(){

@@ -151,13 +151,37 @@ public class SaveManager : MonoBehaviour
         return instance.specialLevels;
     }
 
+    // Sends the main world's progress (PROGRESS) and the other worlds' (DATA) to the backend.
     public static void UploadSaves(Action<bool> callback)
     {
-        throw new NotImplementedException("[9 cloud]");
+        new GameSparks.Api.Requests.LogEventRequest_SAVE_PROGRESS()
+            .Set_PROGRESS(Serializer.SerializeXMLToString(ProgressManager.Instance.LocalProgress))
+            .Send(progress =>
+            {
+                if (progress.HasErrors)
+                {
+                    callback(false);
+                    return;
+                }
+                new GameSparks.Api.Requests.LogEventRequest_SAVE_DATA()
+                    .Set_DATA(Serializer.SerializeXMLToString(instance.saves))
+                    .Send(data => callback(!data.HasErrors));
+            });
     }
 
+    // Takes the other worlds' progress back from the backend; the caller restores PROGRESS.
     public static void DownloadSaves(Action<bool> callback)
     {
-        throw new NotImplementedException("[9 cloud]");
+        new GameSparks.Api.Requests.LogEventRequest_DOWNLOAD_SAVES()
+            .Send(response =>
+            {
+                string data = response.HasErrors ? null : response.ScriptData.GetString("DATA");
+                if (!string.IsNullOrEmpty(data))
+                {
+                    instance.saves = Serializer.DeserializeXMLFromString<SerializableDictionary<string, LocalProgressXML>>(data);
+                    instance.AddMissingWorlds();
+                }
+                callback(!response.HasErrors);
+            });
     }
 }

@@ -58,6 +58,12 @@ public class SoundManager : MonoBehaviour
 		PlayerPrefs.SetInt("sound", 1);
 	}
 
+	public void DisableSound()
+	{
+		soundEnabled = false;
+		PlayerPrefs.SetInt("sound", 0);
+	}
+
 	public void PlayOneSound(string clip)
 	{
 		PlayOneSound(clip, 1f);

@@ -152,7 +152,7 @@ class UserSupportModule_GameplayBoard : UserSupportModule
             {
                 if (level.levelBoard.board[j,i] != null)
                 {
-                    if (level.levelBoard.SpiderWebs[j,i] != null || level.levelBoard.SpiderWebs[j,i] != null)
+                    if (level.levelBoard.SpiderWebs[j,i] != null || level.levelBoard.hatches[j,i] != null)
                     {
                         string web = level.levelBoard.SpiderWebs[j,i] != null ? "S" : "H";
                         switch (level.levelBoard.board[j, i].name)

@@ -37,6 +37,29 @@ public class TouchManager : MonoBehaviour
 
         instance = this;
         DontDestroyOnLoad(gameObject);
+        EventManager.onClick += OnLevelClick;
+    }
+
+    // The level's own clicks: its end (back to the world map, or a replay), the reshuffle window and the treasure-hunt info.
+    private void OnLevelClick(string elementName, GameObject sender, string parameter)
+    {
+        switch (elementName)
+        {
+            case "FinishLevel":
+                if (parameter == "no_moves")
+                    EventManager.Instance.OnNoMoreMovesAndQuit();
+                else
+                    StartCoroutine(clouds.LoadLevel(parameter == "restart" ? "island_1" : "WorldMapScene"));
+                break;
+            case "Reshuffling":
+                currentWindow = parameter == "show" ? "WindowReshuffling" : string.Empty;
+                if (parameter == "show")
+                    EventManager.Instance.OnFinishTransitionGUIElement("WindowReshuffling", "show");
+                break;
+            case "WindowCoinInfo":
+                EventManager.Instance.OnShowGUIWindow("WindowSmall", "WindowCoinInfo");
+                break;
+        }
     }
 
     public void ShowHideableGUI()

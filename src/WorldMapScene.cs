@@ -8,13 +8,34 @@ public class WorldMapScene : MonoBehaviour
 
     public LevelControl[] MapLevelControls;
 
+    public Avatar avatar;
+
+    void Start()
+    {
+        TouchManager.Instance.ShowHideableGUI();
+
+        // After a first win (StartMap 2) the avatar walks to the newly opened level, then its start window opens.
+        if (ProgressManager.Instance.StartMap == 2)
+        {
+            ProgressManager.Instance.SetStartMapConditions(0);
+            ProgressManager.Instance.CurrentLevel = ProgressManager.Instance.FindLastAvailableLevel();
+            avatar.ShowNewLevel();
+        }
+    }
+
     public IEnumerator StartCurrentLevel()
     {
-        throw new System.NotImplementedException("[3 navigation]");
+        TouchManager.Instance.isWaiting = false;
+        ProgressManager.Instance.CurrentLevelControl = MapLevelControls[ProgressManager.Instance.CurrentLevel.Id - 1];
+        TouchManager.Instance.HideHideableGUI();
+        EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowStartLevel");
+        yield break;
     }
 
     public IEnumerator StartLevelCoroutine()
     {
-        throw new System.NotImplementedException("[3 navigation]");
+        ProgressManager.Instance.CopyOfCurrentLevel = ProgressManager.Instance.CurrentLevel.ForceClone();
+        AppManager.nextSceneName = "island_1";
+        yield return TouchManager.Instance.LoadNextScene();
     }
 }

@@ -14,6 +14,12 @@ public static class GameRun
 
     public static string Play(string dataDir, params string[] commands)
     {
+        return PlayOn(null, dataDir, commands);
+    }
+
+    // As Play, with the code's HTTP hosts pointed at httpHost (a replacement server's address).
+    public static string PlayOn(string httpHost, string dataDir, params string[] commands)
+    {
         var start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
         {
             RedirectStandardInput = true,
@@ -22,6 +28,7 @@ public static class GameRun
             UseShellExecute = false,
         };
         start.Environment["GAME_DATA_DIR"] = dataDir;
+        if (httpHost != null) start.Environment["GAME_HTTP_HOST"] = httpHost;
         using var process = Process.Start(start);
         var output = process.StandardOutput.ReadToEndAsync();
         var errors = process.StandardError.ReadToEndAsync();

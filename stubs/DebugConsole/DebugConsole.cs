@@ -6,7 +6,8 @@ public class DebugConsole : MonoBehaviour
 {
     public static DebugConsole Instance { get; private set; }
 
-    public bool IsOpen { get; set; }
+    bool isOpen;
+    public bool IsOpen { get { return isOpen; } set { isOpen = value; Console.WriteLine("DebugConsole: " + (value ? "open" : "closed")); } }
 
     void Awake() { Instance = this; }
 

@@ -25,14 +25,7 @@ namespace GameSparks.Core
             { "DOWNLOAD_SAVES", (p, r, s) => Read(p, "saves", s) },
             { "GET_SAVE", (p, r, s) => Read(p, "saves", s) },
             { "GET_WORLD_PROGRESS", (p, r, s) => Read(p, "saves", s) },
-            { "GET_MONEY", (p, r, s) =>
-                {
-                    Read(p, "money", s);
-                    object progress;
-                    if (Section(p, "saves").TryGetValue("PROGRESS", out progress))
-                        s["PROGRESS"] = progress;
-                    return null;
-                } },
+            { "GET_MONEY", (p, r, s) => Read(p, "money", s) },
             { "CHECK_TRANSACTIONS", (p, r, s) =>
                 {
                     bool ok = Log(p, r);

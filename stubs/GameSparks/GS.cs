@@ -1,4 +1,4 @@
-// Stand-in for the GameSparks SDK's GS entry point: availability, sign-in state and the queue of requests.
+// Stand-in for the GameSparks SDK's GS entry point: availability, sign-in state and the queue of requests, answered after a round trip.
 using System;
 using System.Collections.Generic;
 
@@ -6,7 +6,9 @@ namespace GameSparks.Core
 {
     public static class GS
     {
-        static readonly Queue<Action> pending = new Queue<Action>();
+        // A server round trip: each answer comes this many seconds after its request.
+        const float Latency = 0.3f;
+        static readonly Queue<KeyValuePair<float, Action>> pending = new Queue<KeyValuePair<float, Action>>();
 
         // True once the platform component has started.
         public static bool Available { get; internal set; }
@@ -18,14 +20,14 @@ namespace GameSparks.Core
 
         internal static void Enqueue(Action answer)
         {
-            pending.Enqueue(answer);
+            pending.Enqueue(new KeyValuePair<float, Action>(UnityEngine.Time.realtimeSinceStartup + Latency, answer));
         }
 
-        // Answers the requests sent before this frame; those sent from their callbacks wait for the next one.
+        // Answers the requests whose round trip is over; those sent from their callbacks wait for theirs.
         internal static void Answer()
         {
-            for (int n = pending.Count; n > 0; n--)
-                pending.Dequeue()();
+            for (int n = pending.Count; n > 0 && pending.Peek().Key <= UnityEngine.Time.realtimeSinceStartup; n--)
+                pending.Dequeue().Value();
         }
     }
 }

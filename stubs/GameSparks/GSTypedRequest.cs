@@ -19,7 +19,7 @@ namespace GameSparks.Core
             Send(callback, 0);
         }
 
-        // Answered on the platform component's next Update; the timeout is never reached in-process.
+        // Answered by the platform component after a round trip; the timeout is never reached in-process.
         public void Send(Action<TResponse> callback, int timeoutSeconds)
         {
             string json = request.JSON;

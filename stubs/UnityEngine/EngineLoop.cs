@@ -112,6 +112,13 @@ namespace UnityEngine
             Step();
         }
 
+        /// <summary>Turns the device: swaps the screen's width and height; runs one frame.</summary>
+        public static void Turn()
+        {
+            Screen.Turn();
+            Step();
+        }
+
         public static void Quit()
         {
             if (HasQuit) return;

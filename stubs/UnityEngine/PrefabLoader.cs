@@ -68,6 +68,7 @@ namespace UnityEngine
         internal static Type FindType(string name)
         {
             if (types.TryGetValue(name, out Type found)) return found;
+            if (types.Count == 0) LoadReferences(Assembly.GetEntryAssembly(), new HashSet<string>());
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type[] all;
@@ -76,6 +77,15 @@ namespace UnityEngine
                 if (found != null) break;
             }
             return types[name] = found;
+        }
+
+        // Loads every assembly the start references, directly or not, so that types not yet used are found too.
+        static void LoadReferences(Assembly a, HashSet<string> seen)
+        {
+            if (a == null) return;
+            foreach (AssemblyName r in a.GetReferencedAssemblies())
+                if (seen.Add(r.Name))
+                    try { LoadReferences(Assembly.Load(r), seen); } catch (Exception) { }
         }
 
         static void Set(object target, XElement e, GameObject root)

@@ -12,6 +12,12 @@ namespace UnityEngine
             string[] p = (Environment.GetEnvironmentVariable("GAME_SCREEN") ?? "720x1280").Split('x');
             if (p.Length != 2 || !int.TryParse(p[0], out w) || !int.TryParse(p[1], out h)) { w = 720; h = 1280; }
         }
+        internal static void Turn()
+        {
+            Read();
+            int t = w; w = h; h = t;
+            orientation = w > h ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
+        }
         internal static void Reset() { w = h = 0; orientation = ScreenOrientation.Portrait; }
         public static int width { get { Read(); return w; } }
         public static int height { get { Read(); return h; } }

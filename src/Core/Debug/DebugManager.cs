@@ -105,7 +105,7 @@ public class DebugManager : MonoBehaviour
 
 			Instance.DevObjects.AddRange( DevObjects );
 
-			RefreshDebugObjectsActivity();
+			Instance.RefreshDebugObjectsActivity();
 
 			DestroyImmediate( this, true );
 

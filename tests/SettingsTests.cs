@@ -1,0 +1,42 @@
+using Xunit;
+
+public class SettingsTests
+{
+    [Fact]
+    public void MusicAndSoundSwitchedOffStayOffAfterARestart()
+    {
+        var data = GameRun.NewDataDir();
+        var first = GameRun.Play(data, "wait 10", "tap ButtonSettings", "wait 2", "tap ButtonMusic", "tap ButtonSound", "look", "quit");
+        Assert.Contains("ButtonMusic (0, 3) text=\"<NORMAL>Music: off\"", first);
+        var second = GameRun.Play(data, "wait 10", "tap ButtonSettings", "wait 2", "look", "quit");
+        Assert.Contains("text=\"<NORMAL>Music: off\"", second);
+        Assert.Contains("text=\"<NORMAL>Sounds: off\"", second);
+    }
+
+    [Fact]
+    public void ChangedLanguageShowsOnScreenAndIsKept()
+    {
+        var data = GameRun.NewDataDir();
+        var first = GameRun.Play(data, "wait 10", "tap ButtonSettings", "wait 2", "tap ButtonLanguage", "look", "quit");
+        Assert.Contains("text=\"<NORMAL>Ustawienia\"", first);
+        var second = GameRun.Play(data, "wait 10", "look", "quit");
+        Assert.Contains("text=\"<NORMAL>Język: polski\"", second);
+    }
+
+    [Fact]
+    public void OnlyTheWholeReleaseCodeShowsTheDebugObjectsAndTheyStayOn()
+    {
+        var data = GameRun.NewDataDir();
+        var first = GameRun.Play(data, "wait 10", "tap ButtonSettings", "wait 2",
+            "tap Dial6", "tap Dial6", "tap Dial2", "tap Dial5", "tap Dial4", "tap Dial9", "look",
+            "tap Dial6", "tap Dial6", "tap Dial2", "tap Dial5", "tap Dial4", "tap Dial7", "look", "quit");
+        Assert.Equal(1, CountOf(first, "DevVersion"));
+        var second = GameRun.Play(data, "wait 10", "look", "quit");
+        Assert.Contains("DevVersion", second);
+    }
+
+    static int CountOf(string text, string part)
+    {
+        return (text.Length - text.Replace(part, "").Length) / part.Length;
+    }
+}
