@@ -1,5 +1,5 @@
 // The start: builds the first scene, runs frames and takes the player's input as typed commands
-// from standard input (one a line): wait N, look, tap NAME, quit.
+// from standard input (one a line): wait N, look, tap NAME, turn (the device), quit.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -48,11 +48,16 @@ public static class Program
                 var board = GameObject.Find("LevelMain").GetComponent<Board>().board;
                 EngineLoop.Drag(board[cells[0], cells[1]].gameObject, board[cells[2], cells[3]].gameObject);
                 break;
+            case "drag":
+                var ends = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(FindActive).ToArray();
+                if (ends.Length != 2 || ends.Contains(null)) Console.WriteLine("drag needs two active object names");
+                else EngineLoop.Drag(ends[0], ends[1]);
+                break;
             case "quit":
                 EngineLoop.Quit();
                 return false;
             default:
-                Console.WriteLine("commands: wait N, look, tap NAME, quit");
+                Console.WriteLine("commands: wait N, look, tap NAME, drag A B, turn, quit");
                 break;
         }
         return true;

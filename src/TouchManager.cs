@@ -38,6 +38,143 @@ public class TouchManager : MonoBehaviour
         instance = this;
         DontDestroyOnLoad(gameObject);
         EventManager.onClick += OnLevelClick;
+        EventManager.onClick += OnSettingsClick;
+        EventManager.onClick += OnFacebookClick;
+        EventManager.onClick += OnNavigationClick;
+    }
+
+    // The way to a level and back: the main menu's play, the back buttons (parameter: the scene), the chosen world, the start window's play and close, the unlock window.
+    private void OnNavigationClick(string elementName, GameObject sender, string parameter)
+    {
+        switch (elementName)
+        {
+            case "ButtonPlay":
+                PlayerPrefs.SetInt("FromMenu", 1);
+                LoadScene("WorldChooser");
+                break;
+            case "ButtonBack":
+                LoadScene(parameter);
+                break;
+            case "ChangeWorld":
+                WorldMapScene.LastWorldId = MapScroller.worldId;
+                ProgressManager.Instance.CurrentWorldId = MapScroller.worldId;
+                LoadScene(parameter);
+                break;
+            case "ButtonPlayLevel":
+                StartCoroutine(ElementManager.Instance.Get<WorldMapScene>(ElementManager.WorldMapSceneComponentId).StartLevelCoroutine());
+                break;
+            case "ButtonUnlockWorld":
+                ElementManager.Instance.Get<WindowUnlockWorld>("WindowUnlockWorld").Unlock();
+                break;
+            case "ButtonClose":
+                currentWindow = string.Empty;
+                EventManager.Instance.OnHideGUIWindow("WindowMain", string.Empty);
+                EventManager.Instance.OnHideGUIWindowElement("ALL");
+                ShowHideableGUI();
+                break;
+        }
+    }
+
+    void LoadScene(string sceneName)
+    {
+        AppManager.nextSceneName = sceneName;
+        StartCoroutine(LoadNextScene());
+    }
+
+    // Facebook and mailbox clicks: log-in/out, invite, ask for a life, send moves, the inbox and its messages ("DATA;fid&id"), the account-switch window.
+    private void OnFacebookClick(string elementName, GameObject sender, string parameter)
+    {
+        FacebookManager facebook = FacebookManager.Instance;
+        switch (elementName)
+        {
+            case "ButtonFacebook":
+                if (FacebookManager.hasFacebookConnected)
+                    facebook.LogOut();
+                else
+                    facebook.LogIn();
+                break;
+            case "ButtonInvite":
+                facebook.Invite();
+                break;
+            case "ButtonAskLife":
+                facebook.AskForLife();
+                break;
+            case "ButtonSendMoves":
+                facebook.SendMoves();
+                break;
+            case "ButtonInbox":
+                HideHideableGUI();
+                EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowInbox");
+                EventManager.Instance.OnCheckMailbox(true);
+                break;
+            case "ButtonInboxClose":
+                currentWindow = string.Empty;
+                EventManager.Instance.OnCheckMailbox(false);
+                EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowInbox");
+                ShowHideableGUI();
+                break;
+            case "ButtonAcceptAll":
+                facebook.AcceptAllRequests();
+                break;
+            case "ButtonMessageAccept":
+                string[] message = parameter.Split(';', '&');
+                if (message[0] == "ASK_LIFE")
+                    facebook.SendLife(message[1], message[2]);
+                else if (message[0] == "SEND_LIFE")
+                    facebook.AcceptLife(message[2]);
+                else
+                    facebook.AcceptMoves(message[2]);
+                break;
+            case "ButtonFacebookSwitch":
+            case "ButtonFacebookStay":
+                EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowFacebookExists");
+                currentWindow = string.Empty;
+                if (elementName == "ButtonFacebookSwitch")
+                    facebook.LogInAnother();
+                else
+                    ShowHideableGUI();
+                break;
+        }
+    }
+
+    // The settings window: music and sound switches, the language, the support mail and the dial pad of the debug tools.
+    private void OnSettingsClick(string elementName, GameObject sender, string parameter)
+    {
+        WindowSettings settings = ElementManager.Instance.Get<WindowSettings>("WindowSettings");
+        switch (elementName)
+        {
+            case "ButtonSettings":
+                EventManager.Instance.OnShowGUIWindow("WindowSmall", "WindowSettings");
+                break;
+            case "ButtonSettingsClose":
+                currentWindow = string.Empty;
+                EventManager.Instance.OnHideGUIWindow("WindowSmall", "WindowSettings");
+                break;
+            case "ButtonMusic":
+                if (MusicManager.Instance.MusicEnabled)
+                    MusicManager.Instance.DisableMusic();
+                else
+                    MusicManager.Instance.EnableMusic();
+                settings.Refresh();
+                break;
+            case "ButtonSound":
+                if (SoundManager.Instance.SoundEnabled)
+                    SoundManager.Instance.DisableSound();
+                else
+                    SoundManager.Instance.EnableSound();
+                settings.Refresh();
+                break;
+            case "ButtonLanguage":
+                settings.NextLanguage();
+                break;
+            case "ButtonSupport":
+                DebugManager.Instance.SendMessageToSupport();
+                break;
+            case "Dial0": case "Dial1": case "Dial2": case "Dial3": case "Dial4":
+            case "Dial5": case "Dial6": case "Dial7": case "Dial8": case "Dial9":
+                DebugManager.Instance.Dial(parameter);
+                break;
+        }
     }
 
     // The level's own clicks: its end (back to the world map, or a replay), the reshuffle window and the treasure-hunt info.

@@ -1,11 +1,16 @@
 // One goal shown in the level start window, bound to a LevelDataGoalXML.
+using CatlikeCoding.TextBox;
+
 namespace BindingsExample
 {
     public class WindowStartLevel_GoalElement : BinderComponent
     {
+        public TextBox textBoxGoal;
+
         public override void RefreshBindings()
         {
-            throw new System.NotImplementedException("[3 navigation]");
+            LevelDataGoalXML goal = (LevelDataGoalXML)BindingSource;
+            FontManager.Instance.SetTextBoxWithText(textBoxGoal, goal.Type + " x" + goal.Limit);
         }
     }
 }

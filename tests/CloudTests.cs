@@ -1,0 +1,93 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Two players share one backend and one Facebook folder; the connectivity probe is answered by the replacement server.
+public class CloudTests : IDisposable
+{
+    readonly Microsoft.AspNetCore.Builder.WebApplication server;
+
+    public CloudTests()
+    {
+        var www = Directory.CreateTempSubdirectory("www-").FullName;
+        File.WriteAllText(Path.Combine(www, "index"), "ok");
+        server = Server.Start(www);
+        Environment.SetEnvironmentVariable("GAME_BACKEND_DIR", GameRun.NewDataDir());
+        Environment.SetEnvironmentVariable("GAME_FACEBOOK_DIR", GameRun.NewDataDir());
+    }
+
+    public void Dispose()
+    {
+        server.StopAsync().Wait();
+    }
+
+    string Play(string user, string data, params string[] commands)
+    {
+        Environment.SetEnvironmentVariable("FB_USER_ID", user);
+        Environment.SetEnvironmentVariable("FB_USER_NAME", user == "1" ? "Anna Smith" : "Bob");
+        return GameRun.PlayOn(Server.Address(server), data, new[] { "wait 10" }.Concat(commands).Concat(new[] { "wait 10", "look", "quit" }).ToArray());
+    }
+
+    [Fact]
+    public void LogInUploadsTheProgressAndAFreshFolderRestoresIt()
+    {
+        var first = GameRun.NewDataDir();
+        Play("1", first);
+        var progress = GameRun.Saved<LocalProgressXML>(first, "LocalProgress");
+        progress.Levels[0].State = 2;
+        progress.Levels[0].Points = 500;
+        Serializer.Crypto2SerializeXML("LocalProgress", progress);
+        PlayerPrefs.Save();
+        Play("1", first, "tap ButtonFacebook");
+        Assert.Equal(1100, GameRun.Saved<PlayerDataXml>(first, "PlayerData").Gold);
+
+        var fresh = GameRun.NewDataDir();
+        var output = Play("1", fresh, "tap ButtonFacebook", "wait 5", "tap ButtonFacebookSwitch");
+        Assert.Contains("GET_SAVE", output);
+        Assert.Equal(1100, GameRun.Saved<PlayerDataXml>(fresh, "PlayerData").Gold);
+        Assert.Equal(500, GameRun.Saved<LocalProgressXML>(fresh, "LocalProgress").Levels[0].Points);
+    }
+
+    [Fact]
+    public void AnAskedLifeIsSentBackThroughTheInboxAndAccepted()
+    {
+        string anna = GameRun.NewDataDir(), bob = GameRun.NewDataDir();
+        Play("1", anna, "tap ButtonFacebook");
+        Play("2", bob, "tap ButtonFacebook", "wait 5", "tap ButtonAskLife");
+        Assert.Contains("Bob (", Play("1", anna, "tap ButtonInbox", "wait 3", "look", "tap ButtonMessageAccept"));
+        Play("2", bob, "tap ButtonInbox", "wait 3", "tap ButtonMessageAccept");
+        Assert.Equal(6, GameRun.Saved<PlayerDataXml>(bob, "PlayerData").Lifes);
+    }
+
+    [Fact]
+    public void MovesAreSentOnceADayAndAcceptedFromTheInbox()
+    {
+        string anna = GameRun.NewDataDir(), bob = GameRun.NewDataDir();
+        Play("2", bob, "tap ButtonFacebook");
+        var output = Play("1", anna, "tap ButtonFacebook", "wait 5", "tap ButtonPlay", "wait 5", "tap Egypt", "wait 5",
+            "tap ButtonSendMoves", "wait 3", "tap ButtonSendMoves");
+        File.WriteAllText("/tmp/cloud-dbg.txt", output);
+        Assert.Contains("Allready sent today", output);
+        Play("2", bob, "tap ButtonInbox", "wait 3", "tap ButtonAcceptAll");
+        Assert.Equal(3, GameRun.Saved<PlayerDataXml>(bob, "PlayerData").ExtraMoves);
+    }
+
+    [Fact]
+    public void AnUnverifiablePurchaseIsRefusedAndBlocksTheUpload()
+    {
+        var data = GameRun.NewDataDir();
+        Play("1", data);
+        var transactions = GameRun.Saved<TransactionsXML>(data, "Transactions");
+        transactions.Transactions.Add(new TransactionXML("coinspack_1000", "1000", "2026-01-01 10:00:00", "GPA.1", "google", "signature", null, null, null, null, 0));
+        Serializer.Crypto2SerializeXML("Transactions", transactions);
+        PlayerPrefs.Save();
+
+        var output = Play("1", data, "tap ButtonFacebook");
+        Assert.Contains("UNVERIFIED_PURCHASE", output);
+        Assert.Contains("window: WindowProfileHacking", output);
+        Assert.DoesNotContain("SAVE_PROGRESS", output);
+        Assert.Equal(0, GameRun.Saved<TransactionsXML>(data, "Transactions").Transactions.Single(t => t.OrderID == "GPA.1").State);
+    }
+}

@@ -1,0 +1,155 @@
+// Level play in the level scene (island_1), in this process: one boot, then each test opens a level as the
+// world map does and plays it with the start's commands (swap, tap, wait). Boards for the rules are laid out
+// as rows from top to bottom: D dune, R ruins, G grass, M gem, T tree.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[CollectionDefinition("Game in this process", DisableParallelization = true)]
+public class GameInThisProcess { }
+
+public class Booted
+{
+    public Booted()
+    {
+        var w = new System.IO.StreamWriter("/tmp/play-con.txt") { AutoFlush = true }; Console.SetOut(w); Console.SetError(w);
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
+        EngineLoop.Reset();
+        Scenes.Register();
+        EngineLoop.Boot(Scenes.BootScene);
+        EngineLoop.Run(10);
+    }
+}
+
+[Collection("Game in this process")]
+public class LevelPlayTests : IClassFixture<Booted>
+{
+    // Base rows have no match and no move: (x + 2y) % 4 over R G M T.
+    const string Base = "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T";
+
+    static Level Open(int id)
+    {
+        UnityEngine.Random.seed = 1;
+        var progress = ProgressManager.Instance;
+        progress.CurrentLevel = progress.GetLevelProgress(id - 1);
+        progress.CopyOfCurrentLevel = progress.CurrentLevel.ForceClone();
+        Application.LoadLevel("island_1");
+        EngineLoop.Run(1);
+        return UnityEngine.Object.FindObjectOfType<Level>();
+    }
+
+    // Level 1 with goals out of reach, so the board stays as the rules leave it.
+    static Board Lay(string rows)
+    {
+        var level = Open(1);
+        level.GoalsWin[0] = 1000;
+        var board = level.levelBoard;
+        var names = rows.Split('|').Select(r => r.Split(' ')).ToArray();
+        for (int x = 0; x < 8; x++)
+            for (int y = 0; y < 8; y++)
+            {
+                UnityEngine.Object.Destroy(board.board[x, y].gameObject);
+                var prefab = Resources.Load<GameObject>("Prefabs/Items/" + Piece(names[7 - y][x]));
+                var go = (GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+                go.transform.parent = board.transform;
+                go.transform.localPosition = new Vector3(x, y, -1);
+                board.board[x, y] = go.GetComponent<ItemBase>();
+            }
+        EngineLoop.Run(0.1f);
+        return board;
+    }
+
+    static string Piece(string letter)
+    {
+        return new[] { "1_dune", "2_ruins", "3_grass", "4_gem", "5_tree" }["DRGMT".IndexOf(letter)];
+    }
+
+    static void Play(params string[] commands)
+    {
+        foreach (var command in commands) { Program.Command(command); Dbg(command); }
+    }
+    static void Dbg(string c) { var l = UnityEngine.Object.FindObjectOfType<Level>(); System.IO.File.AppendAllText("/tmp/play-dbg.txt", c + " scene=" + Application.loadedLevelName + (l == null ? "" : " state=" + l.currentState + " block=" + l.blockInput + " made=" + l.MadeMove + " moves=" + l.CurrentMoves + " tweens=" + Holoville.HOTween.HOTween.GetAllTweens().Count + " hide=" + GUIShadowWindow.IsHide + " tool=" + l.usingTool + " t=" + Time.time + " frame=" + Time.frameCount + " runner=" + (GameObject.Find("HOTween") != null) + " " + string.Join(";", Holoville.HOTween.HOTween.GetAllTweens().Select(tw => string.Join(",", tw.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Select(f => f.Name + ":" + f.GetValue(tw))))) + " steps=" + Holoville.HOTween.HOTween.steps + "/" + Holoville.HOTween.HOTween.lastCount + " ERR=" + Holoville.HOTween.HOTween.lastError + " runnerOK=" + string.Join(",", GameObject.Find("HOTween").GetComponents<Component>().Select(c => c.GetType().Name + "/" + ((c as Behaviour) != null ? ((Behaviour)c).enabled.ToString() : "")) )) + "\n"); }
+
+    [Fact]
+    public void MatchingTheGoalWithMovesLeftRunsTheTreasureHuntThenSavesTheStarsAndOpensLevelTwo()
+    {
+        var level = Open(1);
+        int lives = ProgressManager.Instance.PlayerDataXml.Lifes;
+        Play("swap 2 0 3 0", "wait 3");
+        Assert.Equal(19, level.CurrentMoves);
+        Assert.True(level.gameplay.GoalsAmount[0] >= 3);
+        Assert.True(level.IsEpicMode);
+        Assert.EndsWith("_crystal(Clone)", level.levelBoard.board[0, 7].name);
+        Play("tap " + level.levelBoard.board[4, 4].name, "wait 20");
+
+        Assert.Equal("WorldMapScene", Application.loadedLevelName);
+        Assert.Equal(lives - 1, ProgressManager.Instance.PlayerDataXml.Lifes);
+        var saved = Serializer.Crypto2DeserializeXML<SerializableDictionary<string, LocalProgressXML>>("Saves")["Egypt"];
+        Assert.Equal(2, saved.Levels[0].State);
+        Assert.True(saved.Levels[0].Stars >= 1);
+        Assert.Equal(1, saved.Levels[1].State);
+    }
+
+    [Fact]
+    public void RunningOutOfMovesLosesTheLevelAndLeadsBackToTheMap()
+    {
+        Open(2);
+        Play("swap 2 0 3 0", "wait 5");
+        Assert.Equal("WorldMapScene", Application.loadedLevelName);
+        var played = ProgressManager.Instance.GetLevelProgress(1);
+        Assert.Equal(1, played.LostCount);
+        Assert.NotEqual(2, played.State);
+    }
+
+    [Fact]
+    public void ThreeInAColumnGoFallenPiecesCascadeAndNewOnesFillTheBoard()
+    {
+        var board = Lay("M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|G T R G M T R G|R D M T R G M T|D T R G M T R G|D G G T R G M T");
+        var fallen = board.board[0, 3];
+        var level = board.GetComponent<Level>();
+        Play("swap 0 2 1 2", "wait 3");
+        Assert.Equal(19, level.CurrentMoves);
+        Assert.Equal(3, level.gameplay.GoalsAmount[0]);
+        Assert.True(fallen == null);
+        Assert.True(level.gameplay.CurrentScore >= 60);
+        Assert.All(board.board.Cast<ItemBase>(), item => Assert.True(item != null));
+    }
+
+    [Fact]
+    public void ASwapThatMatchesNothingSwapsBackAndKeepsTheMove()
+    {
+        var board = Lay(Base);
+        var piece = board.board[5, 5];
+        Play("swap 5 5 6 5", "wait 2");
+        Assert.Same(piece, board.board[5, 5]);
+        Assert.Equal(new Vector3(5, 5, -1), piece.transform.localPosition);
+        Assert.Equal(20, board.GetComponent<Level>().CurrentMoves);
+    }
+
+    [Theory]
+    [InlineData("M T D G M T R G|R G M T R G M T|D D T D R G M T", 2, 1, 2, 0, ItemBase.SpecialType.Horizontal)]
+    [InlineData("M T D G M T R G|R G M T R G M T|D D T D D G M T", 2, 1, 2, 0, ItemBase.SpecialType.Giant)]
+    [InlineData("R G D T R G M T|M T D G M T R G|R D M D D G M T|M T R G M T R G|R G M T R G M T", 1, 2, 2, 2, ItemBase.SpecialType.Cross)]
+    [InlineData("R G D T R G M T|M T D G M T R G|R D M D R G M T|M T D G M T R G|R G M T R G M T", 2, 1, 2, 2, ItemBase.SpecialType.Cross)]
+    public void FourInALineMakeALinePieceFiveAGiantAndAnLOrTACross(string bottomRows, int x1, int y1, int x2, int y2, ItemBase.SpecialType made)
+    {
+        var rows = Base.Split('|');
+        var bottom = bottomRows.Split('|');
+        var board = Lay(string.Join("|", rows.Take(8 - bottom.Length).Concat(bottom)));
+        var moved = board.board[x1, y1];
+        Play($"swap {x1} {y1} {x2} {y2}", "wait 3");
+        Assert.Same(moved, board.board[x2, y2]);
+        Assert.Equal(made, moved.specialType);
+    }
+
+    [Fact]
+    public void ABoardWithNoMoveLeftIsReshuffled()
+    {
+        var board = Lay(Base);
+        var gameplay = board.GetComponent<Gameplay>();
+        Play("wait 10");
+        Assert.NotEmpty(gameplay.NextMove(board.board));
+        Assert.Empty(gameplay.CheckMatches(board.board, true));
+    }
+}

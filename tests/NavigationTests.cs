@@ -1,0 +1,52 @@
+// The way from the main menu to a level by taps, and the world locks of the world chooser.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Saves = SerializableDictionary<string, LocalProgressXML>;
+
+public class NavigationTests
+{
+    [Fact]
+    public void TapsLeadFromTheMainMenuToLevelOneOfTheFirstWorld()
+    {
+        var data = GameRun.NewDataDir();
+        var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3",
+            "tap Level2", "wait 2", "look", "tap Level1", "wait 2", "look", "tap ButtonPlayLevel", "wait 3", "look", "quit");
+        var looks = output.Split("scene: ").Skip(1).ToArray();
+        Assert.StartsWith("WorldMapScene\nwindow: \n", looks[0]);
+        Assert.StartsWith("WorldMapScene\nwindow: WindowStartLevel", looks[1]);
+        Assert.Contains("LevelName (0, 3) text=\"<NORMAL>Level 1\"", looks[1]);
+        Assert.StartsWith("island_1", looks[2]);
+        Assert.Contains("moves: 20", looks[2]);
+    }
+
+    [Fact]
+    public void ALockedWorldShowsItsStarsAndPriceAndStaysLocked()
+    {
+        var data = GameRun.NewDataDir();
+        var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "drag Egypt ButtonBack", "wait 3",
+            "tap Xmas", "wait 2", "look", "tap ButtonUnlockWorld", "tap ButtonClose", "wait 2", "tap Xmas", "wait 3", "look", "quit");
+        var looks = output.Split("scene: ").Skip(1).ToArray();
+        Assert.StartsWith("WorldChooser\nwindow: WindowUnlockWorld", looks[0]);
+        Assert.Contains("Stars (0, 1) text=\"<NORMAL>0/100\"", looks[0]);
+        Assert.Contains("Price (0, 0) text=\"<NORMAL>0.99$\"", looks[0]);
+        Assert.StartsWith("WorldChooser\nwindow: WindowUnlockWorld", looks[1]);
+        Assert.False(GameRun.Saved<Saves>(data, "Saves")["Xmas"].Unlocked);
+    }
+
+    [Fact]
+    public void AWorldWhoseStarsAreReachedUnlocksAndOpens()
+    {
+        var data = GameRun.NewDataDir();
+        GameRun.Play(data, "wait 10", "quit");
+        var saves = GameRun.Saved<Saves>(data, "Saves");
+        foreach (var level in saves["Egypt"].Levels.Take(7)) { level.State = 2; level.Stars = 3; }
+        Serializer.Crypto2SerializeXML("Saves", saves);
+        PlayerPrefs.Save();
+
+        var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Jungle", "wait 3", "look", "quit");
+        Assert.Contains("scene: WorldMapScene", output);
+        Assert.True(GameRun.Saved<Saves>(data, "Saves")["Jungle"].Unlocked);
+        Assert.False(GameRun.Saved<Saves>(data, "Saves")["Tibet"].Unlocked);
+    }
+}
