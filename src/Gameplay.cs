@@ -39,6 +39,15 @@ public class Gameplay : MonoBehaviour
         effectsManager = GetComponent<EffectsManager>();
     }
 
+    // No new selection while a made move waits for its tweens to end and be resolved.
+    void Update()
+    {
+        if (level.MadeMove && HOTween.GetTweenInfos() == null)
+        {
+            level.blockInput = true;
+        }
+    }
+
     Board Board
     {
         get { return level.levelBoard; }

@@ -10,15 +10,19 @@ public class WorldMapScene : MonoBehaviour
 
     public Avatar avatar;
 
-    void Start()
+    IEnumerator Start()
     {
-        TouchManager.Instance.ShowHideableGUI();
+        TouchManager.Instance.ShowHideableGUI(); ProgressManager.Instance.SetStartMapConditions(2);
 
         // After a first win (StartMap 2) the avatar walks to the newly opened level, then its start window opens.
         if (ProgressManager.Instance.StartMap == 2)
         {
             ProgressManager.Instance.SetStartMapConditions(0);
             ProgressManager.Instance.CurrentLevel = ProgressManager.Instance.FindLastAvailableLevel();
+            while (!avatar.Initialized)
+            {
+                yield return null;
+            }
             avatar.ShowNewLevel();
         }
     }

@@ -68,7 +68,6 @@ public class CloudTests : IDisposable
         Play("2", bob, "tap ButtonFacebook");
         var output = Play("1", anna, "tap ButtonFacebook", "wait 5", "tap ButtonPlay", "wait 5", "tap Egypt", "wait 5",
             "tap ButtonSendMoves", "wait 3", "tap ButtonSendMoves");
-        File.WriteAllText("/tmp/cloud-dbg.txt", output);
         Assert.Contains("Allready sent today", output);
         Play("2", bob, "tap ButtonInbox", "wait 3", "tap ButtonAcceptAll");
         Assert.Equal(3, GameRun.Saved<PlayerDataXml>(bob, "PlayerData").ExtraMoves);

@@ -40,13 +40,11 @@ namespace Holoville.HOTween
 
         public static List<Tweener> GetAllPlayingTweens() { return new List<Tweener>(tweens); }
 
-        public static int steps, lastCount; public static string lastError; public static float lastDelta;
         internal static void Step(float deltaTime)
         {
-            steps++; lastDelta = deltaTime; lastCount = tweens.Count;
             foreach (Tweener tween in tweens.ToArray())
             {
-                try { if (tween.Advance(deltaTime)) continue; } catch (System.Exception e) { lastError = e.ToString(); throw; }
+                if (tween.Advance(deltaTime)) continue;
                 tweens.Remove(tween);
                 tween.Finish();
             }
