@@ -12,7 +12,7 @@ public class WorldMapScene : MonoBehaviour
 
     IEnumerator Start()
     {
-        TouchManager.Instance.ShowHideableGUI(); ProgressManager.Instance.SetStartMapConditions(2);
+        TouchManager.Instance.ShowHideableGUI();
 
         // After a first win (StartMap 2) the avatar walks to the newly opened level, then its start window opens.
         if (ProgressManager.Instance.StartMap == 2)

@@ -13,13 +13,11 @@ public class Booted
 {
     public Booted()
     {
-        var w = new System.IO.StreamWriter("/tmp/play-con.txt") { AutoFlush = true }; Console.SetOut(w); Console.SetError(w);
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
         EngineLoop.Reset();
         Scenes.Register();
         EngineLoop.Boot(Scenes.BootScene);
         EngineLoop.Run(10);
-        Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log) System.IO.File.AppendAllText("/tmp/play-dbg.txt", "LOG " + c + "\n" + st + "\n"); };
     }
 }
 
@@ -33,6 +31,7 @@ public class LevelPlayTests : IClassFixture<Booted>
     {
         UnityEngine.Random.seed = 1;
         var progress = ProgressManager.Instance;
+        progress.PlayerStartPlaying = false;
         progress.CurrentLevel = progress.GetLevelProgress(id - 1);
         progress.CopyOfCurrentLevel = progress.CurrentLevel.ForceClone();
         Application.LoadLevel("island_1");
@@ -68,16 +67,14 @@ public class LevelPlayTests : IClassFixture<Booted>
 
     static void Play(params string[] commands)
     {
-        foreach (var command in commands) { Program.Command(command); Dbg(command); }
+        foreach (var command in commands) Program.Command(command);
     }
-    static string Co(object c) { var f = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance; var st = (System.Collections.IEnumerable)c.GetType().GetField("stack", f).GetValue(c); var w = c.GetType().GetField("wait", f).GetValue(c); return "[" + string.Join(">", st.Cast<object>().Select(o => o.GetType().Name)) + " wait=" + (w == null ? "-" : w.GetType().Name + (w.GetType().Name == "Coroutine" ? Co(w) : "")) + " resumeAt=" + c.GetType().GetField("resumeAt", f).GetValue(c) + "]"; }
-    static void Dbg(string c) { var l = UnityEngine.Object.FindObjectOfType<Level>(); System.IO.File.AppendAllText("/tmp/play-dbg.txt", c + " scene=" + Application.loadedLevelName + (l == null ? "" : " state=" + l.currentState + " block=" + l.blockInput + " made=" + l.MadeMove + " moves=" + l.CurrentMoves + " tweens=" + Holoville.HOTween.HOTween.GetAllTweens().Count + " hide=" + GUIShadowWindow.IsHide + " tool=" + l.usingTool + " t=" + Time.time + " frame=" + Time.frameCount + " runner=" + (GameObject.Find("HOTween") != null) + " " + string.Join(";", Holoville.HOTween.HOTween.GetAllTweens().Select(tw => string.Join(",", tw.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Select(f => f.Name + ":" + f.GetValue(tw))))) + " steps=" + Holoville.HOTween.HOTween.steps + "/" + Holoville.HOTween.HOTween.lastCount + " co=" + string.Join(",", ((System.Collections.IEnumerable)typeof(MonoBehaviour).GetField("coroutines", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(l)).Cast<object>().Select(c => Co(c))) + " sel=" + l.gameplay.Selected + " dst=" + l.gameplay.Destination + " ERR=" + Holoville.HOTween.HOTween.lastError + " runnerOK=" + string.Join(",", GameObject.Find("HOTween").GetComponents<Component>().Select(c => c.GetType().Name + "/" + ((c as Behaviour) != null ? ((Behaviour)c).enabled.ToString() : "")) )) + "\n"); }
 
     [Fact]
     public void MatchingTheGoalWithMovesLeftRunsTheTreasureHuntThenSavesTheStarsAndOpensLevelTwo()
     {
+        ProgressManager.Instance.PlayerDataXml.Lifes = 5;
         var level = Open(1);
-        int lives = ProgressManager.Instance.PlayerDataXml.Lifes;
         Play("swap 2 0 3 0", "wait 3");
         Assert.Equal(19, level.CurrentMoves);
         Assert.True(level.gameplay.GoalsAmount[0] >= 3);
@@ -86,7 +83,7 @@ public class LevelPlayTests : IClassFixture<Booted>
         Play("tap " + level.levelBoard.board[4, 4].name, "wait 20");
 
         Assert.Equal("WorldMapScene", Application.loadedLevelName);
-        Assert.Equal(lives - 1, ProgressManager.Instance.PlayerDataXml.Lifes);
+        Assert.Equal(4, ProgressManager.Instance.PlayerDataXml.Lifes);
         var saved = Serializer.Crypto2DeserializeXML<SerializableDictionary<string, LocalProgressXML>>("Saves")["Egypt"];
         Assert.Equal(2, saved.Levels[0].State);
         Assert.True(saved.Levels[0].Stars >= 1);
@@ -130,8 +127,8 @@ public class LevelPlayTests : IClassFixture<Booted>
     }
 
     [Theory]
-    [InlineData("M T D G M T R G|R G M T R G M T|D D T D R G M T", 2, 1, 2, 0, ItemBase.SpecialType.Horizontal)]
-    [InlineData("M T D G M T R G|R G M T R G M T|D D T D D G M T", 2, 1, 2, 0, ItemBase.SpecialType.Giant)]
+    [InlineData("M T D G M T R G|D D T D R G M T", 2, 1, 2, 0, ItemBase.SpecialType.Horizontal)]
+    [InlineData("M T D G M T R G|D D T D D G M T", 2, 1, 2, 0, ItemBase.SpecialType.Giant)]
     [InlineData("R G D T R G M T|M T D G M T R G|R D M D D G M T|M T R G M T R G|R G M T R G M T", 1, 2, 2, 2, ItemBase.SpecialType.Cross)]
     [InlineData("R G D T R G M T|M T D G M T R G|R D M D R G M T|M T D G M T R G|R G M T R G M T", 2, 1, 2, 2, ItemBase.SpecialType.Cross)]
     public void FourInALineMakeALinePieceFiveAGiantAndAnLOrTACross(string bottomRows, int x1, int y1, int x2, int y2, ItemBase.SpecialType made)

@@ -68,7 +68,7 @@ namespace UnityEngine
         internal static Type FindType(string name)
         {
             if (types.TryGetValue(name, out Type found)) return found;
-            //TMP
+            if (types.Count == 0) LoadReferences(Assembly.GetEntryAssembly(), new HashSet<string>());
             foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
             {
                 Type[] all;
