@@ -39,6 +39,7 @@ public class WorldMapScene : MonoBehaviour
     public IEnumerator StartLevelCoroutine()
     {
         ProgressManager.Instance.CopyOfCurrentLevel = ProgressManager.Instance.CurrentLevel.ForceClone();
+        ProgressManager.Instance.PlayerStartPlaying = false;
         AppManager.nextSceneName = "island_1";
         yield return TouchManager.Instance.LoadNextScene();
     }
