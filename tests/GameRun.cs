@@ -4,6 +4,10 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using UnityEngine;
+using Xunit;
+
+// The game shares the process's statics (the engine, PlayerPrefs), so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public static class GameRun
 {
