@@ -57,6 +57,18 @@ public static class MenuScenes
             g.AddComponent<ManagedElement>().key = ElementManager.WorldMapSceneComponentId;
             var scene = g.AddComponent<WorldMapScene>();
             scene.MapLevelControls = Enumerable.Range(1, count).Select(id => Level(g, id)).ToArray();
+            // A map easter egg: a cloud that flies off when tapped (InstAction reads its parent's parent).
+            Scenes.Build("Cloud1", c =>
+            {
+                c.transform.position = new Vector3(0, -1, -1);
+                c.AddComponent<BoxCollider2D>();
+                c.AddComponent<SpriteRenderer>().enabled = false;
+                var egg = c.AddComponent<InstAction>();
+                egg.eventName = "Chmura_move";
+                egg.soundName = string.Empty;
+                egg.elemId = 1;
+                egg.NeedLevelReached = 1;
+            }, Child(g, "Clouds").transform);
             scene.avatar = Scenes.Build("Avatar", a =>
             {
                 a.transform.position = new Vector3(0, 0, -1);
@@ -72,7 +84,18 @@ public static class MenuScenes
             var movable = g.AddComponent<MovableCamera>();
             movable.minY = 0;
             movable.maxY = (count - 1) * 1.2f - 8;
+            g.AddComponent<CameraScaling>();
         });
+        // The story's dialog window (tapped to go on) and the shadow that ScenarioScript finds by tag.
+        Scenes.Build("DialogWindow", g =>
+        {
+            g.transform.position = new Vector3(0, 3, -2);
+            g.AddComponent<BoxCollider2D>().size = new Vector2(5, 2);
+            var window = g.AddComponent<DialogWindow>();
+            window.text = Text(g, "Text", string.Empty);
+            window.avatarPlace = Child(g, "AvatarPlace").transform;
+        });
+        Scenes.Build("Shadow", g => { g.tag = "Shadow"; g.AddComponent<SpriteRenderer>(); });
     }
 
     // Level buttons zigzag up the map from the bottom of the screen.
@@ -87,7 +110,26 @@ public static class MenuScenes
             level.levelId = id;
             level.locked = Child(g, "Locked");
             level.stars = new[] { Child(g, "Star1"), Child(g, "Star2"), Child(g, "Star3") };
+            if (id == 2) Story(g);
         }, parent.transform).GetComponent<LevelControl>();
+    }
+
+    // Level 2's story, played from its start window: two lines of dialog, then the level starts.
+    static void Story(GameObject level)
+    {
+        Scenes.Build("Story", g =>
+        {
+            var scenario = g.AddComponent<ScenarioScript>();
+            scenario.avatarPrimaryPath = "Avatar0";
+            scenario.avatarSecondaryPath = "Avatar1";
+            for (int i = 1; i <= 2; i++)
+            {
+                var line = Child(g, "Line" + i).AddComponent<DialogItem>();
+                line.textKey = "Story.Egypt" + i;
+                line.secondarySpeaks = i == 2;
+                scenario.dialogs.Add(line);
+            }
+        }, level.transform).SetActive(false);
     }
 
     static GameObject Button(string name, Vector3 position, Transform parent)

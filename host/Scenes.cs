@@ -59,6 +59,7 @@ public static class Scenes
             loader.progressBar = bar.transform;
             g.AddComponent<DontDestroyObject>();
         });
+        Build("DebugConsole", g => { g.AddComponent<DebugConsole>(); g.AddComponent<DontDestroyObject>(); });
         Build("GUI", g =>
         {
             g.AddComponent<ManagedElement>().key = "GUI";

@@ -61,7 +61,17 @@ public class TouchManager : MonoBehaviour
                 LoadScene(parameter);
                 break;
             case "ButtonPlayLevel":
-                StartCoroutine(ElementManager.Instance.Get<WorldMapScene>(ElementManager.WorldMapSceneComponentId).StartLevelCoroutine());
+                // A level with a story on the map plays it first; the story then starts the level.
+                ScenarioScript story = ProgressManager.Instance.CurrentLevelControl.GetComponentInChildren<ScenarioScript>(true);
+                if (story != null)
+                {
+                    story.ResetScenario();
+                    story.gameObject.SetActive(true);
+                }
+                else
+                {
+                    StartCoroutine(ElementManager.Instance.Get<WorldMapScene>(ElementManager.WorldMapSceneComponentId).StartLevelCoroutine());
+                }
                 break;
             case "ButtonUnlockWorld":
                 ElementManager.Instance.Get<WindowUnlockWorld>("WindowUnlockWorld").Unlock();

@@ -49,4 +49,23 @@ public class NavigationTests
         Assert.True(GameRun.Saved<Saves>(data, "Saves")["Jungle"].Unlocked);
         Assert.False(GameRun.Saved<Saves>(data, "Saves")["Tibet"].Unlocked);
     }
+
+    [Fact]
+    public void ALevelsStoryPlaysFromItsStartWindowThenTheLevelStarts()
+    {
+        var data = GameRun.NewDataDir();
+        GameRun.Play(data, "wait 10", "quit");
+        var saves = GameRun.Saved<Saves>(data, "Saves");
+        saves["Egypt"].Levels[0].State = 2;
+        saves["Egypt"].Levels[1].State = 1;
+        Serializer.Crypto2SerializeXML("Saves", saves);
+        PlayerPrefs.Save();
+
+        var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3", "tap Level2", "wait 2",
+            "tap ButtonPlayLevel", "wait 1", "look", "tap DialogWindow", "wait 1", "look", "tap DialogWindow", "wait 1", "tap DialogWindow", "wait 3", "look", "quit");
+        var looks = output.Split("scene: ").Skip(1).ToArray();
+        Assert.Contains("Text (0, 3) text=\"<NORMAL>The sands hide the oldest treasures. Shall we dig?\"", looks[0]);
+        Assert.Contains("Text (0, 3) text=\"<NORMAL>Match the dunes and the way will open.\"", looks[1]);
+        Assert.StartsWith("island_1", looks[2]);
+    }
 }
