@@ -346,8 +346,6 @@ public class AdsManager : MonoBehaviour
 
     public void AfterShowAction()
     {
-        AnalyticsGlobalScript.SendEvent(AnalyticsCategory.Ads, AnalyticsAction.Watched,
-            string.Format("{0}-{1}", LastShowedAd.placement, LastShowedAd.provider), 1);
         _Implementation.AfterAdShowAction(LastShowedAd);
     }
 

@@ -41,6 +41,17 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick += OnSettingsClick;
         EventManager.onClick += OnFacebookClick;
         EventManager.onClick += OnNavigationClick;
+        EventManager.onClick += OnAdsClick;
+    }
+
+    // A tap on an ad button plays the ad of its placement; during the cool-down the button takes no taps.
+    private void OnAdsClick(string elementName, GameObject sender, string parameter)
+    {
+        AdsButtonScript adsButton = sender.GetComponent<AdsButtonScript>();
+        if (adsButton != null)
+        {
+            AppManager.Instance.adsManager.PlayAds(adsButton.placement);
+        }
     }
 
     // The way to a level and back: the main menu's play, the back buttons (parameter: the scene), the chosen world, the start window's play and close, the unlock window.
