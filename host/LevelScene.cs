@@ -27,6 +27,15 @@ public static class LevelScene
             goal.goalCompletedGO = Child(g, "GoalCompleted", c => { });
             goal.currentPointsGO = Child(g, "GoalCount", c => c.AddComponent<TextBox>()).GetComponent<TextBox>();
         });
+        Scenes.Build("Balance", g =>
+        {
+            var balance = g.AddComponent<BalanceControl>();
+            balance.firstItem = Child(g, "FirstItem", c => { });
+            balance.secondItem = Child(g, "SecondItem", c => { });
+            balance.progressCircle = Child(g, "ProgressCircle", c => { });
+            balance.nel = Child(g, "Nel", c => c.AddComponent<SpriteRenderer>()).GetComponent<SpriteRenderer>();
+            g.AddComponent<Animator>();
+        });
         foreach (string key in new[] { "TimerEpicP", "TimerEpicL" })
             Scenes.Build(key, g =>
             {

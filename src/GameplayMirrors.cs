@@ -1,22 +1,39 @@
 /*
- * Mirrors mode: sets Board.mirrorsDone once the light beam reaches the mirror end.
+ * Mirrors mode: a match next to a mirror turns it a quarter; the beam from the mirror start goes on through the mirrors
+ * (ItemBase) and Board.mirrorsDone is set once it lights every mirror end.
  */
 using System.Collections;
+using System.Collections.Generic;
 
 public class GameplayMirrors : GameplayBase
 {
     public override void CheckMatchesMethod(bool idle)
     {
-        throw new System.NotImplementedException("[5 game-modes]");
+        if (idle)
+        {
+            List<ItemBase> ends = level.levelBoard.Mirrors.FindAll(mirror => mirror != null && mirror.Type == en_ItemsTypes.MirrorEnd);
+            int lit = ends.FindAll(end => end.HasLight).Count;
+            CountGoal(en_ItemsTypes.MirrorEnd, lit);
+            level.levelBoard.mirrorsDone = ends.Count > 0 && lit == ends.Count;
+        }
     }
 
     public override IEnumerator CheckMatchesCoroutine()
     {
-        throw new System.NotImplementedException("[5 game-modes]");
+        foreach (ItemBase mirror in NextToMatches(level.levelBoard.Mirrors, level.Matches))
+        {
+            if (mirror.Type == en_ItemsTypes.Mirror)
+            {
+                mirror.Angle = (mirror.Angle + 90) % 360;
+                mirror.Refresh();
+                level.levelBoard.MirrorsRotated++;
+            }
+        }
+        yield break;
     }
 
     public override bool CheckWin()
     {
-        throw new System.NotImplementedException("[5 game-modes]");
+        return level.levelBoard.mirrorsDone;
     }
 }

@@ -1,5 +1,5 @@
 /*
- * Torches mode: sets Level.torchesDone once the torches are destroyed.
+ * Torches mode: a match next to a torch lights it (as does a tool's hit); sets Level.torchesDone once every torch is lit.
  */
 using System.Collections;
 
@@ -7,16 +7,25 @@ public class GameplayTorches : GameplayBase
 {
     public override void CheckMatchesMethod(bool idle)
     {
-        throw new System.NotImplementedException("[5 game-modes]");
+        int lit = level.levelBoard.Torches.FindAll(torch => torch != null && torch.DamageCount > 0).Count;
+        CountGoal(en_ItemsTypes.Torch, lit);
+        level.torchesDone = lit == level.levelBoard.Torches.Count;
     }
 
     public override IEnumerator CheckMatchesCoroutine()
     {
-        throw new System.NotImplementedException("[5 game-modes]");
+        foreach (ItemBase torch in NextToMatches(level.levelBoard.Torches, level.Matches))
+        {
+            if (torch.DamageCount == 0)
+            {
+                torch.DamageCount = 1;
+            }
+        }
+        yield break;
     }
 
     public override bool CheckWin()
     {
-        throw new System.NotImplementedException("[5 game-modes]");
+        return level.torchesDone;
     }
 }
