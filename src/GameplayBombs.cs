@@ -15,8 +15,11 @@ public class GameplayBombs : GameplayBase
     {
         base.Init(level);
         timeLeft = ProgressManager.Instance.LevelDataXML.LevelInfo.Time;
-        // On the Gameplay component: the level stops its own coroutines when it waits for a window.
-        level.gameplay.StartCoroutine(CountDown());
+        // On the Gameplay component: the level stops its own coroutines when it waits for a window. With no Time the bombs wait.
+        if (timeLeft > 0f)
+        {
+            level.gameplay.StartCoroutine(CountDown());
+        }
     }
 
     // Counts while the level is played with no window open; shows the seconds left on each bomb.
