@@ -1,5 +1,5 @@
 /*
- * Bonus carried by a piece in Excavation mode: what the player gets (coins, lives or a tool) and how much.
+ * Bonus carried by a piece in Excavation mode: what the player gets (coins, lives or a tool) and how much; shown only when it holds one.
  */
 using UnityEngine;
 
@@ -18,6 +18,8 @@ public class ExcavationBonus : MonoBehaviour
         Coin = 9
     }
 
+    static readonly BonusType[] Tools = { BonusType.Spyglass, BonusType.Whip, BonusType.Shovel, BonusType.MagicScroll, BonusType.Dynamite, BonusType.Compass };
+
     public BonusType bonusType;
     public int amount;
 
@@ -25,10 +27,30 @@ public class ExcavationBonus : MonoBehaviour
     {
         this.bonusType = bonusType;
         this.amount = amount;
+        gameObject.SetActive(amount > 0);
+        GetComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("Sprites/ExcavationBonus/" + bonusType);
     }
 
+    // One piece in max holds a bonus: mostly coins, more the deeper its row (level), else a life or a tool.
     public void Init(int level, int max)
     {
-        throw new System.NotImplementedException("[5 game-modes]");
+        if (Random.Range(0, max) != 0)
+        {
+            SetBonus(BonusType.Coin, 0);
+            return;
+        }
+        int kind = Random.Range(0, 10);
+        if (kind < 6)
+        {
+            SetBonus(BonusType.Coin, 5 * (1 + level / 5));
+        }
+        else if (kind < 8)
+        {
+            SetBonus(BonusType.Life, 1);
+        }
+        else
+        {
+            SetBonus(Tools[Random.Range(0, Tools.Length)], 1);
+        }
     }
 }

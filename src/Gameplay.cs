@@ -400,6 +400,12 @@ public class Gameplay : MonoBehaviour
         {
             return RandomGenerate.GetRandom(Board.Crystals);
         }
+        if (Board.InstantiateCherry)
+        {
+            Board.InstantiateCherry = false;
+            Board.cherrySpawned++;
+            return LevelsManager.GetLevelItemPrefab(en_ItemsTypes.Log);
+        }
         if (allowSpawnSpecialBlock && level.useSpecialBlocks)
         {
             foreach (SpecialBlockXML block in level.BlockFreqMode.SpecialBlocks)

@@ -25,4 +25,20 @@ public class GameplayBase
     {
         return false;
     }
+
+    // A piece that a mode takes off the board counts toward the goals of its type and scores as a matched piece.
+    protected void Collect(ItemBase item)
+    {
+        Gameplay gameplay = level.gameplay;
+        for (int i = 0; i < level.Goals.Count; i++)
+        {
+            if (level.Goals[i] == (int)item.Type)
+            {
+                gameplay.GoalsAmount[i]++;
+                EventManager.Instance.OnUpdateGoal(item.Type, gameplay.GoalsAmount[i]);
+            }
+        }
+        gameplay.CurrentScore += level.ScoreInc;
+        EventManager.Instance.OnPointsUpdated(gameplay.CurrentScore);
+    }
 }

@@ -1,5 +1,5 @@
 /*
- * Lead mode: the key is led to the keyhole (Board.isNearKeyHole against countKeyHole).
+ * Lead mode: the key is led to the keyhole; Board.isNearKeyHole counts the keys next to a keyhole, won when it reaches countKeyHole.
  */
 using System.Collections;
 
@@ -7,11 +7,19 @@ public class GameplayLead : GameplayBase
 {
     public override void CheckMatchesMethod(bool idle)
     {
-        throw new System.NotImplementedException("[5 game-modes]");
+        int near = 0;
+        foreach (ItemBase item in level.levelBoard.board)
+        {
+            if (item != null && item.Type == en_ItemsTypes.Key && item.CheckNeighbours(item).Exists(n => n != null && n.Type == en_ItemsTypes.KeyHole))
+            {
+                near++;
+            }
+        }
+        level.levelBoard.isNearKeyHole = near;
     }
 
     public override bool CheckWin()
     {
-        throw new System.NotImplementedException("[5 game-modes]");
+        return level.levelBoard.isNearKeyHole >= level.levelBoard.countKeyHole;
     }
 }

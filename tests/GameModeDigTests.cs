@@ -1,0 +1,88 @@
+// Game modes of part B in the level scene (island_1), in this process: each test opens the mode's level (Egypt/10..15) as the
+// world map does, lays the board cells it needs, and plays with the start's commands. Rows run from top to bottom; "." keeps the
+// level's cell; D R G M T are the animals (dune, ruins, grass, gem, tree), K key, H keyhole, L log, J ghost, C ghost catcher,
+// _ ground, a silver.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game in this process")]
+public class GameModeDigTests : IClassFixture<Booted>
+{
+    static readonly string[] Paths =
+    {
+        "Prefabs/Items/1_dune", "Prefabs/Items/2_ruins", "Prefabs/Items/3_grass", "Prefabs/Items/4_gem", "Prefabs/Items/5_tree",
+        "Prefabs/Items/key", "Prefabs/Items/keyHole", "Prefabs/Items/log", "Prefabs/Items/Ghost", "Prefabs/Items/GhostCatcher",
+        "Prefabs/Tiles/NewYear/ground1Collection/ground_1NY1", "Prefabs/Items/ground_silver"
+    };
+
+    static Level Open(int id, string rows)
+    {
+        UnityEngine.Random.seed = 1;
+        var progress = ProgressManager.Instance;
+        progress.PlayerDataXml.Lifes = 5;
+        progress.PlayerStartPlaying = false;
+        progress.CurrentLevel = progress.GetLevelProgress(id - 1);
+        progress.CopyOfCurrentLevel = progress.CurrentLevel.ForceClone();
+        Application.LoadLevel("island_1");
+        EngineLoop.Run(1);
+        var level = Object.FindObjectOfType<Level>();
+        var board = level.levelBoard;
+        var cells = rows.Split('|').Select(r => r.Split(' ')).ToArray();
+        for (int x = 0; x < 8; x++)
+            for (int y = 0; y < 8; y++)
+            {
+                string cell = cells[7 - y][x];
+                if (cell == ".") continue;
+                board.Ground.Remove(board.board[x, y]);
+                Object.Destroy(board.board[x, y].gameObject);
+                var prefab = Resources.Load<GameObject>(Paths["DRGMTKHLJC_a".IndexOf(cell)]);
+                var go = (GameObject)Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+                go.transform.parent = board.transform;
+                go.transform.localPosition = new Vector3(x, y, -1);
+                board.board[x, y] = go.GetComponent<ItemBase>();
+            }
+        EngineLoop.Run(0.1f);
+        return level;
+    }
+
+    static void Play(params string[] commands)
+    {
+        foreach (var command in commands) Program.Command(command);
+    }
+
+    const string Ground = "|. . . . . . . .|. . . . . . . .|. . . . . . . .|. . . . . . . .|. . . . . . . .";
+
+    [Fact]
+    public void ExcavationIsWonByDiggingTheGoalsGround()
+    {
+        var level = Open(10, "M T R G M T R G|R G M T R G M T|M D D G D T R G" + Ground);
+        Play("swap 3 5 4 5", "wait 3");
+        Assert.True(level.gameplay.GoalsAmount[0] >= 3);
+        Assert.True(level.IsEpicMode);
+    }
+
+    [Fact]
+    public void ExcavationGroundRisingToTheTopEndsTheLevelAndPaysTheCollectedBonuses()
+    {
+        var level = Open(10, "M T R G M T R G|R G M T R G M T|M D D G D T R G" + Ground);
+        level.GoalsWin[0] = 1000;
+        var board = level.levelBoard;
+        board.board[1, 4].SetExcavationBonus(ExcavationBonus.BonusType.Coin, 7);
+        board.board[2, 4].SetExcavationBonus(ExcavationBonus.BonusType.Life, 1);
+        board.board[3, 4].SetExcavationBonus(ExcavationBonus.BonusType.Whip, 2);
+        var player = ProgressManager.Instance.PlayerDataXml;
+        int gold = player.Gold, whips = player.Tools[2].Count;
+        Play("swap 3 5 4 5", "wait 8");
+        var dig = level.GetGameMode<GameplayExcavation>(en_GameModes.Excavation);
+        Assert.False(level.excavationFail);
+        Assert.True(Level.CheckIsGround(board.board[0, 6].Type));
+        int lives = player.Lifes;
+        Play("wait 6");
+        Assert.True(level.excavationFail);
+        Assert.Equal(gold + dig.bonuses.Where(b => b.bonusType == ExcavationBonus.BonusType.Coin).Sum(b => b.amount), player.Gold);
+        Assert.True(player.Gold >= gold + 7);
+        Assert.Equal(lives + 1, player.Lifes);
+        Assert.Equal(whips + 2, player.Tools[2].Count);
+    }
+}
