@@ -85,4 +85,59 @@ public class GameModeDigTests : IClassFixture<Booted>
         Assert.Equal(lives + 1, player.Lifes);
         Assert.Equal(whips + 2, player.Tools[2].Count);
     }
+
+    [Fact]
+    public void LeadIsWonWhenTheKeyFallsNextToTheKeyhole()
+    {
+        var level = Open(11, "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M K R G M T|M T D D M D R G|R G M H R G M T");
+        Play("swap 4 1 5 1", "wait 3");
+        Assert.Equal(1, level.levelBoard.isNearKeyHole);
+        Assert.True(level.IsEpicMode);
+    }
+
+    [Fact]
+    public void DropDownCollectsALogAtTheBottomAndBringsTheNextOne()
+    {
+        var level = Open(12, "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R L M T R G|R G D D R D M T");
+        var board = level.levelBoard;
+        int spawned = board.cherrySpawned;
+        Play("swap 4 0 5 0", "wait 3");
+        Assert.Equal(1, level.gameplay.GoalsAmount[0]);
+        Assert.Equal(spawned + 1, board.cherrySpawned);
+        Assert.Contains(board.board.Cast<ItemBase>(), item => item.Type == en_ItemsTypes.Log);
+    }
+
+    [Fact]
+    public void MineBreaksTheGroundNextToAMatchAndRisesOnceTheUpperRowsAreDug()
+    {
+        var level = Open(13, "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T D D M D R G|R G _ a _ G M T|.|.".Replace(".", ". . . . . . . ."));
+        var board = level.levelBoard;
+        var entering = board.mine[0, board.mine.GetUpperBound(1)];
+        Play("swap 4 3 5 3", "wait 3");
+        Assert.Equal(1, level.gameplay.GoalsAmount[0]);
+        Assert.Same(entering, board.board[0, 0]);
+        Assert.True(Level.CheckIsGround(board.board[0, 1].Type));
+    }
+
+    [Fact]
+    public void GhostIsWonWhenEveryGhostIsCaught()
+    {
+        var level = Open(14, "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G J J R G M T|M T D D M D R G|R G C C R G M T");
+        Play("swap 4 1 5 1", "wait 3");
+        Assert.Equal(2, level.levelBoard.GhostDestroyed);
+        Assert.True(level.ghostsCollected);
+        Assert.True(level.IsEpicMode);
+    }
+
+    [Fact]
+    public void ShooterMatchesShootTheBottlesAboveThem()
+    {
+        var level = Open(15, "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T D D M D");
+        var bottles = level.levelBoard.Bottles;
+        var big = bottles.Single(b => b.Type == en_ItemsTypes.BottleBig);
+        Play("swap 6 0 7 0", "wait 3");
+        Assert.Equal(1, level.gameplay.GoalsAmount[0]);
+        Assert.Equal(1, big.DamageCount);
+        Assert.Equal(2, bottles.Count);
+    }
 }
