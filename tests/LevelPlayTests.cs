@@ -93,7 +93,7 @@ public class LevelPlayTests : IClassFixture<Booted>
     [Fact]
     public void RunningOutOfMovesLosesTheLevelAndLeadsBackToTheMap()
     {
-        Open(2);
+        Open(2).CurrentMoves = 1;
         Play("swap 2 0 3 0", "wait 5");
         Assert.Equal("WorldMapScene", Application.loadedLevelName);
         var played = ProgressManager.Instance.GetLevelProgress(1);
