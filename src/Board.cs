@@ -399,7 +399,7 @@ public class Board : MonoBehaviour
 		if(numDropDown <= 0)
 			numDropDown = 1;
 		
-		for(int k = 0; k <= numDropDown; k++) {
+		for(int k = 0; k < numDropDown; k++) {
 			ItemBase rndck = RandomGenerate.GetRandomItem(cells);
 
 			GameObject log = Instantiate(LevelsManager.GetLevelItemPrefab(en_ItemsTypes.Log), 

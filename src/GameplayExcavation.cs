@@ -55,7 +55,7 @@ public class GameplayExcavation : GameplayMine
             }
             return;
         }
-        if (!allowCountDown || level.IsEpicMode || level.currentState != Level.State.isPlaying)
+        if (!allowCountDown || level.IsEpicMode)
         {
             return;
         }

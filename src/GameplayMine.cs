@@ -88,7 +88,7 @@ public class GameplayMine : GameplayBase
         {
             rowsLeft = board.mine.GetLength(1);
         }
-        if (rowsLeft == 0)
+        if (rowsLeft == 0 || level.IsEpicMode)
         {
             return;
         }
