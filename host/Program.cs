@@ -1,5 +1,5 @@
 // The start: builds the first scene, runs frames and takes the player's input as typed commands
-// from standard input (one a line): wait N, look, tap NAME, turn (the device), quit.
+// from standard input (one a line): wait N, look, tap NAME, type TEXT (on the open keyboard), turn (the device), quit.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -39,6 +39,9 @@ public static class Program
                 if (target == null) Console.WriteLine("no active object named " + arg);
                 else if (!EngineLoop.Tap(target)) Console.WriteLine("nothing to tap on " + arg);
                 break;
+            case "type":
+                if (!EngineLoop.Type(arg)) Console.WriteLine("no on-screen keyboard is open");
+                break;
             case "turn":
                 EngineLoop.Turn();
                 Console.WriteLine("screen: " + Screen.width + "x" + Screen.height);
@@ -57,7 +60,7 @@ public static class Program
                 EngineLoop.Quit();
                 return false;
             default:
-                Console.WriteLine("commands: wait N, look, tap NAME, drag A B, turn, quit");
+                Console.WriteLine("commands: wait N, look, tap NAME, drag A B, type TEXT, turn, quit");
                 break;
         }
         return true;

@@ -289,7 +289,8 @@ class AchievementsManager : MonoBehaviour {
 
         double progress = 0;
         IAchievement onlineAchi = null;
-        if (OnlineAchievments.TryGetValue(t_lp_Id, out onlineAchi))
+        string onlineId = achi == null ? null : GetOnlineId(achi);
+        if (onlineId != null && OnlineAchievments.TryGetValue(onlineId, out onlineAchi))
             progress = onlineAchi.percentCompleted;
         else {
             if (achi == null) {
@@ -336,10 +337,10 @@ class AchievementsManager : MonoBehaviour {
             }
             else {
                 if (localAchi.MaxStep != 0 && localAchi.MaxStep != -1) {
-                    double localProgress = localAchi.Step / localAchi.MaxStep;
+                    double localProgress = localAchi.Step * 100d / localAchi.MaxStep;
                     double onlineProgress = onlineAchi.percentCompleted;
                     if (localProgress < onlineProgress) {
-                        int score = (int)Math.Round(onlineProgress * localAchi.MaxStep);
+                        int score = (int)Math.Round(onlineProgress * localAchi.MaxStep / 100);
                         SetStep(localAchi.Id, score);
                         Debug.Log(string.Format("LocalAchievement: [{0}] set progress {1} -> {2} [{3}/{4}]", localAchi.Id, localProgress, onlineProgress, localAchi.Step, localAchi.MaxStep));
                     }
@@ -379,7 +380,7 @@ class AchievementsManager : MonoBehaviour {
 
         int count = -1;
         double step = 100d / avas.Length;
-        int onlineCount = (int)(progress * 100 / step);
+        int onlineCount = (int)(progress / step);
 
         foreach (PlayerDataAvatarXml currAvatar in avas) {
             if (currAvatar.IsBought)

@@ -1406,6 +1406,12 @@ public class ProgressManager : MonoBehaviour
         // Written after IsAnotherLevel has read the previous value.
         PlayerPrefs.SetInt("LastPlayedLevelId", Instance.CurrentLevel.Id);
 
+        // Winning a world's last level reports the world's event achievement, if it has one.
+        if (state != 0 && Instance.CurrentLevel.Id == this.GetLevelsCount())
+        {
+            LevelsManager.WorldLastLevelWon(this.currentWorldId);
+        }
+
         if (state == 1 && !this.DebugMode)
         {
             BigCounterControl bigCounterControl = FindObjectOfType<BigCounterControl>();

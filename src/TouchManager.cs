@@ -41,6 +41,7 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick += OnSettingsClick;
         EventManager.onClick += OnFacebookClick;
         EventManager.onClick += OnNavigationClick;
+        EventManager.onClick += OnPromoClick;
     }
 
     // The way to a level and back: the main menu's play, the back buttons (parameter: the scene), the chosen world, the start window's play and close, the unlock window.
@@ -195,6 +196,34 @@ public class TouchManager : MonoBehaviour
                 break;
             case "WindowCoinInfo":
                 EventManager.Instance.OnShowGUIWindow("WindowSmall", "WindowCoinInfo");
+                break;
+        }
+    }
+
+    // The promo-code window: open and close it, the code field (opens the on-screen keyboard), OK (checks and sends the code) and the QR scan.
+    private void OnPromoClick(string elementName, GameObject sender, string parameter)
+    {
+        switch (elementName)
+        {
+            case "ButtonPromo":
+                HideHideableGUI();
+                EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowPromo");
+                break;
+            case "ButtonPromoCode":
+                PromoCodes.keyboard = TouchScreenKeyboard.Open(PromoCodes.code);
+                EventManager.Instance.OnPromoCode();
+                break;
+            case "ButtonPromoOk":
+                EventManager.Instance.OnPromoCodeOk();
+                break;
+            case "ButtonPromoQR":
+                EventManager.Instance.OnPromoQR();
+                break;
+            case "ButtonPromoClose":
+                EventManager.Instance.OnPromoQROff();
+                currentWindow = string.Empty;
+                EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowPromo");
+                ShowHideableGUI();
                 break;
         }
     }

@@ -1,11 +1,17 @@
-// Stand-in for Google Play Games: keeps the configuration and event counts in memory and logs them.
+// Stand-in for Google Play Games: once activated it is Social.Active, signs in a local player, keeps the achievements' progress in
+// GAME_DATA_DIR/playgames/achievements.txt (one "id percent" a line) and the event counts in memory, and logs what it is asked.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
 using GooglePlayGames.BasicApi;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
 
 namespace GooglePlayGames
 {
-    public class PlayGamesPlatform
+    public class PlayGamesPlatform : ISocialPlatform
     {
         static PlayGamesPlatform instance;
         public static PlayGamesPlatform Instance { get { return instance ?? (instance = new PlayGamesPlatform(new PlayGamesClientConfiguration())); } }
@@ -13,6 +19,7 @@ namespace GooglePlayGames
         public PlayGamesClientConfiguration Configuration { get; private set; }
         public EventsClient Events { get; private set; }
         public static bool Activated { get; private set; }
+        readonly LocalPlayer player = new LocalPlayer();
 
         PlayGamesPlatform(PlayGamesClientConfiguration configuration)
         {
@@ -30,6 +37,62 @@ namespace GooglePlayGames
         {
             Console.WriteLine("[PlayGames] Activate");
             Activated = true;
+            Social.Active = Instance;
+        }
+
+        public ILocalUser localUser { get { return player; } }
+
+        static string FilePath
+        {
+            get { return Path.Combine(Environment.GetEnvironmentVariable("GAME_DATA_DIR") ?? "gamedata", "playgames", "achievements.txt"); }
+        }
+
+        static Dictionary<string, double> Read()
+        {
+            var progress = new Dictionary<string, double>();
+            if (File.Exists(FilePath))
+                foreach (string[] line in File.ReadAllLines(FilePath).Select(l => l.Split(' ')).Where(l => l.Length == 2))
+                    progress[line[0]] = double.Parse(line[1], CultureInfo.InvariantCulture);
+            return progress;
+        }
+
+        // Progress is a percentage (0..100); it never goes down.
+        public void ReportProgress(string achievementID, double progress, Action<bool> callback)
+        {
+            Console.WriteLine("[PlayGames] ReportProgress " + achievementID + " " + progress.ToString(CultureInfo.InvariantCulture));
+            if (!player.authenticated) { callback?.Invoke(false); return; }
+            Dictionary<string, double> all = Read();
+            double old;
+            all[achievementID] = all.TryGetValue(achievementID, out old) ? Math.Max(old, Math.Min(progress, 100)) : Math.Min(progress, 100);
+            Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
+            File.WriteAllLines(FilePath, all.Select(a => a.Key + " " + a.Value.ToString(CultureInfo.InvariantCulture)));
+            callback?.Invoke(true);
+        }
+
+        public void LoadAchievements(Action<IAchievement[]> callback)
+        {
+            callback?.Invoke(player.authenticated ? Read().Select(a => (IAchievement)new Achievement { id = a.Key, percentCompleted = a.Value }).ToArray() : new IAchievement[0]);
+        }
+
+        class LocalPlayer : ILocalUser
+        {
+            public string userName { get { return "Local Player"; } }
+            public string id { get { return "g01"; } }
+            public bool authenticated { get; private set; }
+
+            public void Authenticate(Action<bool> callback)
+            {
+                Console.WriteLine("[PlayGames] Authenticate");
+                authenticated = true;
+                callback?.Invoke(true);
+            }
+        }
+
+        class Achievement : IAchievement
+        {
+            public string id { get; set; }
+            public double percentCompleted { get; set; }
+            public bool completed { get { return percentCompleted >= 100; } }
         }
     }
 

@@ -112,6 +112,15 @@ namespace UnityEngine
             Step();
         }
 
+        /// <summary>Types text on the on-screen keyboard last opened (replacing its text); runs one frame. False when none was opened.</summary>
+        public static bool Type(string text)
+        {
+            if (TouchScreenKeyboard.open == null) return false;
+            TouchScreenKeyboard.open.text = text;
+            Step();
+            return true;
+        }
+
         /// <summary>Turns the device: swaps the screen's width and height; runs one frame.</summary>
         public static void Turn()
         {
@@ -152,6 +161,7 @@ namespace UnityEngine
             Time.timeScale = 1f;
             HasQuit = false;
             Input.Reset();
+            TouchScreenKeyboard.open = null;
             Resources.Reset();
             PlayerPrefs.Reset();
             Random.Reset();

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: SystemInfo, GUI/GUIStyle (no drawing), TouchScreenKeyboard and WebCamTexture (no device).
+// Stand-in for the Unity engine: SystemInfo, GUI/GUIStyle (no drawing), TouchScreenKeyboard (typed into by the start) and WebCamTexture (one camera whose frames are blank).
 using System;
 
 namespace UnityEngine
@@ -31,7 +31,14 @@ namespace UnityEngine
 
     public class TouchScreenKeyboard
     {
+        // The keyboard last opened: the start's typed text goes to it.
+        internal static TouchScreenKeyboard open;
         public string text = "";
+
+        public static TouchScreenKeyboard Open(string text)
+        {
+            return open = new TouchScreenKeyboard { text = text ?? "" };
+        }
     }
 
     public struct WebCamDevice
@@ -41,7 +48,7 @@ namespace UnityEngine
 
     public sealed class WebCamTexture : Texture
     {
-        public static WebCamDevice[] devices { get { return new WebCamDevice[0]; } }
+        public static WebCamDevice[] devices { get { return new[] { new WebCamDevice { name = "Camera" } }; } }
         public string deviceName { get; set; }
         public bool isPlaying { get; private set; }
         public int videoRotationAngle { get { return 0; } }
