@@ -1,0 +1,79 @@
+// Promo codes typed in the promo window (checked locally, then refused by the backend stand-in, which knows no code) and the
+// achievement of an event world's last level, kept across starts.
+using System;
+using System.IO;
+using System.Linq;
+using GarleRia;
+using UnityEngine;
+using Xunit;
+
+namespace PromoAchievementTests;
+
+public class PromoCodeTests : IDisposable
+{
+    readonly Microsoft.AspNetCore.Builder.WebApplication server;
+
+    public PromoCodeTests()
+    {
+        var www = Directory.CreateTempSubdirectory("www-").FullName;
+        File.WriteAllText(Path.Combine(www, "index"), "ok");
+        server = Server.Start(www);
+        Environment.SetEnvironmentVariable("GAME_BACKEND_DIR", GameRun.NewDataDir());
+    }
+
+    public void Dispose()
+    {
+        server.StopAsync().Wait();
+    }
+
+    [Fact]
+    public void ACodeOfWrongLengthIsRefusedUnsentAndAWellFormedOneIsSentRefusedAndGrantsNothing()
+    {
+        var data = GameRun.NewDataDir();
+        string wellFormed = CodeUtils.generateCode("ABCD", "EFGHIJKLMNOPQR", false).Insert(4, "-").ToLower();
+        var output = GameRun.PlayOn(Server.Address(server), data, "wait 10", "tap ButtonPromo",
+            "tap ButtonPromoCode", "type ABCD-EFGHIJKLMNOPQRSTU", "tap ButtonPromoOk", "wait 1", "look", "wait 3",
+            "tap ButtonPromoCode", "type " + wellFormed, "tap ButtonPromoOk", "wait 1", "look", "quit");
+        var looks = output.Split("scene: ").Skip(1).ToArray();
+        Assert.Contains("PromoMessage (0, 1) text=\"<NORMAL>This code is not valid.\"", looks[0]);
+        Assert.DoesNotContain("SEND_PROMOCODE", output.Split("scene: ")[0]);
+        Assert.Contains("PromoMessage (0, 1) text=\"<NORMAL>This code is not valid.\"", looks[1]);
+        Assert.Single(output.Split('\n'), l => l.Contains("SEND_PROMOCODE"));
+        Assert.Equal(1000, GameRun.Saved<PlayerDataXml>(data, "PlayerData").Gold);
+    }
+}
+
+[Collection("Game in this process")]
+public class EventAchievementTests : IClassFixture<Booted>
+{
+    [Fact]
+    public void WinningTheEventWorldsLastLevelUnlocksItsAchievementForGood()
+    {
+        var progress = ProgressManager.Instance;
+        progress.PlayerDataXml.Lifes = 5;
+        progress.CurrentWorldId = "Xmas";
+        UnityEngine.Random.seed = 1;
+        progress.PlayerStartPlaying = false;
+        progress.CurrentLevel = progress.GetLevelProgress(19);
+        progress.CopyOfCurrentLevel = progress.CurrentLevel.ForceClone();
+        Application.LoadLevel("island_1");
+        EngineLoop.Run(1);
+        var level = UnityEngine.Object.FindObjectOfType<Level>();
+        Assert.False(AchievementsManager.Instance.IsUnlocked("achievement_xmas"));
+
+        Program.Command("swap 2 0 3 0");
+        Program.Command("wait 3");
+        Program.Command("tap " + level.levelBoard.board[4, 4].name);
+        Program.Command("wait 20");
+        Assert.Equal(2, progress.GetLevelProgress(19).State);
+        Assert.True(AchievementsManager.Instance.IsUnlocked("achievement_xmas"));
+
+        EngineLoop.Quit();
+        EngineLoop.Reset();
+        Scenes.Register();
+        EngineLoop.Boot(Scenes.BootScene);
+        EngineLoop.Run(10);
+        Assert.True(AchievementsManager.Instance.IsUnlocked("achievement_xmas"));
+        Assert.False(AchievementsManager.Instance.IsUnlocked("achievement_bingo"));
+    }
+}
