@@ -44,6 +44,18 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick += OnPromoClick;
     }
 
+    // The click handlers are static events: the instance that goes (at the end of a run) takes its own off.
+    private void OnDestroy()
+    {
+        if (instance != this)
+            return;
+        EventManager.onClick -= OnLevelClick;
+        EventManager.onClick -= OnSettingsClick;
+        EventManager.onClick -= OnFacebookClick;
+        EventManager.onClick -= OnNavigationClick;
+        EventManager.onClick -= OnPromoClick;
+    }
+
     // The way to a level and back: the main menu's play, the back buttons (parameter: the scene), the chosen world, the start window's play and close, the unlock window.
     private void OnNavigationClick(string elementName, GameObject sender, string parameter)
     {
