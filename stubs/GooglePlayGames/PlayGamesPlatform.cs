@@ -1,5 +1,4 @@
-// Stand-in for Google Play Games: once activated it is Social.Active, signs in a local player, keeps the achievements' progress in
-// GAME_DATA_DIR/playgames/achievements.txt (one "id percent" a line) and the event counts in memory, and logs what it is asked.
+// Stand-in for Google Play Games: once activated it is Social.Active, signs in a local player, keeps achievements' progress in GAME_DATA_DIR/playgames/achievements.txt ("id percent" a line) and event counts in memory, and logs what it is asked.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
