@@ -42,6 +42,20 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick += OnFacebookClick;
         EventManager.onClick += OnNavigationClick;
         EventManager.onClick += OnAdsClick;
+        EventManager.onClick += OnPromoClick;
+    }
+
+    // The click handlers are static events: the instance that goes (at the end of a run) takes its own off.
+    private void OnDestroy()
+    {
+        if (instance != this)
+            return;
+        EventManager.onClick -= OnLevelClick;
+        EventManager.onClick -= OnSettingsClick;
+        EventManager.onClick -= OnFacebookClick;
+        EventManager.onClick -= OnNavigationClick;
+        EventManager.onClick -= OnAdsClick;
+        EventManager.onClick -= OnPromoClick;
     }
 
     // A tap on an ad button plays the ad of its placement; during the cool-down the button takes no taps.
@@ -216,6 +230,34 @@ public class TouchManager : MonoBehaviour
                 break;
             case "WindowCoinInfo":
                 EventManager.Instance.OnShowGUIWindow("WindowSmall", "WindowCoinInfo");
+                break;
+        }
+    }
+
+    // The promo-code window: open and close it, the code field (opens the on-screen keyboard), OK (checks and sends the code) and the QR scan.
+    private void OnPromoClick(string elementName, GameObject sender, string parameter)
+    {
+        switch (elementName)
+        {
+            case "ButtonPromo":
+                HideHideableGUI();
+                EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowPromo");
+                break;
+            case "ButtonPromoCode":
+                PromoCodes.keyboard = TouchScreenKeyboard.Open(PromoCodes.code);
+                EventManager.Instance.OnPromoCode();
+                break;
+            case "ButtonPromoOk":
+                EventManager.Instance.OnPromoCodeOk();
+                break;
+            case "ButtonPromoQR":
+                EventManager.Instance.OnPromoQR();
+                break;
+            case "ButtonPromoClose":
+                EventManager.Instance.OnPromoQROff();
+                currentWindow = string.Empty;
+                EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowPromo");
+                ShowHideableGUI();
                 break;
         }
     }
