@@ -65,6 +65,17 @@ public static class MenuScenes
                 avatar.LevelButtonEffect = Child(a, "LevelButtonEffect").AddComponent<ParticleSystem>();
             }).GetComponent<Avatar>();
         });
+        // The running event's banner and the special level's button, filled from AdditionalWorlds while their dates run.
+        Scenes.Build("SpecialEventHost", g => g.AddComponent<SpecialEventHostLogic>());
+        Scenes.Build("SpecialLevelHost", g =>
+        {
+            g.transform.position = new Vector3(2.2f, 3.2f, 0);
+            var host = g.AddComponent<SpecialLevelHostLogic>();
+            host.id = "XmasDig";
+            host.prefabType = SpecialLevelHostLogic.PrefabType.Level;
+            host.instantiateOnStart = true;
+            host.placement = g.transform;
+        });
         Scenes.Build("Main Camera", g =>
         {
             g.tag = "MainCamera";

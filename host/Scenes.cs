@@ -47,6 +47,7 @@ public static class Scenes
         Build("MusicManager", g => { g.AddComponent<AudioSource>(); g.AddComponent<MusicManager>(); });
         Build("SoundManager", g => g.AddComponent<SoundManager>());
         Build("TouchManager", g => g.AddComponent<TouchManager>());
+        Build("SpecialLevelManager", g => g.AddComponent<SpecialLevelManager>());
         Build("Clouds_splash", g =>
         {
             var background = new GameObject("Background");

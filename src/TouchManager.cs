@@ -43,7 +43,7 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick += OnNavigationClick;
     }
 
-    // The way to a level and back: the main menu's play, the back buttons (parameter: the scene), the chosen world, the start window's play and close, the unlock window.
+    // The way to a level and back: the main menu's play, the back buttons (parameter: the scene), the chosen world, the start window's play and close, the unlock window, the event's banner and the special level's start, play and finish (parameter: its id).
     private void OnNavigationClick(string elementName, GameObject sender, string parameter)
     {
         switch (elementName)
@@ -62,6 +62,27 @@ public class TouchManager : MonoBehaviour
                 break;
             case "ButtonPlayLevel":
                 StartCoroutine(ElementManager.Instance.Get<WorldMapScene>(ElementManager.WorldMapSceneComponentId).StartLevelCoroutine());
+                break;
+            case "ButtonEventWorld":
+                WorldMapScene.LastWorldId = parameter;
+                LoadScene("WorldChooser");
+                break;
+            case "ButtonSpecialLevel":
+                HideHideableGUI();
+                EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowSpecialLevelStart");
+                break;
+            case "ButtonPlaySpecialLevel":
+                SpecialLevelManager.CurrentLevelId = parameter;
+                SpecialLevelManager.Instance.LivesToSubstract = SpecialLevelManager.Instance.GetLivesToPlay(parameter);
+                ProgressManager.Instance.CurrentWorldId = parameter;
+                ProgressManager.Instance.CurrentLevel = SaveManager.GetSpecialLevelProgress(parameter);
+                StartCoroutine(ElementManager.Instance.Get<WorldMapScene>(ElementManager.WorldMapSceneComponentId).StartLevelCoroutine());
+                break;
+            case "ButtonSpecialLevelFinish":
+                SpecialLevelManager.CurrentLevelId = string.Empty;
+                SpecialLevelManager.Instance.LivesToSubstract = -1;
+                ProgressManager.Instance.CurrentWorldId = WorldMapScene.LastWorldId;
+                LoadScene("WorldMapScene");
                 break;
             case "ButtonUnlockWorld":
                 ElementManager.Instance.Get<WindowUnlockWorld>("WindowUnlockWorld").Unlock();

@@ -73,6 +73,8 @@ public class WindowSpecialLevelFinishLevel : MonoBehaviour {
 			highScore = currentPoints;
 		}
 
+		if (progress == null)
+			progress = new LocalProgressLevelXML(1, 0, 0, 0, id);
 		progress.Points = highScore;
 		SaveManager.UpdateSpecialLevel(id, progress);
 
