@@ -1,0 +1,57 @@
+// The special level of the world map (its star lock, its lives, its finish window and best score) and the
+// event worlds that show while their dates run.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Saves = SerializableDictionary<string, LocalProgressXML>;
+
+public class SpecialLevelTests
+{
+    static readonly string[] ToSpecialLevel = { "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3", "tap ButtonSpecialLevel", "wait 2" };
+
+    static void SetStars(string data, string world, int levels)
+    {
+        var saves = GameRun.Saved<Saves>(data, "Saves");
+        foreach (var level in saves[world].Levels.Take(levels)) { level.State = 2; level.Stars = 3; }
+        saves[world].Levels[levels].State = 1;
+        Serializer.Crypto2SerializeXML("Saves", saves);
+        PlayerPrefs.Save();
+    }
+
+    [Fact]
+    public void BelowItsStarsTheSpecialLevelIsLockedAndAboveThemItsFirstMoveCostsItsLives()
+    {
+        var data = GameRun.NewDataDir();
+        var output = GameRun.Play(data, ToSpecialLevel.Concat(new[] { "look", "tap ButtonPlaySpecialLevel", "wait 3", "look", "quit" }).ToArray());
+        var looks = output.Split("scene: ").Skip(1).ToArray();
+        Assert.StartsWith("WorldMapScene\nwindow: WindowSpecialLevelStart", looks[0]);
+        Assert.Contains("Steps (0, 1) text=\"<NORMAL>0/9\"", looks[0]);
+        Assert.Contains("StarsToGo (0, 0) text=\"<NORMAL>9 stars to go\"", looks[0]);
+        Assert.Contains("nothing to tap on ButtonPlaySpecialLevel", output);
+        Assert.StartsWith("WorldMapScene", looks[1]);
+
+        SetStars(data, "Jungle", 3);
+        output = GameRun.Play(data, ToSpecialLevel.Concat(new[] { "tap ButtonPlaySpecialLevel", "wait 3", "look", "swap 0 4 1 4", "wait 3", "look", "quit" }).ToArray());
+        Assert.Contains("scene: island_1", output);
+        Assert.Equal(3, GameRun.Saved<PlayerDataXml>(data, "PlayerData").Lifes);
+    }
+
+    [Fact]
+    public void TheRunningEventShowsOnTheMapAndLeadsToItsWorldWhileThePastOneStaysHidden()
+    {
+        var data = GameRun.NewDataDir();
+        GameRun.Play(data, "wait 10", "quit");
+        var saves = GameRun.Saved<Saves>(data, "Saves");
+        saves["Xmas"].Unlocked = true;
+        Serializer.Crypto2SerializeXML("Saves", saves);
+        PlayerPrefs.Save();
+
+        var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3", "look",
+            "tap ButtonEventWorld", "wait 3", "tap Xmas", "wait 3", "tap Level1", "wait 2", "tap ButtonPlayLevel", "wait 3", "look", "quit");
+        var looks = output.Split("scene: ").Skip(1).ToArray();
+        Assert.Contains("ButtonEventWorld (0, 3.5) sprite=XmasEventBanner", looks[0]);
+        Assert.DoesNotContain("AtlantisEventHost", looks[0]);
+        Assert.StartsWith("island_1", looks[1]);
+        Assert.Contains("moves: 25", looks[1]);
+    }
+}
