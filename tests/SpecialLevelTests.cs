@@ -19,7 +19,7 @@ public class SpecialLevelTests
     }
 
     [Fact]
-    public void BelowItsStarsTheSpecialLevelIsLockedAndAboveThemItsFirstMoveCostsItsLives()
+    public void BelowItsStarsTheSpecialLevelIsLockedAndRefusesPlay()
     {
         var data = GameRun.NewDataDir();
         var output = GameRun.Play(data, ToSpecialLevel.Concat(new[] { "look", "tap ButtonPlaySpecialLevel", "wait 3", "look", "quit" }).ToArray());
@@ -29,10 +29,29 @@ public class SpecialLevelTests
         Assert.Contains("StarsToGo (0, 0) text=\"<NORMAL>9 stars to go\"", looks[0]);
         Assert.Contains("nothing to tap on ButtonPlaySpecialLevel", output);
         Assert.StartsWith("WorldMapScene", looks[1]);
+    }
 
-        SetStars(data, "Jungle", 3);
-        output = GameRun.Play(data, ToSpecialLevel.Concat(new[] { "tap ButtonPlaySpecialLevel", "wait 3", "look", "swap 0 4 1 4", "wait 3", "look", "quit" }).ToArray());
-        Assert.Contains("scene: island_1", output);
+    [Fact]
+    public void WithItsStarsTheSpecialLevelCostsItsLivesAndItsFinishKeepsTheBestScoreAcrossRestarts()
+    {
+        var data = GameRun.NewDataDir();
+        GameRun.Play(data, "wait 10", "quit");
+        SetStars(data, "Egypt", 3);
+        var play = ToSpecialLevel.Concat(new[] { "tap ButtonPlaySpecialLevel", "wait 3" });
+        var output = GameRun.Play(data, play.Concat(new[] { "swap 3 5 4 5", "wait 20", "look", "tap ButtonSpecialLevelFinish", "wait 3", "look", "quit" }).ToArray());
+        var looks = output.Split("scene: ").Skip(1).ToArray();
+        Assert.StartsWith("island_1\nwindow: WindowSpecialLevelFinish\nmoves: 98 score: 60", looks[0]);
+        Assert.Contains("Score (0, 3) text=\"<PREMIUM>60\"", looks[0]);
+        Assert.Contains("HighScore (0, 2) text=\"<PREMIUM>60\"", looks[0]);
+        Assert.Contains("Coins (-1, 1) text=\"<NORMAL>5\"", looks[0]);
+        Assert.StartsWith("WorldMapScene", looks[1]);
+        Assert.Equal(3, GameRun.Saved<PlayerDataXml>(data, "PlayerData").Lifes);
+
+        // No move this time: no life is taken, the score is 0 and the best score stays.
+        output = GameRun.Play(data, play.Concat(new[] { "wait 20", "look", "quit" }).ToArray());
+        Assert.Contains("Score (0, 3) text=\"<PREMIUM>0\"", output);
+        Assert.Contains("HighScore (0, 2) text=\"<PREMIUM>60\"", output);
+        Assert.Equal(60, GameRun.Saved<SerializableDictionary<string, LocalProgressLevelXML>>(data, "SpecialLevels")["XmasDig"].Points);
         Assert.Equal(3, GameRun.Saved<PlayerDataXml>(data, "PlayerData").Lifes);
     }
 
