@@ -100,8 +100,8 @@ public static class MenuScenes
         // The story's dialog window (tapped to go on) and the shadow that ScenarioScript finds by tag.
         Scenes.Build("DialogWindow", g =>
         {
-            g.transform.position = new Vector3(0, 3, -2);
-            g.AddComponent<BoxCollider2D>().size = new Vector2(5, 2);
+            g.transform.position = new Vector3(0, -6.2f, -2);
+            g.AddComponent<BoxCollider2D>().size = new Vector2(5, 1.5f);
             var window = g.AddComponent<DialogWindow>();
             window.text = Text(g, "Text", string.Empty);
             window.avatarPlace = Child(g, "AvatarPlace").transform;

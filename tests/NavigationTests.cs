@@ -64,8 +64,8 @@ public class NavigationTests
         var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3", "tap Level2", "wait 2",
             "tap ButtonPlayLevel", "wait 1", "look", "tap DialogWindow", "wait 1", "look", "tap DialogWindow", "wait 1", "tap DialogWindow", "wait 3", "look", "quit");
         var looks = output.Split("scene: ").Skip(1).ToArray();
-        Assert.Contains("Text (0, 3) text=\"<NORMAL>The sands hide the oldest treasures. Shall we dig?\"", looks[0]);
-        Assert.Contains("Text (0, 3) text=\"<NORMAL>Match the dunes and the way will open.\"", looks[1]);
+        Assert.Contains("Text (0, -6.2) text=\"<NORMAL>The sands hide the oldest treasures. Shall we dig?\"", looks[0]);
+        Assert.Contains("Text (0, -6.2) text=\"<NORMAL>Match the dunes and the way will open.\"", looks[1]);
         Assert.StartsWith("island_1", looks[2]);
     }
 }
