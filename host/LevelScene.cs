@@ -44,6 +44,18 @@ public static class LevelScene
             g.AddComponent<Level>();
             g.AddComponent<ManagedElement>().key = "LevelMain";
         });
+        // The boosters (after LevelMain: Tools' Start reads the board) and their panel: one button a tool of the level, and the accept, deny and turn buttons.
+        Object.Instantiate(Resources.Load<GameObject>("Prefabs/GUI/Tools/Tools"));
+        var tools = ((GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/GUI/Tools/ToolsPanel"))).transform.Find("Panel/Tools");
+        var levelTools = ProgressManager.Instance.LevelDataXML.Tools;
+        for (int i = 0; i < levelTools.Length; i++)
+        {
+            var button = (GameObject)Object.Instantiate(Resources.Load<GameObject>("Prefabs/GUI/Tools/Tool"));
+            button.name = "Tool" + levelTools[i].Type;
+            button.transform.parent = tools;
+            button.transform.localPosition = new Vector3(-2.5f + i, -4.8f, 0);
+            button.GetComponent<ToolElement>().SetBinding(levelTools[i]);
+        }
     }
 
     static GameObject Child(GameObject parent, string name, System.Action<GameObject> setup)

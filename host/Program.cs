@@ -1,5 +1,5 @@
 // The start: builds the first scene, runs frames and takes the player's input as typed commands
-// from standard input (one a line): wait N, look, tap NAME, turn (the device), quit.
+// from standard input (one a line): wait N, look, tap NAME (or tap X Y: a board cell), turn (the device), quit.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -35,7 +35,9 @@ public static class Program
                 Look();
                 break;
             case "tap":
-                var target = FindActive(arg);
+                var cell = arg.Split(' ');
+                var target = cell.Length == 2 && int.TryParse(cell[0], out int x) && int.TryParse(cell[1], out int y)
+                    ? GameObject.Find("LevelMain").GetComponent<Board>().board[x, y].gameObject : FindActive(arg);
                 if (target == null) Console.WriteLine("no active object named " + arg);
                 else if (!EngineLoop.Tap(target)) Console.WriteLine("nothing to tap on " + arg);
                 break;
@@ -57,7 +59,7 @@ public static class Program
                 EngineLoop.Quit();
                 return false;
             default:
-                Console.WriteLine("commands: wait N, look, tap NAME, drag A B, turn, quit");
+                Console.WriteLine("commands: wait N, look, tap NAME, tap X Y, swap X1 Y1 X2 Y2, drag A B, turn, quit");
                 break;
         }
         return true;

@@ -177,6 +177,14 @@ public class Gameplay : MonoBehaviour
                 }
             }
         }
+        // Pieces a tool marked go with the matches.
+        foreach (ItemBase item in board)
+        {
+            if (item != null && item.destroyingByTool && !matches.Contains(item))
+            {
+                matches.Add(item);
+            }
+        }
         if (!onlyCheck)
         {
             Board.IsMatch = matches.Count > 0;

@@ -1,4 +1,5 @@
 // A booster tool shown in the level start window and the level's tool panel, bound to a LevelDataToolXML.
+using UnityEngine;
 using CatlikeCoding.TextBox;
 
 public class ToolElement : BinderComponent
@@ -11,6 +12,24 @@ public class ToolElement : BinderComponent
         get { return BindingSource as LevelDataToolXML; }
     }
 
+    void Awake()
+    {
+        EventManager.onToolsUpdated += OnToolsUpdated;
+    }
+
+    void OnDestroy()
+    {
+        EventManager.onToolsUpdated -= OnToolsUpdated;
+    }
+
+    void OnToolsUpdated(int count)
+    {
+        if (Source != null)
+        {
+            RefreshBindings();
+        }
+    }
+
     // Shows how many of this tool the player owns.
     public override void RefreshBindings()
     {
@@ -18,8 +37,16 @@ public class ToolElement : BinderComponent
         FontManager.Instance.SetTextBoxWithText(textBoxCount, count.ToString());
     }
 
+    // A tap: TouchManager starts the tool, or asks to buy it when none is left.
+    void OnMouseUp()
+    {
+        EventManager.Instance.OnClick("ButtonTool", gameObject, Source.Type.ToString());
+    }
+
+    // The tool a tool tutorial points at stays tappable while the tutorial covers the others.
     public void SetTutorial()
     {
-        throw new System.NotImplementedException("[6 boosters]");
+        IsLocked = false;
+        collider2D.enabled = true;
     }
 }

@@ -1,6 +1,7 @@
 // Holds the input state shared by menus and map (open window, scene loading, waiting), the item being bought and the hideable HUD elements.
 using UnityEngine;
 using System.Collections;
+using System.Linq;
 
 public class TouchManager : MonoBehaviour
 {
@@ -24,6 +25,10 @@ public class TouchManager : MonoBehaviour
     public bool isWaiting { get; set; }
     public bool AvatarWorldMap { get; set; }
 
+    // What one purchase of moves or lives gives: the counts at which ShopManager.CalculateOfferDiscount prices the "Moves" and "Lifes" costs.
+    private const int MovesToBuy = 6;
+    private const int LivesToBuy = 5;
+
     // Names of the GUI elements (GUIMovableScript.windowName) hidden while a window or story covers the screen.
     public string[] hideableGUI;
 
@@ -41,6 +46,7 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick += OnSettingsClick;
         EventManager.onClick += OnFacebookClick;
         EventManager.onClick += OnNavigationClick;
+        EventManager.onClick += OnToolClick;
     }
 
     // The way to a level and back: the main menu's play, the back buttons (parameter: the scene), the chosen world, the start window's play and close, the unlock window.
@@ -184,7 +190,10 @@ public class TouchManager : MonoBehaviour
         {
             case "FinishLevel":
                 if (parameter == "no_moves")
-                    EventManager.Instance.OnNoMoreMovesAndQuit();
+                {
+                    currentUseItem.SetItemAsMoves();
+                    AskToBuy();
+                }
                 else
                     StartCoroutine(clouds.LoadLevel(parameter == "restart" ? "island_1" : "WorldMapScene"));
                 break;
@@ -220,8 +229,131 @@ public class TouchManager : MonoBehaviour
         return clouds.LoadLevel(AppManager.nextSceneName);
     }
 
+    // The level's boosters: a tool's button (parameter: its type) starts it when one is in stock or the mode makes it free, else asks to
+    // buy it; accept (spends one) and deny of the target picked, the compass' turns; the buy window's buy and close (out of moves: give up).
+    private void OnToolClick(string elementName, GameObject sender, string parameter)
+    {
+        switch (elementName)
+        {
+            case "ButtonTool":
+                int toolType = int.Parse(parameter);
+                currentUseItem.SetItemAsTool(((en_ToolsTypes)toolType).ToString(), toolType, 1);
+                if (ProgressManager.Instance.PlayerDataXml.Tools[toolType].Count <= 0 && !ToolIsFree(toolType))
+                    AskToBuy();
+                else if (FindObjectOfType<Level>() != null && !currentUseItem.DuringUseTool)
+                {
+                    currentUseItem.DuringUseTool = true;
+                    EventManager.Instance.OnHideGUIWindowElement("Tools");
+                    EventManager.Instance.OnShowGUIWindowElement("ToolUse");
+                    EventManager.Instance.OnUseToolStarted(toolType);
+                }
+                break;
+            case "ButtonToolAccept":
+                if (currentUseItem.DuringUseTool && Tools.Instance.b_useToolSelected)
+                {
+                    if (!ToolIsFree(currentUseItem.ToolType))
+                        CurrencyManager.SpendTool((en_ToolsTypes)currentUseItem.ToolType, 1);
+                    EventManager.Instance.OnUseToolAccepted();
+                    EndToolUse();
+                }
+                break;
+            case "ButtonToolDeny":
+                if (currentUseItem.DuringUseTool)
+                {
+                    EventManager.Instance.OnUseToolDenied();
+                    EndToolUse();
+                }
+                break;
+            case "ButtonRotateLeft":
+                EventManager.Instance.OnRotateBoardClicked("left");
+                break;
+            case "ButtonRotateRight":
+                EventManager.Instance.OnRotateBoardClicked("right");
+                break;
+            case "ButtonBuyItem":
+            case "ButtonBuyItemClose":
+                currentWindow = string.Empty;
+                EventManager.Instance.OnHideGUIWindow("WindowSmall", "WindowBuyItem");
+                if (elementName == "ButtonBuyItem")
+                    Buy(false);
+                else if (currentUseItem.ItemToBuy == CurrentUseItem.Item.Moves)
+                    EventManager.Instance.OnNoMoreMovesAndQuit();
+                break;
+        }
+    }
+
+    void EndToolUse()
+    {
+        currentUseItem.DuringUseTool = false;
+        EventManager.Instance.OnHideGUIWindowElement("ToolUse");
+        EventManager.Instance.OnShowGUIWindowElement("Tools");
+    }
+
+    bool ToolIsFree(int toolType)
+    {
+        en_GameModes mode = ProgressManager.Instance.LevelDataXML.GameModes[0].GameMode;
+        GameplayModeInfoXml info = ProgressManager.Instance.GameElementsXml.GameplayModesInfo.FirstOrDefault(m => m.Mode == mode);
+        return info != null && info.ToolIsInfinity(toolType);
+    }
+
+    // The buy window for the item set in currentUseItem, at its price.
+    void AskToBuy()
+    {
+        currentUseItem.UpdateItemCost();
+        currentWindow = "WindowBuyItem";
+        EventManager.Instance.OnShowGUIWindow("WindowSmall", "WindowBuyItem");
+    }
+
+    // Buys the item set in currentUseItem: paid in gold (from an ad: free), then given; short of gold, the shop opens on its gold page.
+    // Gold and money offers go to the store.
     public void Buy(bool fromAds)
     {
-        throw new System.NotImplementedException("[7 shop]");
+        CurrentUseItem item = currentUseItem;
+        PlayerDataXml player = ProgressManager.Instance.PlayerDataXml;
+        item.UpdateItemCost();
+        int cost = fromAds ? 0 : item.ItemCost;
+        if (item.ItemToBuy == CurrentUseItem.Item.Gold
+            || (item.ItemToBuy == CurrentUseItem.Item.SpecialOffer && !ShopManager.Instance.IsOfferByGold(item.PurchaseId)))
+        {
+            FindObjectOfType<IAPManager>().Purchase(item.PurchaseId);
+            return;
+        }
+        if (item.ItemToBuy == CurrentUseItem.Item.SpecialOffer)
+            cost = ShopManager.Instance.GetPriceInGold(item.PurchaseId);
+        if (cost > player.Gold)
+        {
+            item.PreviousItemToBuy = item.ItemToBuy;
+            currentWindow = "WindowShop";
+            EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowShop");
+            EventManager.Instance.OnChangeShopPage("Gold");
+            return;
+        }
+        switch (item.ItemToBuy)
+        {
+            case CurrentUseItem.Item.Tool:
+                CurrencyManager.SpendGold(TransactionType.TOOL, cost);
+                CurrencyManager.PurchaseTool((en_ToolsTypes)item.ToolType, item.ToolNumberValue);
+                break;
+            case CurrentUseItem.Item.Moves:
+                CurrencyManager.SpendGold(TransactionType.MOVES, cost);
+                Level level = FindObjectOfType<Level>();
+                if (level != null)
+                    EventManager.Instance.OnAddMoves(level.CurrentMoves + MovesToBuy);
+                else
+                    CurrencyManager.PurchaseMoves(MovesToBuy);
+                break;
+            case CurrentUseItem.Item.Life:
+                CurrencyManager.SpendGold(TransactionType.LIFE, cost);
+                CurrencyManager.PurchaseLives(LivesToBuy);
+                break;
+            case CurrentUseItem.Item.Avatar:
+                CurrencyManager.SpendGold(TransactionType.AVATAR, cost);
+                AvatarsManager.SetAvatarIsBought(item.AvatarID);
+                break;
+            case CurrentUseItem.Item.SpecialOffer:
+                ShopManager.Instance.GetOfferReward(item.PurchaseId);
+                break;
+        }
+        StartCoroutine(ProgressManager.Instance.SavePlayerData());
     }
 }

@@ -5,8 +5,14 @@ using UnityEngine;
 
 public class TutorialTool : MonoBehaviour
 {
+    // While a tool tutorial runs, the tools it does not point at can't be tapped.
     public void SetTutorial(bool value)
     {
-        throw new System.NotImplementedException("[6 boosters]");
+        ToolElement tool = GetComponentInChildren<ToolElement>();
+        if (tool != null)
+        {
+            tool.IsLocked = value;
+            tool.collider2D.enabled = !value;
+        }
     }
 }

@@ -70,15 +70,18 @@ public class TutorialsManager : MonoBehaviour
 			if (t_Tutorial.GetType() != typeof(Tutorial_None) && TutorialsManagerData.PlayedTutorials.Contains(Tutorial.GetTutorialId()))
 			{
 				PlayTutorial(new Tutorial_None(), t_Board);
-				Debug.Log("TutorialsManager : Tutorial : \"" + Tutorial.GetTutorialId() + "\" skipped becouse played.");
+				Debug.Log("TutorialsManager : Tutorial : \"" + t_Tutorial.GetTutorialId() + "\" skipped becouse played.");
 				return;
 			}
 			
 			isPlaying = true;
 			Tutorial.SetTutorial(this, t_Board);
 			
-			TutorialsManagerData.PlayedTutorials.Add(Tutorial.GetTutorialId());
-			SaveTutorialsManagerData();
+			if (t_Tutorial.GetType() != typeof(Tutorial_None))
+			{
+				TutorialsManagerData.PlayedTutorials.Add(Tutorial.GetTutorialId());
+				SaveTutorialsManagerData();
+			}
 		} 
 		else
 		{
