@@ -49,6 +49,15 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick += OnToolClick;
     }
 
+    private void OnDestroy()
+    {
+        EventManager.onClick -= OnLevelClick;
+        EventManager.onClick -= OnSettingsClick;
+        EventManager.onClick -= OnFacebookClick;
+        EventManager.onClick -= OnNavigationClick;
+        EventManager.onClick -= OnToolClick;
+    }
+
     // The way to a level and back: the main menu's play, the back buttons (parameter: the scene), the chosen world, the start window's play and close, the unlock window.
     private void OnNavigationClick(string elementName, GameObject sender, string parameter)
     {

@@ -51,11 +51,11 @@ public class BoosterTests : IClassFixture<Booted>
     [InlineData(5)]
     public void ABoosterTakesThePiecesItNamesAndOneGoesFromTheSavedStock(int tool)
     {
+        Player.Tools[tool].Count = 2;
         var level = Open(17);
         var before = (ItemBase[,])level.levelBoard.board.Clone();
         var kinds = new en_ItemsTypes[8, 8];
         foreach (ItemBase item in before) kinds[item.X, item.Y] = item.Type;
-        int stock = Player.Tools[tool].Count;
         Play("tap Tool" + tool, "wait 1", "tap 3 3", "wait 1", "tap ButtonToolAccept", "wait 0.2");
         for (int x = 0; x < 8; x++)
             for (int y = 0; y < 8; y++)
@@ -64,9 +64,83 @@ public class BoosterTests : IClassFixture<Booted>
                 Assert.True(named == (before[x, y] == null), $"{x},{y}");
             }
         Play("wait 3");
-        Assert.Equal(stock - 1, Player.Tools[tool].Count);
-        Assert.Equal(stock - 1, Saved.Tools[tool].Count);
+        Assert.Equal(1, Player.Tools[tool].Count);
+        Assert.Equal(1, Saved.Tools[tool].Count);
         Assert.Equal(3, level.CurrentMoves);
         Assert.All(level.levelBoard.board.Cast<ItemBase>(), item => Assert.True(item != null));
+    }
+
+    [Fact]
+    public void TheCompassTurnsTheBoardOnAcceptAndADenyLeavesBoardAndStockAsTheyWere()
+    {
+        Player.Tools[7].Count = 2;
+        var level = Open(17);
+        var board = level.levelBoard;
+        var before = (ItemBase[,])board.board.Clone();
+        Play("tap Tool7", "wait 1", "tap ButtonRotateLeft", "wait 1", "tap ButtonToolDeny", "wait 2");
+        AssertBoard((x, y) => before[x, y], board.board);
+        Assert.Equal(new Vector3(5, 2, -1), before[5, 2].transform.localPosition);
+        Assert.Equal(2, Player.Tools[7].Count);
+
+        Play("tap Tool7", "wait 1", "tap ButtonRotateLeft", "wait 1", "tap ButtonToolAccept", "wait 0.1");
+        AssertBoard((x, y) => before[y, 7 - x], board.board);
+        Assert.Equal(1, Saved.Tools[7].Count);
+        Assert.False(level.usingTool);
+    }
+
+    [Fact]
+    public void ABoosterOutOfStockIsBoughtForItsPriceInGoldAndWithTooLittleGoldTheShopOpensOnGold()
+    {
+        Player.Gold = 1000;
+        Player.Tools[2].Count = 0;
+        Open(17);
+        Play("tap Tool2", "wait 1");
+        Assert.Equal("WindowBuyItem", TouchManager.currentWindow);
+        Play("tap ButtonBuyItem", "wait 1");
+        Assert.Equal(1, Saved.Tools[2].Count);
+        Assert.Equal(1000 - ShopManager.Instance.GetToolCost("2"), Saved.Gold);
+
+        Player.Gold = 10;
+        Player.Tools[3].Count = 0;
+        Play("tap Tool3", "wait 1", "tap ButtonBuyItem", "wait 1");
+        Assert.Equal(0, Player.Tools[3].Count);
+        Assert.Equal(10, Player.Gold);
+        Assert.Equal("WindowShop", TouchManager.currentWindow);
+    }
+
+    [Fact]
+    public void OutOfMovesBuyingMovesAddsThemAndPlayGoesOn()
+    {
+        Player.Gold = 1000;
+        Player.Lifes = 5;
+        var level = Open(2);
+        Play("swap 2 0 3 0", "wait 3");
+        Assert.Equal(0, level.CurrentMoves);
+        Assert.Equal("WindowBuyItem", TouchManager.currentWindow);
+        Play("tap ButtonBuyItem", "wait 2");
+        Assert.Equal(6, level.CurrentMoves);
+        Assert.Equal(1000 - ShopManager.Instance.GetOtherCost("Moves"), Saved.Gold);
+        var move = level.gameplay.NextMove(level.levelBoard.board);
+        Play($"swap {move[0].X} {move[0].Y} {move[1].X} {move[1].Y}", "wait 3");
+        Assert.Equal(5, level.CurrentMoves);
+        Assert.Equal("island_1", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void ALevelsTutorialShowsTheFirstTimeOnly()
+    {
+        Open(18);
+        var tutorial = UnityEngine.Object.FindObjectOfType<TutorialsManager>();
+        Assert.True(tutorial.isPlaying);
+        Assert.Equal("Tutorial_Default_Pick", tutorial.Tutorial.GetTutorialId());
+        Assert.Contains("Swap two pieces", tutorial.tutorialText.GetComponentInChildren<CatlikeCoding.TextBox.TextBox>().text);
+
+        Open(18);
+        tutorial = UnityEngine.Object.FindObjectOfType<TutorialsManager>();
+        Assert.False(tutorial.isPlaying);
+        Assert.Equal("Tutorial_None", tutorial.Tutorial.GetTutorialId());
+        var played = Serializer.DeserializeXMLFromString<TutorialsManagerDataXML>(SecurePlayerPrefs.GetString(TutorialsManager.PKey_TutorialsManagerData, Serializer.PKey));
+        Assert.Equal(1, played.PlayedTutorials.Count(id => id == "Tutorial_Default_Pick"));
+        Assert.DoesNotContain("Tutorial_None", played.PlayedTutorials);
     }
 }

@@ -91,10 +91,10 @@ public class LevelPlayTests : IClassFixture<Booted>
     }
 
     [Fact]
-    public void RunningOutOfMovesLosesTheLevelAndLeadsBackToTheMap()
+    public void RunningOutOfMovesAndGivingUpLosesTheLevelAndLeadsBackToTheMap()
     {
         Open(2);
-        Play("swap 2 0 3 0", "wait 5");
+        Play("swap 2 0 3 0", "wait 3", "tap ButtonBuyItemClose", "wait 5");
         Assert.Equal("WorldMapScene", Application.loadedLevelName);
         var played = ProgressManager.Instance.GetLevelProgress(1);
         Assert.Equal(1, played.LostCount);
