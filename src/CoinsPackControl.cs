@@ -10,7 +10,7 @@ using UnityEngine;
 public class CoinsPackControl : MonoBehaviour
 {
     public ButtonControl buyButton;
-    public CoinsPackIcon[] coinsPackIcons;
+    public ProductIcon[] coinsPackIcons;
     public CatlikeCoding.TextBox.TextBox priceText;
     public CatlikeCoding.TextBox.TextBox discountText;
     public CatlikeCoding.TextBox.TextBox goldCountText;
@@ -46,7 +46,7 @@ public class CoinsPackControl : MonoBehaviour
 
     public Sprite GetImageByName(String spriteName)
     {
-        foreach (CoinsPackIcon curIcon in coinsPackIcons)
+        foreach (ProductIcon curIcon in coinsPackIcons)
         {
             if (curIcon.name.Equals(spriteName))
             {

@@ -107,6 +107,7 @@ public class ConditionsManager : MonoBehaviour {
         conditionsData = new ConditionsDataXml();
 
         conditionsData.DeviceInfo = new ConditionsDataDeviceInfoXml();
+        conditionsData.Time = new ConditionsDataTimeXml();
 
 		LoadGameStatistics();
 		LoadPurchasesInfo();

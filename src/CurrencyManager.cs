@@ -105,7 +105,7 @@ public class CurrencyManager {
 	public static void PurchaseGold(Purchase purchase, int amount, bool fromSpecialOffer = false, string toReplace = null) {
 		IncreaseGold(amount);
 		if (fromSpecialOffer) {
-			ReportTransaction(TransactionType.XXX_CONSUMED, 0, purchase);
+			if (purchase != null) ReportTransaction(TransactionType.XXX_CONSUMED, 0, purchase);
 			ReportTransaction(TransactionType.SPECIAL_OFFER_XXX, amount, toReplace);
 		} else {
 			ReportTransaction(TransactionType.XXX_CONSUMED, amount, purchase);

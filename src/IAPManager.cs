@@ -15,12 +15,17 @@ public class IAPManager : MonoBehaviour
 	[HideInInspector]
 	public Inventory _inventory;
 
+	// The coin pack, offer or world SKU being bought, granted when the store confirms it.
+	private string pendingPurchaseId;
+
 	void Awake()
 	{
 		OpenIABEventManager.billingSupportedEvent += OnBillingSupported;
 		OpenIABEventManager.billingNotSupportedEvent += OnBillingNotSupported;
 		OpenIABEventManager.queryInventorySucceededEvent += OnQueryInventorySucceeded;
 		OpenIABEventManager.queryInventoryFailedEvent += OnQueryInventoryFailed;
+		OpenIABEventManager.purchaseSucceededEvent += OnPurchaseSucceeded;
+		OpenIABEventManager.purchaseFailedEvent += OnPurchaseFailed;
 	}
 
 	void OnDestroy()
@@ -29,6 +34,8 @@ public class IAPManager : MonoBehaviour
 		OpenIABEventManager.billingNotSupportedEvent -= OnBillingNotSupported;
 		OpenIABEventManager.queryInventorySucceededEvent -= OnQueryInventorySucceeded;
 		OpenIABEventManager.queryInventoryFailedEvent -= OnQueryInventoryFailed;
+		OpenIABEventManager.purchaseSucceededEvent -= OnPurchaseSucceeded;
+		OpenIABEventManager.purchaseFailedEvent -= OnPurchaseFailed;
 	}
 
 	/// <summary>
@@ -47,11 +54,14 @@ public class IAPManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Buys the coin pack or offer with this id ([7 shop]).
+	/// Buys the coin pack or offer with this id, or a world by its SKU, through the store. Nothing is
+	/// granted until the store reports the purchase paid.
 	/// </summary>
 	public void Purchase(string purchaseId)
 	{
-		throw new System.NotImplementedException("[7 shop] shop/gold/lives/avatars");
+		string sku = ShopManager.Instance.GetPurchaseSku(purchaseId);
+		pendingPurchaseId = purchaseId;
+		OpenIAB.purchaseProduct(sku.Length > 0 ? sku : purchaseId);
 	}
 
 	public LORLEZAExternalPluginsWrapper.AccountType GetStoreType()
@@ -87,6 +97,49 @@ public class IAPManager : MonoBehaviour
 	{
 		_inventory = inventory;
 		EventManager.Instance.OnIAPInventoryUpdated();
+	}
+
+	// Grants the paid purchase: gold for a coin pack, the elements of an offer, else the world of
+	// the SKU; logs the transaction and consumes the coin pack or offer.
+	void OnPurchaseSucceeded(Purchase purchase)
+	{
+		ShopManager shop = ShopManager.Instance;
+		string purchaseId = pendingPurchaseId;
+		pendingPurchaseId = null;
+		string category;
+		string bundleId = "_NOT_SPECIAL_";
+		if (shop.IsCoinsPack(purchaseId))
+		{
+			category = "CoinsPack";
+			CurrencyManager.PurchaseGold(purchase, shop.GetGoldCount(purchaseId));
+			ConditionsManager.Instance.ConfirmCoinsPackPurchase(purchaseId);
+			EventManager.Instance.OnGoldUpdated();
+		}
+		else if (shop.GetPurchaseSku(purchaseId).Length > 0)
+		{
+			category = "SpecialOffer";
+			bundleId = purchaseId;
+			shop.GetOfferReward(purchaseId, purchase);
+			EventManager.Instance.OnGoldUpdated();
+		}
+		else
+		{
+			category = "World";
+			shop.UnlockWorldsFromPurchases(purchase.Sku);
+		}
+		double price = getCurrencyValue(shop.GetPriceInCurrency(purchase.Sku, true));
+		AnalyticsGlobalScript.SendLogTransaction(purchase.OrderId, purchase.AppstoreName, price, 0, 0, string.Empty, storeType, bundleId);
+		AnalyticsGlobalScript.SendLogTransactionItem(purchase.OrderId, purchase.Sku, category, price, 1, string.Empty, storeType, bundleId);
+		if (category != "World")
+		{
+			OpenIAB.consumeProduct(purchase);
+		}
+	}
+
+	void OnPurchaseFailed(int errorCode, string error)
+	{
+		pendingPurchaseId = null;
+		Debug.LogWarning("IAPManager: purchase failed (" + errorCode + "): " + error);
 	}
 
 	void OnQueryInventoryFailed(string error)

@@ -571,9 +571,9 @@ public class ProgressManager : MonoBehaviour
                         if (numberOfLifesToAdd > 0)
                         {
                             this.AddLifes(numberOfLifesToAdd);
-                            // The stored start moves forward by one recovery period from the old
-                            // start, however many lives were added, and is saved at once.
-                            this.PlayerDataXml.Times[0] = this.ConvertTime(this.startRenewLifeTime.AddMinutes(PublisherSetting.Game_LivesRecoveryDelay.TotalMinutes));
+                            // The stored start moves forward by one recovery period for each life
+                            // added, and is saved at once.
+                            this.PlayerDataXml.Times[0] = this.ConvertTime(this.startRenewLifeTime.AddMinutes(PublisherSetting.Game_LivesRecoveryDelay.TotalMinutes * numberOfLifesToAdd));
                             this.StartCoroutine(this.SavePlayerData());
                         }
                         else

@@ -718,6 +718,7 @@ public class ShopManager : MonoBehaviour
         catch (Exception exc)
         {
             Debug.LogWarning("Error while reading XML!\n Message: \n" + exc.Message + "\nStackTrace:\n" + exc.StackTrace);
+            InitIAPManager();
         }
     }
 
@@ -956,7 +957,7 @@ public class ShopManager : MonoBehaviour
                     bool isInfoFounded = false;
                     foreach (OfferInfoXml info in oldOfferInfos)
                     {
-                        if (info.Equals(offersIdsArray[i]))
+                        if (info.Id.Equals(offersIdsArray[i]))
                         {
                             offersInfo.Offers[i] = info;
                             isInfoFounded = true;
@@ -1224,7 +1225,7 @@ public class ShopManager : MonoBehaviour
                         {
                             return item.PriceValue;
                         }
-                        else return string.Empty + IAPManager.getCurrencyValue(item.PriceValue);
+                        else return string.Empty + IAPManager.getCurrencyValue(item.Price);
                     }
                     else return item.Price;
                 }
@@ -1605,7 +1606,7 @@ public class ShopManager : MonoBehaviour
             else if (elementNameList[i].StartsWith("avatar"))
             {
                 string avatarId = "" + elementNameList[i][elementNameList[i].Length - 1];
-                content.Avatars.Add(elementCountList[i]);
+                content.Avatars.Add(int.Parse(avatarId));
                 AvatarsManager.SetAvatarIsBought(avatarId);
                 EventManager.Instance.OnAvatarUpdated();
             }

@@ -41,6 +41,7 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick += OnSettingsClick;
         EventManager.onClick += OnFacebookClick;
         EventManager.onClick += OnNavigationClick;
+        EventManager.onClick += OnShopClick;
     }
 
     // The way to a level and back: the main menu's play, the back buttons (parameter: the scene), the chosen world, the start window's play and close, the unlock window.
@@ -199,6 +200,64 @@ public class TouchManager : MonoBehaviour
         }
     }
 
+    // The shop: its button and pages, gold buys of tools, avatars and gold offers, store buys of coin packs and money offers; the buy-lives window.
+    private void OnShopClick(string elementName, GameObject sender, string parameter)
+    {
+        switch (elementName)
+        {
+            case "ButtonShop":
+                HideHideableGUI();
+                EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowShop");
+                break;
+            case "ButtonShopClose":
+                currentWindow = string.Empty;
+                EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowShop");
+                ShowHideableGUI();
+                break;
+            case "Offers": case "Gold": case "Tools": case "Avatars":
+                EventManager.Instance.OnChangeShopPage(elementName);
+                break;
+            case "ButtonBuyTool":
+                int tool = int.Parse(parameter);
+                currentUseItem.SetItemAsTool(((en_ToolsTypes)tool).ToString(), tool, 1);
+                Buy(false);
+                break;
+            case "ButtonBuyAvatar":
+                currentUseItem.AvatarID = parameter;
+                currentUseItem.SetItemAsAvatar();
+                Buy(false);
+                break;
+            case "ButtonBuyOffer":
+                if (ShopManager.Instance.IsOfferByGold(parameter))
+                {
+                    currentUseItem.PurchaseId = parameter;
+                    currentUseItem.SetItemAsSpecialOffer();
+                    Buy(false);
+                }
+                else
+                    FindObjectOfType<IAPManager>().Purchase(parameter);
+                break;
+            case "ButtonBuyCoinsPack":
+                FindObjectOfType<IAPManager>().Purchase(parameter);
+                break;
+            case "ButtonLives":
+                currentUseItem.SetItemAsLife();
+                currentUseItem.UpdateItemCost();
+                HideHideableGUI();
+                EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowBuyItem");
+                ElementManager.Instance.Get<WindowBuyItemCategoryLives>("WindowBuyItem").Init(currentUseItem.ItemCost);
+                break;
+            case "ButtonBuyItem":
+                Buy(false);
+                break;
+            case "ButtonBuyItemClose":
+                currentWindow = string.Empty;
+                EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowBuyItem");
+                ShowHideableGUI();
+                break;
+        }
+    }
+
     public void ShowHideableGUI()
     {
         foreach (string element in hideableGUI)
@@ -220,8 +279,37 @@ public class TouchManager : MonoBehaviour
         return clouds.LoadLevel(AppManager.nextSceneName);
     }
 
+    // Buys the current item with gold at the catalogue's price (free after an ad); a gold offer is charged by ShopManager. Refused when the gold doesn't cover it.
     public void Buy(bool fromAds)
     {
-        throw new System.NotImplementedException("[7 shop]");
+        currentUseItem.UpdateItemCost();
+        if (currentUseItem.ItemToBuy == CurrentUseItem.Item.SpecialOffer)
+            currentUseItem.ItemCost = ShopManager.Instance.GetPriceInGold(currentUseItem.PurchaseId);
+        int cost = fromAds ? 0 : currentUseItem.ItemCost;
+        PlayerDataXml playerData = ProgressManager.Instance.PlayerDataXml;
+        if (playerData.Gold < cost)
+        {
+            Debug.Log("TouchManager : Buy : not enough gold for " + currentUseItem.ItemToBuy);
+            return;
+        }
+        switch (currentUseItem.ItemToBuy)
+        {
+            case CurrentUseItem.Item.Tool:
+                CurrencyManager.SpendGold(TransactionType.TOOL, cost);
+                CurrencyManager.PurchaseTool((en_ToolsTypes)currentUseItem.ToolType, 1);
+                break;
+            case CurrentUseItem.Item.Life:
+                CurrencyManager.SpendGold(TransactionType.LIFE, cost);
+                CurrencyManager.PurchaseLives(5 - playerData.Lifes);
+                break;
+            case CurrentUseItem.Item.Avatar:
+                CurrencyManager.SpendGold(TransactionType.AVATAR, cost);
+                AvatarsManager.SetAvatarIsBought(currentUseItem.AvatarID);
+                break;
+            case CurrentUseItem.Item.SpecialOffer:
+                ShopManager.Instance.GetOfferReward(currentUseItem.PurchaseId);
+                break;
+        }
+        EventManager.Instance.OnGoldUpdated();
     }
 }

@@ -35,11 +35,12 @@ public abstract class WindowBuyItemCategoryBase : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.2f);
 
-		if (!effect.gameObject.activeInHierarchy)
-			effect.Active();
-
 		if (effect != null)
+		{
+			if (!effect.gameObject.activeInHierarchy)
+				effect.Active();
 			effect.GetComponentInChildren<Renderer>().enabled = true;
+		}
 	}
 
 	public virtual void OnHide()

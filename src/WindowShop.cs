@@ -183,7 +183,7 @@ public class WindowShop : MonoBehaviour {
 
 	public void UpdateMaterials(){
 
-		var dex = currentPage.Equals("Avatars") ? 3 : currentPage.Equals("Tools") ? 2 : currentPage.Equals("Offers") ? 1 : 0;
+		var dex = currentPage.Equals("Avatars") ? 3 : currentPage.Equals("Tools") ? 2 : currentPage.Equals("Offers") ? 0 : 1;
 
 		bookmarks[dex].pageObject.GetComponent<ScrollManager>().UpdateMaterials(OrientationManager.Instance.CurrentOrientation);
 		bookmarks[dex].pageObject.GetComponent<BoxCollider2D>().enabled = true;

@@ -1,4 +1,4 @@
-/* One avatar of the shop window's avatar list: its price (empty once bought) and a buy button carrying the avatar id. */
+/* One avatar of the shop window's avatar list: its price and a buy button carrying the avatar id, both hidden once bought. */
 using UnityEngine;
 using CatlikeCoding.TextBox;
 
@@ -22,6 +22,7 @@ public class WindowShop_AvatarElement : BinderComponent
 		PlayerDataAvatarXml avatar = (PlayerDataAvatarXml)BindingSource;
 		bool isBought = AvatarsManager.GetAvatarIsBought(avatar.Id);
 		boughtMark.SetActive(isBought);
+		buyButton.gameObject.SetActive(!isBought);
 		buyButton.onClickParameter = avatar.Id;
 		string price = isBought || !ShopManager.Instance.IsAvatarShowInShop(avatar.Id) ? string.Empty : ShopManager.Instance.GetAvatarPrice(avatar.Id).ToString();
 		FontManager.Instance.SetTextBoxWithText(priceText, price, FontManager.Style.CLIP);
