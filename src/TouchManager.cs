@@ -217,7 +217,8 @@ public class TouchManager : MonoBehaviour
             case "Offers": case "Gold": case "Tools": case "Avatars":
                 EventManager.Instance.OnChangeShopPage(elementName);
                 break;
-            case "ButtonBuyTool":
+            case "ButtonBuyTool1": case "ButtonBuyTool2": case "ButtonBuyTool3":
+            case "ButtonBuyTool4": case "ButtonBuyTool5": case "ButtonBuyTool7":
                 int tool = int.Parse(parameter);
                 currentUseItem.SetItemAsTool(((en_ToolsTypes)tool).ToString(), tool, 1);
                 Buy(false);

@@ -1,0 +1,116 @@
+// The shop, in this process: one boot, then each test opens the shop from the world map as a player does and
+// buys with the start's taps; the billing stand-in is set to paid by the one test that needs it.
+using System;
+using OnePF;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game in this process")]
+public class ShopTests : IClassFixture<Booted>
+{
+    static PlayerDataXml Player { get { return ProgressManager.Instance.PlayerDataXml; } }
+
+    static PlayerDataXml Saved()
+    {
+        return Serializer.Crypto2DeserializeXML<PlayerDataXml>("PlayerData");
+    }
+
+    static void Play(params string[] commands)
+    {
+        foreach (var command in commands) Program.Command(command);
+    }
+
+    static void OpenShop(string page)
+    {
+        if (Application.loadedLevelName != "WorldMapScene")
+            Play("tap ButtonPlay", "wait 3", "tap Egypt", "wait 3");
+        if (TouchManager.currentWindow != "WindowShop")
+            Play("tap ButtonShop", "wait 1");
+        Play("tap " + page, "wait 1");
+    }
+
+    [Fact]
+    public void GoldBuysABoosterAnAvatarAGoldOfferAndLivesAtTheCataloguePriceAndRefusesWithoutGold()
+    {
+        Player.Gold = 2000;
+        int shovels = Player.Tools[1].Count;
+        OpenShop("Tools");
+        Play("tap ButtonBuyTool1", "wait 0.5");
+        Assert.Equal(1910, Player.Gold);
+        Assert.Equal(shovels + 1, Player.Tools[1].Count);
+        Assert.Equal(1910, Saved().Gold);
+        Assert.Equal(shovels + 1, Saved().Tools[1].Count);
+
+        OpenShop("Avatars");
+        Play("tap ButtonBuyAvatar", "wait 0.5");
+        Assert.Equal(1410, Saved().Gold);
+        Assert.Equal("True", SecurePlayerPrefs.GetString("Avatar_IsBought_1", "False", Serializer.PKey));
+        Assert.Equal("1", SecurePlayerPrefs.GetString("Avatar", "0", Serializer.PKey));
+
+        // The gold offer is listed once the shop has shown it (offer2: 300 gold for 2 of tools 5 and 7).
+        ShopManager.Instance.SetOfferShown("offer2");
+        EventManager.Instance.OnUpdateOffers();
+        int tool5 = Player.Tools[5].Count, tool7 = Player.Tools[7].Count;
+        OpenShop("Offers");
+        Play("tap ButtonBuyOffer", "wait 0.5");
+        Assert.Equal(1110, Saved().Gold);
+        Assert.Equal(tool5 + 2, Saved().Tools[5].Count);
+        Assert.Equal(tool7 + 2, Saved().Tools[7].Count);
+
+        Play("tap ButtonShopClose", "wait 1");
+        Player.Lifes = 0;
+        Play("tap ButtonLives", "wait 1", "tap ButtonBuyItem", "wait 0.5");
+        Assert.Equal(1010, Saved().Gold);
+        Assert.Equal(5, Saved().Lifes);
+        Play("tap ButtonBuyItemClose", "wait 1");
+
+        Player.Gold = 50;
+        OpenShop("Tools");
+        Play("tap ButtonBuyTool1", "wait 0.5");
+        Assert.Equal(50, Player.Gold);
+        Assert.Equal(shovels + 1, Player.Tools[1].Count);
+        Play("tap ButtonShopClose", "wait 1");
+    }
+
+    [Fact]
+    public void TheStoreRefusesACoinPackUnlessPaidAndAPaidPackGrantsItsGold()
+    {
+        Player.Gold = 100;
+        OpenShop("Gold");
+        Play("tap ButtonBuyCoinsPack", "wait 0.5");
+        Assert.Equal(100, Player.Gold);
+        try
+        {
+            OpenIAB.StandInPaid = true;
+            Play("tap ButtonBuyCoinsPack", "wait 0.5");
+        }
+        finally
+        {
+            OpenIAB.StandInPaid = false;
+        }
+        Assert.Equal(1100, Saved().Gold);
+        Play("tap ButtonShopClose", "wait 1");
+    }
+
+    [Fact]
+    public void LivesComeBackOnePerRecoveryPeriodPassed()
+    {
+        Player.Lifes = 2;
+        Player.DuringRenewLife = 1;
+        Player.Times[0] = ProgressManager.Instance.ConvertTime(DateTime.Now.AddMinutes(-65));
+        Play("wait 1");
+        Assert.Equal(4, Player.Lifes);
+        Assert.Equal(4, Saved().Lifes);
+        Player.Lifes = 5;
+        Play("wait 0.1");
+    }
+
+    [Fact]
+    public void AGiftOfOneIdIsGrantedOnce()
+    {
+        int gold = Player.Gold;
+        GiftManager.Instance.MakeGift(GiftManager.Gift.Gold, 100, 7);
+        GiftManager.Instance.MakeGift(GiftManager.Gift.Gold, 100, 7);
+        Assert.Equal(gold + 100, Saved().Gold);
+    }
+}
