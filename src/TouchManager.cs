@@ -44,6 +44,15 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick += OnShopClick;
     }
 
+    private void OnDestroy()
+    {
+        EventManager.onClick -= OnLevelClick;
+        EventManager.onClick -= OnSettingsClick;
+        EventManager.onClick -= OnFacebookClick;
+        EventManager.onClick -= OnNavigationClick;
+        EventManager.onClick -= OnShopClick;
+    }
+
     // The way to a level and back: the main menu's play, the back buttons (parameter: the scene), the chosen world, the start window's play and close, the unlock window.
     private void OnNavigationClick(string elementName, GameObject sender, string parameter)
     {
