@@ -62,7 +62,6 @@ public class ShopTests : IClassFixture<Booted>
         Play("tap ButtonLives", "wait 1", "tap ButtonBuyItem", "wait 0.5");
         Assert.Equal(1010, Saved().Gold);
         Assert.Equal(5, Saved().Lifes);
-        Play("tap ButtonBuyItemClose", "wait 1");
 
         Player.Gold = 50;
         OpenShop("Tools");
