@@ -24,9 +24,7 @@ public class ShopTests : IClassFixture<Booted>
     {
         if (Application.loadedLevelName != "WorldMapScene")
             Play("tap ButtonPlay", "wait 3", "tap Egypt", "wait 3");
-        if (TouchManager.currentWindow != "WindowShop")
-            Play("tap ButtonShop", "wait 1");
-        Play("tap " + page, "wait 1");
+        Play("tap ButtonShop", "wait 1", "tap " + page, "wait 1");
     }
 
     [Fact]
