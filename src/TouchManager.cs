@@ -48,6 +48,7 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick += OnNavigationClick;
         EventManager.onClick += OnAdsClick;
         EventManager.onClick += OnPromoClick;
+        EventManager.onClick += OnShopClick;
         EventManager.onClick += OnToolClick;
     }
 
@@ -62,6 +63,7 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick -= OnNavigationClick;
         EventManager.onClick -= OnAdsClick;
         EventManager.onClick -= OnPromoClick;
+        EventManager.onClick -= OnShopClick;
         EventManager.onClick -= OnToolClick;
     }
 
@@ -289,6 +291,61 @@ public class TouchManager : MonoBehaviour
                 currentWindow = string.Empty;
                 EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowPromo");
                 ShowHideableGUI();
+                break;
+        }
+    }
+
+    // The shop: its button and pages, gold buys of tools, avatars and gold offers, store buys of coin packs and money offers; the buy-lives window.
+    private void OnShopClick(string elementName, GameObject sender, string parameter)
+    {
+        switch (elementName)
+        {
+            case "ButtonShop":
+                HideHideableGUI();
+                EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowShop");
+                break;
+            case "ButtonShopClose":
+                currentWindow = string.Empty;
+                EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowShop");
+                ShowHideableGUI();
+                break;
+            case "Offers": case "Gold": case "Tools": case "Avatars":
+                EventManager.Instance.OnChangeShopPage(elementName);
+                break;
+            case "ButtonBuyTool1": case "ButtonBuyTool2": case "ButtonBuyTool3":
+            case "ButtonBuyTool4": case "ButtonBuyTool5": case "ButtonBuyTool7":
+                int tool = int.Parse(parameter);
+                currentUseItem.SetItemAsTool(((en_ToolsTypes)tool).ToString(), tool, 1);
+                Buy(false);
+                break;
+            case "ButtonBuyAvatar":
+                currentUseItem.AvatarID = parameter;
+                currentUseItem.SetItemAsAvatar();
+                Buy(false);
+                break;
+            case "ButtonBuyOffer":
+                if (ShopManager.Instance.IsOfferByGold(parameter))
+                {
+                    currentUseItem.PurchaseId = parameter;
+                    currentUseItem.SetItemAsSpecialOffer();
+                    Buy(false);
+                }
+                else
+                    FindObjectOfType<IAPManager>().Purchase(parameter);
+                break;
+            case "ButtonBuyCoinsPack":
+                FindObjectOfType<IAPManager>().Purchase(parameter);
+                break;
+            case "ButtonLives":
+                currentUseItem.SetItemAsLife();
+                AskToBuy();
+                WindowBuyItemCategoryLives lives = ElementManager.Instance.Get("WindowBuyItem").GetComponentInChildren<WindowBuyItemCategoryLives>(true);
+                lives.gameObject.SetActive(true);
+                lives.Init(currentUseItem.ItemCost);
+                break;
+            case "ButtonBuyItem":
+            case "ButtonBuyItemClose":
+                ElementManager.Instance.Get("WindowBuyItem").GetComponentInChildren<WindowBuyItemCategoryLives>(true).gameObject.SetActive(false);
                 break;
         }
     }
