@@ -115,6 +115,7 @@ public class BoosterTests : IClassFixture<Booted>
         Player.Lifes = 5;
         var level = Open(2);
         level.CurrentMoves = 1;
+        level.GoalsWin[0] = 1000;
         Play("swap 2 0 3 0", "wait 3");
         Assert.Equal(0, level.CurrentMoves);
         Assert.Equal("WindowBuyItem", TouchManager.currentWindow);

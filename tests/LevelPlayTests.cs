@@ -15,6 +15,8 @@ public class Booted
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
         EngineLoop.Reset();
+        // As in a fresh process: Flurry's singleton refuses to come back once destroyed.
+        typeof(Analytics.MonoSingleton<Analytics.Flurry>).GetField("s_IsDestroyed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
         Scenes.Register();
         EngineLoop.Boot(Scenes.BootScene);
         EngineLoop.Run(10);
