@@ -73,6 +73,12 @@ public class TouchManager : MonoBehaviour
         AdsButtonScript adsButton = sender.GetComponent<AdsButtonScript>();
         if (adsButton != null)
         {
+            if (adsButton.placement == en_AdPlacementType.ShopMove)
+            {
+                sender.SetActive(false);
+                currentWindow = string.Empty;
+                EventManager.Instance.OnHideGUIWindow("WindowSmall", "WindowBuyItem");
+            }
             AppManager.Instance.adsManager.PlayAds(adsButton.placement);
         }
     }
@@ -252,6 +258,9 @@ public class TouchManager : MonoBehaviour
                 {
                     currentUseItem.SetItemAsMoves();
                     AskToBuy();
+                    // Moves from an ad are offered once a level.
+                    ElementManager.Instance.Get("WindowBuyItem").transform.Find("ButtonAdsMoves").gameObject.SetActive(
+                        !AdsManager.MovesFromAdsUsed && AppManager.Instance.adsManager.CheckAds(en_AdPlacementType.ShopMove));
                 }
                 else
                     StartCoroutine(clouds.LoadLevel(parameter == "restart" ? "island_1" : "WorldMapScene"));
@@ -416,6 +425,7 @@ public class TouchManager : MonoBehaviour
             case "ButtonBuyItemClose":
                 currentWindow = string.Empty;
                 EventManager.Instance.OnHideGUIWindow("WindowSmall", "WindowBuyItem");
+                ElementManager.Instance.Get("WindowBuyItem").transform.Find("ButtonAdsMoves").gameObject.SetActive(false);
                 if (elementName == "ButtonBuyItem")
                     Buy(false);
                 else if (currentUseItem.ItemToBuy == CurrentUseItem.Item.Moves)

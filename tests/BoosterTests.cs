@@ -145,4 +145,19 @@ public class BoosterTests : IClassFixture<Booted>
         Assert.Equal(1, played.PlayedTutorials.Count(id => id == "Tutorial_Default_Pick"));
         Assert.DoesNotContain("Tutorial_None", played.PlayedTutorials);
     }
+
+    [Fact]
+    public void OutOfMovesAnAdGivesMovesOnceALevel()
+    {
+        var level = Open(2);
+        level.CurrentMoves = 1;
+        level.GoalsWin[0] = 1000;
+        Play("swap 2 0 3 0", "wait 3", "tap ButtonAdsMoves", "wait 2");
+        Assert.Equal(6, level.CurrentMoves);
+        level.CurrentMoves = 1;
+        var move = level.gameplay.NextMove(level.levelBoard.board);
+        Play($"swap {move[0].X} {move[0].Y} {move[1].X} {move[1].Y}", "wait 3");
+        Assert.Equal("WindowBuyItem", TouchManager.currentWindow);
+        Assert.False(GameObject.Find("ButtonAdsMoves"));
+    }
 }

@@ -8,19 +8,19 @@ using Xunit;
 [Collection("Game in this process")]
 public class ShopTests : IClassFixture<Booted>
 {
-    static PlayerDataXml Player { get { return ProgressManager.Instance.PlayerDataXml; } }
+    internal static PlayerDataXml Player { get { return ProgressManager.Instance.PlayerDataXml; } }
 
-    static PlayerDataXml Saved()
+    internal static PlayerDataXml Saved()
     {
         return Serializer.Crypto2DeserializeXML<PlayerDataXml>("PlayerData");
     }
 
-    static void Play(params string[] commands)
+    internal static void Play(params string[] commands)
     {
         foreach (var command in commands) Program.Command(command);
     }
 
-    static void OpenShop(string page)
+    internal static void OpenShop(string page)
     {
         if (Application.loadedLevelName != "WorldMapScene")
             Play("tap ButtonPlay", "wait 3", "tap Egypt", "wait 3");
@@ -109,5 +109,24 @@ public class ShopTests : IClassFixture<Booted>
         GiftManager.Instance.MakeGift(GiftManager.Gift.Gold, 100, 7);
         GiftManager.Instance.MakeGift(GiftManager.Gift.Gold, 100, 7);
         Assert.Equal(gold + 100, Saved().Gold);
+    }
+}
+
+// A rewarded ad in the shop, on a game of its own: the shop's ad button takes taps only while the shop is the open window.
+[Collection("Game in this process")]
+public class ShopAdTests : IClassFixture<Booted>
+{
+    [Fact]
+    public void AGoldAdGivesItsGoldAndTheButtonWaitsOutTheCoolDown()
+    {
+        ShopTests.Player.Gold = 1000;
+        ShopTests.OpenShop("Gold");
+        ShopTests.Play("tap ButtonAdsGold", "wait 2");
+        Assert.Equal(1300, ShopTests.Saved().Gold);
+        var button = GameObject.Find("ButtonAdsGold").GetComponent<AdsButtonScript>();
+        Assert.False(button.IsActiveButton);
+        Assert.StartsWith("<NORMAL>9:5", button.timerText.text);
+        ShopTests.Play("tap ButtonAdsGold", "wait 2");
+        Assert.Equal(1300, ShopTests.Saved().Gold);
     }
 }
