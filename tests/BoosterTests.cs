@@ -4,25 +4,14 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static InProcess;
 
 [Collection("Game in this process")]
 public class BoosterTests : IClassFixture<Booted>
 {
     static Level Open(int id)
     {
-        UnityEngine.Random.seed = 1;
-        var progress = ProgressManager.Instance;
-        progress.PlayerStartPlaying = false;
-        progress.CurrentLevel = progress.GetLevelProgress(id - 1);
-        progress.CopyOfCurrentLevel = progress.CurrentLevel.ForceClone();
-        Application.LoadLevel("island_1");
-        EngineLoop.Run(2);
-        return UnityEngine.Object.FindObjectOfType<Level>();
-    }
-
-    static void Play(params string[] commands)
-    {
-        foreach (var command in commands) Program.Command(command);
+        return InProcess.Open(id, 2);
     }
 
     static PlayerDataXml Player

@@ -5,6 +5,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static InProcess;
 
 [Collection("Game in this process")]
 public class GameModeDigTests : IClassFixture<Booted>
@@ -18,15 +19,8 @@ public class GameModeDigTests : IClassFixture<Booted>
 
     static Level Open(int id, string rows)
     {
-        UnityEngine.Random.seed = 1;
-        var progress = ProgressManager.Instance;
-        progress.PlayerDataXml.Lifes = 5;
-        progress.PlayerStartPlaying = false;
-        progress.CurrentLevel = progress.GetLevelProgress(id - 1);
-        progress.CopyOfCurrentLevel = progress.CurrentLevel.ForceClone();
-        Application.LoadLevel("island_1");
-        EngineLoop.Run(1);
-        var level = Object.FindObjectOfType<Level>();
+        ProgressManager.Instance.PlayerDataXml.Lifes = 5;
+        var level = InProcess.Open(id);
         var board = level.levelBoard;
         var cells = rows.Split('|').Select(r => r.Split(' ')).ToArray();
         for (int x = 0; x < 8; x++)
@@ -44,11 +38,6 @@ public class GameModeDigTests : IClassFixture<Booted>
             }
         EngineLoop.Run(0.1f);
         return level;
-    }
-
-    static void Play(params string[] commands)
-    {
-        foreach (var command in commands) Program.Command(command);
     }
 
     const string Ground = "|. . . . . . . .|. . . . . . . .|. . . . . . . .|. . . . . . . .|. . . . . . . .";

@@ -10,16 +10,8 @@ public class GameModeTests : IClassFixture<Booted>
 {
     static Level Open(int id, Action<LevelDataXML> change = null)
     {
-        UnityEngine.Random.seed = 1;
-        var progress = ProgressManager.Instance;
-        progress.PlayerStartPlaying = false;
-        progress.PlayerDataXml.Lifes = 5;
-        progress.CurrentLevel = progress.GetLevelProgress(id - 1);
-        progress.CopyOfCurrentLevel = progress.CurrentLevel.ForceClone();
-        change?.Invoke(progress.LevelDataXML);
-        Application.LoadLevel("island_1");
-        EngineLoop.Run(2);
-        var level = UnityEngine.Object.FindObjectOfType<Level>();
+        ProgressManager.Instance.PlayerDataXml.Lifes = 5;
+        var level = InProcess.Open(id, 2, change);
         Lay(level.levelBoard);
         return level;
     }

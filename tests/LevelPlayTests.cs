@@ -5,6 +5,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static InProcess;
 
 [CollectionDefinition("Game in this process", DisableParallelization = true)]
 public class GameInThisProcess { }
@@ -23,23 +24,34 @@ public class Booted
     }
 }
 
-[Collection("Game in this process")]
-public class LevelPlayTests : IClassFixture<Booted>
+// A level opened as the world map opens it (fixed seed, the level's first move costs a life), and the start's commands
+// played in this process.
+public static class InProcess
 {
-    // Base rows have no match and no move: (x + 2y) % 4 over R G M T.
-    const string Base = "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T";
-
-    static Level Open(int id)
+    public static Level Open(int id, float seconds = 1, Action<LevelDataXML> change = null)
     {
         UnityEngine.Random.seed = 1;
         var progress = ProgressManager.Instance;
         progress.PlayerStartPlaying = false;
         progress.CurrentLevel = progress.GetLevelProgress(id - 1);
         progress.CopyOfCurrentLevel = progress.CurrentLevel.ForceClone();
+        change?.Invoke(progress.LevelDataXML);
         Application.LoadLevel("island_1");
-        EngineLoop.Run(1);
+        EngineLoop.Run(seconds);
         return UnityEngine.Object.FindObjectOfType<Level>();
     }
+
+    public static void Play(params string[] commands)
+    {
+        foreach (var command in commands) Program.Command(command);
+    }
+}
+
+[Collection("Game in this process")]
+public class LevelPlayTests : IClassFixture<Booted>
+{
+    // Base rows have no match and no move: (x + 2y) % 4 over R G M T.
+    const string Base = "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T";
 
     // Level 1 with goals out of reach, so the board stays as the rules leave it.
     static Board Lay(string rows)
@@ -65,11 +77,6 @@ public class LevelPlayTests : IClassFixture<Booted>
     static string Piece(string letter)
     {
         return new[] { "1_dune", "2_ruins", "3_grass", "4_gem", "5_tree" }["DRGMT".IndexOf(letter)];
-    }
-
-    static void Play(params string[] commands)
-    {
-        foreach (var command in commands) Program.Command(command);
     }
 
     [Fact]

@@ -52,13 +52,7 @@ public class EventAchievementTests : IClassFixture<Booted>
         var progress = ProgressManager.Instance;
         progress.PlayerDataXml.Lifes = 5;
         progress.CurrentWorldId = "Xmas";
-        UnityEngine.Random.seed = 1;
-        progress.PlayerStartPlaying = false;
-        progress.CurrentLevel = progress.GetLevelProgress(19);
-        progress.CopyOfCurrentLevel = progress.CurrentLevel.ForceClone();
-        Application.LoadLevel("island_1");
-        EngineLoop.Run(1);
-        var level = UnityEngine.Object.FindObjectOfType<Level>();
+        var level = InProcess.Open(20);
         Assert.False(AchievementsManager.Instance.IsUnlocked("achievement_xmas"));
 
         Program.Command("swap 2 0 3 0");

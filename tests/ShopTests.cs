@@ -4,6 +4,7 @@ using System;
 using OnePF;
 using UnityEngine;
 using Xunit;
+using static InProcess;
 
 [Collection("Game in this process")]
 public class ShopTests : IClassFixture<Booted>
@@ -13,11 +14,6 @@ public class ShopTests : IClassFixture<Booted>
     internal static PlayerDataXml Saved()
     {
         return Serializer.Crypto2DeserializeXML<PlayerDataXml>("PlayerData");
-    }
-
-    internal static void Play(params string[] commands)
-    {
-        foreach (var command in commands) Program.Command(command);
     }
 
     internal static void OpenShop(string page)
@@ -121,12 +117,12 @@ public class ShopAdTests : IClassFixture<Booted>
     {
         ShopTests.Player.Gold = 1000;
         ShopTests.OpenShop("Gold");
-        ShopTests.Play("tap ButtonAdsGold", "wait 2");
+        Play("tap ButtonAdsGold", "wait 2");
         Assert.Equal(1300, ShopTests.Saved().Gold);
         var button = GameObject.Find("ButtonAdsGold").GetComponent<AdsButtonScript>();
         Assert.False(button.IsActiveButton);
         Assert.StartsWith("<NORMAL>9:5", button.timerText.text);
-        ShopTests.Play("tap ButtonAdsGold", "wait 2");
+        Play("tap ButtonAdsGold", "wait 2");
         Assert.Equal(1300, ShopTests.Saved().Gold);
     }
 }
