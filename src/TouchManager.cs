@@ -118,8 +118,7 @@ public class TouchManager : MonoBehaviour
                 LoadScene("WorldChooser");
                 break;
             case "ButtonSpecialLevel":
-                HideHideableGUI();
-                EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowSpecialLevelStart");
+                ShowMainWindow("WindowSpecialLevelStart");
                 break;
             case "ButtonPlaySpecialLevel":
                 SpecialLevelManager.CurrentLevelId = parameter;
@@ -174,8 +173,7 @@ public class TouchManager : MonoBehaviour
                 facebook.SendMoves();
                 break;
             case "ButtonInbox":
-                HideHideableGUI();
-                EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowInbox");
+                ShowMainWindow("WindowInbox");
                 EventManager.Instance.OnCheckMailbox(true);
                 break;
             case "ButtonInboxClose":
@@ -282,8 +280,7 @@ public class TouchManager : MonoBehaviour
         switch (elementName)
         {
             case "ButtonPromo":
-                HideHideableGUI();
-                EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowPromo");
+                ShowMainWindow("WindowPromo");
                 break;
             case "ButtonPromoCode":
                 PromoCodes.keyboard = TouchScreenKeyboard.Open(PromoCodes.code);
@@ -297,9 +294,7 @@ public class TouchManager : MonoBehaviour
                 break;
             case "ButtonPromoClose":
                 EventManager.Instance.OnPromoQROff();
-                currentWindow = string.Empty;
-                EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowPromo");
-                ShowHideableGUI();
+                HideMainWindow("WindowPromo");
                 break;
         }
     }
@@ -310,13 +305,10 @@ public class TouchManager : MonoBehaviour
         switch (elementName)
         {
             case "ButtonShop":
-                HideHideableGUI();
-                EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowShop");
+                ShowMainWindow("WindowShop");
                 break;
             case "ButtonShopClose":
-                currentWindow = string.Empty;
-                EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowShop");
-                ShowHideableGUI();
+                HideMainWindow("WindowShop");
                 break;
             case "Offers": case "Gold": case "Tools": case "Avatars":
                 EventManager.Instance.OnChangeShopPage(elementName);
@@ -357,6 +349,20 @@ public class TouchManager : MonoBehaviour
                 ElementManager.Instance.Get("WindowBuyItem").GetComponentInChildren<WindowBuyItemCategoryLives>(true).gameObject.SetActive(false);
                 break;
         }
+    }
+
+    // A window of WindowMain opened over the hideable GUI, and closed back to it.
+    void ShowMainWindow(string window)
+    {
+        HideHideableGUI();
+        EventManager.Instance.OnShowGUIWindow("WindowMain", window);
+    }
+
+    void HideMainWindow(string window)
+    {
+        currentWindow = string.Empty;
+        EventManager.Instance.OnHideGUIWindow("WindowMain", window);
+        ShowHideableGUI();
     }
 
     public void ShowHideableGUI()
