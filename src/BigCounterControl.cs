@@ -21,7 +21,5 @@ public class BigCounterControl : MonoBehaviour
     {
         int limit = ProgressManager.Instance.LevelDataXML.Score.Limit;
         starsCount = points >= limit ? 3 : points >= limit * 0.666f ? 2 : points >= limit * 0.333f ? 1 : 0;
-        LocalProgressLevelXML level = ProgressManager.Instance.CurrentLevel;
-        level.Stars = Mathf.Max(level.Stars, starsCount);
     }
 }

@@ -211,7 +211,7 @@ public class Board : MonoBehaviour
 				    case "k": Sigils.Add(AddTile2Board(en_ItemsTypes.Sigil, ref board, x, y, -1, true)); break;
 				    case "t": Torches.Add(AddTile2Board(en_ItemsTypes.Torch, ref board, x, y, -1, true)); break;
 				    case "b": Bombs.Add(AddTile2Board(en_ItemsTypes.Bomb, ref board, x, y, -1)); break;
-				    case "@": AddTile2Board(en_ItemsTypes.Key, ref board, x, y, -1); countKeyHole +=1; break;
+				    case "@": AddTile2Board(en_ItemsTypes.Key, ref board, x, y, -1).IsPredifined = true; countKeyHole +=1; break;
 				    case "h":
 						hatches[x, y] = InstantiateItem(en_ItemsTypes.Hatch, new Vector3(x, y, 0.1f));
 						Hatches.Add(hatches[x, y]);

@@ -310,7 +310,7 @@ public class Gameplay : MonoBehaviour
                 bool hit = type == ItemBase.SpecialType.Giant ? Alike(item, special)
                     : (type != ItemBase.SpecialType.Vertical && item != null && item.Y == special.Y)
                     || (type != ItemBase.SpecialType.Horizontal && item != null && item.X == special.X);
-                if (hit && item.CompareTag("Match") && !matches.Contains(item))
+                if (hit && item.CompareTag("Match") && item.ItemInfo.IsDestroyableInSuperSet && !matches.Contains(item))
                 {
                     matches.Add(item);
                 }
@@ -331,14 +331,7 @@ public class Gameplay : MonoBehaviour
             {
                 continue;
             }
-            for (int i = 0; i < level.Goals.Count; i++)
-            {
-                if (level.Goals[i] == (int)item.Type)
-                {
-                    GoalsAmount[i]++;
-                    EventManager.Instance.OnUpdateGoal(item.Type, GoalsAmount[i]);
-                }
-            }
+            CountTowardGoals(item);
             EventManager.Instance.OnRemovedItem(item);
             if (countScore)
             {
@@ -358,6 +351,19 @@ public class Gameplay : MonoBehaviour
             EventManager.Instance.OnCointsUpdated(CurrentCoin);
         }
         yield return new WaitForSeconds(ItemSpeed);
+    }
+
+    // The piece counts toward the goals of its type.
+    public void CountTowardGoals(ItemBase item)
+    {
+        for (int i = 0; i < level.Goals.Count; i++)
+        {
+            if (level.Goals[i] == (int)item.Type)
+            {
+                GoalsAmount[i]++;
+                EventManager.Instance.OnUpdateGoal(item.Type, GoalsAmount[i]);
+            }
+        }
     }
 
     // Pieces fall into the gaps below them; new ones come in from above the board.

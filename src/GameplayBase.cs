@@ -64,14 +64,7 @@ public class GameplayBase
     protected void Collect(ItemBase item)
     {
         Gameplay gameplay = level.gameplay;
-        for (int i = 0; i < level.Goals.Count; i++)
-        {
-            if (level.Goals[i] == (int)item.Type)
-            {
-                gameplay.GoalsAmount[i]++;
-                EventManager.Instance.OnUpdateGoal(item.Type, gameplay.GoalsAmount[i]);
-            }
-        }
+        gameplay.CountTowardGoals(item);
         gameplay.CurrentScore += level.ScoreInc;
         EventManager.Instance.OnPointsUpdated(gameplay.CurrentScore);
     }

@@ -9,7 +9,8 @@ public class GameplayHatches : GameplayBase
 {
     public override void CheckMatchesMethod(bool idle)
     {
-        if (!idle)
+        // Once the goals are met (the treasure hunt is due) no piece falls through.
+        if (!idle || level.GoalsWin.Count == 0)
         {
             return;
         }

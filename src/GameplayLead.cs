@@ -5,8 +5,13 @@ using System.Collections;
 
 public class GameplayLead : GameplayBase
 {
+    // Not in the treasure hunt, whose crystals take the places of the key and the keyhole.
     public override void CheckMatchesMethod(bool idle)
     {
+        if (level.IsEpicMode)
+        {
+            return;
+        }
         int near = 0;
         foreach (ItemBase item in level.levelBoard.board)
         {

@@ -7,9 +7,10 @@ using System.Collections.Generic;
 
 public class GameplayMirrors : GameplayBase
 {
+    // Not in the treasure hunt, whose crystals take the mirrors' places.
     public override void CheckMatchesMethod(bool idle)
     {
-        if (idle)
+        if (idle && !level.IsEpicMode)
         {
             List<ItemBase> ends = level.levelBoard.Mirrors.FindAll(mirror => mirror != null && mirror.Type == en_ItemsTypes.MirrorEnd);
             int lit = ends.FindAll(end => end.HasLight).Count;

@@ -476,6 +476,12 @@ public class Level : MonoBehaviour
                 case en_GameModes.Shooter:
                     gameplay = new GameplayShooter();
                     break;
+                case en_GameModes.SpiderWeb:
+                    gameplay = new GameplaySpiderWeb();
+                    break;
+                case en_GameModes.Digger:
+                    gameplay = new GameplayDigger();
+                    break;
 
             }
             gameplay.Init(this);

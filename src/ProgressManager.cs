@@ -1415,6 +1415,8 @@ public class ProgressManager : MonoBehaviour
         if (state == 1 && !this.DebugMode)
         {
             BigCounterControl bigCounterControl = FindObjectOfType<BigCounterControl>();
+            // The stars of a won play go on the level only now, so a lost play leaves the saved level as it was.
+            this.CurrentLevel.Stars = Mathf.Max(this.CurrentLevel.Stars, bigCounterControl.starsCount);
 
             // The best score only ever rises.
             if (levelMain && gameplay.CurrentScore > Instance.GetLevelProgress(Instance.CurrentLevel.Id - 1).Points)

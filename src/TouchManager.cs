@@ -264,9 +264,11 @@ public class TouchManager : MonoBehaviour
                     StartCoroutine(clouds.LoadLevel(parameter == "restart" ? "island_1" : "WorldMapScene"));
                 break;
             case "Reshuffling":
+                // The window's opening and its closing, once, go on to the level.
+                bool open = currentWindow == "WindowReshuffling";
                 currentWindow = parameter == "show" ? "WindowReshuffling" : string.Empty;
-                if (parameter == "show")
-                    EventManager.Instance.OnFinishTransitionGUIElement("WindowReshuffling", "show");
+                if (parameter == "show" || open)
+                    EventManager.Instance.OnFinishTransitionGUIElement("WindowReshuffling", parameter);
                 break;
             case "WindowCoinInfo":
                 EventManager.Instance.OnShowGUIWindow("WindowSmall", "WindowCoinInfo");

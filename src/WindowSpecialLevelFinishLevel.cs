@@ -89,6 +89,10 @@ public class WindowSpecialLevelFinishLevel : MonoBehaviour {
 		int livesCount = 0;
 
 		// Инструменты
+		for (int i = 0; i < collectedTools.Length; i++)
+		{
+			collectedTools[i].Amount = 0;
+		}
 		foreach (GameplayExcavation.Bonus bonus in ge.bonuses) {
 			switch(bonus.bonusType) {
 				case ExcavationBonus.BonusType.Coin: 
@@ -105,9 +109,9 @@ public class WindowSpecialLevelFinishLevel : MonoBehaviour {
 				case ExcavationBonus.BonusType.Compass:
 					if (bonus.bonusType != ExcavationBonus.BonusType.Compass)
 					{
-						collectedTools[(int)bonus.bonusType - 1].Amount = bonus.amount;
+						collectedTools[(int)bonus.bonusType - 1].Amount += bonus.amount;
 					} else {
-						collectedTools[5].Amount = bonus.amount;
+						collectedTools[5].Amount += bonus.amount;
 					}
 					AnalyticsGlobalScript.SendEvent(AnalyticsCategory.Tools, AnalyticsAction.Won, bonus.bonusType.ToString(), bonus.amount);
 					break;

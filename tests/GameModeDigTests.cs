@@ -1,4 +1,4 @@
-// Game modes of part B in the level scene (island_1), in this process: each test opens the mode's level (Egypt/10..15) as the
+// Game modes of part B in the level scene (island_1), in this process: each test opens the mode's level (Egypt/10..15, 19, 20) as the
 // world map does, lays the board cells it needs, and plays with the start's commands. Rows run from top to bottom; "." keeps the
 // level's cell; D R G M T are the animals (dune, ruins, grass, gem, tree), K key, H keyhole, L log, J ghost, C ghost catcher,
 // _ ground, a silver.
@@ -75,13 +75,35 @@ public class GameModeDigTests : IClassFixture<Booted>
         Assert.Equal(whips + 2, player.Tools[2].Count);
     }
 
+    // Two plays in one session: the finish window shows the tools each play collected, added up.
     [Fact]
-    public void LeadIsWonWhenTheKeyFallsNextToTheKeyhole()
+    public void TheExcavationFinishWindowShowsEachPlaysOwnTools()
     {
+        foreach (int whips in new[] { 2, 1 })
+        {
+            var level = Open(10, "M T R G M T R G|R G M T R G M T|M D D G D T R G" + Ground);
+            level.GoalsWin[0] = 1000;
+            level.levelBoard.board[1, 4].SetExcavationBonus(ExcavationBonus.BonusType.Whip, 1);
+            level.levelBoard.board[2, 4].SetExcavationBonus(ExcavationBonus.BonusType.Whip, whips);
+            level.levelBoard.board[3, 4].SetExcavationBonus(ExcavationBonus.BonusType.Coin, 0);
+            Play("swap 3 5 4 5", "wait 14");
+            Assert.Equal(1 + whips, Object.FindObjectOfType<WindowSpecialLevelFinishLevel>().collectedTools[1].Amount);
+        }
+    }
+
+    [Fact]
+    public void LeadKeepsItsKeyThroughTheOpeningShuffleAndIsWonWhenTheKeyFallsNextToTheKeyhole()
+    {
+        Assert.Contains(InProcess.Open(11).levelBoard.board.Cast<ItemBase>(), item => item.Type == en_ItemsTypes.Key);
         var level = Open(11, "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M K R G M T|M T D D M D R G|R G M H R G M T");
         Play("swap 4 1 5 1", "wait 3");
         Assert.Equal(1, level.levelBoard.isNearKeyHole);
         Assert.True(level.IsEpicMode);
+        // A swap in the treasure hunt keeps the win.
+        var move = level.gameplay.NextMove(level.levelBoard.board);
+        Play("tap 4 4", $"swap {move[0].X} {move[0].Y} {move[1].X} {move[1].Y}", "wait 3");
+        Assert.Equal(18, level.CurrentMoves);
+        Assert.Equal(1, level.levelBoard.isNearKeyHole);
     }
 
     [Fact]
@@ -94,6 +116,16 @@ public class GameModeDigTests : IClassFixture<Booted>
         Assert.Equal(1, level.gameplay.GoalsAmount[0]);
         Assert.Equal(spawned + 1, board.cherrySpawned);
         Assert.Contains(board.board.Cast<ItemBase>(), item => item.Type == en_ItemsTypes.Log);
+    }
+
+    [Fact]
+    public void ALinePiecesBlastLeavesTheLogToItsMode()
+    {
+        var level = Open(12, "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M D R G M T|M D D G M T L G|R G M T R G M T");
+        level.levelBoard.board[1, 1].SetSpecialType(ItemBase.SpecialType.Horizontal);
+        Play("swap 3 1 3 2", "wait 3");
+        Assert.Equal(0, level.gameplay.GoalsAmount[0]);
+        Assert.Equal(en_ItemsTypes.Log, level.levelBoard.board[6, 1].Type);
     }
 
     [Fact]
@@ -116,6 +148,25 @@ public class GameModeDigTests : IClassFixture<Booted>
         Assert.Equal(2, level.levelBoard.GhostDestroyed);
         Assert.True(level.ghostsCollected);
         Assert.True(level.IsEpicMode);
+    }
+
+    [Fact]
+    public void SpiderWebBreaksWithTheMatchOfItsPieceAndCounts()
+    {
+        var level = Open(19, "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|D T D G M T R G|R D M T R G M T|M T R G M T R G|R G M T R G M T");
+        Play("swap 1 2 1 3", "wait 3");
+        Assert.Equal(1, level.gameplay.GoalsAmount[0]);
+        Assert.True(level.levelBoard.SpiderWebs[2, 3] == null);
+        Assert.True(level.levelBoard.SpiderWebs[2, 4] != null);
+    }
+
+    [Fact]
+    public void DiggerBreaksTheGroundNextToAMatch()
+    {
+        var level = Open(20, "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T D G M T R G|D D G T R G M T|. . . . . . . .|. . . . . . . .");
+        Play("swap 2 2 2 3", "wait 3");
+        Assert.Equal(3, level.gameplay.GoalsAmount[0]);
+        Assert.False(Level.CheckIsGround(level.levelBoard.board[1, 1].Type));
     }
 
     [Fact]

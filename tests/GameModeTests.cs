@@ -2,6 +2,7 @@
 // the level opens as the world map opens it, its pieces are laid out with no match and no move (the mode's own pieces
 // stay), then the start's commands play it. A match of dunes in row 3 touches the mode pieces at (2,4) and (4,4).
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -99,9 +100,9 @@ public class GameModeTests : IClassFixture<Booted>
     }
 
     [Fact]
-    public void AMatchNextToAMirrorTurnsItAndTheBeamReachingTheEndWins()
+    public void AMatchNextToAMirrorTurnsItAndTheBeamReachingTheEndWinsThroughTheTreasureHunt()
     {
-        var level = Open(6);
+        var level = Open(6, data => data.Score.Limit = 30);
         Put(level.levelBoard, 2, 4);
         Put(level.levelBoard, 3, 4);
         Put(level.levelBoard, 1, 3);
@@ -110,6 +111,9 @@ public class GameModeTests : IClassFixture<Booted>
         Assert.Equal(1, level.levelBoard.MirrorsRotated);
         Assert.True(level.levelBoard.mirrorsDone);
         Assert.True(level.IsEpicMode);
+        Program.Command("tap 4 4");
+        Program.Command("wait 20");
+        Assert.Equal(2, ProgressManager.Instance.GetLevelProgress(5).State);
     }
 
     [Fact]
@@ -125,6 +129,18 @@ public class GameModeTests : IClassFixture<Booted>
         Assert.All(onHatches, piece => Assert.True(piece == null));
         Assert.Equal(before + 2, level.gameplay.GoalsAmount[0]);
         Assert.True(level.IsEpicMode);
+    }
+
+    // The goals are met in one frame, the treasure hunt starts in the next, with a goal piece on a hatch.
+    [Fact]
+    public void AGoalPieceOnAHatchAsTheTreasureHuntStartsTurnsToACrystal()
+    {
+        var level = Open(7);
+        level.GoalsWin[0] = 0;
+        Program.Command("wait 0.03");
+        Put(level.levelBoard, 1, 1);
+        Program.Command("wait 3");
+        Assert.All(level.levelBoard.board.Cast<ItemBase>(), item => Assert.EndsWith("_crystal(Clone)", item.name));
     }
 
     [Fact]

@@ -100,14 +100,17 @@ public class LevelPlayTests : IClassFixture<Booted>
     }
 
     [Fact]
-    public void RunningOutOfMovesAndGivingUpLosesTheLevelAndLeadsBackToTheMap()
+    public void RunningOutOfMovesAndGivingUpLosesTheLevelAndLeadsBackToTheMapWithNoStars()
     {
-        Open(2).CurrentMoves = 1;
+        var level = Open(2, 1, data => data.Score.Limit = 30);
+        level.CurrentMoves = 1;
+        level.GoalsWin[0] = 1000;
         Play("swap 2 0 3 0", "wait 3", "tap ButtonBuyItemClose", "wait 5");
         Assert.Equal("WorldMapScene", Application.loadedLevelName);
         var played = ProgressManager.Instance.GetLevelProgress(1);
         Assert.Equal(1, played.LostCount);
         Assert.NotEqual(2, played.State);
+        Assert.Equal(0, played.Stars);
     }
 
     [Fact]
@@ -152,12 +155,14 @@ public class LevelPlayTests : IClassFixture<Booted>
     }
 
     [Fact]
-    public void ABoardWithNoMoveLeftIsReshuffled()
+    public void ABoardWithNoMoveLeftIsReshuffledAndPlayGoesOn()
     {
         var board = Lay(Base);
         var gameplay = board.GetComponent<Gameplay>();
         Play("wait 10");
-        Assert.NotEmpty(gameplay.NextMove(board.board));
         Assert.Empty(gameplay.CheckMatches(board.board, true));
+        var move = gameplay.NextMove(board.board);
+        Play($"swap {move[0].X} {move[0].Y} {move[1].X} {move[1].Y}", "wait 3");
+        Assert.Equal(19, board.GetComponent<Level>().CurrentMoves);
     }
 }
