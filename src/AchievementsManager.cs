@@ -383,7 +383,7 @@ class AchievementsManager : MonoBehaviour {
         int onlineCount = (int)(progress / step);
 
         foreach (PlayerDataAvatarXml currAvatar in avas) {
-            if (currAvatar.IsBought)
+            if (AvatarsManager.GetAvatarIsBought(currAvatar.Id))
                 count += 1;
         }
 

@@ -99,12 +99,11 @@ public class AdsButtonScript : MonoBehaviour
 			}
 		}
 
-		// && binds tighter than ||, so each placement is paired with its own window name; the
-		// collider is turned off, not back on, here.
-		if(placement == en_AdPlacementType.ShopTool && !TouchManager .currentWindow.Equals("WindowBuyItem") 
-		   || placement == en_AdPlacementType.ShopGold && !TouchManager .currentWindow.Equals("WindowShop"))
+		// Each placement is paired with its own window name; the collider is on only while that
+		// window is open.
+		if(placement == en_AdPlacementType.ShopTool || placement == en_AdPlacementType.ShopGold)
 		{
-			myCollider.enabled = false;
+			myCollider.enabled = TouchManager .currentWindow.Equals(placement == en_AdPlacementType.ShopTool ? "WindowBuyItem" : "WindowShop");
 		}
 	}
 	

@@ -116,12 +116,10 @@ public class AdsManager_LORLEZA : IAdsManagerImplementation
         }
         else if (!SecurePlayerPrefs.HasKey(_SettingsKey))
         {
-            Debug.LogWarning("Can't download ads settings, the bundled ones are used : " + www.error);
             _AdsSetting = Serializer.DeserializeResourceLoadXML<AdsSettingsXML>(_SettingsKey);
         }
         else
         {
-            Debug.LogWarning("Can't download ads settings, the stored ones are used : " + www.error);
             _AdsSetting = Serializer.Crypto2DeserializeXML<AdsSettingsXML>(_SettingsKey);
         }
 

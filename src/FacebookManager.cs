@@ -1271,6 +1271,7 @@ public class FacebookManager : MonoBehaviour
 
             EventManager.Instance.OnCheckMailbox(true);
 
+            TouchManager.currentWindow = String.Empty;
             EventManager.Instance.OnShadowHide();
             EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowInbox", false);
             TouchManager.Instance.ShowHideableGUI ();

@@ -73,7 +73,7 @@ public class TouchManager : MonoBehaviour
         AdsButtonScript adsButton = sender.GetComponent<AdsButtonScript>();
         if (adsButton != null)
         {
-            if (adsButton.placement == en_AdPlacementType.ShopMove)
+            if (adsButton.placement == en_AdPlacementType.ShopMove || adsButton.placement == en_AdPlacementType.ShopTool)
             {
                 sender.SetActive(false);
                 currentWindow = string.Empty;
@@ -151,7 +151,8 @@ public class TouchManager : MonoBehaviour
         StartCoroutine(LoadNextScene());
     }
 
-    // Facebook and mailbox clicks: log-in/out, invite, ask for a life, send moves, the inbox and its messages ("DATA;fid&id"), the account-switch window.
+    // Facebook and mailbox clicks: log-in/out, invite, ask for a life, send moves, the inbox and its messages ("DATA;fid&id"), the account-switch window
+    // and the close of its message windows (connection failed, canceled, disconnected).
     private void OnFacebookClick(string elementName, GameObject sender, string parameter)
     {
         FacebookManager facebook = FacebookManager.Instance;
@@ -202,6 +203,10 @@ public class TouchManager : MonoBehaviour
                     facebook.LogInAnother();
                 else
                     ShowHideableGUI();
+                break;
+            case "ButtonFacebookClose":
+                currentWindow = string.Empty;
+                EventManager.Instance.OnHideGUIWindow("WindowSmall", string.Empty);
                 break;
         }
     }
@@ -342,11 +347,13 @@ public class TouchManager : MonoBehaviour
                 AskToBuy();
                 WindowBuyItemCategoryLives lives = ElementManager.Instance.Get("WindowBuyItem").GetComponentInChildren<WindowBuyItemCategoryLives>(true);
                 lives.gameObject.SetActive(true);
+                lives.transform.parent.Find("ButtonBuyItem").gameObject.SetActive(false);
                 lives.Init(currentUseItem.ItemCost);
                 break;
             case "ButtonBuyItem":
             case "ButtonBuyItemClose":
                 ElementManager.Instance.Get("WindowBuyItem").GetComponentInChildren<WindowBuyItemCategoryLives>(true).gameObject.SetActive(false);
+                ElementManager.Instance.Get("WindowBuyItem").transform.Find("ButtonBuyItem").gameObject.SetActive(true);
                 break;
         }
     }
@@ -396,7 +403,10 @@ public class TouchManager : MonoBehaviour
                 int toolType = int.Parse(parameter);
                 currentUseItem.SetItemAsTool(((en_ToolsTypes)toolType).ToString(), toolType, 1);
                 if (ProgressManager.Instance.PlayerDataXml.Tools[toolType].Count <= 0 && !ToolIsFree(toolType))
+                {
                     AskToBuy();
+                    ElementManager.Instance.Get("WindowBuyItem").transform.Find("ButtonAdsTool").gameObject.SetActive(AppManager.Instance.adsManager.CheckAds(en_AdPlacementType.ShopTool));
+                }
                 else if (FindObjectOfType<Level>() != null && !currentUseItem.DuringUseTool)
                 {
                     currentUseItem.DuringUseTool = true;
@@ -432,6 +442,7 @@ public class TouchManager : MonoBehaviour
                 currentWindow = string.Empty;
                 EventManager.Instance.OnHideGUIWindow("WindowSmall", "WindowBuyItem");
                 ElementManager.Instance.Get("WindowBuyItem").transform.Find("ButtonAdsMoves").gameObject.SetActive(false);
+                ElementManager.Instance.Get("WindowBuyItem").transform.Find("ButtonAdsTool").gameObject.SetActive(false);
                 if (elementName == "ButtonBuyItem")
                     Buy(false);
                 else if (currentUseItem.ItemToBuy == CurrentUseItem.Item.Moves)
@@ -462,7 +473,7 @@ public class TouchManager : MonoBehaviour
         EventManager.Instance.OnShowGUIWindow("WindowSmall", "WindowBuyItem");
     }
 
-    // Buys the item set in currentUseItem: paid in gold (from an ad: free), then given; short of gold, the shop opens on its gold page.
+    // Buys the item set in currentUseItem: paid in gold (from an ad: free, moves at the ad's count), then given; short of gold, the shop opens on its gold page.
     // Gold and money offers go to the store.
     public void Buy(bool fromAds)
     {
@@ -494,11 +505,12 @@ public class TouchManager : MonoBehaviour
                 break;
             case CurrentUseItem.Item.Moves:
                 CurrencyManager.SpendGold(TransactionType.MOVES, cost);
+                int moves = fromAds ? AppManager.Instance.adsManager.GetMovesFromAdsCount() : MovesToBuy;
                 Level level = FindObjectOfType<Level>();
                 if (level != null)
-                    EventManager.Instance.OnAddMoves(level.CurrentMoves + MovesToBuy);
+                    EventManager.Instance.OnAddMoves(level.CurrentMoves + moves);
                 else
-                    CurrencyManager.PurchaseMoves(MovesToBuy);
+                    CurrencyManager.PurchaseMoves(moves);
                 break;
             case CurrentUseItem.Item.Life:
                 CurrencyManager.SpendGold(TransactionType.LIFE, cost);

@@ -142,7 +142,7 @@ public class BoosterTests : IClassFixture<Booted>
         level.CurrentMoves = 1;
         level.GoalsWin[0] = 1000;
         Play("swap 2 0 3 0", "wait 3", "tap ButtonAdsMoves", "wait 2");
-        Assert.Equal(6, level.CurrentMoves);
+        Assert.Equal(3, level.CurrentMoves);
         level.CurrentMoves = 1;
         var move = level.gameplay.NextMove(level.levelBoard.board);
         Play($"swap {move[0].X} {move[0].Y} {move[1].X} {move[1].Y}", "wait 3");

@@ -69,8 +69,9 @@ public class CloudTests : IDisposable
         var output = Play("1", anna, "tap ButtonFacebook", "wait 5", "tap ButtonPlay", "wait 5", "tap Egypt", "wait 5",
             "tap ButtonSendMoves", "wait 3", "tap ButtonSendMoves");
         Assert.Contains("Allready sent today", output);
-        Play("2", bob, "tap ButtonInbox", "wait 3", "tap ButtonAcceptAll");
+        output = Play("2", bob, "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3", "tap ButtonInbox", "wait 3", "tap ButtonAcceptAll", "wait 3", "tap Level1");
         Assert.Equal(3, GameRun.Saved<PlayerDataXml>(bob, "PlayerData").ExtraMoves);
+        Assert.Contains("window: WindowStartLevel", output);
     }
 
     [Fact]

@@ -59,12 +59,12 @@ public class DownloadTests
         string address = Server.Address(server);
         await server.StopAsync();
 
-        var output = GameRun.PlayOn(address, data, "wait 10", "quit");
+        var output = GameRun.PlayOn(address, data, "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3", "tap ButtonAdsWorldMap", "wait 2", "quit");
         Assert.Contains("Can't check levels", output);
         Assert.Contains("Can't download ShopData.xml", output);
-        Assert.Contains("Can't download ads settings", output);
         Assert.Contains("mapSku coins_5000", output);
         Assert.Contains("[AdMob] Show", output);
+        Assert.Equal(1300, GameRun.Saved<PlayerDataXml>(data, "PlayerData").Gold);
         Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(data, "persistent", "OnlineLevels")));
     }
 }

@@ -21,6 +21,17 @@ public class NavigationTests
     }
 
     [Fact]
+    public void LoggingInOfflineShowsTheFailureWindowWhichClosesAndTheMapsLevelsTakeTapsAgain()
+    {
+        var output = GameRun.Play(GameRun.NewDataDir(), "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3",
+            "tap ButtonFacebook", "wait 2", "look", "tap ButtonFacebookClose", "wait 2", "tap Level1", "wait 2", "look", "quit");
+        var looks = output.Split("scene: ").Skip(1).ToArray();
+        Assert.StartsWith("WorldMapScene\nwindow: WindowConnectionFailed", looks[0]);
+        Assert.Contains("text=\"<NORMAL>No connection. Please try again later.\"", looks[0]);
+        Assert.StartsWith("WorldMapScene\nwindow: WindowStartLevel", looks[1]);
+    }
+
+    [Fact]
     public void ALockedWorldShowsItsStarsAndPriceAndStaysLocked()
     {
         var data = GameRun.NewDataDir();
@@ -28,24 +39,24 @@ public class NavigationTests
             "tap Xmas", "wait 2", "look", "tap ButtonUnlockWorld", "tap ButtonClose", "wait 2", "tap Xmas", "wait 3", "look", "quit");
         var looks = output.Split("scene: ").Skip(1).ToArray();
         Assert.StartsWith("WorldChooser\nwindow: WindowUnlockWorld", looks[0]);
-        Assert.Contains("Stars (0, 1) text=\"<NORMAL>0/100\"", looks[0]);
+        Assert.Contains("Stars (0, 1) text=\"<NORMAL>0/24\"", looks[0]);
         Assert.Contains("Price (0, 0) text=\"<NORMAL>0.99$\"", looks[0]);
         Assert.StartsWith("WorldChooser\nwindow: WindowUnlockWorld", looks[1]);
         Assert.False(GameRun.Saved<Saves>(data, "Saves")["Xmas"].Unlocked);
     }
 
     [Fact]
-    public void AWorldWhoseStarsAreReachedUnlocksAndOpens()
+    public void AWorldOpensWithTheStarsOfTheLevelsBeforeItAndItsLevelPlays()
     {
         var data = GameRun.NewDataDir();
         GameRun.Play(data, "wait 10", "quit");
         var saves = GameRun.Saved<Saves>(data, "Saves");
-        foreach (var level in saves["Egypt"].Levels.Take(7)) { level.State = 2; level.Stars = 3; }
+        foreach (var level in saves["Egypt"].Levels.Take(10)) { level.State = 2; level.Stars = 2; }
         Serializer.Crypto2SerializeXML("Saves", saves);
         PlayerPrefs.Save();
 
-        var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Jungle", "wait 3", "look", "quit");
-        Assert.Contains("scene: WorldMapScene", output);
+        var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Jungle", "wait 3", "tap Level1", "wait 2", "tap ButtonPlayLevel", "wait 3", "look", "quit");
+        Assert.Contains("scene: island_1", output);
         Assert.True(GameRun.Saved<Saves>(data, "Saves")["Jungle"].Unlocked);
         Assert.False(GameRun.Saved<Saves>(data, "Saves")["Tibet"].Unlocked);
     }

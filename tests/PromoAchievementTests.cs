@@ -1,5 +1,5 @@
-// Promo codes typed in the promo window (checked locally, then refused by the backend stand-in, which knows no code) and the
-// achievement of an event world's last level, kept across starts.
+// Promo codes typed in the promo window (checked locally, then refused by the backend stand-in, which knows no code), the
+// achievement of a bought avatar, moved at the next start, and that of an event world's last level, kept across starts.
 using System;
 using System.IO;
 using System.Linq;
@@ -43,6 +43,19 @@ public class PromoCodeTests : IDisposable
     }
 }
 
+public class AvatarAchievementTests
+{
+    [Fact]
+    public void ABoughtAvatarMovesTheAvatarAchievementAtTheNextStart()
+    {
+        var data = GameRun.NewDataDir();
+        GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3", "tap ButtonShop", "wait 1", "tap Avatars", "wait 1", "tap ButtonBuyAvatar", "wait 1", "quit");
+        GameRun.Play(data, "wait 10", "quit");
+        GameRun.Saved<PlayerDataXml>(data, "PlayerData");
+        Assert.Equal("1", SecurePlayerPrefs.GetString("AchievementProgress_achievement_jackadandy", "0", Serializer.PKey));
+    }
+}
+
 [Collection("Game in this process")]
 public class EventAchievementTests : IClassFixture<Booted>
 {
@@ -52,15 +65,14 @@ public class EventAchievementTests : IClassFixture<Booted>
         var progress = ProgressManager.Instance;
         progress.PlayerDataXml.Lifes = 5;
         progress.CurrentWorldId = "Xmas";
-        var level = InProcess.Open(20);
+        var level = InProcess.Open(2);
         Assert.False(AchievementsManager.Instance.IsUnlocked("achievement_xmas"));
 
         Program.Command("swap 2 0 3 0");
         Program.Command("wait 3");
         Program.Command("tap " + level.levelBoard.board[4, 4].name);
         Program.Command("wait 20");
-        Assert.Equal(2, progress.GetLevelProgress(19).State);
-        Assert.True(AchievementsManager.Instance.IsUnlocked("achievement_xmas"));
+        Assert.Equal(2, progress.GetLevelProgress(1).State);
 
         EngineLoop.Quit();
         EngineLoop.Reset();

@@ -52,6 +52,8 @@ public class ShopTests : IClassFixture<Booted>
         Assert.Equal(tool7 + 2, Saved().Tools[7].Count);
 
         Play("tap ButtonShopClose", "wait 1");
+        Player.Lifes = 5;
+        Play("tap ButtonLives", "wait 1", "tap ButtonBuyItem", "tap ButtonBuyItemClose", "wait 1");
         Player.Lifes = 0;
         Play("tap ButtonLives", "wait 1", "tap ButtonBuyItem", "wait 0.5");
         Assert.Equal(1010, Saved().Gold);
@@ -108,7 +110,7 @@ public class ShopTests : IClassFixture<Booted>
     }
 }
 
-// A rewarded ad in the shop, on a game of its own: the shop's ad button takes taps only while the shop is the open window.
+// A rewarded ad in the shop, on a game of its own: the shop's ad button takes taps only while the shop is the open window, also once reopened.
 [Collection("Game in this process")]
 public class ShopAdTests : IClassFixture<Booted>
 {
@@ -116,6 +118,8 @@ public class ShopAdTests : IClassFixture<Booted>
     public void AGoldAdGivesItsGoldAndTheButtonWaitsOutTheCoolDown()
     {
         ShopTests.Player.Gold = 1000;
+        ShopTests.OpenShop("Gold");
+        Play("tap ButtonShopClose", "wait 1");
         ShopTests.OpenShop("Gold");
         Play("tap ButtonAdsGold", "wait 2");
         Assert.Equal(1300, ShopTests.Saved().Gold);

@@ -1,9 +1,10 @@
-// Stand-in for Google Play Games: once activated it is Social.Active, signs in a local player, keeps achievements' progress in GAME_DATA_DIR/playgames/achievements.txt ("id percent" a line) and event counts in memory, and logs what it is asked.
+// Stand-in for Google Play Games: once activated it is Social.Active, signs in a local player, lists the game's achievements (XML/Achievments), keeps their progress in GAME_DATA_DIR/playgames/achievements.txt ("id percent" a line) and event counts in memory, and logs what it is asked.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -68,9 +69,12 @@ namespace GooglePlayGames
             callback?.Invoke(true);
         }
 
+        // Every achievement the game has (the online ids that XML/Achievments maps), at its kept progress.
         public void LoadAchievements(Action<IAchievement[]> callback)
         {
-            callback?.Invoke(player.authenticated ? Read().Select(a => (IAchievement)new Achievement { id = a.Key, percentCompleted = a.Value }).ToArray() : new IAchievement[0]);
+            Dictionary<string, double> kept = Read();
+            IEnumerable<string> ids = XDocument.Parse(Resources.Load<TextAsset>("XML/Achievments").text).Descendants("Achievment").Select(a => (string)a.Attribute("GoogleId"));
+            callback?.Invoke(player.authenticated ? ids.Select(id => (IAchievement)new Achievement { id = id, percentCompleted = kept.GetValueOrDefault(id) }).ToArray() : new IAchievement[0]);
         }
 
         class LocalPlayer : ILocalUser

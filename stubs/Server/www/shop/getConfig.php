@@ -37,25 +37,25 @@
     </World>
     <World WorldId="Tibet">
       <PriceCategories>
-        <PriceCategory Type="Stars" Stars="40"><ConditionUnlock>/ConditionsData/GameStatistics/TotalStarsCount &gt;= 40</ConditionUnlock></PriceCategory>
+        <PriceCategory Type="Stars" Stars="21"><ConditionUnlock>/ConditionsData/GameStatistics/TotalStarsCount &gt;= 21</ConditionUnlock></PriceCategory>
         <PriceCategory Type="SKU" SKU="world_tibet" DefaultPrice="0.99" />
       </PriceCategories>
     </World>
     <World WorldId="Piratebay">
       <PriceCategories>
-        <PriceCategory Type="Stars" Stars="60"><ConditionUnlock>/ConditionsData/GameStatistics/TotalStarsCount &gt;= 60</ConditionUnlock></PriceCategory>
+        <PriceCategory Type="Stars" Stars="22"><ConditionUnlock>/ConditionsData/GameStatistics/TotalStarsCount &gt;= 22</ConditionUnlock></PriceCategory>
         <PriceCategory Type="SKU" SKU="world_piratebay" DefaultPrice="0.99" />
       </PriceCategories>
     </World>
     <World WorldId="Atlantis">
       <PriceCategories>
-        <PriceCategory Type="Stars" Stars="80"><ConditionUnlock>/ConditionsData/GameStatistics/TotalStarsCount &gt;= 80</ConditionUnlock></PriceCategory>
+        <PriceCategory Type="Stars" Stars="23"><ConditionUnlock>/ConditionsData/GameStatistics/TotalStarsCount &gt;= 23</ConditionUnlock></PriceCategory>
         <PriceCategory Type="SKU" SKU="world_atlantis" DefaultPrice="0.99" />
       </PriceCategories>
     </World>
     <World WorldId="Xmas">
       <PriceCategories>
-        <PriceCategory Type="Stars" Stars="100"><ConditionUnlock>/ConditionsData/GameStatistics/TotalStarsCount &gt;= 100</ConditionUnlock></PriceCategory>
+        <PriceCategory Type="Stars" Stars="24"><ConditionUnlock>/ConditionsData/GameStatistics/TotalStarsCount &gt;= 24</ConditionUnlock></PriceCategory>
         <PriceCategory Type="SKU" SKU="world_xmas" DefaultPrice="0.99" />
       </PriceCategories>
     </World>
