@@ -48,6 +48,7 @@ public static class Scenes
         Build("SoundManager", g => g.AddComponent<SoundManager>());
         Build("TouchManager", g => g.AddComponent<TouchManager>());
         Build("SpecialLevelManager", g => g.AddComponent<SpecialLevelManager>());
+        Build("PublisherInizializer", g => g.AddComponent<PublisherInizializer>());
         Build("Clouds_splash", g =>
         {
             var background = new GameObject("Background");
