@@ -2,8 +2,6 @@
  * Names for analytics events: an action, a category, a label and a screen, plus how a currency
  * changed. These values have no explicit numbers, so their order sets them.
  */
-using CielaSpike;
-
 using UnityEngine;
 
 using Facebook.MiniJSON;

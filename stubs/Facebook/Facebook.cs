@@ -5,7 +5,7 @@ namespace Facebook
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate(FBResult result);
 
-    public enum HttpMethod { GET, POST, DELETE }
+    public enum HttpMethod { GET, DELETE }
 
     public sealed class OGActionType
     {

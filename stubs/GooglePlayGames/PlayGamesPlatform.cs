@@ -1,4 +1,4 @@
-// Stand-in for Google Play Games: once activated it is Social.Active, signs in a local player, keeps achievements' progress in GAME_DATA_DIR/playgames/achievements.txt ("id percent" a line) and event counts in memory, and logs what it is asked.
+// Stand-in for Google Play Games: once activated it is Social.Active, signs in a local player, keeps achievements' progress in GAME_DATA_DIR/playgames/achievements.txt ("id percent" a line) and logs what it is asked.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,29 +13,25 @@ namespace GooglePlayGames
     public class PlayGamesPlatform : ISocialPlatform
     {
         static PlayGamesPlatform instance;
-        public static PlayGamesPlatform Instance { get { return instance ?? (instance = new PlayGamesPlatform(new PlayGamesClientConfiguration())); } }
+        public static PlayGamesPlatform Instance { get { return instance ?? (instance = new PlayGamesPlatform()); } }
 
-        public PlayGamesClientConfiguration Configuration { get; private set; }
         public EventsClient Events { get; private set; }
-        public static bool Activated { get; private set; }
         readonly LocalPlayer player = new LocalPlayer();
 
-        PlayGamesPlatform(PlayGamesClientConfiguration configuration)
+        PlayGamesPlatform()
         {
-            Configuration = configuration;
             Events = new EventsClient();
         }
 
         public static void InitializeInstance(PlayGamesClientConfiguration configuration)
         {
             Console.WriteLine("[PlayGames] InitializeInstance");
-            instance = new PlayGamesPlatform(configuration);
+            instance = new PlayGamesPlatform();
         }
 
         public static void Activate()
         {
             Console.WriteLine("[PlayGames] Activate");
-            Activated = true;
             Social.Active = Instance;
         }
 
@@ -97,14 +93,9 @@ namespace GooglePlayGames
 
     public class EventsClient
     {
-        public Dictionary<string, ulong> Counts { get; } = new Dictionary<string, ulong>();
-
         public void IncrementEvent(string eventId, uint stepsToIncrement)
         {
-            ulong count;
-            Counts.TryGetValue(eventId, out count);
-            Counts[eventId] = count + stepsToIncrement;
-            Console.WriteLine("[PlayGames] IncrementEvent " + eventId + " +" + stepsToIncrement + " = " + Counts[eventId]);
+            Console.WriteLine("[PlayGames] IncrementEvent " + eventId + " +" + stepsToIncrement);
         }
     }
 }

@@ -33,7 +33,7 @@ namespace Holoville.HOTween
         // Null when no tween runs.
         public static TweenInfo[] GetTweenInfos()
         {
-            return tweens.Count == 0 ? null : tweens.ConvertAll(t => new TweenInfo(t)).ToArray();
+            return tweens.Count == 0 ? null : tweens.ConvertAll(t => new TweenInfo()).ToArray();
         }
 
         public static List<Tweener> GetAllTweens() { return new List<Tweener>(tweens); }
@@ -58,7 +58,5 @@ namespace Holoville.HOTween
 
     public class TweenInfo
     {
-        public readonly Tweener tween;
-        public TweenInfo(Tweener tween) { this.tween = tween; }
     }
 }

@@ -26,7 +26,6 @@ namespace OnePF
     {
         public string Sku { get; set; }
         public string OrderId { get; set; }
-        public string Token { get; set; }
         public long PurchaseTime { get; set; }
         public string Signature { get; set; }
         public string AppstoreName { get; set; }
@@ -46,7 +45,6 @@ namespace OnePF
         public static Action<string> queryInventoryFailedEvent;
         public static Action<Purchase> purchaseSucceededEvent;
         public static Action<int, string> purchaseFailedEvent;
-        public static Action<Purchase> consumePurchaseSucceededEvent;
     }
 
     public static class OpenIAB
@@ -54,7 +52,7 @@ namespace OnePF
         // Only test code may set this: purchases then succeed.
         public static bool StandInPaid;
 
-        static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
+        static readonly HashSet<string> mapped = new HashSet<string>();
         static readonly Inventory inventory = new Inventory();
 
         public static void init(Options options)
@@ -63,22 +61,21 @@ namespace OnePF
             OpenIABEventManager.billingSupportedEvent?.Invoke();
         }
 
-        // price: the catalogue's price for the SKU, if the caller has one; the stand-in store lists it as the store price.
-        public static void mapSku(string sku, string storeName, string storeSku, string price = null)
+        public static void mapSku(string sku, string storeName, string storeSku)
         {
             Console.WriteLine("[OpenIAB] mapSku " + sku + " -> " + storeName + ":" + storeSku);
-            prices[sku] = price ?? "";
+            mapped.Add(sku);
         }
 
         public static void queryInventory(string[] skus)
         {
             Console.WriteLine("[OpenIAB] queryInventory " + string.Join(",", skus));
-            foreach (string sku in skus.Where(prices.ContainsKey))
-                inventory.skus[sku] = new SkuDetails { Sku = sku, Price = prices[sku], PriceValue = prices[sku] };
+            foreach (string sku in skus.Where(mapped.Contains))
+                inventory.skus[sku] = new SkuDetails { Sku = sku, Price = "", PriceValue = "" };
             OpenIABEventManager.queryInventorySucceededEvent?.Invoke(inventory);
         }
 
-        public static void purchaseProduct(string sku, string developerPayload = "")
+        public static void purchaseProduct(string sku)
         {
             Console.WriteLine("[OpenIAB] purchaseProduct " + sku + (StandInPaid ? ": paid (test switch)" : ": unpaid"));
             if (!StandInPaid)
@@ -89,7 +86,7 @@ namespace OnePF
             string id = Guid.NewGuid().ToString("N");
             Purchase purchase = new Purchase
             {
-                Sku = sku, OrderId = "STANDIN." + id, Token = id, Signature = "",
+                Sku = sku, OrderId = "STANDIN." + id, Signature = "",
                 PurchaseTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(), AppstoreName = OpenIAB_Android.STORE_GOOGLE
             };
             OpenIABEventManager.purchaseSucceededEvent?.Invoke(purchase);
@@ -98,7 +95,6 @@ namespace OnePF
         public static void consumeProduct(Purchase purchase)
         {
             Console.WriteLine("[OpenIAB] consumeProduct " + purchase.Sku);
-            OpenIABEventManager.consumePurchaseSucceededEvent?.Invoke(purchase);
         }
     }
 }

@@ -1,5 +1,4 @@
 // Stand-in for SmartLocalization: reads a language from Resources "Localization/Language.<code>" (<root><data name="KEY"><value>text</value></data>...</root>).
-using System;
 using System.Collections.Generic;
 using System.Xml.Linq;
 using UnityEngine;
@@ -15,12 +14,10 @@ namespace SmartLocalization
 
         public string LoadedLanguage { get; private set; }
 
-        public event Action<LanguageManager> OnChangeLanguage;
-
         // Null for a language that has no file.
         public SmartCultureInfo GetCultureInfo(string languageCode)
         {
-            return Load(languageCode) != null ? new SmartCultureInfo(languageCode) : null;
+            return Load(languageCode) != null ? new SmartCultureInfo() : null;
         }
 
         // A missing file gives an empty language.
@@ -33,7 +30,6 @@ namespace SmartLocalization
                     texts[(string)data.Attribute("name")] = (string)data.Element("value");
             LoadedLanguage = languageCode;
             Debug.Log("SmartLocalization: language " + languageCode + " with " + texts.Count + " keys");
-            if (OnChangeLanguage != null) OnChangeLanguage(this);
         }
 
         public bool HasKey(string key) { return texts.ContainsKey(key); }
@@ -50,7 +46,5 @@ namespace SmartLocalization
 
     public class SmartCultureInfo
     {
-        public readonly string languageCode;
-        public SmartCultureInfo(string languageCode) { this.languageCode = languageCode; }
     }
 }

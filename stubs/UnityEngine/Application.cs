@@ -8,17 +8,16 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
         static LogCallback registered;
-        public static event LogCallback logMessageReceived;
         [ThreadStatic] static bool inLog;
         internal static void OnLog(string condition, string stackTrace, LogType type)
         {
             if (inLog) return;
             inLog = true;
-            try { registered?.Invoke(condition, stackTrace, type); logMessageReceived?.Invoke(condition, stackTrace, type); }
+            try { registered?.Invoke(condition, stackTrace, type); }
             finally { inLog = false; }
         }
         public static void RegisterLogCallback(LogCallback handler) { registered = handler; }
-        internal static void Reset() { registered = null; logMessageReceived = null; loadedLevelName = ""; loadedLevel = 0; }
+        internal static void Reset() { registered = null; loadedLevelName = ""; loadedLevel = 0; }
 
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
@@ -35,15 +34,12 @@ namespace UnityEngine
             }
         }
         public static string persistentDataPath { get { return Directory.CreateDirectory(Path.Combine(DataDir, "persistent")).FullName; } }
-        public static string dataPath { get { return Path.GetDirectoryName(Resources.Folder) ?? AppContext.BaseDirectory; } }
 
         public static void LoadLevel(string name) { EngineLoop.QueueLoad(name, -1, null); }
         public static void LoadLevel(int index) { EngineLoop.QueueLoad(null, index, null); }
         public static AsyncOperation LoadLevelAsync(string name) { var op = new AsyncOperation(); EngineLoop.QueueLoad(name, -1, op); return op; }
-        public static AsyncOperation LoadLevelAsync(int index) { var op = new AsyncOperation(); EngineLoop.QueueLoad(null, index, op); return op; }
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-        public static void Quit() { Debug.Log("Application.Quit"); EngineLoop.Quit(); }
         public static AsyncOperation RequestUserAuthorization(UserAuthorization mode) { return new AsyncOperation { m_isDone = true }; }
     }
 }

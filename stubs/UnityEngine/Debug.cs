@@ -14,7 +14,6 @@ namespace UnityEngine
             string at = (exception.StackTrace ?? "").Split('\n')[0].Trim();
             Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message + (at.Length > 0 ? " (" + at + ")" : ""), exception.ToString());
         }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 
         static void Write(LogType type, object message, string stackTrace)
         {

@@ -24,7 +24,7 @@ namespace UnityEngine
         static bool loadPending;
         static GameObject mouseTarget;
 
-        /// <summary>True once Quit (or Application.Quit) has run.</summary>
+        /// <summary>True once Quit has run.</summary>
         public static bool HasQuit { get; private set; }
 
         public static IEnumerable<GameObject> Roots { get { return objects.Where(g => !g.destroyed && g.transform.m_parent == null).ToArray(); } }
@@ -105,13 +105,6 @@ namespace UnityEngine
             Step();
         }
 
-        /// <summary>A key (e.g. KeyCode.Escape, Android's back button) down for one frame; runs that frame.</summary>
-        public static void PressKey(KeyCode key)
-        {
-            Input.keysDown.Add(key);
-            Step();
-        }
-
         /// <summary>Types text on the on-screen keyboard last opened (replacing its text); runs one frame. False when none was opened.</summary>
         public static bool Type(string text)
         {
@@ -135,13 +128,6 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 if (mb.awoken && !mb.destroyed) Messages.Send(mb, "OnApplicationQuit");
             PlayerPrefs.Save();
-        }
-
-        /// <summary>Sends OnApplicationPause(paused) to all behaviours, as when the app goes to or comes back from the background.</summary>
-        public static void Pause(bool paused)
-        {
-            foreach (MonoBehaviour mb in behaviours.ToArray())
-                if (mb.awoken && !mb.destroyed) Messages.Send(mb, "OnApplicationPause", paused);
         }
 
         public static void Reset()

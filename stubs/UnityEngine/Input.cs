@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: Input and Touch, fed by EngineLoop (Tap, Drag, PressKey).
-using System.Collections.Generic;
+// Stand-in for the Unity engine: Input and Touch, fed by EngineLoop (Tap, Drag); no key is ever down.
 
 namespace UnityEngine
 {
@@ -16,11 +15,9 @@ namespace UnityEngine
         internal static Vector3 m_mousePosition;
         internal static bool held, down, up;
         internal static Touch[] m_touches = new Touch[0];
-        internal static readonly HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
         internal static void EndFrame()
         {
             down = up = false;
-            keysDown.Clear();
             if (m_touches.Length > 0 && m_touches[0].phase == TouchPhase.Ended) m_touches = new Touch[0];
         }
         internal static void Reset() { EndFrame(); held = false; m_touches = new Touch[0]; m_mousePosition = Vector3.zero; }
@@ -32,7 +29,7 @@ namespace UnityEngine
         public static int touchCount { get { return m_touches.Length; } }
         public static Touch[] touches { get { return (Touch[])m_touches.Clone(); } }
         public static Touch GetTouch(int index) { return m_touches[index]; }
-        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return false; }
         public static float GetAxisRaw(string axisName) { return 0f; }
         public static Vector3 acceleration { get { return Vector3.zero; } }
     }

@@ -25,8 +25,6 @@ namespace UnityEngine
             return found.FirstOrDefault(m => m.GetParameters().Length == argCount) ?? found.FirstOrDefault(m => m.GetParameters().Length == 0);
         }
 
-        internal static bool Has(MonoBehaviour mb, string name) { return Find(mb.GetType(), name, 0) != null; }
-
         /// <summary>Calls the method; an IEnumerator result is started as a coroutine unless returnResult. Exceptions are logged.</summary>
         internal static object Invoke(MonoBehaviour mb, string name, object[] args, bool returnResult = false)
         {

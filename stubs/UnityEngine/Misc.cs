@@ -25,7 +25,6 @@ namespace UnityEngine
 
     public static class GUI
     {
-        public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
     }
 
@@ -49,12 +48,10 @@ namespace UnityEngine
     public sealed class WebCamTexture : Texture
     {
         public static WebCamDevice[] devices { get { return new[] { new WebCamDevice { name = "Camera" } }; } }
-        public string deviceName { get; set; }
-        public bool isPlaying { get; private set; }
         public int videoRotationAngle { get { return 0; } }
-        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight) { this.deviceName = deviceName; width = requestedWidth; height = requestedHeight; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight) { width = requestedWidth; height = requestedHeight; }
+        public void Play() { }
+        public void Stop() { }
         public Color32[] GetPixels32() { return new Color32[width * height]; }
     }
 }

@@ -5,8 +5,7 @@ namespace UnityEngine
 {
     public class Collider2D : Behaviour
     {
-        public Vector2 offset;
-        public virtual Bounds bounds { get { return new Bounds(transform.TransformPoint(offset), Vector3.zero); } }
+        public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
         public bool OverlapPoint(Vector2 point)
         {
             Bounds b = bounds;
@@ -22,7 +21,7 @@ namespace UnityEngine
             get
             {
                 Vector3 s = Vector3.Scale(transform.lossyScale, size);
-                return new Bounds(transform.TransformPoint(offset), new Vector3(Math.Abs(s.x), Math.Abs(s.y), 0f));
+                return new Bounds(transform.position, new Vector3(Math.Abs(s.x), Math.Abs(s.y), 0f));
             }
         }
     }
@@ -30,7 +29,6 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
@@ -42,7 +40,7 @@ namespace UnityEngine
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers); }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
         {
-            return new RaycastHit2D { collider = Topmost(origin, layerMask), point = origin };
+            return new RaycastHit2D { collider = Topmost(origin, layerMask) };
         }
 
         internal static Collider2D Topmost(Vector2 point, int layerMask)

@@ -25,7 +25,6 @@ namespace UnityEngine
             center = (lo + hi) * 0.5f;
             extents = (hi - lo) * 0.5f;
         }
-        public void Encapsulate(Vector3 p) { Encapsulate(new Bounds(p, Vector3.zero)); }
         public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
     }
 }

@@ -43,7 +43,6 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         Rect rect = new Rect(0, 0, 100, 100);
         Vector2 pivot = new Vector2(50, 50);
         float pixelsPerUnit = 100f;
@@ -56,10 +55,9 @@ namespace UnityEngine
                 return new Bounds(new Vector3(rect.width / 2 - pivot.x, rect.height / 2 - pivot.y, 0) / pixelsPerUnit, size);
             }
         }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+            return new Sprite { rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), name = texture != null ? texture.name : "" };
         }
     }
 
@@ -74,8 +72,7 @@ namespace UnityEngine
     public sealed class Texture2D : Texture
     {
         public Texture2D() { }
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+        public Texture2D(int width, int height, TextureFormat format, bool mipmap) { this.width = width; this.height = height; }
         /// <summary>Reads the size of a PNG (its IHDR); no pixels are decoded.</summary>
         public bool LoadImage(byte[] data)
         {
@@ -94,14 +91,12 @@ namespace UnityEngine
     public class Material : Object
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        public Shader shader;
-        public Color color = Color.white;
         public Texture mainTexture;
         public Vector2 mainTextureOffset;
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
         public Material(Material source)
         {
-            shader = source.shader; color = source.color; mainTexture = source.mainTexture;
+            mainTexture = source.mainTexture;
             mainTextureOffset = source.mainTextureOffset;
             floats = new Dictionary<string, float>(source.floats);
             name = source.name;
@@ -114,6 +109,5 @@ namespace UnityEngine
     public sealed class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine
         readonly byte[] m_bytes;
         public TextAsset() : this(new byte[0]) { }
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
-        public byte[] bytes { get { return m_bytes; } }
         public string text { get { using (var r = new StreamReader(new MemoryStream(m_bytes), Encoding.UTF8, true)) return r.ReadToEnd(); } }
         public override string ToString() { return text; }
     }

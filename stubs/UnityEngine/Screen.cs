@@ -16,13 +16,11 @@ namespace UnityEngine
         {
             Read();
             int t = w; w = h; h = t;
-            orientation = w > h ? ScreenOrientation.LandscapeLeft : ScreenOrientation.Portrait;
         }
-        internal static void Reset() { w = h = 0; orientation = ScreenOrientation.Portrait; }
+        internal static void Reset() { w = h = 0; }
         public static int width { get { Read(); return w; } }
         public static int height { get { Read(); return h; } }
         public static float dpi { get { return 320f; } }
-        public static ScreenOrientation orientation = ScreenOrientation.Portrait;
         public static int sleepTimeout = SleepTimeout.SystemSetting;
     }
 

@@ -49,7 +49,6 @@ namespace UnityEngine
     {
         public static ISocialPlatform Active { get; set; } = new LocalPlatform();
         public static ILocalUser localUser { get { return Active.localUser; } }
-        public static void ReportProgress(string achievementID, double progress, Action<bool> callback) { Active.ReportProgress(achievementID, progress, callback); }
         public static void LoadAchievements(Action<IAchievement[]> callback) { Active.LoadAchievements(callback); }
     }
 }

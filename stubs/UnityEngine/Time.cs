@@ -6,11 +6,8 @@ namespace UnityEngine
         internal static float m_time, m_unscaledTime;
         internal static int m_frameCount;
         public static float timeScale = 1f;
-        public static float fixedDeltaTime = EngineLoop.FrameTime;
         public static float deltaTime { get { return EngineLoop.FrameTime * timeScale; } }
-        public static float unscaledDeltaTime { get { return EngineLoop.FrameTime; } }
         public static float time { get { return m_time; } }
         public static float realtimeSinceStartup { get { return m_unscaledTime; } }
-        public static int frameCount { get { return m_frameCount; } }
     }
 }

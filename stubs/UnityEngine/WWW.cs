@@ -1,13 +1,12 @@
 // Stand-in for the Unity engine: WWW (real HTTP on a background task; GAME_HTTP_HOST sends every http(s) request to that host).
 using System;
-using System.Collections.Generic;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : IDisposable
+    public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         readonly Task task;
@@ -15,12 +14,9 @@ namespace UnityEngine
         string m_error;
         volatile bool m_isDone;
 
-        public WWW(string url) : this(url, (byte[])null, null) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        public WWW(string url)
         {
-            this.url = url;
-            var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+            var request = new HttpRequestMessage(HttpMethod.Get, url);
             string host = Environment.GetEnvironmentVariable("GAME_HTTP_HOST");
             Uri uri;
             if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || (uri.Scheme != "http" && uri.Scheme != "https"))
@@ -38,11 +34,6 @@ namespace UnityEngine
                 Finish(null, "no network in the stand-in");
                 return;
             }
-            if (postData != null) request.Content = new ByteArrayContent(postData);
-            if (headers != null)
-                foreach (var h in headers)
-                    if (!request.Headers.TryAddWithoutValidation(h.Key, h.Value) && request.Content != null)
-                        request.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
             task = Send(request);
         }
 
@@ -69,15 +60,10 @@ namespace UnityEngine
         /// <summary>Blocks until the reply is in; a coroutine that yields this WWW resumes on the next frame with the result.</summary>
         internal void Wait() { task?.Wait(TimeSpan.FromSeconds(60)); }
 
-        public string url { get; private set; }
-        public bool isDone { get { return m_isDone; } }
-        public float progress { get { return m_isDone ? 1f : 0f; } }
         public string error { get { return m_isDone ? m_error : null; } }
         public byte[] bytes { get { return m_bytes; } }
         public int bytesDownloaded { get { return m_bytes.Length; } }
         public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
-        public Texture2D texture { get { return new Texture2D(2, 2) { name = "www" }; } }
-        public void Dispose() { }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s).Replace("%20", "+"); }
     }
