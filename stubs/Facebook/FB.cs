@@ -52,7 +52,7 @@ public static class FB
     static void Answer(FacebookDelegate callback, string text)
     {
         Debug.Log("[FB] answer: " + text);
-        if (callback != null) FacebookStandInFrames.Later(() => callback(new FBResult(text)));
+        if (callback != null) EngineLoop.Later(() => callback(new FBResult(text)));
     }
 
     static void Error(FacebookDelegate callback, string message) { Answer(callback, Json(new { error = new { message = message } })); }
@@ -69,7 +69,7 @@ public static class FB
         IsInitialized = true;
         SetSession(Load().users.Any(u => u.id == MyId && u.loggedIn));
         Debug.Log("[FB] Init, logged in: " + IsLoggedIn);
-        if (onInitComplete != null) FacebookStandInFrames.Later(() => onInitComplete());
+        if (onInitComplete != null) EngineLoop.Later(() => onInitComplete());
     }
 
     public static void ActivateApp() { Debug.Log("[FB] ActivateApp"); }

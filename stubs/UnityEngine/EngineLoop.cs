@@ -23,6 +23,7 @@ namespace UnityEngine
         static AsyncOperation loadOp;
         static bool loadPending;
         static GameObject mouseTarget;
+        static readonly Queue<Action> later = new Queue<Action>();
 
         /// <summary>True once Quit has run.</summary>
         public static bool HasQuit { get; private set; }
@@ -56,6 +57,8 @@ namespace UnityEngine
             MouseEvents();
             Each("FixedUpdate");
             Each("Update");
+            for (int n = later.Count; n > 0; n--)
+                try { later.Dequeue()(); } catch (Exception e) { Debug.LogException(e); }
             foreach (MonoBehaviour mb in behaviours.ToArray())
                 foreach (Coroutine c in mb.coroutines.ToArray())
                     if (!c.done && !mb.destroyed && c.frame != Time.m_frameCount && c.Ready()) c.Advance();
@@ -74,6 +77,9 @@ namespace UnityEngine
         {
             for (int i = (int)Math.Ceiling(seconds / FrameTime - 1e-3); i > 0 && !HasQuit; i--) Step();
         }
+
+        /// <summary>Runs the action after this frame's Update, or the next frame's when Update is over (an SDK's answer on the main thread); its exception is logged.</summary>
+        public static void Later(Action action) { later.Enqueue(action); }
 
         public static bool Tap(GameObject target)
         {
@@ -141,6 +147,7 @@ namespace UnityEngine
             loadPending = false;
             loadOp = null;
             mouseTarget = null;
+            later.Clear();
             time = unscaledTime = 0;
             Time.m_time = Time.m_unscaledTime = 0f;
             Time.m_frameCount = 0;
