@@ -1,4 +1,6 @@
-/* The sprite shown for one achievement id. */
+/*
+ * The sprite shown for one achievement id.
+ */
 using System;
 using UnityEngine;
 

@@ -1,4 +1,6 @@
-/* Holds the achievement icons on the prefab Prefabs/GUI/AchievementLoader. */
+/*
+ * Holds the achievement icons on the prefab Prefabs/GUI/AchievementLoader.
+ */
 using UnityEngine;
 
 public class AchievementsLoader : MonoBehaviour

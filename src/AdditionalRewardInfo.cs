@@ -1,4 +1,8 @@
-/* The possible outcomes of one additional reward: DailyRewards/AdditionalReward[@Id]/Elements/Element @Name @Count @Probability @ProbabilityGroup [@Condition] in the catalogue. ERROR when the reward is missing. */
+/*
+ * The possible outcomes of one additional reward:
+ * DailyRewards/AdditionalReward[@Id]/Elements/Element @Name @Count @Probability @ProbabilityGroup
+ * [@Condition] in the catalogue. ERROR when the reward is missing.
+ */
 using System.Collections.Generic;
 using System.Xml;
 

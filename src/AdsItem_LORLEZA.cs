@@ -1,4 +1,6 @@
-/* An ad item of the LORLEZA ads settings: the common item plus the config's place. */
+/*
+ * An ad item of the LORLEZA ads settings: the common item plus the config's place.
+ */
 public class AdsItem_LORLEZA : AdsItem
 {
     public string place;

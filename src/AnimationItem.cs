@@ -1,4 +1,7 @@
-// One animation of a story scenario, played by ScenarioScript before or after the dialogs: shows its object and fires its Animator trigger.
+/*
+ * One animation of a story scenario, played by ScenarioScript before or after the dialogs: shows
+ * its object and fires its Animator trigger.
+ */
 using UnityEngine;
 
 public class AnimationItem : MonoBehaviour

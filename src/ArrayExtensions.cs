@@ -1,4 +1,6 @@
-/* Extension methods on arrays. */
+/*
+ * Extension methods on arrays.
+ */
 public static class ArrayExtensions
 {
     public static string ToStringArray<T>(this T[] array, string separator)

@@ -1,4 +1,7 @@
-/* Whether the player has seen an avatar in the shop; stored as PlayerDataAvatarXml.SeenStatus, "0" by default. */
+/*
+ * Whether the player has seen an avatar in the shop; stored as PlayerDataAvatarXml.SeenStatus, "0"
+ * by default.
+ */
 public enum AvatarStateSeen
 {
 	NEW = 0,

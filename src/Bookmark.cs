@@ -1,4 +1,7 @@
-/* One bookmark of the shop window: shows or hides its page and its notification mark. WindowShop matches it to a page by name. */
+/*
+ * One bookmark of the shop window: shows or hides its page and its notification mark. WindowShop
+ * matches it to a page by name.
+ */
 using UnityEngine;
 
 public class Bookmark : MonoBehaviour

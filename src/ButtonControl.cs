@@ -1,4 +1,7 @@
-// A tappable button: while active, a tap on its collider raises EventManager.OnClick with its name and onClickParameter.
+/*
+ * A tappable button: while active, a tap on its collider raises EventManager.OnClick with its name
+ * and onClickParameter.
+ */
 using UnityEngine;
 
 public class ButtonControl : MonoBehaviour

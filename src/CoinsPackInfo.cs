@@ -1,4 +1,6 @@
-/* What the shop shows of one coin pack, read from its CoinsPack node in the catalogue. */
+/*
+ * What the shop shows of one coin pack, read from its CoinsPack node in the catalogue.
+ */
 using System.Xml;
 
 public class CoinsPackInfo

@@ -1,4 +1,6 @@
-/* Registers the debug console's commands; the game defines none. */
+/*
+ * Registers the debug console's commands; the game defines none.
+ */
 public static class ConsoleCommands
 {
     public static void Inits()

@@ -1,4 +1,7 @@
-/* The elements of one daily reward: DailyRewards/DailyReward[@Id]/Elements/Element @Name @Count in the catalogue. ERROR when the reward is missing. */
+/*
+ * The elements of one daily reward: DailyRewards/DailyReward[@Id]/Elements/Element @Name @Count in
+ * the catalogue. ERROR when the reward is missing.
+ */
 using System.Collections.Generic;
 using System.Xml;
 

@@ -1,4 +1,7 @@
-/* Developer options; currentLevelsSet picks the level set in debug builds (Devel: server's devel set, Release: bundled levels). */
+/*
+ * Developer options; currentLevelsSet picks the level set in debug builds (Devel: server's devel
+ * set, Release: bundled levels).
+ */
 public class DevOptions
 {
     public enum LevelsSet

@@ -1,4 +1,6 @@
-// A speech cloud that shows a localized text.
+/*
+ * A speech cloud that shows a localized text.
+ */
 using UnityEngine;
 using CatlikeCoding.TextBox;
 

@@ -1,4 +1,7 @@
-// One line of a story dialog, played by ScenarioScript until isComplete: shown in the DialogWindow, complete on the next tap.
+/*
+ * One line of a story dialog, played by ScenarioScript until isComplete: shown in the DialogWindow,
+ * complete on the next tap.
+ */
 using UnityEngine;
 
 public class DialogItem : MonoBehaviour

@@ -1,4 +1,7 @@
-// The story dialog window (object "DialogWindow") in which ScenarioScript's dialogs are shown: a speaker's avatar and a text.
+/*
+ * The story dialog window (object "DialogWindow") in which ScenarioScript's dialogs are shown: a
+ * speaker's avatar and a text.
+ */
 using UnityEngine;
 using CatlikeCoding.TextBox;
 

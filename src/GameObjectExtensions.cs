@@ -1,4 +1,7 @@
-/* Extension methods on GameObject: the size of its renderers and 2D colliders, and setting the layer of a whole tree. */
+/*
+ * Extension methods on GameObject: the size of its renderers and 2D colliders, and setting the
+ * layer of a whole tree.
+ */
 using System.Linq;
 using UnityEngine;
 

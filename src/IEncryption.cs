@@ -1,4 +1,6 @@
-/* Encrypts and decrypts a string with a password (DESEncryption implements it). */
+/*
+ * Encrypts and decrypts a string with a password (DESEncryption implements it).
+ */
 public interface IEncryption
 {
     string Encrypt(string plainText, string password);

@@ -1,5 +1,7 @@
-// A level button on the world map; WorldMapScene.MapLevelControls lists them in level order.
-// Shows the level's saved state (locked, stars) and starts an open level when tapped.
+/*
+ * A level button on the world map; WorldMapScene.MapLevelControls lists them in level order. Shows
+ * the level's saved state (locked, stars) and starts an open level when tapped.
+ */
 using UnityEngine;
 
 public class LevelControl : MonoBehaviour

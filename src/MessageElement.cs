@@ -1,4 +1,7 @@
-/* One mailbox message: the sender's name, the localised text for its key and an accept button carrying the parameter. */
+/*
+ * One mailbox message: the sender's name, the localised text for its key and an accept button
+ * carrying the parameter.
+ */
 using UnityEngine;
 using CatlikeCoding.TextBox;
 

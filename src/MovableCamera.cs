@@ -1,4 +1,7 @@
-// The world map camera that the player drags up and down; offset is its current scroll offset from the start.
+/*
+ * The world map camera that the player drags up and down; offset is its current scroll offset from
+ * the start.
+ */
 using UnityEngine;
 
 public class MovableCamera : MonoBehaviour

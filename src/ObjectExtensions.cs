@@ -1,4 +1,6 @@
-/* Extension methods on any object. */
+/*
+ * Extension methods on any object.
+ */
 public static class ObjectExtensions
 {
     public static string ToStringSafe(this object obj)

@@ -1,4 +1,7 @@
-/* What the shop shows of one special offer, read from its SpecialOffer node in the catalogue. ERROR is set when the offer can't be read. */
+/*
+ * What the shop shows of one special offer, read from its SpecialOffer node in the catalogue. ERROR
+ * is set when the offer can't be read.
+ */
 using System;
 using System.Collections.Generic;
 using System.Xml;

@@ -1,4 +1,6 @@
-/* The prize icon's count label. */
+/*
+ * The prize icon's count label.
+ */
 using UnityEngine;
 using CatlikeCoding.TextBox;
 

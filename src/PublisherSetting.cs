@@ -1,4 +1,6 @@
-/* Reward amounts, life timer and Facebook object ids that the publisher sets. */
+/*
+ * Reward amounts, life timer and Facebook object ids that the publisher sets.
+ */
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,6 @@
-/* Sets a trigger on this object's Animator after a delay each time Run is called. */
+/*
+ * Sets a trigger on this object's Animator after a delay each time Run is called.
+ */
 using System.Collections;
 using UnityEngine;
 

@@ -1,4 +1,7 @@
-/* Keeps the level progress of each world (worlds and sizes from AdditionalWorlds) and of the special levels, saved encrypted. */
+/*
+ * Keeps the level progress of each world (worlds and sizes from AdditionalWorlds) and of the
+ * special levels, saved encrypted.
+ */
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,7 @@
-/* Reads and writes the game's XML records: from Resources, from strings, and encrypted in SecurePlayerPrefs. */
+/*
+ * Reads and writes the game's XML records: from Resources, from strings, and encrypted in
+ * SecurePlayerPrefs.
+ */
 using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;

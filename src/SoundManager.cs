@@ -1,4 +1,7 @@
-// Plays short sound effects loaded from Resources "Sounds/" while sound is enabled; the setting is kept in PlayerPrefs "sound".
+/*
+ * Plays short sound effects loaded from Resources "Sounds/" while sound is enabled; the setting is
+ * kept in PlayerPrefs "sound".
+ */
 using UnityEngine;
 
 public class SoundManager : MonoBehaviour

@@ -1,4 +1,6 @@
-/* One tool tile of the shop window: the tool's number and the text box showing its price. */
+/*
+ * One tool tile of the shop window: the tool's number and the text box showing its price.
+ */
 using System;
 using CatlikeCoding.TextBox;
 

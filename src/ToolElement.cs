@@ -1,4 +1,7 @@
-// A booster tool shown in the level start window and the level's tool panel, bound to a LevelDataToolXML.
+/*
+ * A booster tool shown in the level start window and the level's tool panel, bound to a
+ * LevelDataToolXML.
+ */
 using UnityEngine;
 using CatlikeCoding.TextBox;
 

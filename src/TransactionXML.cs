@@ -1,4 +1,6 @@
-/* One currency transaction; State 0 means not yet sent to the server. */
+/*
+ * One currency transaction; State 0 means not yet sent to the server.
+ */
 using System;
 using System.Xml.Serialization;
 

@@ -1,4 +1,6 @@
-/* The stored list of currency transactions (secure key "Transactions"). */
+/*
+ * The stored list of currency transactions (secure key "Transactions").
+ */
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;

@@ -1,4 +1,7 @@
-// Extension methods on engine objects: the [RequiredValue] field check and replacing or destroying an object's children.
+/*
+ * Extension methods on engine objects: the [RequiredValue] field check and replacing or destroying
+ * an object's children.
+ */
 using System.Reflection;
 using UnityEngine;
 

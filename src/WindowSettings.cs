@@ -1,4 +1,7 @@
-// The settings page of WindowSmall: music and sound labels that follow their switches, and the cycle through the languages.
+/*
+ * The settings page of WindowSmall: music and sound labels that follow their switches, and the
+ * cycle through the languages.
+ */
 using System;
 using UnityEngine;
 

@@ -1,4 +1,7 @@
-/* One avatar of the shop window's avatar list: its price and a buy button carrying the avatar id, both hidden once bought. */
+/*
+ * One avatar of the shop window's avatar list: its price and a buy button carrying the avatar id,
+ * both hidden once bought.
+ */
 using UnityEngine;
 using CatlikeCoding.TextBox;
 

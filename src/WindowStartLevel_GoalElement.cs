@@ -1,4 +1,6 @@
-// One goal shown in the level start window, bound to a LevelDataGoalXML.
+/*
+ * One goal shown in the level start window, bound to a LevelDataGoalXML.
+ */
 using CatlikeCoding.TextBox;
 
 namespace BindingsExample

@@ -1,4 +1,6 @@
-// The score goal shown in the level start window, bound to a LevelDataScoreXML.
+/*
+ * The score goal shown in the level start window, bound to a LevelDataScoreXML.
+ */
 using CatlikeCoding.TextBox;
 
 namespace BindingsExample

@@ -1,4 +1,7 @@
-// The window that unlocks a locked world by stars or buys it (ElementManager id "WindowUnlockWorld").
+/*
+ * The window that unlocks a locked world by stars or buys it (ElementManager id
+ * "WindowUnlockWorld").
+ */
 using CatlikeCoding.TextBox;
 using UnityEngine;
 

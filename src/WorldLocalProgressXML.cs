@@ -1,4 +1,6 @@
-/* The level progress of one world, as a "World" entry of the conditions data. */
+/*
+ * The level progress of one world, as a "World" entry of the conditions data.
+ */
 using System;
 using System.Xml.Serialization;
 

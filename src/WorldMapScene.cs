@@ -1,4 +1,7 @@
-// The world map scene's component (ElementManager id "WorldMapSceneComponentId"): the shown world, its level buttons and the start of the chosen level.
+/*
+ * The world map scene's component (ElementManager id "WorldMapSceneComponentId"): the shown world,
+ * its level buttons and the start of the chosen level.
+ */
 using UnityEngine;
 using System.Collections;
 
