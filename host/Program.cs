@@ -1,5 +1,6 @@
 // The start: builds the first scene, runs frames and takes the player's input as typed commands
-// from standard input (one a line): wait N, look, tap NAME (or tap X Y: a board cell), type TEXT (on the open keyboard), turn (the device), quit.
+// from standard input (one a line): wait N, look, tap NAME (or tap X Y: a board cell), swap X1 Y1 X2 Y2,
+// drag A B, type TEXT (on the open keyboard), turn (the device), quit.
 using System;
 using System.Globalization;
 using System.Linq;

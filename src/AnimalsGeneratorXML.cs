@@ -1,5 +1,6 @@
 /*
- * The level's <Generator> element: how refill pieces are chosen, as timed per-type values (AnimalsGenerator_Timeline) counted in moves or coins.
+ * The level's <Generator> element: how refill pieces are chosen, as timed per-type values
+ * (AnimalsGenerator_Timeline) counted in moves or coins.
  */
 using System.Collections.Generic;
 using System.Xml.Serialization;

@@ -1,5 +1,7 @@
 /*
- * Star counter of the level-finish screen: stars for the level's score (a third, two thirds and all of Score.Limit), kept on the current level; a lost level sets it to 0 stars.
+ * Star counter of the level-finish screen: stars for the level's score (a third, two thirds and all
+ * of Score.Limit), which ProgressManager puts on the level when it is won; a lost level sets it
+ * to 0 stars.
  */
 using UnityEngine;
 

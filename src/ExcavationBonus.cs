@@ -1,5 +1,6 @@
 /*
- * Bonus carried by a piece in Excavation mode: what the player gets (coins, lives or a tool) and how much; shown only when it holds one.
+ * Bonus carried by a piece in Excavation mode: what the player gets (coins, lives or a tool) and
+ * how much; shown only when it holds one.
  */
 using UnityEngine;
 

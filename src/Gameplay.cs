@@ -1,5 +1,6 @@
 /*
- * The match-3 rules of the board on "LevelMain": selection and swap, matches, specials, removal, refill, hints, score and goal counts.
+ * The match-3 rules of the board on "LevelMain": selection and swap, matches, specials, removal,
+ * refill, hints, score and goal counts.
  */
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,6 @@
 /*
- * Base of the game-mode rules: Level keeps one per mode of the level; plain modes (Collect, SpiderWeb, Balance, Digger, Mixed) use it as is.
+ * Base of the game-mode rules: Level keeps one per mode of the level; plain modes (Collect,
+ * Balance, Mixed) use it as is.
  */
 using System.Collections;
 using System.Collections.Generic;

@@ -1,6 +1,8 @@
 /*
- * Bombs mode: the bombs count down the level's Time in seconds while the level is played; a match next to a bomb (or a
- * tool's hit) defuses it, and Level.bombsDone is set once the bombs are cleared. A bomb reaching zero loses the level.
+ * Bombs mode: the bombs count down the level's Time in seconds while the level is played; a match
+ * next to a bomb (or a
+ * tool's hit) defuses it, and Level.bombsDone is set once the bombs are cleared. A bomb reaching
+ * zero loses the level.
  */
 using System.Collections;
 using UnityEngine;

@@ -1,5 +1,6 @@
 /*
- * Sigil mode: each match next to a sigil damages it, and the third hit breaks it; sets Level.sigilsDone once the sigils are broken.
+ * Sigil mode: each match next to a sigil damages it, and the third hit breaks it; sets
+ * Level.sigilsDone once the sigils are broken.
  */
 using System.Collections;
 

@@ -1,6 +1,8 @@
 /*
- * DropDown mode: the logs fall with the pieces; a log that reaches the bottom is taken off as a match (counting toward the log goal)
- * and, while Board.cherrySpawned is below cherryCount, the refill brings a new one (Board.InstantiateCherry).
+ * DropDown mode: the logs fall with the pieces; a log that reaches the bottom is taken off as a
+ * match (counting toward the log goal)
+ * and, while Board.cherrySpawned is below cherryCount, the refill brings a new one
+ * (Board.InstantiateCherry).
  */
 
 public class GameplayDropDown : GameplayBase

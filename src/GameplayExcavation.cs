@@ -1,6 +1,8 @@
 /*
- * Excavation mode: the ground rows below the board (Board.mine) rise one row every LevelInfo.Time seconds of play; matches break
- * the ground next to them and collect the bonuses it holds, which are paid when the ground reaches the top.
+ * Excavation mode: the ground rows below the board (Board.mine) rise one row every LevelInfo.Time
+ * seconds of play; matches break
+ * the ground next to them and collect the bonuses it holds, which are paid when the ground reaches
+ * the top.
  */
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,8 @@
 /*
- * Ghost mode: the ghosts fall with the pieces; one that stands on a ghost catcher or moves out at the bottom of the board is caught
- * (taken off as a match); Level.ghostsCollected once Board.GhostDestroyed reaches CountGhost, the ghosts of the level's board.
+ * Ghost mode: the ghosts fall with the pieces; one that stands on a ghost catcher or moves out at
+ * the bottom of the board is caught
+ * (taken off as a match); Level.ghostsCollected once Board.GhostDestroyed reaches CountGhost, the
+ * ghosts of the level's board.
  */
 using UnityEngine;
 

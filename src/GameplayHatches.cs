@@ -1,5 +1,6 @@
 /*
- * Hatches mode: a piece of a goal's kind that lies on a hatch when the board comes to rest falls through it and counts
+ * Hatches mode: a piece of a goal's kind that lies on a hatch when the board comes to rest falls
+ * through it and counts
  * toward the goal; keeps Level.isNoEmptyHatch (no hatch waits for a piece) up to date.
  */
 using System.Collections;

@@ -1,5 +1,6 @@
 /*
- * Lead mode: the key is led to the keyhole; Board.isNearKeyHole counts the keys next to a keyhole, won when it reaches countKeyHole.
+ * Lead mode: the key is led to the keyhole; Board.isNearKeyHole counts the keys next to a keyhole,
+ * won when it reaches countKeyHole.
  */
 using System.Collections;
 

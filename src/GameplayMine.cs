@@ -1,5 +1,6 @@
 /*
- * Mine mode: matches break the ground next to them; once the ground is dug down to the bottom rows, the board rises one row
+ * Mine mode: matches break the ground next to them; once the ground is dug down to the bottom rows,
+ * the board rises one row
  * (Level.moveMineUp) and the next row of Board.mine comes in from below.
  */
 using System.Collections.Generic;

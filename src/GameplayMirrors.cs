@@ -1,5 +1,6 @@
 /*
- * Mirrors mode: a match next to a mirror turns it a quarter; the beam from the mirror start goes on through the mirrors
+ * Mirrors mode: a match next to a mirror turns it a quarter; the beam from the mirror start goes on
+ * through the mirrors
  * (ItemBase) and Board.mirrorsDone is set once it lights every mirror end.
  */
 using System.Collections;

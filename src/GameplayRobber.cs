@@ -1,5 +1,6 @@
 /*
- * Robber mode: every piece collected toward the goals hits the robber, whose strength left is reported through
+ * Robber mode: every piece collected toward the goals hits the robber, whose strength left is
+ * reported through
  * EventManager.OnUpdateGoalRobber; sets Level.robberKilled once the goals are met.
  */
 public class GameplayRobber : GameplayBase

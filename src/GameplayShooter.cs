@@ -1,6 +1,8 @@
 /*
- * Shooter mode: the bottles (Board.Bottles) stand over the board's cells; a match shoots up its column, a row or column cleared by a
- * tool shoots along it; a small bottle breaks at one hit, a big one at two, counting toward the bottle goals; sets Level.bottlesDestroyed.
+ * Shooter mode: the bottles (Board.Bottles) stand over the board's cells; a match shoots up its
+ * column, a row or column cleared by a
+ * tool shoots along it; a small bottle breaks at one hit, a big one at two, counting toward the
+ * bottle goals; sets Level.bottlesDestroyed.
  */
 public class GameplayShooter : GameplayBase
 {

@@ -1,5 +1,6 @@
 /*
- * SpiderWeb mode: a piece caught in a web (Board.SpiderWebs) is held in place until a match takes it; the match breaks the web,
+ * SpiderWeb mode: a piece caught in a web (Board.SpiderWebs) is held in place until a match takes
+ * it; the match breaks the web,
  * which counts toward the web goal.
  */
 public class GameplaySpiderWeb : GameplayBase

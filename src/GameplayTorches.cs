@@ -1,5 +1,6 @@
 /*
- * Torches mode: a match next to a torch lights it (as does a tool's hit); sets Level.torchesDone once every torch is lit.
+ * Torches mode: a match next to a torch lights it (as does a tool's hit); sets Level.torchesDone
+ * once every torch is lit.
  */
 using System.Collections;
 

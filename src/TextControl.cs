@@ -1,5 +1,6 @@
 /*
- * Text on a TextBox shown by localization key (tutorial texts, window labels); shown again in the new language when it changes.
+ * Text on a TextBox shown by localization key (tutorial texts, window labels); shown again in the
+ * new language when it changes.
  */
 using UnityEngine;
 using CatlikeCoding.TextBox;

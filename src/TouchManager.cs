@@ -1,4 +1,7 @@
-// Holds the input state shared by menus and map (open window, scene loading, waiting), the item being bought and the hideable HUD elements.
+/*
+ * Holds the input state shared by menus and map (open window, scene loading, waiting), the item
+ * being bought and the hideable HUD elements.
+ */
 using UnityEngine;
 using System.Collections;
 using System.Linq;
@@ -25,11 +28,13 @@ public class TouchManager : MonoBehaviour
     public bool isWaiting { get; set; }
     public bool AvatarWorldMap { get; set; }
 
-    // What one purchase of moves or lives gives: the counts at which ShopManager.CalculateOfferDiscount prices the "Moves" and "Lifes" costs.
+    // What one purchase of moves or lives gives: the counts at which
+    // ShopManager.CalculateOfferDiscount prices the "Moves" and "Lifes" costs.
     private const int MovesToBuy = 6;
     private const int LivesToBuy = 5;
 
-    // Names of the GUI elements (GUIMovableScript.windowName) hidden while a window or story covers the screen.
+    // Names of the GUI elements (GUIMovableScript.windowName) hidden while a window or story covers
+    // the screen.
     public string[] hideableGUI;
 
     private void Awake()
@@ -52,7 +57,8 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick += OnToolClick;
     }
 
-    // The click handlers are static events: the instance that goes (at the end of a run) takes its own off.
+    // The click handlers are static events: the instance that goes (at the end of a run) takes its
+    // own off.
     private void OnDestroy()
     {
         if (instance != this)
@@ -67,7 +73,8 @@ public class TouchManager : MonoBehaviour
         EventManager.onClick -= OnToolClick;
     }
 
-    // A tap on an ad button plays the ad of its placement; during the cool-down the button takes no taps.
+    // A tap on an ad button plays the ad of its placement; during the cool-down the button takes no
+    // taps.
     private void OnAdsClick(string elementName, GameObject sender, string parameter)
     {
         AdsButtonScript adsButton = sender.GetComponent<AdsButtonScript>();
@@ -83,7 +90,9 @@ public class TouchManager : MonoBehaviour
         }
     }
 
-    // The way to a level and back: the main menu's play, the back buttons (parameter: the scene), the chosen world, the start window's play and close, the unlock window, the event's banner and the special level's start, play and finish (parameter: its id).
+    // The way to a level and back: the main menu's play, the back buttons (parameter: the scene),
+    // the chosen world, the start window's play and close, the unlock window, the event's banner
+    // and the special level's start, play and finish (parameter: its id).
     private void OnNavigationClick(string elementName, GameObject sender, string parameter)
     {
         switch (elementName)
@@ -151,8 +160,9 @@ public class TouchManager : MonoBehaviour
         StartCoroutine(LoadNextScene());
     }
 
-    // Facebook and mailbox clicks: log-in/out, invite, ask for a life, send moves, the inbox and its messages ("DATA;fid&id"), the account-switch window
-    // and the close of its message windows (connection failed, canceled, disconnected).
+    // Facebook and mailbox clicks: log-in/out, invite, ask for a life, send moves, the inbox and
+    // its messages ("DATA;fid&id"), the account-switch window and the close of its message windows
+    // (connection failed, canceled, disconnected).
     private void OnFacebookClick(string elementName, GameObject sender, string parameter)
     {
         FacebookManager facebook = FacebookManager.Instance;
@@ -211,7 +221,8 @@ public class TouchManager : MonoBehaviour
         }
     }
 
-    // The settings window: music and sound switches, the language, the support mail and the dial pad of the debug tools.
+    // The settings window: music and sound switches, the language, the support mail and the dial
+    // pad of the debug tools.
     private void OnSettingsClick(string elementName, GameObject sender, string parameter)
     {
         WindowSettings settings = ElementManager.Instance.Get<WindowSettings>("WindowSettings");
@@ -244,14 +255,23 @@ public class TouchManager : MonoBehaviour
             case "ButtonSupport":
                 DebugManager.Instance.SendMessageToSupport();
                 break;
-            case "Dial0": case "Dial1": case "Dial2": case "Dial3": case "Dial4":
-            case "Dial5": case "Dial6": case "Dial7": case "Dial8": case "Dial9":
+            case "Dial0":
+            case "Dial1":
+            case "Dial2":
+            case "Dial3":
+            case "Dial4":
+            case "Dial5":
+            case "Dial6":
+            case "Dial7":
+            case "Dial8":
+            case "Dial9":
                 DebugManager.Instance.Dial(parameter);
                 break;
         }
     }
 
-    // The level's own clicks: its end (back to the world map, or a replay), the reshuffle window and the treasure-hunt info.
+    // The level's own clicks: its end (back to the world map, or a replay), the reshuffle window
+    // and the treasure-hunt info.
     private void OnLevelClick(string elementName, GameObject sender, string parameter)
     {
         switch (elementName)
@@ -281,7 +301,8 @@ public class TouchManager : MonoBehaviour
         }
     }
 
-    // The promo-code window: open and close it, the code field (opens the on-screen keyboard), OK (checks and sends the code) and the QR scan.
+    // The promo-code window: open and close it, the code field (opens the on-screen keyboard), OK
+    // (checks and sends the code) and the QR scan.
     private void OnPromoClick(string elementName, GameObject sender, string parameter)
     {
         switch (elementName)
@@ -306,7 +327,8 @@ public class TouchManager : MonoBehaviour
         }
     }
 
-    // The shop: its button and pages, gold buys of tools, avatars and gold offers, store buys of coin packs and money offers; the buy-lives window.
+    // The shop: its button and pages, gold buys of tools, avatars and gold offers, store buys of
+    // coin packs and money offers; the buy-lives window.
     private void OnShopClick(string elementName, GameObject sender, string parameter)
     {
         switch (elementName)
@@ -317,11 +339,18 @@ public class TouchManager : MonoBehaviour
             case "ButtonShopClose":
                 HideMainWindow("WindowShop");
                 break;
-            case "Offers": case "Gold": case "Tools": case "Avatars":
+            case "Offers":
+            case "Gold":
+            case "Tools":
+            case "Avatars":
                 EventManager.Instance.OnChangeShopPage(elementName);
                 break;
-            case "ButtonBuyTool1": case "ButtonBuyTool2": case "ButtonBuyTool3":
-            case "ButtonBuyTool4": case "ButtonBuyTool5": case "ButtonBuyTool7":
+            case "ButtonBuyTool1":
+            case "ButtonBuyTool2":
+            case "ButtonBuyTool3":
+            case "ButtonBuyTool4":
+            case "ButtonBuyTool5":
+            case "ButtonBuyTool7":
                 int tool = int.Parse(parameter);
                 currentUseItem.SetItemAsTool(((en_ToolsTypes)tool).ToString(), tool, 1);
                 Buy(false);
@@ -395,8 +424,9 @@ public class TouchManager : MonoBehaviour
         return clouds.LoadLevel(AppManager.nextSceneName);
     }
 
-    // The level's boosters: a tool's button (parameter: its type) starts it when one is in stock or the mode makes it free, else asks to
-    // buy it; accept (spends one) and deny of the target picked, the compass' turns; the buy window's buy and close (out of moves: give up).
+    // The level's boosters: a tool's button (parameter: its type) starts it when one is in stock or
+    // the mode makes it free, else asks to buy it; accept (spends one) and deny of the target
+    // picked, the compass' turns; the buy window's buy and close (out of moves: give up).
     private void OnToolClick(string elementName, GameObject sender, string parameter)
     {
         switch (elementName)
@@ -475,8 +505,9 @@ public class TouchManager : MonoBehaviour
         EventManager.Instance.OnShowGUIWindow("WindowSmall", "WindowBuyItem");
     }
 
-    // Buys the item set in currentUseItem: paid in gold (from an ad: free, moves at the ad's count), then given; short of gold, the shop opens on its gold page.
-    // Gold and money offers go to the store.
+    // Buys the item set in currentUseItem: paid in gold (from an ad: free, moves at the ad's
+    // count), then given; short of gold, the shop opens on its gold page. Gold and money offers go
+    // to the store.
     public void Buy(bool fromAds)
     {
         CurrentUseItem item = currentUseItem;
