@@ -7,17 +7,18 @@ public class BootTests
     public void FirstStartReachesTheMainMenuAndSavesTheFirstRunStateOnce()
     {
         var data = GameRun.NewDataDir();
-        var output = GameRun.Play(data, "wait 10", "look", "quit");
+        var output = GameRun.Play(data, "wait 10", "look", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3",
+            "tap ButtonShop", "wait 1", "tap Tools", "wait 1", "tap ButtonBuyTool1", "wait 1", "quit");
         Assert.Contains("scene: MainMenuScene", output);
         var first = GameRun.Saved<PlayerDataXml>(data, "PlayerData");
         Assert.Equal(5, first.Lifes);
-        Assert.Equal(1000, first.Gold);
-        Assert.Equal(6, first.Tools.Count(t => t.Count == 2));
+        Assert.Equal(910, first.Gold);
+        Assert.Equal(new[] { 0, 3, 2, 2, 2, 2, 0, 2 }, first.Tools.Select(t => t.Count));
 
+        // The second start keeps what the first one's play changed.
         GameRun.Play(data, "wait 10", "quit");
         var second = GameRun.Saved<PlayerDataXml>(data, "PlayerData");
-        Assert.Equal(5, second.Lifes);
-        Assert.Equal(1000, second.Gold);
+        Assert.Equal(910, second.Gold);
         Assert.Equal(first.Tools.Select(t => t.Count), second.Tools.Select(t => t.Count));
     }
 }

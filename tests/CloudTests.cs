@@ -1,33 +1,25 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 // Two players share one backend and one Facebook folder; the connectivity probe is answered by the replacement server.
-public class CloudTests : IDisposable
+public class CloudTests : IClassFixture<ProbeServer>
 {
-    readonly Microsoft.AspNetCore.Builder.WebApplication server;
+    readonly string address;
 
-    public CloudTests()
+    public CloudTests(ProbeServer server)
     {
-        var www = Directory.CreateTempSubdirectory("www-").FullName;
-        File.WriteAllText(Path.Combine(www, "index"), "ok");
-        server = Server.Start(www);
+        address = server.Address;
         Environment.SetEnvironmentVariable("GAME_BACKEND_DIR", GameRun.NewDataDir());
         Environment.SetEnvironmentVariable("GAME_FACEBOOK_DIR", GameRun.NewDataDir());
-    }
-
-    public void Dispose()
-    {
-        server.StopAsync().Wait();
     }
 
     string Play(string user, string data, params string[] commands)
     {
         Environment.SetEnvironmentVariable("FB_USER_ID", user);
         Environment.SetEnvironmentVariable("FB_USER_NAME", user == "1" ? "Anna Smith" : "Bob");
-        return GameRun.PlayOn(Server.Address(server), data, new[] { "wait 10" }.Concat(commands).Concat(new[] { "wait 10", "look", "quit" }).ToArray());
+        return GameRun.PlayOn(address, data, new[] { "wait 10" }.Concat(commands).Concat(new[] { "wait 10", "look", "quit" }).ToArray());
     }
 
     [Fact]

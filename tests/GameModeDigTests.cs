@@ -1,7 +1,5 @@
-// Game modes of part B in the level scene (island_1), in this process: each test opens the mode's level (Egypt/10..15, 19, 20) as the
-// world map does, lays the board cells it needs, and plays with the start's commands. Rows run from top to bottom; "." keeps the
-// level's cell; D R G M T are the animals (dune, ruins, grass, gem, tree), K key, H keyhole, L log, J ghost, C ghost catcher,
-// _ ground, a silver.
+// Game modes of part B in the level scene (island_1), in this process: each test opens the mode's level (Egypt/10..16, 19, 20) as the
+// world map does, lays the board cells it needs (InProcess.Lay), and plays with the start's commands.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -10,33 +8,11 @@ using static InProcess;
 [Collection("Game in this process")]
 public class GameModeDigTests : IClassFixture<Booted>
 {
-    static readonly string[] Paths =
-    {
-        "Prefabs/Items/1_dune", "Prefabs/Items/2_ruins", "Prefabs/Items/3_grass", "Prefabs/Items/4_gem", "Prefabs/Items/5_tree",
-        "Prefabs/Items/key", "Prefabs/Items/keyHole", "Prefabs/Items/log", "Prefabs/Items/Ghost", "Prefabs/Items/GhostCatcher",
-        "Prefabs/Tiles/NewYear/ground1Collection/ground_1NY1", "Prefabs/Items/ground_silver"
-    };
-
     static Level Open(int id, string rows)
     {
         ProgressManager.Instance.PlayerDataXml.Lifes = 5;
         var level = InProcess.Open(id);
-        var board = level.levelBoard;
-        var cells = rows.Split('|').Select(r => r.Split(' ')).ToArray();
-        for (int x = 0; x < 8; x++)
-            for (int y = 0; y < 8; y++)
-            {
-                string cell = cells[7 - y][x];
-                if (cell == ".") continue;
-                board.Ground.Remove(board.board[x, y]);
-                Object.Destroy(board.board[x, y].gameObject);
-                var prefab = Resources.Load<GameObject>(Paths["DRGMTKHLJC_a".IndexOf(cell)]);
-                var go = (GameObject)Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
-                go.transform.parent = board.transform;
-                go.transform.localPosition = new Vector3(x, y, -1);
-                board.board[x, y] = go.GetComponent<ItemBase>();
-            }
-        EngineLoop.Run(0.1f);
+        Lay(level.levelBoard, rows);
         return level;
     }
 
@@ -116,6 +92,18 @@ public class GameModeDigTests : IClassFixture<Booted>
         Assert.Equal(1, level.gameplay.GoalsAmount[0]);
         Assert.Equal(spawned + 1, board.cherrySpawned);
         Assert.Contains(board.board.Cast<ItemBase>(), item => item.Type == en_ItemsTypes.Log);
+    }
+
+    // Egypt/16 mixes Collect and DropDown: one match collects its dunes and drops the log above them to the bottom.
+    [Fact]
+    public void MixedCountsTheGoalsOfBothItsModesAndIsWonWhenBothAreMet()
+    {
+        var level = Open(16, "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R L M T R G|R G D D R D M T");
+        level.GoalsWin[0] = 1;
+        level.GoalsWin[1] = 3;
+        Play("swap 4 0 5 0", "wait 3");
+        Assert.Equal(new[] { 1, 3 }, level.gameplay.GoalsAmount);
+        Assert.True(level.IsEpicMode);
     }
 
     [Fact]

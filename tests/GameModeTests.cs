@@ -20,28 +20,15 @@ public class GameModeTests : IClassFixture<Booted>
     // Every piece of the board by (x + 2y) % 4 over ruins, grass, gem, tree: no match and no move.
     static void Lay(Board board)
     {
-        for (int x = 0; x < 8; x++)
-            for (int y = 0; y < 8; y++)
-                if (board.board[x, y].CompareTag("Match"))
-                    Put(board, x, y, "2_ruins 3_grass 4_gem 5_tree".Split(' ')[(x + 2 * y) % 4]);
-        EngineLoop.Run(0.1f);
-    }
-
-    static void Put(Board board, int x, int y, string piece = "1_dune")
-    {
-        UnityEngine.Object.Destroy(board.board[x, y].gameObject);
-        var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Prefabs/Items/" + piece), Vector3.zero, Quaternion.identity);
-        go.transform.parent = board.transform;
-        go.transform.localPosition = new Vector3(x, y, -1);
-        board.board[x, y] = go.GetComponent<ItemBase>();
+        InProcess.Lay(board, (x, y) => board.board[x, y].CompareTag("Match") ? "RGMT"[(x + 2 * y) % 4] : '.');
     }
 
     // Dunes at (2,3), (4,3) and (3,2): the swap of (3,2) with (3,3) matches them in row 3.
     static void MatchRowThree(Board board)
     {
-        Put(board, 2, 3);
-        Put(board, 4, 3);
-        Put(board, 3, 2);
+        InProcess.Put(board, 2, 3, 'D');
+        InProcess.Put(board, 4, 3, 'D');
+        InProcess.Put(board, 3, 2, 'D');
         Program.Command("swap 3 2 3 3");
         Program.Command("wait 5");
     }
@@ -103,9 +90,9 @@ public class GameModeTests : IClassFixture<Booted>
     public void AMatchNextToAMirrorTurnsItAndTheBeamReachingTheEndWinsThroughTheTreasureHunt()
     {
         var level = Open(6, data => data.Score.Limit = 30);
-        Put(level.levelBoard, 2, 4);
-        Put(level.levelBoard, 3, 4);
-        Put(level.levelBoard, 1, 3);
+        InProcess.Put(level.levelBoard, 2, 4, 'D');
+        InProcess.Put(level.levelBoard, 3, 4, 'D');
+        InProcess.Put(level.levelBoard, 1, 3, 'D');
         Program.Command("swap 1 3 1 4");
         Program.Command("wait 3");
         Assert.Equal(1, level.levelBoard.MirrorsRotated);
@@ -122,8 +109,8 @@ public class GameModeTests : IClassFixture<Booted>
         var level = Open(7);
         int before = level.gameplay.GoalsAmount[0];
         level.GoalsWin[0] = before + 2;
-        Put(level.levelBoard, 1, 1);
-        Put(level.levelBoard, 3, 1);
+        InProcess.Put(level.levelBoard, 1, 1, 'D');
+        InProcess.Put(level.levelBoard, 3, 1, 'D');
         var onHatches = new[] { level.levelBoard.board[1, 1], level.levelBoard.board[3, 1] };
         Program.Command("wait 3");
         Assert.All(onHatches, piece => Assert.True(piece == null));
@@ -138,7 +125,7 @@ public class GameModeTests : IClassFixture<Booted>
         var level = Open(7);
         level.GoalsWin[0] = 0;
         Program.Command("wait 0.03");
-        Put(level.levelBoard, 1, 1);
+        InProcess.Put(level.levelBoard, 1, 1, 'D');
         Program.Command("wait 3");
         Assert.All(level.levelBoard.board.Cast<ItemBase>(), item => Assert.EndsWith("_crystal(Clone)", item.name));
     }

@@ -53,3 +53,23 @@ public static class GameRun
         return Serializer.Crypto2DeserializeXML<T>(key);
     }
 }
+
+// The replacement server answering the connectivity probe and the public-IP lookup, for the runs of a test class.
+public sealed class ProbeServer : IDisposable
+{
+    readonly Microsoft.AspNetCore.Builder.WebApplication server;
+
+    public ProbeServer()
+    {
+        var www = Directory.CreateTempSubdirectory("www-").FullName;
+        File.WriteAllText(Path.Combine(www, "index"), "ok");
+        server = Server.Start(www);
+    }
+
+    public string Address { get { return Server.Address(server); } }
+
+    public void Dispose()
+    {
+        server.StopAsync().Wait();
+    }
+}

@@ -1,8 +1,9 @@
 // Level play in the level scene (island_1), in this process: one boot, then each test opens a level as the
 // world map does and plays it with the start's commands (swap, tap, wait). Boards for the rules are laid out
-// as rows from top to bottom: D dune, R ruins, G grass, M gem, T tree.
+// as rows from top to bottom (InProcess.Lay).
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static InProcess;
@@ -15,19 +16,27 @@ public class Booted
     public Booted()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", GameRun.NewDataDir());
+        Start();
+    }
+}
+
+// A start in this process, a level opened as the world map opens it (fixed seed, the level's first move costs a life),
+// its board laid out, and the start's commands played in this process.
+public static class InProcess
+{
+    // As in a fresh process: Flurry's singleton refuses to come back once destroyed, and the static events hold no handler.
+    public static void Start()
+    {
+        const BindingFlags statics = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static;
         EngineLoop.Reset();
-        // As in a fresh process: Flurry's singleton refuses to come back once destroyed.
-        typeof(Analytics.MonoSingleton<Analytics.Flurry>).GetField("s_IsDestroyed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+        typeof(Analytics.MonoSingleton<Analytics.Flurry>).GetField("s_IsDestroyed", statics).SetValue(null, false);
+        foreach (var field in typeof(EventManager).GetFields(statics))
+            if (typeof(Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
         Scenes.Register();
         EngineLoop.Boot(Scenes.BootScene);
         EngineLoop.Run(10);
     }
-}
 
-// A level opened as the world map opens it (fixed seed, the level's first move costs a life), and the start's commands
-// played in this process.
-public static class InProcess
-{
     public static Level Open(int id, float seconds = 1, Action<LevelDataXML> change = null)
     {
         UnityEngine.Random.seed = 1;
@@ -45,6 +54,44 @@ public static class InProcess
     {
         foreach (var command in commands) Program.Command(command);
     }
+
+    // Rows from top to bottom: "." keeps the level's cell; D R G M T are the animals (dune, ruins, grass, gem, tree),
+    // K key, H keyhole, L log, J ghost, C ghost catcher, _ ground, a silver.
+    public static Board Lay(Board board, string rows)
+    {
+        var cells = rows.Split('|');
+        return Lay(board, (x, y) => cells[7 - y][2 * x]);
+    }
+
+    public static Board Lay(Board board, Func<int, int, char> cell)
+    {
+        for (int x = 0; x < 8; x++)
+            for (int y = 0; y < 8; y++)
+            {
+                char piece = cell(x, y);
+                if (piece != '.') Put(board, x, y, piece);
+            }
+        EngineLoop.Run(0.1f);
+        return board;
+    }
+
+    public static void Put(Board board, int x, int y, char cell)
+    {
+        board.Ground.Remove(board.board[x, y]);
+        UnityEngine.Object.Destroy(board.board[x, y].gameObject);
+        var prefab = Resources.Load<GameObject>(Paths["DRGMTKHLJC_a".IndexOf(cell)]);
+        var go = (GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
+        go.transform.parent = board.transform;
+        go.transform.localPosition = new Vector3(x, y, -1);
+        board.board[x, y] = go.GetComponent<ItemBase>();
+    }
+
+    static readonly string[] Paths =
+    {
+        "Prefabs/Items/1_dune", "Prefabs/Items/2_ruins", "Prefabs/Items/3_grass", "Prefabs/Items/4_gem", "Prefabs/Items/5_tree",
+        "Prefabs/Items/key", "Prefabs/Items/keyHole", "Prefabs/Items/log", "Prefabs/Items/Ghost", "Prefabs/Items/GhostCatcher",
+        "Prefabs/Tiles/NewYear/ground1Collection/ground_1NY1", "Prefabs/Items/ground_silver"
+    };
 }
 
 [Collection("Game in this process")]
@@ -58,25 +105,7 @@ public class LevelPlayTests : IClassFixture<Booted>
     {
         var level = Open(1);
         level.GoalsWin[0] = 1000;
-        var board = level.levelBoard;
-        var names = rows.Split('|').Select(r => r.Split(' ')).ToArray();
-        for (int x = 0; x < 8; x++)
-            for (int y = 0; y < 8; y++)
-            {
-                UnityEngine.Object.Destroy(board.board[x, y].gameObject);
-                var prefab = Resources.Load<GameObject>("Prefabs/Items/" + Piece(names[7 - y][x]));
-                var go = (GameObject)UnityEngine.Object.Instantiate(prefab, Vector3.zero, Quaternion.identity);
-                go.transform.parent = board.transform;
-                go.transform.localPosition = new Vector3(x, y, -1);
-                board.board[x, y] = go.GetComponent<ItemBase>();
-            }
-        EngineLoop.Run(0.1f);
-        return board;
-    }
-
-    static string Piece(string letter)
-    {
-        return new[] { "1_dune", "2_ruins", "3_grass", "4_gem", "5_tree" }["DRGMT".IndexOf(letter)];
+        return InProcess.Lay(level.levelBoard, rows);
     }
 
     [Fact]
@@ -97,6 +126,21 @@ public class LevelPlayTests : IClassFixture<Booted>
         Assert.Equal(2, saved.Levels[0].State);
         Assert.True(saved.Levels[0].Stars >= 1);
         Assert.Equal(1, saved.Levels[1].State);
+    }
+
+    [Fact]
+    public void ALostLevelIsReportedToAnalyticsWithItsMovesAndScore()
+    {
+        var level = Open(2);
+        level.CurrentMoves = 1;
+        level.GoalsWin[0] = 1000;
+        var log = new System.IO.StringWriter();
+        var stdout = Console.Out;
+        Console.SetOut(log);
+        try { Play("swap 2 0 3 0", "wait 3", "tap ButtonBuyItemClose", "wait 5"); }
+        finally { Console.SetOut(stdout); }
+        Assert.Contains("GA event: category=Level action=Result label=Lost cm6=1 ", log.ToString());
+        Assert.Contains($" cm8={level.gameplay.CurrentScore} ", log.ToString());
     }
 
     [Fact]
@@ -138,20 +182,24 @@ public class LevelPlayTests : IClassFixture<Booted>
         Assert.Equal(20, board.GetComponent<Level>().CurrentMoves);
     }
 
+    // One special, the swapped piece: an L (corner at 2,2) and a T (middle of the bar at 2,2) make a cross; the T's stem runs
+    // down, so its cross falls to the bottom row.
     [Theory]
-    [InlineData("M T D G M T R G|D D T D R G M T", 2, 1, 2, 0, ItemBase.SpecialType.Horizontal)]
-    [InlineData("M T D G M T R G|D D T D D G M T", 2, 1, 2, 0, ItemBase.SpecialType.Giant)]
-    [InlineData("R G D T R G M T|M T D G M T R G|R D M D D G M T|M T R G M T R G|R G M T R G M T", 1, 2, 2, 2, ItemBase.SpecialType.Cross)]
-    [InlineData("R G D T R G M T|M T D G M T R G|R D M D R G M T|M T D G M T R G|R G M T R G M T", 2, 1, 2, 2, ItemBase.SpecialType.Cross)]
-    public void FourInALineMakeALinePieceFiveAGiantAndAnLOrTACross(string bottomRows, int x1, int y1, int x2, int y2, ItemBase.SpecialType made)
+    [InlineData("M T D G M T R G|D D T D R G M T", 2, 1, 2, 0, ItemBase.SpecialType.Horizontal, 2, 0)]
+    [InlineData("M T D G M T R G|D D T D D G M T", 2, 1, 2, 0, ItemBase.SpecialType.Giant, 2, 0)]
+    [InlineData("R G D T R G M T|M T D G M T R G|R D M D D G M T|M T R G M T R G|R G M T R G M T", 1, 2, 2, 2, ItemBase.SpecialType.Cross, 2, 2)]
+    [InlineData("R G M T R G M T|M T D G M T R G|R D M D R G M T|M T D G M T R G|R G D T R G M T", 2, 3, 2, 2, ItemBase.SpecialType.Cross, 2, 0)]
+    public void FourInALineMakeALinePieceFiveAGiantAndAnLOrTACross(string bottomRows, int x1, int y1, int x2, int y2, ItemBase.SpecialType made, int x, int y)
     {
         var rows = Base.Split('|');
         var bottom = bottomRows.Split('|');
         var board = Lay(string.Join("|", rows.Take(8 - bottom.Length).Concat(bottom)));
         var moved = board.board[x1, y1];
         Play($"swap {x1} {y1} {x2} {y2}", "wait 3");
-        Assert.Same(moved, board.board[x2, y2]);
-        Assert.Equal(made, moved.specialType);
+        var special = Assert.Single(board.board.Cast<ItemBase>(), item => item.specialType != ItemBase.SpecialType.None);
+        Assert.Same(moved, special);
+        Assert.Equal(made, special.specialType);
+        Assert.Same(special, board.board[x, y]);
     }
 
     [Fact]

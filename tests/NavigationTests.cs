@@ -1,4 +1,4 @@
-// The way from the main menu to a level by taps, and the world locks of the world chooser.
+// The way from the main menu to a level by taps, the world locks of the world chooser, and the device turned on the map.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -78,5 +78,20 @@ public class NavigationTests
         Assert.Contains("Text (0, -6.2) text=\"<NORMAL>The sands hide the oldest treasures. Shall we dig?\"", looks[0]);
         Assert.Contains("Text (0, -6.2) text=\"<NORMAL>Match the dunes and the way will open.\"", looks[1]);
         Assert.StartsWith("island_1", looks[2]);
+    }
+
+    [Fact]
+    public void TurningTheDeviceGivesTheWindowsAndTheMapCameraTheirLandscapeValuesAndBack()
+    {
+        var output = GameRun.Play(GameRun.NewDataDir(), "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3",
+            "turn", "wait 1", "look", "turn", "wait 1", "look", "quit");
+        var looks = output.Split("scene: ").Skip(1).ToArray();
+        Assert.Contains("\n  WindowMain (0, -0.3)\n", looks[0]);
+        Assert.Contains("Panel (0, -20.3) scale=1.35\n", looks[0]);
+        Assert.Contains("Panel (0, -20) scale=1.78\n", looks[0]);
+        Assert.Contains("\nMain Camera (0, 0) size=4.16\n", looks[0]);
+        Assert.Contains("\n  WindowMain (0, 0)\n", looks[1]);
+        Assert.DoesNotContain("scale=", looks[1]);
+        Assert.Contains("\nMain Camera (0, 0) size=7.4\n", looks[1]);
     }
 }

@@ -1,7 +1,6 @@
 // Promo codes typed in the promo window (checked locally, then refused by the backend stand-in, which knows no code), the
 // achievement of a bought avatar, moved at the next start, and that of an event world's last level, kept across starts.
 using System;
-using System.IO;
 using System.Linq;
 using GarleRia;
 using UnityEngine;
@@ -9,29 +8,15 @@ using Xunit;
 
 namespace PromoAchievementTests;
 
-public class PromoCodeTests : IDisposable
+public class PromoCodeTests(ProbeServer server) : IClassFixture<ProbeServer>
 {
-    readonly Microsoft.AspNetCore.Builder.WebApplication server;
-
-    public PromoCodeTests()
-    {
-        var www = Directory.CreateTempSubdirectory("www-").FullName;
-        File.WriteAllText(Path.Combine(www, "index"), "ok");
-        server = Server.Start(www);
-        Environment.SetEnvironmentVariable("GAME_BACKEND_DIR", GameRun.NewDataDir());
-    }
-
-    public void Dispose()
-    {
-        server.StopAsync().Wait();
-    }
-
     [Fact]
     public void ACodeOfWrongLengthIsRefusedUnsentAndAWellFormedOneIsSentRefusedAndGrantsNothing()
     {
+        Environment.SetEnvironmentVariable("GAME_BACKEND_DIR", GameRun.NewDataDir());
         var data = GameRun.NewDataDir();
         string wellFormed = CodeUtils.generateCode("ABCD", "EFGHIJKLMNOPQR", false).Insert(4, "-").ToLower();
-        var output = GameRun.PlayOn(Server.Address(server), data, "wait 10", "tap ButtonPromo",
+        var output = GameRun.PlayOn(server.Address, data, "wait 10", "tap ButtonPromo",
             "tap ButtonPromoCode", "type ABCD-EFGHIJKLMNOPQRSTU", "tap ButtonPromoOk", "wait 1", "look", "wait 3",
             "tap ButtonPromoCode", "type " + wellFormed, "tap ButtonPromoOk", "wait 1", "look", "quit");
         var looks = output.Split("scene: ").Skip(1).ToArray();
@@ -75,10 +60,7 @@ public class EventAchievementTests : IClassFixture<Booted>
         Assert.Equal(2, progress.GetLevelProgress(1).State);
 
         EngineLoop.Quit();
-        EngineLoop.Reset();
-        Scenes.Register();
-        EngineLoop.Boot(Scenes.BootScene);
-        EngineLoop.Run(10);
+        InProcess.Start();
         Assert.True(AchievementsManager.Instance.IsUnlocked("achievement_xmas"));
         Assert.False(AchievementsManager.Instance.IsUnlocked("achievement_bingo"));
     }

@@ -1,6 +1,7 @@
+using System;
 using Xunit;
 
-public class SettingsTests
+public class SettingsTests(ProbeServer server) : IClassFixture<ProbeServer>
 {
     [Fact]
     public void MusicAndSoundSwitchedOffStayOffAfterARestart()
@@ -33,6 +34,16 @@ public class SettingsTests
         Assert.Equal(1, CountOf(first, "DevVersion"));
         var second = GameRun.Play(data, "wait 10", "look", "quit");
         Assert.Contains("DevVersion", second);
+    }
+
+    // The support button opens a mail to support whose body tells the player's gold and levels version (the IP lookup needs the server).
+    [Fact]
+    public void TheSupportMailHoldsThePlayersGoldAndLevelsVersion()
+    {
+        var output = GameRun.PlayOn(server.Address, GameRun.NewDataDir(), "wait 10", "tap ButtonSettings", "wait 2", "tap ButtonSupport", "quit");
+        var mail = Uri.UnescapeDataString(output.Split("OpenURL: ")[1].Split('\n')[0]);
+        Assert.StartsWith("mailto:support@game-studio.example?subject=Info&body=", mail);
+        Assert.Contains("\nGOLD: 1000\nLEVELS CurrentVersion: 1\n", mail);
     }
 
     static int CountOf(string text, string part)

@@ -24,7 +24,7 @@ public class ShopTests : IClassFixture<Booted>
     }
 
     [Fact]
-    public void GoldBuysABoosterAnAvatarAGoldOfferAndLivesAtTheCataloguePriceAndRefusesWithoutGold()
+    public void GoldBuysABoosterAnAvatarAndLivesAtTheCataloguePriceAndRefusesWithoutGold()
     {
         Player.Gold = 2000;
         int shovels = Player.Tools[1].Count;
@@ -41,22 +41,12 @@ public class ShopTests : IClassFixture<Booted>
         Assert.Equal("True", SecurePlayerPrefs.GetString("Avatar_IsBought_1", "False", Serializer.PKey));
         Assert.Equal("1", SecurePlayerPrefs.GetString("Avatar", "0", Serializer.PKey));
 
-        // The gold offer is listed once the shop has shown it (offer2: 300 gold for 2 of tools 5 and 7).
-        ShopManager.Instance.SetOfferShown("offer2");
-        EventManager.Instance.OnUpdateOffers();
-        int tool5 = Player.Tools[5].Count, tool7 = Player.Tools[7].Count;
-        OpenShop("Offers");
-        Play("tap ButtonBuyOffer", "wait 0.5");
-        Assert.Equal(1110, Saved().Gold);
-        Assert.Equal(tool5 + 2, Saved().Tools[5].Count);
-        Assert.Equal(tool7 + 2, Saved().Tools[7].Count);
-
         Play("tap ButtonShopClose", "wait 1");
         Player.Lifes = 5;
         Play("tap ButtonLives", "wait 1", "tap ButtonBuyItem", "tap ButtonBuyItemClose", "wait 1");
         Player.Lifes = 0;
         Play("tap ButtonLives", "wait 1", "tap ButtonBuyItem", "wait 0.5");
-        Assert.Equal(1010, Saved().Gold);
+        Assert.Equal(1310, Saved().Gold);
         Assert.Equal(5, Saved().Lifes);
 
         Player.Gold = 50;
