@@ -4,15 +4,12 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Net;
 using UnityEngine;
 
 public static class Program
 {
     public static int Main(string[] args)
     {
-        // .NET's own WebClient (the public-IP lookup) reaches the replacement server as a proxy, or nothing when none is set.
-        WebRequest.DefaultWebProxy = new WebProxy("http://" + (Environment.GetEnvironmentVariable("GAME_HTTP_HOST") ?? "127.0.0.1:9"));
         Scenes.Register();
         EngineLoop.Boot(Scenes.BootScene);
         string line;

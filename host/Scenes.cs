@@ -10,6 +10,8 @@ public static class Scenes
 
     public static void Register()
     {
+        // .NET's own WebClient (the public-IP lookup) reaches the replacement server as a proxy, or nothing when none is set.
+        System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://" + (Environment.GetEnvironmentVariable("GAME_HTTP_HOST") ?? "127.0.0.1:9"));
         EngineLoop.RegisterScene(BootScene, Boot);
         EngineLoop.RegisterScene("MainMenuScene", MenuScenes.MainMenu);
         EngineLoop.RegisterScene("WorldChooser", MenuScenes.WorldChooser);
