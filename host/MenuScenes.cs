@@ -121,11 +121,11 @@ public static class MenuScenes
             level.levelId = id;
             level.locked = Child(g, "Locked");
             level.stars = new[] { Child(g, "Star1"), Child(g, "Star2"), Child(g, "Star3") };
-            if (id == 2) Story(g);
+            if (id == 2 && WorldMapScene.LastWorldId == "Egypt") Story(g);
         }, parent.transform).GetComponent<LevelControl>();
     }
 
-    // Level 2's story, played from its start window: two lines of dialog, then the level starts.
+    // Egypt's level 2 story, played from its start window: two lines of dialog, then the level starts.
     static void Story(GameObject level)
     {
         Scenes.Build("Story", g =>

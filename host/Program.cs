@@ -35,8 +35,8 @@ public static class Program
             case "tap":
                 var cell = arg.Split(' ');
                 var target = cell.Length == 2 && int.TryParse(cell[0], out int x) && int.TryParse(cell[1], out int y)
-                    ? GameObject.Find("LevelMain").GetComponent<Board>().board[x, y].gameObject : FindActive(arg);
-                if (target == null) Console.WriteLine("no active object named " + arg);
+                    ? Piece(x, y) : FindActive(arg);
+                if (target == null) Console.WriteLine("no active object or board piece " + arg);
                 else if (!EngineLoop.Tap(target)) Console.WriteLine("nothing to tap on " + arg);
                 break;
             case "type":
@@ -47,9 +47,11 @@ public static class Program
                 Console.WriteLine("screen: " + Screen.width + "x" + Screen.height);
                 break;
             case "swap":
-                var cells = arg.Split(' ').Select(int.Parse).ToArray();
-                var board = GameObject.Find("LevelMain").GetComponent<Board>().board;
-                EngineLoop.Drag(board[cells[0], cells[1]].gameObject, board[cells[2], cells[3]].gameObject);
+                var cells = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(c => int.TryParse(c, out int n) ? n : -1).ToArray();
+                var from = cells.Length == 4 ? Piece(cells[0], cells[1]) : null;
+                var to = cells.Length == 4 ? Piece(cells[2], cells[3]) : null;
+                if (from == null || to == null) Console.WriteLine("swap needs two board pieces of the level: X1 Y1 X2 Y2");
+                else EngineLoop.Drag(from, to);
                 break;
             case "drag":
                 var ends = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(FindActive).ToArray();
@@ -64,6 +66,15 @@ public static class Program
                 break;
         }
         return true;
+    }
+
+    // The piece in a cell of the level's board; null outside a level or the board.
+    static GameObject Piece(int x, int y)
+    {
+        var main = GameObject.Find("LevelMain");
+        var board = main == null ? null : main.GetComponent<Board>().board;
+        return board != null && x >= 0 && y >= 0 && x < board.GetLength(0) && y < board.GetLength(1) && board[x, y] != null
+            ? board[x, y].gameObject : null;
     }
 
     public static GameObject FindActive(string name)

@@ -407,6 +407,7 @@ public class Board : MonoBehaviour
 											                                           rndck.transform.position.y, -1), transform.rotation) as GameObject;
 			log.transform.parent = transform;
 			board[(int)rndck.transform.localPosition.x, (int)rndck.transform.localPosition.y] = log.GetComponent<ItemBase>();
+			log.GetComponent<ItemBase>().IsPredifined = true;
 			cells.Remove(rndck);
             DestroyObject(rndck.gameObject);
 

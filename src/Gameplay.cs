@@ -399,6 +399,7 @@ public class Gameplay : MonoBehaviour
                     go.transform.parent = transform;
                     go.transform.localPosition = new Vector3(x, board.GetUpperBound(1) + spawned, -1);
                     item = go.GetComponent<ItemBase>();
+                    item.IsPredifined = item.Type == en_ItemsTypes.Log;
                 }
                 board[x, y] = item;
                 items.Add(item);

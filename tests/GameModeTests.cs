@@ -151,6 +151,18 @@ public class GameModeTests : IClassFixture<Booted>
         }
     }
 
+    // Egypt/12 (DropDown): a board with no move left around the level's own log is reshuffled, and the log stays.
+    [Fact]
+    public void AReshuffleInADropDownLevelKeepsItsLog()
+    {
+        var board = InProcess.Open(12, 2).levelBoard;
+        var logs = board.board.Cast<ItemBase>().Where(item => item.Type == en_ItemsTypes.Log).ToArray();
+        InProcess.Lay(board, (x, y) => board.board[x, y].CompareTag("Match") && !logs.Contains(board.board[x, y]) ? "RGMT"[(x + 2 * y) % 4] : '.');
+        Program.Command("wait 10");
+        Assert.NotEmpty(board.GetComponent<Gameplay>().NextMove(board.board));
+        Assert.All(logs, log => Assert.True(log != null));
+    }
+
     [Fact]
     public void TippingTheBalanceLosesTheLevel()
     {

@@ -21,14 +21,15 @@ public class NavigationTests
     }
 
     [Fact]
-    public void LoggingInOfflineShowsTheFailureWindowWhichClosesAndTheMapsLevelsTakeTapsAgain()
+    public void LoggingInOfflineOnTheMainMenuShowsTheFailureWindowWhichClosesAndPlayLeadsToTheWorldChooser()
     {
-        var output = GameRun.Play(GameRun.NewDataDir(), "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3",
-            "tap ButtonFacebook", "wait 2", "look", "tap ButtonFacebookClose", "wait 2", "tap Level1", "wait 2", "look", "quit");
+        var output = GameRun.Play(GameRun.NewDataDir(), "wait 10",
+            "tap ButtonFacebook", "wait 2", "look", "tap ButtonFacebookClose", "wait 2", "look", "tap ButtonPlay", "wait 3", "look", "quit");
         var looks = output.Split("scene: ").Skip(1).ToArray();
-        Assert.StartsWith("WorldMapScene\nwindow: WindowConnectionFailed", looks[0]);
+        Assert.StartsWith("MainMenuScene\nwindow: WindowConnectionFailed", looks[0]);
         Assert.Contains("text=\"<NORMAL>No connection. Please try again later.\"", looks[0]);
-        Assert.StartsWith("WorldMapScene\nwindow: WindowStartLevel", looks[1]);
+        Assert.StartsWith("MainMenuScene\nwindow: \n", looks[1]);
+        Assert.StartsWith("WorldChooser\nwindow: \n", looks[2]);
     }
 
     [Fact]
