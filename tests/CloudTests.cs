@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 
 // Two players share one backend and one Facebook folder; the connectivity probe is answered by the replacement server.
@@ -27,11 +26,7 @@ public class CloudTests : IClassFixture<ProbeServer>
     {
         var first = GameRun.NewDataDir();
         Play("1", first);
-        var progress = GameRun.Saved<LocalProgressXML>(first, "LocalProgress");
-        progress.Levels[0].State = 2;
-        progress.Levels[0].Points = 500;
-        Serializer.Crypto2SerializeXML("LocalProgress", progress);
-        PlayerPrefs.Save();
+        GameRun.Change<LocalProgressXML>(first, "LocalProgress", progress => { progress.Levels[0].State = 2; progress.Levels[0].Points = 500; });
         Play("1", first, "tap ButtonFacebook");
         Assert.Equal(1100, GameRun.Saved<PlayerDataXml>(first, "PlayerData").Gold);
 
@@ -71,10 +66,8 @@ public class CloudTests : IClassFixture<ProbeServer>
     {
         var data = GameRun.NewDataDir();
         Play("1", data);
-        var transactions = GameRun.Saved<TransactionsXML>(data, "Transactions");
-        transactions.Transactions.Add(new TransactionXML("coinspack_1000", "1000", "2026-01-01 10:00:00", "GPA.1", "google", "signature", null, null, null, null, 0));
-        Serializer.Crypto2SerializeXML("Transactions", transactions);
-        PlayerPrefs.Save();
+        GameRun.Change<TransactionsXML>(data, "Transactions", transactions =>
+            transactions.Transactions.Add(new TransactionXML("coinspack_1000", "1000", "2026-01-01 10:00:00", "GPA.1", "google", "signature", null, null, null, null, 0)));
 
         var output = Play("1", data, "tap ButtonFacebook");
         Assert.Contains("UNVERIFIED_PURCHASE", output);

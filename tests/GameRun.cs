@@ -52,6 +52,15 @@ public static class GameRun
         EngineLoop.Reset();
         return Serializer.Crypto2DeserializeXML<T>(key);
     }
+
+    // Changes a saved value, as the game's next start on that folder will read it.
+    public static void Change<T>(string dataDir, string key, Action<T> change)
+    {
+        var value = Saved<T>(dataDir, key);
+        change(value);
+        Serializer.Crypto2SerializeXML(key, value);
+        PlayerPrefs.Save();
+    }
 }
 
 // The replacement server answering the connectivity probe and the public-IP lookup, for the runs of a test class.

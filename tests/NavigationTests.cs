@@ -1,6 +1,5 @@
 // The way from the main menu to a level by taps, the world locks of the world chooser, and the device turned on the map.
 using System.Linq;
-using UnityEngine;
 using Xunit;
 using Saves = SerializableDictionary<string, LocalProgressXML>;
 
@@ -51,10 +50,7 @@ public class NavigationTests
     {
         var data = GameRun.NewDataDir();
         GameRun.Play(data, "wait 10", "quit");
-        var saves = GameRun.Saved<Saves>(data, "Saves");
-        foreach (var level in saves["Egypt"].Levels.Take(10)) { level.State = 2; level.Stars = 2; }
-        Serializer.Crypto2SerializeXML("Saves", saves);
-        PlayerPrefs.Save();
+        GameRun.Change<Saves>(data, "Saves", saves => { foreach (var level in saves["Egypt"].Levels.Take(10)) { level.State = 2; level.Stars = 2; } });
 
         var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Jungle", "wait 3", "tap Level1", "wait 2", "tap ButtonPlayLevel", "wait 3", "look", "quit");
         Assert.Contains("scene: island_1", output);
@@ -67,11 +63,7 @@ public class NavigationTests
     {
         var data = GameRun.NewDataDir();
         GameRun.Play(data, "wait 10", "quit");
-        var saves = GameRun.Saved<Saves>(data, "Saves");
-        saves["Egypt"].Levels[0].State = 2;
-        saves["Egypt"].Levels[1].State = 1;
-        Serializer.Crypto2SerializeXML("Saves", saves);
-        PlayerPrefs.Save();
+        GameRun.Change<Saves>(data, "Saves", saves => { saves["Egypt"].Levels[0].State = 2; saves["Egypt"].Levels[1].State = 1; });
 
         var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3", "tap Level2", "wait 2",
             "tap ButtonPlayLevel", "wait 1", "look", "tap DialogWindow", "wait 1", "look", "tap DialogWindow", "wait 1", "tap DialogWindow", "wait 3", "look", "quit");

@@ -1,7 +1,6 @@
 // The special level of the world map (its star lock, its lives, its finish window and best score) and the
 // event worlds that show while their dates run.
 using System.Linq;
-using UnityEngine;
 using Xunit;
 using Saves = SerializableDictionary<string, LocalProgressXML>;
 
@@ -11,11 +10,11 @@ public class SpecialLevelTests
 
     static void SetStars(string data, string world, int levels)
     {
-        var saves = GameRun.Saved<Saves>(data, "Saves");
-        foreach (var level in saves[world].Levels.Take(levels)) { level.State = 2; level.Stars = 3; }
-        saves[world].Levels[levels].State = 1;
-        Serializer.Crypto2SerializeXML("Saves", saves);
-        PlayerPrefs.Save();
+        GameRun.Change<Saves>(data, "Saves", saves =>
+        {
+            foreach (var level in saves[world].Levels.Take(levels)) { level.State = 2; level.Stars = 3; }
+            saves[world].Levels[levels].State = 1;
+        });
     }
 
     [Fact]
@@ -60,10 +59,7 @@ public class SpecialLevelTests
     {
         var data = GameRun.NewDataDir();
         GameRun.Play(data, "wait 10", "quit");
-        var saves = GameRun.Saved<Saves>(data, "Saves");
-        saves["Xmas"].Unlocked = true;
-        Serializer.Crypto2SerializeXML("Saves", saves);
-        PlayerPrefs.Save();
+        GameRun.Change<Saves>(data, "Saves", saves => saves["Xmas"].Unlocked = true);
 
         var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3", "look",
             "tap ButtonEventWorld", "wait 3", "tap Xmas", "wait 3", "tap Level1", "wait 2", "tap ButtonPlayLevel", "wait 3", "look", "quit");
