@@ -27,7 +27,8 @@ public static class Program
         switch (words[0])
         {
             case "wait":
-                EngineLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) EngineLoop.Run(seconds);
+                else Console.WriteLine("wait needs a number of seconds");
                 break;
             case "look":
                 Look();

@@ -1,7 +1,7 @@
 /*
  * SpiderWeb mode: a piece caught in a web (Board.SpiderWebs) is held in place until a match takes
- * it; the match breaks the web,
- * which counts toward the web goal.
+ * it; the match breaks the web, which counts toward the web goal, and frees the piece (kept when it
+ * becomes a special).
  */
 public class GameplaySpiderWeb : GameplayBase
 {
@@ -18,6 +18,7 @@ public class GameplaySpiderWeb : GameplayBase
             if (web != null)
             {
                 board.SpiderWebs[item.X, item.Y] = null;
+                item.ForceNotSlidable = false;
                 board.SpiderWebsDestroyed++;
                 Collect(web);
                 level.gameplay.effectsManager.EffectInstanceDestroy("xSpiderWeb", web.transform.position, 1f);

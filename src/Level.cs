@@ -1202,6 +1202,10 @@ public class Level : MonoBehaviour
         bool wonInFact = this.gameplay.CurrentScore >= limitPointsStar_1;
 
         sendAnalytics = true;
+        if (IsEpicMode && gameplay.CurrentCoin > 0)
+        {
+            CurrencyManager.AddGold(TransactionType.TH, gameplay.CurrentCoin, null);
+        }
 
 
         StartCoroutine(MoveToLuggage(wonInFact));

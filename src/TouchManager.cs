@@ -85,6 +85,7 @@ public class TouchManager : MonoBehaviour
                 sender.SetActive(false);
                 currentWindow = string.Empty;
                 EventManager.Instance.OnHideGUIWindow("WindowSmall", "WindowBuyItem");
+                EventManager.Instance.OnShadowHide();
             }
             AppManager.Instance.adsManager.PlayAds(adsButton.placement);
         }
@@ -338,6 +339,7 @@ public class TouchManager : MonoBehaviour
                 break;
             case "ButtonShopClose":
                 HideMainWindow("WindowShop");
+                EventManager.Instance.OnShadowHide();
                 break;
             case "Offers":
             case "Gold":
@@ -425,8 +427,9 @@ public class TouchManager : MonoBehaviour
     }
 
     // The level's boosters: a tool's button (parameter: its type) starts it when one is in stock or
-    // the mode makes it free, else asks to buy it; accept (spends one) and deny of the target
-    // picked, the compass' turns; the buy window's buy and close (out of moves: give up).
+    // the mode makes it free, else asks to buy it under the shadow, which holds the level; accept
+    // (spends one) and deny of the target picked, the compass' turns; the buy window's buy and close
+    // (out of moves: give up).
     private void OnToolClick(string elementName, GameObject sender, string parameter)
     {
         switch (elementName)
@@ -437,6 +440,7 @@ public class TouchManager : MonoBehaviour
                 if (ProgressManager.Instance.PlayerDataXml.Tools[toolType].Count <= 0 && !ToolIsFree(toolType))
                 {
                     AskToBuy();
+                    EventManager.Instance.OnShadowShow();
                     ElementManager.Instance.Get("WindowBuyItem").transform.Find("ButtonAdsTool").gameObject.SetActive(AppManager.Instance.adsManager.CheckAds(en_AdPlacementType.ShopTool));
                 }
                 else if (FindObjectOfType<Level>() != null && !currentUseItem.DuringUseTool)
@@ -473,6 +477,7 @@ public class TouchManager : MonoBehaviour
             case "ButtonBuyItemClose":
                 currentWindow = string.Empty;
                 EventManager.Instance.OnHideGUIWindow("WindowSmall", "WindowBuyItem");
+                EventManager.Instance.OnShadowHide();
                 ElementManager.Instance.Get("WindowBuyItem").transform.Find("ButtonAdsMoves").gameObject.SetActive(false);
                 ElementManager.Instance.Get("WindowBuyItem").transform.Find("ButtonAdsTool").gameObject.SetActive(false);
                 if (elementName == "ButtonBuyItem")
@@ -527,6 +532,7 @@ public class TouchManager : MonoBehaviour
             item.PreviousItemToBuy = item.ItemToBuy;
             currentWindow = "WindowShop";
             EventManager.Instance.OnShowGUIWindow("WindowMain", "WindowShop");
+            EventManager.Instance.OnShadowShow();
             EventManager.Instance.OnChangeShopPage("Gold");
             return;
         }

@@ -82,10 +82,11 @@ public class BoosterTests : IClassFixture<Booted>
     {
         Player.Gold = 1000;
         Player.Tools[2].Count = 0;
-        Open(17);
+        var level = Open(17);
         Play("tap Tool2", "wait 1");
         Assert.Equal("WindowBuyItem", TouchManager.currentWindow);
         Play("tap ButtonBuyItem", "wait 1");
+        Assert.Null(level.gameplay.Selected);
         Assert.Equal(1, Saved.Tools[2].Count);
         Assert.Equal(1000 - ShopManager.Instance.GetToolCost("2"), Saved.Gold);
 

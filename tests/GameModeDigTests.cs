@@ -148,6 +148,20 @@ public class GameModeDigTests : IClassFixture<Booted>
         Assert.True(level.levelBoard.SpiderWebs[2, 4] != null);
     }
 
+    // The T run falls a D into (1, 3): the four-run's kept piece is the webbed (2, 3).
+    [Fact]
+    public void AWebbedPieceKeptAsASpecialByAFourRunCanBeSwapped()
+    {
+        var level = Open(19, "M T R G M T R G|R D M T R G M T|T G R G M T R G|R T M T R G M T|D T D D M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T");
+        var webbed = level.levelBoard.board[2, 3];
+        webbed.ForceNotSlidable = true;
+        Play("swap 0 5 1 5", "wait 3");
+        Assert.Same(webbed, level.levelBoard.board[2, 3]);
+        Assert.Equal(ItemBase.SpecialType.Horizontal, webbed.specialType);
+        Assert.True(level.levelBoard.SpiderWebs[2, 3] == null);
+        Assert.False(webbed.IsNotSlide);
+    }
+
     [Fact]
     public void DiggerBreaksTheGroundNextToAMatch()
     {

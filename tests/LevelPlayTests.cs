@@ -113,12 +113,15 @@ public class LevelPlayTests : IClassFixture<Booted>
     {
         ProgressManager.Instance.PlayerDataXml.Lifes = 5;
         var level = Open(1);
+        int gold = ProgressManager.Instance.PlayerDataXml.Gold;
         Play("swap 2 0 3 0", "wait 3");
         Assert.Equal(19, level.CurrentMoves);
         Assert.True(level.gameplay.GoalsAmount[0] >= 3);
         Assert.True(level.IsEpicMode);
         Assert.EndsWith("_crystal(Clone)", level.levelBoard.board[0, 7].name);
-        Play("tap " + level.levelBoard.board[4, 4].name, "wait 20");
+        Play("tap " + level.levelBoard.board[4, 4].name, "wait 1");
+        var move = level.gameplay.NextMove(level.levelBoard.board);
+        Play($"swap {move[0].X} {move[0].Y} {move[1].X} {move[1].Y}", "wait 20");
 
         Assert.Equal("WorldMapScene", Application.loadedLevelName);
         Assert.Equal(4, ProgressManager.Instance.PlayerDataXml.Lifes);
@@ -126,6 +129,10 @@ public class LevelPlayTests : IClassFixture<Booted>
         Assert.Equal(2, saved.Levels[0].State);
         Assert.True(saved.Levels[0].Stars >= 1);
         Assert.Equal(1, saved.Levels[1].State);
+        Assert.True(level.gameplay.CurrentCoin > 0);
+        Assert.Equal(gold + level.gameplay.CurrentCoin, Serializer.Crypto2DeserializeXML<PlayerDataXml>("PlayerData").Gold);
+        Assert.Equal("WindowStartLevel", TouchManager.currentWindow);
+        Play("tap ButtonClose", "wait 1");
     }
 
     [Fact]
