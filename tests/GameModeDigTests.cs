@@ -148,7 +148,8 @@ public class GameModeDigTests : IClassFixture<Booted>
         Assert.True(level.levelBoard.SpiderWebs[2, 4] != null);
     }
 
-    // The T run falls a D into (1, 3): the four-run's kept piece is the webbed (2, 3).
+    // The T run falls a D into (1, 3): the four-run's kept piece is the webbed (2, 3). Lay's new piece there gets the
+    // web's hold again, as Board gives it.
     [Fact]
     public void AWebbedPieceKeptAsASpecialByAFourRunCanBeSwapped()
     {
