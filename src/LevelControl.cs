@@ -27,7 +27,10 @@ public class LevelControl : MonoBehaviour
 
     void OnMouseUp()
     {
-        if (TouchManager.Instance.isWaiting || TouchManager.currentWindow != string.Empty || TouchManager.loadingLevel)
+        // Refused while a window is open, and while WindowMain still hides one (it would drop the
+        // start window shown again).
+        if (TouchManager.Instance.isWaiting || TouchManager.currentWindow != string.Empty || TouchManager.loadingLevel
+            || GUIMovableScript.windowMainIsShow)
         {
             return;
         }

@@ -111,6 +111,9 @@ public class TouchManager : MonoBehaviour
                 LoadScene(parameter);
                 break;
             case "ButtonPlayLevel":
+                // Only the start window shown in full starts its level.
+                if (!GUIMovableScript.windowMainIsShow)
+                    break;
                 // A level with a story on the map plays it first; the story then starts the level.
                 ScenarioScript story = ProgressManager.Instance.CurrentLevelControl.GetComponentInChildren<ScenarioScript>(true);
                 if (story != null)
@@ -340,6 +343,10 @@ public class TouchManager : MonoBehaviour
             case "ButtonShopClose":
                 HideMainWindow("WindowShop");
                 EventManager.Instance.OnShadowHide();
+                // The shop opened for want of gold for moves gives back their buy window.
+                if (currentUseItem.PreviousItemToBuy == CurrentUseItem.Item.Moves)
+                    OnLevelClick("FinishLevel", sender, "no_moves");
+                currentUseItem.PreviousItemToBuy = CurrentUseItem.Item.None;
                 break;
             case "Offers":
             case "Gold":

@@ -1,5 +1,6 @@
 // Boosters in the level scene (island_1; level 17 holds all six), in this process as in LevelPlayTests: tap a booster, pick a
-// target (tap X Y), accept or deny; buying a booster and moves with gold; a level's tutorial (level 18) shown once.
+// target (tap X Y), accept or deny; buying a booster and moves with gold (short of it, through the shop); a level's tutorial
+// (level 18) shown once.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -101,14 +102,16 @@ public class BoosterTests : IClassFixture<Booted>
     [Fact]
     public void OutOfMovesBuyingMovesAddsThemAndPlayGoesOn()
     {
-        Player.Gold = 1000;
+        Player.Gold = 10;
         Player.Lifes = 5;
         var level = Open(2);
         level.CurrentMoves = 1;
         level.GoalsWin[0] = 1000;
         Play("swap 2 0 3 0", "wait 3");
         Assert.Equal(0, level.CurrentMoves);
+        Play("tap ButtonBuyItem", "wait 1", "tap ButtonShopClose", "wait 1");
         Assert.Equal("WindowBuyItem", TouchManager.currentWindow);
+        Player.Gold = 1000;
         Play("tap ButtonBuyItem", "wait 2");
         Assert.Equal(6, level.CurrentMoves);
         Assert.Equal(1000 - ShopManager.Instance.GetOtherCost("Moves"), Saved.Gold);

@@ -10,13 +10,16 @@ public class NavigationTests
     {
         var data = GameRun.NewDataDir();
         var output = GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3",
-            "tap Level2", "wait 2", "look", "tap Level1", "wait 2", "look", "tap ButtonPlayLevel", "wait 3", "look", "quit");
+            "tap Level2", "wait 2", "look", "tap Level1", "tap ButtonPlayLevel", "wait 2", "look",
+            "tap ButtonClose", "tap Level1", "wait 2", "look", "tap Level1", "wait 2", "tap ButtonPlayLevel", "wait 3", "look", "quit");
         var looks = output.Split("scene: ").Skip(1).ToArray();
         Assert.StartsWith("WorldMapScene\nwindow: \n", looks[0]);
+        // Play tapped while the start window slides in, and a level tapped while it slides out, are refused.
         Assert.StartsWith("WorldMapScene\nwindow: WindowStartLevel", looks[1]);
         Assert.Contains("LevelName (0, 3) text=\"<NORMAL>Level 1\"", looks[1]);
-        Assert.StartsWith("island_1", looks[2]);
-        Assert.Contains("moves: 20", looks[2]);
+        Assert.StartsWith("WorldMapScene\nwindow: \n", looks[2]);
+        Assert.StartsWith("island_1", looks[3]);
+        Assert.Contains("moves: 20", looks[3]);
     }
 
     [Fact]
