@@ -86,14 +86,15 @@ using System.Runtime.Serialization;
 			ExtraMoves = (int)info.GetValue("ExtraMoves",typeof(int));
 			
 			Tools = (PlayerDataToolXml[])info.GetValue ("Tools", typeof(PlayerDataToolXml[]));
+			BoughtToolNum = (int)info.GetValue ("BoughtToolNum", typeof(int));
 			Steps = (int)info.GetValue ("Steps", typeof(int));
 			DuringRenewLife = (int)info.GetValue ("DuringRenewLife", typeof(int));
 			
 			Times = (PlayerDataTimeXml[])info.GetValue ("Times", typeof(PlayerDataTimeXml[]));
 
-			FirstSessionTimestamp = (int)info.GetValue ("FirstSessionTimestamp", typeof(int));
-            CurrentSessionTimestamp = (int)info.GetValue ("CurrentSessionTimestamp", typeof(int));
-            PreviousSessionTimestamp = (int)info.GetValue ("PreviousSessionTimestamp", typeof(int));
+			FirstSessionTimestamp = (double)info.GetValue ("FirstSessionTimestamp", typeof(double));
+            CurrentSessionTimestamp = (double)info.GetValue ("CurrentSessionTimestamp", typeof(double));
+            PreviousSessionTimestamp = (double)info.GetValue ("PreviousSessionTimestamp", typeof(double));
 			NextAllowTimestampToShow = (double)info.GetValue("NextAllowTimestampToShow", typeof(double));
 
 			PlayedConsecutiveDays = (int)info.GetValue ("PlayedConsecutiveDays", typeof(int));
