@@ -433,9 +433,9 @@ public class ConditionsDataPlayerDataXML : ISerializable
 		Lifes = (int)info.GetValue("Lifes", typeof(int));
 		Steps = (int)info.GetValue("Steps", typeof(int));
 		Tools = (PlayerDataToolXml[])info.GetValue("Tools", typeof(PlayerDataToolXml[]));
-		PreviousSessionTimestamp = (int)info.GetValue ("PreviousSessionTimestamp", typeof(int));
-		CurrentSessionTimestamp = (int)info.GetValue ("CurrentSessionTimestamp", typeof(int));
-		FirstSessionTimestamp = (int)info.GetValue("FirstSessionTimestamp", typeof(int));
+		PreviousSessionTimestamp = (double)info.GetValue ("PreviousSessionTimestamp", typeof(double));
+		CurrentSessionTimestamp = (double)info.GetValue ("CurrentSessionTimestamp", typeof(double));
+		FirstSessionTimestamp = (double)info.GetValue("FirstSessionTimestamp", typeof(double));
 		NextAllowTimestampToShow = (double)info.GetValue("NextAllowTimestampToShow", typeof(double));
 		PlayedConsecutiveDays = (int)info.GetValue("PlayedConsecutiveDays", typeof(int));
 		VisitShopCount = (int)info.GetValue("VisitShopCount", typeof(int));
@@ -558,6 +558,7 @@ public class ConditionsDataOrderXml : ISerializable
 /// <summary>
 /// A name and count pair inside an order, written as XML attributes.
 /// </summary>
+[Serializable]
 [XmlRootAttribute("Item")]
 public class ConditionsDataItemXml : ISerializable
 {
@@ -626,8 +627,9 @@ public class ConditionsDataTimeXml : ISerializable
 	public ConditionsDataTimeXml(SerializationInfo info, StreamingContext ctxt)
 	{
 		DateYMD = (string)info.GetValue("DateYMD", typeof(string));
-		CurrentTimestamp = (int)info.GetValue("CurrentTimestamp", typeof(int));
+		CurrentTimestamp = (double)info.GetValue("CurrentTimestamp", typeof(double));
 		DayOfWeek = (int)info.GetValue("DayOfWeek", typeof(int));
+		Year = (int)info.GetValue("Year", typeof(int));
 		Hour = (int)info.GetValue("Hour", typeof(int));
 		Day = (int)info.GetValue("Day", typeof(int));
 		Month = (int)info.GetValue("Month", typeof(int));
@@ -638,6 +640,7 @@ public class ConditionsDataTimeXml : ISerializable
 		info.AddValue("DateYMD", DateYMD);
 		info.AddValue("CurrentTimestamp", CurrentTimestamp);
 		info.AddValue("DayOfWeek", DayOfWeek);
+		info.AddValue("Year", Year);
 		info.AddValue("Hour", Hour);
 		info.AddValue("Day", Day);
 		info.AddValue("Month", Month);
