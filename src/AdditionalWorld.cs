@@ -28,6 +28,7 @@ public class AdditionalWorld : ISerializable
         SceneName = (string)info.GetValue("SceneName", typeof(string));
         SplashPath = (string)info.GetValue("SplashPath", typeof(string));
         SpecialEventHostPrefab = (string)info.GetValue("SpecialEventHostPrefab", typeof(string));
+        LastLevelHostPrefab = (string)info.GetValue("LastLevelHostPrefab", typeof(string));
         EventAchievementId = (string)info.GetValue("EventAchievementId", typeof(string));
         EventStart = (int)info.GetValue("EventStart", typeof(int));
         EventEnd = (int)info.GetValue("EventEnd", typeof(int));
@@ -75,6 +76,7 @@ public class AdditionalWorld : ISerializable
         info.AddValue("SceneName", SceneName);
         info.AddValue("SplashPath", SplashPath);
         info.AddValue("SpecialEventHostPrefab", SpecialEventHostPrefab);
+        info.AddValue("LastLevelHostPrefab", LastLevelHostPrefab);
         info.AddValue("EventAchievementId", EventAchievementId);
         info.AddValue("EventStart", EventStart);
         info.AddValue("EventEnd", EventEnd);

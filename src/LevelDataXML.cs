@@ -23,6 +23,9 @@ public class LevelDataXML : ISerializable, IDisposable
 		info.AddValue("Score", Score);
 		info.AddValue("GameModes", GameModes);
 		info.AddValue("Goals", Goals);
+		info.AddValue("BalanceMax", BalanceMax);
+		info.AddValue("NumDropdownOnScreen", NumDropdownOnScreen);
+		info.AddValue("Balance", Balance);
 		info.AddValue("Tools", Tools);
 		info.AddValue("Animals", Animals);
 		info.AddValue("Board", Board);
@@ -43,6 +46,9 @@ public class LevelDataXML : ISerializable, IDisposable
 		Score = (LevelDataScoreXML)info.GetValue("Score", typeof(LevelDataScoreXML));
 		GameModes = (LevelDataGameModeXML[])info.GetValue("GameModes", typeof(LevelDataGameModeXML[]));
 		Goals = (LevelDataGoalXML[])info.GetValue("Goals", typeof(LevelDataGoalXML[]));
+		BalanceMax = (int)info.GetValue("BalanceMax", typeof(int));
+		NumDropdownOnScreen = (int)info.GetValue("NumDropdownOnScreen", typeof(int));
+		Balance = (LevelDataAnimalXML[])info.GetValue("Balance", typeof(LevelDataAnimalXML[]));
 		Tools = (LevelDataToolXML[])info.GetValue("Tools", typeof(LevelDataToolXML[]));
 		Animals = (LevelDataAnimalXML[])info.GetValue("Animals", typeof(LevelDataAnimalXML[]));
 		Board = (LevelDataRowXML[])info.GetValue("Board", typeof(LevelDataRowXML[]));

@@ -282,6 +282,11 @@ public class LocalProgressLevelXML : ISerializable
     public LocalProgressLevelXML ForceClone()
     {
         LocalProgressLevelXML clone = new LocalProgressLevelXML(Id, State, Points, Stars, WorldId);
+        clone.GamesCount = GamesCount;
+        clone.WonCount = WonCount;
+        clone.LostCount = LostCount;
+        clone.FirstAttempTimestamp = FirstAttempTimestamp;
+        clone.LastWonTimestamp = LastWonTimestamp;
 
         return clone;
     }
