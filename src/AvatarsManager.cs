@@ -153,7 +153,7 @@ internal class AvatarsManager
 
         EventManager.Instance.OnAvatarUpdated();
 
-        SecurePlayerPrefs.SetString(PKey_CurrentAvatarId, t_lp_AvatarId, Serializer.PKey);
+        SecurePlayerPrefs.SetString(PKey_CurrentAvatarId, CurrentAvatarId, Serializer.PKey);
         PlayerPrefs.Save();
     }
 

@@ -12,6 +12,7 @@ class LevelsManager
     public static LevelsConfig LevelConf { get; private set; }
     public static AdditionalWorldsCollection AdditionalWorldsCollection { get; private set; }
     public static string m_OnlineLevelsFolder { get; set; }
+    private static readonly object levelsLock = new object();
 
     #region Constant
 
@@ -126,8 +127,9 @@ class LevelsManager
 
                 var fastZip = new FastZip();
 
-                fastZip.ExtractZip(zipMemoryStream,
-                    m_OnlineLevelsFolder, FastZip.Overwrite.Always, null, string.Empty, null, false, false);
+                lock (levelsLock)
+                    fastZip.ExtractZip(zipMemoryStream,
+                        m_OnlineLevelsFolder, FastZip.Overwrite.Always, null, string.Empty, null, false, false);
 
                 LevelConf.UseLevelsFromResources = false;
 
@@ -204,7 +206,8 @@ class LevelsManager
 
         if (!LevelConf.UseLevelsFromResources && File.Exists(absolute_online_path + ".xml"))
         {
-            return Serializer.DeserializeXMLFromString<LevelDataXML>(File.ReadAllText(absolute_online_path + ".xml"));
+            lock (levelsLock)
+                return Serializer.DeserializeXMLFromString<LevelDataXML>(File.ReadAllText(absolute_online_path + ".xml"));
         }
         else
         {
