@@ -29,12 +29,14 @@ public class DownloadTests
     }
 
     [Fact]
-    public async Task APackWithAnEntryOutsideItsFolderIsRefusedWhole()
+    public async Task APackWithAnEntryOutsideItsFolderIsRefusedWholeAndACatalogueNotInXmlLeavesTheStoredOne()
     {
         var data = GameRun.NewDataDir();
         var root = Directory.CreateTempSubdirectory("www-").FullName;
         Directory.CreateDirectory(Path.Combine(root, "Levels", "data", "1"));
         File.WriteAllText(Path.Combine(root, "Levels", "CheckLevels.php"), "2");
+        Directory.CreateDirectory(Path.Combine(root, "shop"));
+        File.WriteAllText(Path.Combine(root, "shop", "getConfig.php"), "Service unavailable");
         using (var zip = ZipFile.Open(Path.Combine(root, "Levels", "data", "1", "2.zip"), ZipArchiveMode.Create))
         {
             zip.CreateEntry("LevelsConf.xml");
@@ -47,6 +49,8 @@ public class DownloadTests
             Assert.Contains("Levels archive contains entries outside the levels folder.", output);
             Assert.False(File.Exists(Path.Combine(data, "outside.xml")));
             Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(data, "persistent", "OnlineLevels")));
+            Assert.Contains("Error while reading XML!", output);
+            Assert.Contains("mapSku coins_5000", output);
         }
         finally { await server.StopAsync(); }
     }

@@ -78,6 +78,19 @@ public class ShopTests : IClassFixture<Booted>
     }
 
     [Fact]
+    public void SavedOfferStateIsKeptWhenTheCatalogueHoldsAnotherCountOfOffers()
+    {
+        EngineLoop.Quit();
+        GameRun.Change<SpecialOffersInfoXml>(Environment.GetEnvironmentVariable("GAME_DATA_DIR"), "SpecialOffersInfo",
+            info => info.Offers = new[] { new OfferInfoXml("offer2") { Shown = true, LastShownTimestamp = 1000 } });
+        Start();
+        var offers = Serializer.Crypto2DeserializeXML<SpecialOffersInfoXml>("SpecialOffersInfo").Offers;
+        Assert.Equal("offer2", offers[1].Id);
+        Assert.True(offers[1].Shown);
+        Assert.Equal(1000, offers[1].LastShownTimestamp);
+    }
+
+    [Fact]
     public void LivesComeBackOnePerRecoveryPeriodPassed()
     {
         Player.Lifes = 2;
