@@ -135,20 +135,20 @@ public class CurrencyManager {
 	}
 
 	public static void PurchaseTool(en_ToolsTypes toolType, int amount) {
-		IncreaseTool(toolType, amount);
 		int index = (int)toolType;
 		ProgressManager.Instance.PlayerDataXml.Tools[index].BoughtCount += amount;
 		ProgressManager.Instance.PlayerDataXml.BoughtToolNum = index;
+		IncreaseTool(toolType, amount);
 		var toReplace = ((int)toolType).ToString();
 		ReportTransaction(TransactionType.ONTOOLXXX, amount, toReplace);
 		ReportEvent(ToEnum<CurrencyType>(toolType), CurrencyEventType.Purchased, amount);
 	}
 
 	public static void AddTool(en_ToolsTypes toolType, int amount, string id = null) {
-		IncreaseTool(toolType, amount);
 		int index = (int)toolType;
 		ProgressManager.Instance.PlayerDataXml.Tools[index].BoughtCount += amount;
 		ProgressManager.Instance.PlayerDataXml.BoughtToolNum = index;
+		IncreaseTool(toolType, amount);
 		var toReplace = ((int)toolType).ToString();
         if(string.IsNullOrEmpty(id)) {
             ReportTransaction(TransactionType.ONTOOLXXX, amount, toReplace);
@@ -160,9 +160,9 @@ public class CurrencyManager {
 	}
 
 	public static void SpendTool(en_ToolsTypes toolType, int amount) {
-		IncreaseTool(toolType, -amount);
 		int index = (int)toolType;
 		ProgressManager.Instance.PlayerDataXml.Tools[index].UsedCount += amount;
+		IncreaseTool(toolType, -amount);
 		var toReplace = ((int)toolType).ToString();
 		ReportTransaction(TransactionType.ONTOOLXXX, -amount, toReplace);
 		ReportEvent(ToEnum<CurrencyType>(toolType), CurrencyEventType.Spent, amount);
