@@ -1032,6 +1032,7 @@ public class ShopManager : MonoBehaviour
                         {
                             newOfferInfos[i] = info;
                             isInfoFounded = true;
+                            break;
                         }
                     }
                 }
@@ -1341,7 +1342,7 @@ public class ShopManager : MonoBehaviour
         packCoinsCost = instance.GetGoldCount(coinsPackId);
         // Returns 0 when a zero would make the ratio meaningless, e.g. a store price that is still
         // unknown or a pack with Count 0.
-        if (packCoinsCost == 0 || defaultCoinsCost == 0 || defaultCost == 0)
+        if (packCoinsCost == 0 || defaultCoinsCost == 0 || defaultCost == 0 || packCost == 0)
         {
             return 0;
         }
@@ -1546,7 +1547,7 @@ public class ShopManager : MonoBehaviour
                     }
                     float randVal = UnityEngine.Random.value;
                     int j = 0;
-                    while (normProbabilityArr[j] < randVal)
+                    while (j < normProbabilityArr.Length - 1 && normProbabilityArr[j] < randVal)
                     {
                         randVal -= normProbabilityArr[j];
                         j++;
