@@ -77,8 +77,8 @@ public class CoinsPackControl : MonoBehaviour
         else
             if (transform.position.y < (bottomY + 2))
             {
-                // Example: with bottomY -10 and y -9, scaleY is 0.85 - (9 - 8)/4 = 0.6.
-                scaleY = 0.85f - (Mathf.Abs(transform.position.y) - Mathf.Abs(bottomY + 2)) / 4;
+                // Example: with bottomY -10 and y -9, scaleY is 0.85 - (-8 - -9)/4 = 0.6.
+                scaleY = 0.85f - ((bottomY + 2) - transform.position.y) / 4;
                 if (scaleY > 0)
                 {
                     transform.localScale = new Vector3(0.85f, scaleY, 1);

@@ -223,9 +223,9 @@ public class OfferControl:MonoBehaviour
 		}
 		else if(transform.position.y<bottomY+2)
 		{
-			// The bottom case compares absolute values, which works for negative positions. With
-			// bottomY -10 and y -9, the scale is 0.85 - (9 - 8)/4 = 0.6.
-			float scaleY=(0.85f-(Mathf.Abs(transform.position.y)-Mathf.Abs(bottomY+2))/4);
+			// The bottom case shrinks by a quarter per unit below bottomY + 2. With bottomY -10
+			// and y -9, the scale is 0.85 - (-8 - -9)/4 = 0.6.
+			float scaleY=(0.85f-((bottomY+2)-transform.position.y)/4);
 			if(scaleY>0)
 			{
 				transform.localScale=new Vector3(0.85f,scaleY,1f);
