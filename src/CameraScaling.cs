@@ -18,6 +18,11 @@ public class CameraScaling : MonoBehaviour
         EventManager.onScreenOrientationChange += OnScreenOrientationChange;
     }
 
+    void OnDestroy()
+    {
+        EventManager.onScreenOrientationChange -= OnScreenOrientationChange;
+    }
+
     void OnScreenOrientationChange(ScreenOrientation orientation)
     {
         UpdateCameraSize();

@@ -77,7 +77,7 @@ public class InstAction : MonoBehaviour
 			SoundManager.Instance.PlayOneSound(soundName);
 		}
 		
-		if(!PlayerPrefs.GetString("ElementsFound").Contains("."+elemId))
+		if(!(PlayerPrefs.GetString("ElementsFound")+".").Contains("."+elemId+"."))
 		{
 			PlayerPrefs.SetString("ElementsFound", PlayerPrefs.GetString("ElementsFound")+"."+elemId);
 		}

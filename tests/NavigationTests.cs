@@ -1,5 +1,8 @@
-// The way from the main menu to a level by taps, the world locks of the world chooser, and the device turned on the map.
+// The way from the main menu to a level by taps, the world locks of the world chooser, the device turned on the map,
+// and a cloud tapped on the map.
+using System;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using Saves = SerializableDictionary<string, LocalProgressXML>;
 
@@ -80,7 +83,7 @@ public class NavigationTests
     public void TurningTheDeviceGivesTheWindowsAndTheMapCameraTheirLandscapeValuesAndBack()
     {
         var output = GameRun.Play(GameRun.NewDataDir(), "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3",
-            "turn", "wait 1", "look", "turn", "wait 1", "look", "quit");
+            "turn", "wait 1", "look", "turn", "wait 1", "look", "tap ButtonBack", "wait 3", "turn", "wait 1", "look", "quit");
         var looks = output.Split("scene: ").Skip(1).ToArray();
         Assert.Contains("\n  WindowMain (0, -0.3)\n", looks[0]);
         Assert.Contains("Panel (0, -20.3) scale=1.35\n", looks[0]);
@@ -89,5 +92,23 @@ public class NavigationTests
         Assert.Contains("\n  WindowMain (0, 0)\n", looks[1]);
         Assert.DoesNotContain("scale=", looks[1]);
         Assert.Contains("\nMain Camera (0, 0) size=7.4\n", looks[1]);
+        // The map left, its camera's scaling is gone with it: the world chooser's camera keeps its size.
+        Assert.StartsWith("WorldChooser", looks[2]);
+        Assert.Contains("\nMain Camera (0, 0) size=5\n", looks[2]);
+    }
+
+    [Fact]
+    public void ACloudTappedOnTheMapIsKeptAmongTheElementsFoundBefore()
+    {
+        var data = GameRun.NewDataDir();
+        GameRun.Play(data, "wait 10", "quit");
+        Environment.SetEnvironmentVariable("GAME_DATA_DIR", data);
+        EngineLoop.Reset();
+        PlayerPrefs.SetString("ElementsFound", ".12");
+        PlayerPrefs.Save();
+
+        GameRun.Play(data, "wait 10", "tap ButtonPlay", "wait 3", "tap Egypt", "wait 3", "tap Cloud1", "wait 2", "quit");
+        EngineLoop.Reset();
+        Assert.Equal(".12.1", PlayerPrefs.GetString("ElementsFound"));
     }
 }
