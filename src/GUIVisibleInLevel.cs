@@ -23,7 +23,7 @@ public class GUIVisibleInLevel : MonoBehaviour
 
 		foreach (string modeName in modes)
 		{
-			if (level.gameModes.ContainsKey ((en_GameModes)System.Enum.Parse (typeof(en_GameModes), modeName.ToLower (), true)))
+			if (level != null && level.gameModes.ContainsKey ((en_GameModes)System.Enum.Parse (typeof(en_GameModes), modeName.ToLower (), true)))
 			{
 				isFound = true;
             }
@@ -31,7 +31,7 @@ public class GUIVisibleInLevel : MonoBehaviour
 
 		foreach (int localLevel in levels)
 		{
-			if (localLevel == level.currentLevel)
+			if (level != null && localLevel == level.currentLevel)
 			{
 				isFound = true;
             }
@@ -45,7 +45,7 @@ public class GUIVisibleInLevel : MonoBehaviour
 
 	void Update ()
 	{
-		if (gameObject.activeInHierarchy && THVisible == false && level.IsEpicMode)
+		if (gameObject.activeInHierarchy && THVisible == false && level != null && level.IsEpicMode)
 		{
 			gameObject.SetActive (false);
 		}

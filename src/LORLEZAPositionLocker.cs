@@ -33,7 +33,7 @@ public class LORLEZAPositionLocker : MonoBehaviour
     /// </summary>
     public static LORLEZAPositionLocker AddToObject(GameObject t_GameObject)
     {
-        Vector3 p = t_GameObject.transform.position;
+        Vector3 p = t_GameObject.transform.localPosition;
 
         LORLEZAPositionLocker scaler = t_GameObject.AddComponent<LORLEZAPositionLocker>();
         scaler.LockedPosition = p;
