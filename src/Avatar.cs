@@ -85,7 +85,7 @@ public class Avatar : MonoBehaviour
     {
         bool turnRight = true;
 
-        if (CurrentLevel < WorldMapScene.MapLevelControls.Length - 2)
+        if (CurrentLevel < WorldMapScene.MapLevelControls.Length - 1)
             turnRight = this.transform.position.x < WorldMapScene.MapLevelControls[CurrentLevel + 1].transform.position.x;
         else
             turnRight = this.transform.position.x < WorldMapScene.MapLevelControls[CurrentLevel].transform.position.x;

@@ -59,7 +59,7 @@ public class BallonControl : MonoBehaviour {
 		gameObject.transform.position = new Vector3(tempPos.x, tempPos.y, gameObject.transform.position.z);
 		SetPartticle(true);
 		
-		if(currentLevel < worldmap.MapLevelControls.Length - 2)
+		if(currentLevel < worldmap.MapLevelControls.Length - 1)
 			SetAvatarView(transform.position.x < worldmap.MapLevelControls[currentLevel + 1].transform.position.x);
 		else
 			SetAvatarView(transform.position.x < worldmap.MapLevelControls[currentLevel].transform.position.x);

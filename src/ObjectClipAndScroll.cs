@@ -168,7 +168,7 @@ public class ObjectClipAndScroll : MonoBehaviour {
 					
 					if(top_right){  //TOP  RIGHT
 						
-						if(sourceValue > 1){
+						if(sourceValue >= 1){
 							return 1;
 						} 
 						else if(sourceValue < 1 && sourceValue > 0.5f){
@@ -186,7 +186,7 @@ public class ObjectClipAndScroll : MonoBehaviour {
 					}
 					else{	// DOWN LEFT
 						
-						if(sourceValue > 1){
+						if(sourceValue >= 1){
 							return -1;
 						} 
 						else if(sourceValue < 1 && sourceValue > 0.5f){
