@@ -126,11 +126,11 @@ public class LORLEZAScaler : MonoBehaviour
         if (!scaler && t_bl_AddScaler)
         {
             Sprite prevSprite = t_SpriteRenderer.sprite;
-            if (!prevSprite)
-                AddToObject(t_SpriteRenderer.gameObject);
-            t_SpriteRenderer.sprite = t_TargetSprite;
             if (prevSprite)
-                AddToObject(t_SpriteRenderer.gameObject);
+                scaler = AddToObject(t_SpriteRenderer.gameObject);
+            t_SpriteRenderer.sprite = t_TargetSprite;
+            if (!prevSprite)
+                scaler = AddToObject(t_SpriteRenderer.gameObject);
         }
         else
         {

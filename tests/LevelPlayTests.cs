@@ -207,6 +207,8 @@ public class LevelPlayTests : IClassFixture<Booted>
         Assert.Same(moved, special);
         Assert.Equal(made, special.specialType);
         Assert.Same(special, board.board[x, y]);
+        // The run's praise shows its subtitle at the slogan's size, the next one as the first.
+        Assert.Equal(Vector3.one, GameObject.Find("Slogan").transform.localScale);
     }
 
     [Fact]
