@@ -1652,7 +1652,7 @@ public class Level : MonoBehaviour
                 b[x, y].SetSpecialType(spType);
             }
             Matches = gameplay.CheckMatches(levelBoard.board, false);
-        } while (Matches.Count > 0);
+        } while (Matches.Exists(match => !match.IsTutorial && !match.IsPredifined));
         Matches.Clear();
     }
 

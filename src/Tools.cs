@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using Holoville.HOTween;
 using System.Collections.Generic;
+using System.Linq;
 
 public class Tools : MonoBehaviour
 {
@@ -443,12 +444,12 @@ public class Tools : MonoBehaviour
 		}
 		if(b_useAccepted)
 		{
-			int randX = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(0));
-			int randY = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(1));
+			int randX = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(0) + 1);
+			int randY = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(1) + 1);
 
 			List<ItemBase> toDestroy = new List<ItemBase>();
 
-			for (int i = 0; i < 16;)
+			for (int i = 0; i < 16 && levelBoard.board.Cast<ItemBase>().Any(item => item != null && item.CompareTag("Match"));)
 			{
 				if(levelBoard.board[randX, randY] != null &&
 				   levelBoard.board[randX, randY].CompareTag("Match") &&
@@ -458,8 +459,8 @@ public class Tools : MonoBehaviour
 					i++;
 				}
 				
-				randX = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(0));
-				randY = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(1));
+				randX = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(0) + 1);
+				randY = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(1) + 1);
 
 				if(toDestroy.Count > 0)
 				{

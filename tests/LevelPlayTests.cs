@@ -209,6 +209,15 @@ public class LevelPlayTests : IClassFixture<Booted>
         Assert.Same(special, board.board[x, y]);
     }
 
+    // A start's line of tutorial pieces, which the reshuffle keeps, ends the reshuffle once the other pieces make no line.
+    [Fact]
+    public void ALevelStartingWithALineOfTutorialPiecesOpens()
+    {
+        var level = Open(1, 1, data => data.Board[4].Row = "x x x 1 1 1 1 1");
+        Assert.True(level.levelBoard.board[2, 3].IsTutorial);
+        Assert.Equal(20, level.CurrentMoves);
+    }
+
     [Fact]
     public void ABoardWithNoMoveLeftIsReshuffledAndPlayGoesOn()
     {
