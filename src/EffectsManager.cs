@@ -145,7 +145,7 @@ public class EffectsManager : MonoBehaviour
 			case "xWhipSlash":
 				gameObject = (UnityEngine.Object.Instantiate(this.WhipSlashTool, position, base.transform.rotation) as GameObject);
 				break;
-			case "xShowel":
+			case "xShovel":
 				gameObject = (UnityEngine.Object.Instantiate(this.ShovelTool, position, base.transform.rotation) as GameObject);
 				break;
 			case "xScope":
@@ -160,7 +160,7 @@ public class EffectsManager : MonoBehaviour
 			case "xSpiderWeb":
 				gameObject = (UnityEngine.Object.Instantiate(this.SpiderWeb, position, base.transform.rotation) as GameObject);
 				break;
-			case "xGhostDead":
+			case "xGhostFear":
 				gameObject = (UnityEngine.Object.Instantiate(this.GhosteDead, position, base.transform.rotation) as GameObject);
 				break;
 			case "ExcavationBonus1":

@@ -42,7 +42,7 @@ public class GameplayGhost : GameplayBase
                 level.Matches.Add(item);
                 board.Ghosts.Remove(item);
                 board.GhostDestroyed++;
-                level.gameplay.effectsManager.EffectInstanceDestroy("xGhostDead", item.transform.position, 1f);
+                level.gameplay.effectsManager.EffectInstanceDestroy("xGhostFear", item.transform.position, 1f);
             }
         }
         board.IsMatch = level.Matches.Count > 0;

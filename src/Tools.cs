@@ -119,7 +119,7 @@ public class Tools : MonoBehaviour
 
 	public void Shovel()
 	{
-		currentEffect = "xShowel";
+		currentEffect = "xShovel";
 		tutorial.Tutorial.tool = this;
 		gameplay.DeselectTile();
 		state = State.Choosen;

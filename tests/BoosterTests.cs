@@ -139,6 +139,16 @@ public class BoosterTests : IClassFixture<Booted>
         Assert.DoesNotContain("Tutorial_None", played.PlayedTutorials);
     }
 
+    // A booster's effect goes back to the buffer when it ends, and the booster's next use takes it from there.
+    [Fact]
+    public void ABoostersNextUseTakesItsEffectFromTheBuffer()
+    {
+        Player.Tools[3].Count = 2;
+        Open(17);
+        Play("tap Tool3", "wait 1", "tap 3 3", "wait 1", "tap ButtonToolAccept", "wait 3", "tap Tool3", "wait 1", "tap 4 4", "wait 1", "tap ButtonToolAccept", "wait 0.5");
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<SpriteRenderer>(), effect => effect.name == "xShovelTool(Clone)");
+    }
+
     [Fact]
     public void OutOfMovesAnAdGivesMovesOnceALevel()
     {

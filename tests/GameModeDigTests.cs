@@ -138,6 +138,19 @@ public class GameModeDigTests : IClassFixture<Booted>
         Assert.True(level.IsEpicMode);
     }
 
+    // The first ghost's effect is back in the buffer when the second is caught, and is taken from there.
+    [Fact]
+    public void AGhostCaughtLaterTakesTheEffectOfTheFirstFromTheBuffer()
+    {
+        var level = Open(14, "M T R G M T R G|R G M T R G M T|M T R G M T R G|R G M T R G M T|M T R G M T R G|R G J M R G M T|M T D D M D R G|R G C C R G M T");
+        Play("swap 4 1 5 1", "wait 3");
+        Put(level.levelBoard, 3, 1, 'J');
+        var move = level.gameplay.NextMove(level.levelBoard.board);
+        Play($"swap {move[0].X} {move[0].Y} {move[1].X} {move[1].Y}", "wait 3");
+        Assert.Equal(2, level.levelBoard.GhostDestroyed);
+        Assert.Single(Object.FindObjectsOfType<SpriteRenderer>(), effect => effect.name == "xGhostFear(Clone)");
+    }
+
     [Fact]
     public void SpiderWebBreaksWithTheMatchOfItsPieceAndCounts()
     {
