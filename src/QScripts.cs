@@ -62,7 +62,7 @@ class QScripts
             if( l_NameTutorial.StartsWith( "Tutorial_Default_Tool" ) )
             {
                 Tutorial_Default_Tool l_ToolInstance = ( Tutorial_Default_Tool )( object )l_Instance;
-                l_ToolInstance.toolNumber = int.Parse( l_TempQueryScript.Split( ';' )[ 1 ] );
+                l_ToolInstance.toolNumber = int.Parse( l_TempQueryScript.Split( ' ' )[ 0 ].Split( ';' )[ 1 ] );
             }
 
             //l_Settings[ 0 ], здесь находится название сверяемого значения обучения(например : hand)

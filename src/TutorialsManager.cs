@@ -511,10 +511,10 @@ class Tutorial_Default_Obstracle : TutorialBase
 
     public override void SetTutorial(ItemBase[,] t_Board)
     {
-        tutorialType = TutorialType.Pick;
+        tutorialType = TutorialType.Obstracle;
         PlayTutorialAnim(t_Board);
         SetShadows(t_Board, false);
-        tutorialText.RefreshText("Tutorial.Pick.1");
+        tutorialText.RefreshText("Tutorial.Obstracle.1");
         SetHand(false, HandSetting);
     }
     public override void Update()

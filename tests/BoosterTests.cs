@@ -137,6 +137,11 @@ public class BoosterTests : IClassFixture<Booted>
         var played = Serializer.DeserializeXMLFromString<TutorialsManagerDataXML>(SecurePlayerPrefs.GetString(TutorialsManager.PKey_TutorialsManagerData, Serializer.PKey));
         Assert.Equal(1, played.PlayedTutorials.Count(id => id == "Tutorial_Default_Pick"));
         Assert.DoesNotContain("Tutorial_None", played.PlayedTutorials);
+
+        InProcess.Open(17, 2, data => data.LevelInfo.TutorialQS = "{@Tutorial_Default_Tool;3 hand={3;4;Left}}");
+        Assert.Equal("Tutorial_Default_Tool_3", UnityEngine.Object.FindObjectOfType<TutorialsManager>().Tutorial.GetTutorialId());
+        InProcess.Open(18, 2, data => data.LevelInfo.TutorialQS = "{@Tutorial_Default_Obstracle hand={3;4;Left}}");
+        Assert.Equal(TutorialType.Obstracle, UnityEngine.Object.FindObjectOfType<TutorialsManager>().Tutorial.tutorialType);
     }
 
     // A booster's effect goes back to the buffer when it ends, and the booster's next use takes it from there.
