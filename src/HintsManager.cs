@@ -37,6 +37,10 @@ public class HintsManager : MonoBehaviour {
 		EventManager.onScreenOrientationChange += HandleonScreenOrientationChange;
 	}
 
+	void OnDestroy () {
+		EventManager.onScreenOrientationChange -= HandleonScreenOrientationChange;
+	}
+
 	void HandleonScreenOrientationChange (ScreenOrientation orientation)
 	{
 		if ( orientation == ScreenOrientation.Portrait )
