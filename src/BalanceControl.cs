@@ -76,7 +76,7 @@ public class BalanceControl : MonoBehaviour {
 		}
 		else if(blockRotate == false){
 			blockRotate = true;
-			HOTween.To(progressCircle.transform, durationRotate, new TweenParms().Prop("rotation", new Vector3(0, 0, startAngle + maxIndexAngle * damage), false).Ease(easeTypeRotate).Id("rotateTween"));
+			HOTween.To(progressCircle.transform, durationRotate, new TweenParms().Prop("rotation", new Vector3(0, 0, startAngle + maxIndexAngle * System.Math.Sign(damage)), false).Ease(easeTypeRotate).Id("rotateTween"));
 		}
 			
 		

@@ -251,7 +251,7 @@ public class ItemBase : MonoBehaviour
 		{
 			if(Type == en_ItemsTypes.Mirror || Type == en_ItemsTypes.MirrorStart)
 			{
-				if(HasLight)
+				if(HasLight && !m_Level.IsEpicMode)
 				{
 					(targ as Transform).gameObject.SetActive(true);
 					target.position = Vector3.MoveTowards(target.position, m_BeamDest, Time.deltaTime * 20f);
@@ -402,11 +402,14 @@ public class ItemBase : MonoBehaviour
         }
     }
 	
+	static Material defaultMaterial;
+
 	public void SetDefaultMaterial()
 	{
-		Material uiMaterial = new Material(Shader.Find("Sprites/Default"));
-        currentMaterial = uiMaterial;
-		SetMaterial(uiMaterial);
+		if (defaultMaterial == null)
+			defaultMaterial = new Material(Shader.Find("Sprites/Default"));
+        currentMaterial = defaultMaterial;
+		SetMaterial(defaultMaterial);
 	}
 	
 	

@@ -740,6 +740,8 @@ public class Tools : MonoBehaviour
 					}
 					if(levelBoard.SpiderWebs[i,j] != null)
 					{
+						parms = new TweenParms().Prop(
+							"localPosition", new Vector3(i, j, levelBoard.SpiderWebs[i,j].transform.localPosition.z));
 						HOTween.To(levelBoard.SpiderWebs[i,j].transform, 0.2f, parms).WaitForCompletion();
 					}
 				}
@@ -881,6 +883,8 @@ public class Tools : MonoBehaviour
 					}
 					if(levelBoard.SpiderWebs[i,j] != null)
 					{
+						parms = new TweenParms().Prop(
+							"localPosition", new Vector3(i, j, levelBoard.SpiderWebs[i,j].transform.localPosition.z));
 						HOTween.To(levelBoard.SpiderWebs[i,j].transform, 0.2f, parms).WaitForCompletion();
 					}
 				}
