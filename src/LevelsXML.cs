@@ -417,7 +417,7 @@ public class LevelDataGameModeXML
     [XmlAttribute("Name")]
     public string Name
     {
-        private get;
+        get;
         set;
     }
     [XmlIgnore]
