@@ -571,7 +571,8 @@ public class FacebookManager : MonoBehaviour
             EventManager.Instance.OnHideGUIWindow("WindowSmall", string.Empty, false);
             EventManager.Instance.OnShowGUIWindow("WindowSmall", "WindowConnectionFailed", false);
             EventManager.Instance.OnCloudConnectionHide();
-            SetInit();
+            if (FB.IsLoggedIn || SecurePlayerPrefs.GetString("facebook") != "true")
+                SetInit();
         }
 
     }

@@ -61,6 +61,16 @@ public class CloudTests : IClassFixture<ProbeServer>
         Assert.Contains("window: WindowStartLevel", output);
     }
 
+    // Facebook kept on, but neither a Facebook session nor a backend one at the next start: it says the connection failed.
+    [Fact]
+    public void WithFacebookOnAndNoSessionTheStartSaysTheConnectionFailed()
+    {
+        var data = GameRun.NewDataDir();
+        Play("1", data, "tap ButtonFacebook");
+        Environment.SetEnvironmentVariable("GAME_BACKEND_DIR", GameRun.NewDataDir());
+        Assert.Contains("window: WindowConnectionFailed", Play("2", data, "tap ButtonFacebook"));
+    }
+
     [Fact]
     public void AnUnverifiablePurchaseIsRefusedAndBlocksTheUpload()
     {
