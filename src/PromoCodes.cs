@@ -165,6 +165,10 @@ public class PromoCodes : MonoBehaviour {
 		}
 		
 		WebCamDevice[] devices = WebCamTexture.devices;
+		if(devices.Length == 0) {
+			EventManager.Instance.OnPromoQROff();
+			yield break;
+		}
 		string deviceName = devices[0].name;
 		cameraTexture = new WebCamTexture(deviceName,320,480);
 		cameraTexture.Stop();

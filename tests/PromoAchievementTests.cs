@@ -11,18 +11,20 @@ namespace PromoAchievementTests;
 public class PromoCodeTests(ProbeServer server) : IClassFixture<ProbeServer>
 {
     [Fact]
-    public void ACodeOfWrongLengthIsRefusedUnsentAndAWellFormedOneIsSentRefusedAndGrantsNothing()
+    public void ACodeOfWrongLengthOrWithLettersOutOfCodesIsRefusedUnsentAndAWellFormedOneIsSentRefusedAndGrantsNothing()
     {
         Environment.SetEnvironmentVariable("GAME_BACKEND_DIR", GameRun.NewDataDir());
         var data = GameRun.NewDataDir();
         string wellFormed = CodeUtils.generateCode("ABCD", "EFGHIJKLMNOPQR", false).Insert(4, "-").ToLower();
         var output = GameRun.PlayOn(server.Address, data, "wait 10", "tap ButtonPromo",
             "tap ButtonPromoCode", "type ABCD-EFGHIJKLMNOPQRSTU", "tap ButtonPromoOk", "wait 1", "look", "wait 3",
+            "tap ButtonPromoCode", "type 00000000-00000000-VVVV", "tap ButtonPromoOk", "wait 1", "look", "wait 3",
             "tap ButtonPromoCode", "type " + wellFormed, "tap ButtonPromoOk", "wait 1", "look", "quit");
         var looks = output.Split("scene: ").Skip(1).ToArray();
         Assert.Contains("PromoMessage (0, 1) text=\"<NORMAL>This code is not valid.\"", looks[0]);
-        Assert.DoesNotContain("SEND_PROMOCODE", output.Split("scene: ")[0]);
         Assert.Contains("PromoMessage (0, 1) text=\"<NORMAL>This code is not valid.\"", looks[1]);
+        Assert.DoesNotContain("SEND_PROMOCODE", string.Join("", output.Split("scene: ").Take(2)));
+        Assert.Contains("PromoMessage (0, 1) text=\"<NORMAL>This code is not valid.\"", looks[2]);
         Assert.Single(output.Split('\n'), l => l.Contains("SEND_PROMOCODE"));
         Assert.Equal(1000, GameRun.Saved<PlayerDataXml>(data, "PlayerData").Gold);
     }

@@ -22,8 +22,8 @@ namespace GarleRia
 			StringBuilder result = new StringBuilder();
 			{
 				for (int i = 0; i < iSize; i++){
-					// Rounding NextDouble times (Length-1) keeps the index within 0..Length-1.
-					char len = aDictionary[Convert.ToInt16(Math.Round(random.NextDouble() * (aDictionary.Length - 1)))];
+					// Next(Length) gives each index in 0..Length-1 the same chance.
+					char len = aDictionary[random.Next(aDictionary.Length)];
 					result.Append(len);
 				}
 			}
@@ -39,6 +39,7 @@ namespace GarleRia
 				checksum += aDictionary.IndexOf(Convert.ToChar(ascii[i])) * aWeights[i%aWeights.Length];
 			}
 			checksum %= Convert.ToInt64(Math.Round(Math.Pow(aDictionary.Length, 2d)));
+			if (checksum < 0) checksum += Convert.ToInt64(Math.Round(Math.Pow(aDictionary.Length, 2d)));
 			// The sum is reduced below Length squared, then split into two digits. E.g. 100 with
 			// Length 35 gives indices 2 and 30, "2U".
 			return aDictionary[(int)(checksum/aDictionary.Length)].ToString()+aDictionary[(int)(checksum%aDictionary.Length)].ToString();
