@@ -201,7 +201,7 @@ public class AdsManager : MonoBehaviour
 
     private void ShowUnityAds(AdsItem adsItem)
     {
-        if (adsItem.adsID.Equals(string.Empty))
+        if (string.IsNullOrEmpty(adsItem.adsID))
             adsItem.adsID = null;
         ShowOptions options = new ShowOptions();
         options.resultCallback = UnityAdsCallback;

@@ -108,6 +108,7 @@ public class ShopAdTests : IClassFixture<Booted>
     public void AGoldAdGivesItsGoldAndTheButtonWaitsOutTheCoolDown()
     {
         ShopTests.Player.Gold = 1000;
+        AppManager.Instance.adsManager.AdsItems.ForEach(ad => ad.adsID = ""); // an empty id plays the default placement
         ShopTests.OpenShop("Gold");
         Play("tap ButtonShopClose", "wait 1");
         ShopTests.OpenShop("Gold");
@@ -118,5 +119,10 @@ public class ShopAdTests : IClassFixture<Booted>
         Assert.StartsWith("<NORMAL>9:5", button.timerText.text);
         Play("tap ButtonAdsGold", "wait 2");
         Assert.Equal(1300, ShopTests.Saved().Gold);
+
+        // The cool-down over, the same ad plays again.
+        AppManager.Instance.adsManager.ResetLastTimeAds(DateTime.UtcNow.AddHours(-1));
+        Play("wait 1", "tap ButtonAdsGold", "wait 2");
+        Assert.Equal(1600, ShopTests.Saved().Gold);
     }
 }
