@@ -30,8 +30,9 @@ public class SettingsTests(ProbeServer server) : IClassFixture<ProbeServer>
         var data = GameRun.NewDataDir();
         var first = GameRun.Play(data, "wait 10", "tap ButtonSettings", "wait 2",
             "tap Dial6", "tap Dial6", "tap Dial2", "tap Dial5", "tap Dial4", "tap Dial9", "look",
-            "tap Dial6", "tap Dial6", "tap Dial2", "tap Dial5", "tap Dial4", "tap Dial7", "look", "quit");
-        Assert.Equal(1, CountOf(first, "DevVersion"));
+            "tap Dial6", "tap Dial6", "tap Dial2", "tap Dial5", "tap Dial4", "tap Dial7", "look",
+            "tap ButtonSettingsClose", "wait 1", "tap ButtonPlay", "wait 3", "look", "quit");
+        Assert.Equal(2, CountOf(first, "DevVersion"));
         var second = GameRun.Play(data, "wait 10", "look", "quit");
         Assert.Contains("DevVersion", second);
     }
