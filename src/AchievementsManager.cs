@@ -87,7 +87,7 @@ class AchievementsManager : MonoBehaviour {
             : GetProgress(t_lp_AchievmentId) + (achi.MaxStep == 0 || achi.MaxStep == -1 ? 100 : t_d_Step * 100 / achi.MaxStep);
         if (t_bl_ComputePercent) {
             t_bl_Incremental = false;
-            progress /= achi.MaxStep;
+            progress = progress * 100 / achi.MaxStep;
         }
 
         if (Social.Active.localUser.authenticated && !achi.IsLocal) {
@@ -110,10 +110,10 @@ class AchievementsManager : MonoBehaviour {
 
         bool isNowUnlocked = IsUnlocked(t_lp_AchievmentId);
 
-        if (isNowUnlocked && !wasUnlocked && !achieveID.Contains(t_lp_AchievmentId)) {
+        if (isNowUnlocked && !wasUnlocked && !achieveID.Split('+').Contains(t_lp_AchievmentId)) {
             if (achieveID == string.Empty)
                 PlayerPrefs.SetString("LastAchieveID", t_lp_AchievmentId);
-            else if (!achieveID.Contains(t_lp_AchievmentId))
+            else if (!achieveID.Split('+').Contains(t_lp_AchievmentId))
                 PlayerPrefs.SetString("LastAchieveID", achieveID + "+" + t_lp_AchievmentId);
         }
 
@@ -169,7 +169,7 @@ class AchievementsManager : MonoBehaviour {
 
     public void UnlockNextLockedAchievement() {
         foreach (var achi in LocalAchievments.Achievments) {
-            if (!achi.Step.Equals(-1)) {
+            if (!IsUnlocked(achi.Id)) {
                 ReportAchievement(achi.Id);
                 Debug.Log("Achievement " + achi.Id.ToStringSafe() + " unlocked!");
                 break;
@@ -298,7 +298,7 @@ class AchievementsManager : MonoBehaviour {
                 return 0;
             }
 
-            progress = achi.Step == -1 ? 100 : achi.Step * 100 / achi.MaxStep;
+            progress = achi.Step == -1 ? 100 : achi.MaxStep == 0 || achi.MaxStep == -1 ? achi.Step : achi.Step * 100 / achi.MaxStep;
         }
 
         return progress;
