@@ -119,7 +119,7 @@ public class AnalyticsGlobalScript : MonoBehaviour
                                         .SetCustomMetric(10, goldEarned.ToString())
                                         .SetCustomMetric(11, groundRows.ToString())
                                         .SetCustomDimension(1, LevelsManager.GetLevelPackId());
-        int i = 0;
+        int i = 1;
         foreach (float item in t_GoalsPercents)
         {
             builder.SetCustomMetric(i, item.ToString());

@@ -217,7 +217,7 @@ public class MailBox :MonoBehaviour
 				if(hit.transform != null && hit.transform.gameObject == this.gameObject) {
 					foreach(MessageElement el in elements) {
 						if(el) {
-							el.transform.Translate(transform.position.x, FixTouchDelta(touch), 0);
+							el.transform.Translate(0, FixTouchDelta(touch), 0);
 						}
 					}
 				}
