@@ -40,7 +40,8 @@ namespace GarleRia
 			}
 			checksum %= Convert.ToInt64(Math.Round(Math.Pow(aDictionary.Length, 2d)));
 			if (checksum < 0) checksum += Convert.ToInt64(Math.Round(Math.Pow(aDictionary.Length, 2d)));
-			// The sum is reduced below Length squared, then split into two digits. E.g. 100 with
+			// The sum is reduced into 0..Length squared - 1 (a character outside the dictionary
+			// counts -1, so it can fall below 0), then split into two digits. E.g. 100 with
 			// Length 35 gives indices 2 and 30, "2U".
 			return aDictionary[(int)(checksum/aDictionary.Length)].ToString()+aDictionary[(int)(checksum%aDictionary.Length)].ToString();
 		}
