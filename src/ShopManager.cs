@@ -122,8 +122,7 @@ public class ShopManager : MonoBehaviour
         iapManager = GameObject.FindObjectOfType<IAPManager>();
         if (iapManager != null && iapManager._inventory != null)
         {
-            Inventory inv = iapManager._inventory;
-            skusDetails = inv.GetAllAvailableSkus();
+            skusDetails = iapManager._inventory.GetAllAvailableSkus();
         }
     }
 
@@ -285,8 +284,7 @@ public class ShopManager : MonoBehaviour
 
     public bool IsOfferByGold(string offerId)
     {
-        bool isByGold = shopData.SelectSingleNode("SpecialOffers/SpecialOffer[@Id='" + offerId + "']").Attributes.GetNamedItem("Price") != null;
-        return isByGold;
+        return shopData.SelectSingleNode("SpecialOffers/SpecialOffer[@Id='" + offerId + "']").Attributes.GetNamedItem("Price") != null;
     }
 
     /// <summary>
@@ -297,16 +295,16 @@ public class ShopManager : MonoBehaviour
         return int.Parse(shopData.SelectSingleNode("SpecialOffers/SpecialOffer[@Id='" + offerId + "']").Attributes.GetNamedItem("Price").InnerText);
     }
 
-    public int GetGoldCount(string offerId)
+    public int GetGoldCount(string coinsPackId)
     {
-        return int.Parse(shopData.SelectSingleNode("CoinsPacks/CoinsPack[@Id='" + offerId + "']").Attributes.GetNamedItem("Count").InnerText);
+        return int.Parse(shopData.SelectSingleNode("CoinsPacks/CoinsPack[@Id='" + coinsPackId + "']").Attributes.GetNamedItem("Count").InnerText);
     }
 
     /// <summary>
     /// Collects Stars-type price categories that have both a Stars attribute and a ConditionUnlock
-    /// child. Going by contents, conditions holds the star counts, passed as ids, and starsList
-    /// holds the ConditionUnlock texts, passed as conditions. The world counts as unlocked when any
-    /// of those conditions holds, and as locked when it is not in the catalogue.
+    /// child. The star counts are passed as ids and the ConditionUnlock texts as conditions. The
+    /// world counts as unlocked when any of those conditions holds, and as locked when it is not in
+    /// the catalogue.
     /// </summary>
     public bool IsWorldUnlocked(string worldId)
     {
@@ -314,8 +312,8 @@ public class ShopManager : MonoBehaviour
         if (world != null)
         {
             XmlNodeList pricesList = world.SelectNodes("PriceCategories/PriceCategory");
-            List<string> conditions = new List<string>();
-            List<string> starsList = new List<string>();
+            List<string> starCounts = new List<string>();
+            List<string> unlockConditions = new List<string>();
             foreach (XmlNode price in pricesList)
             {
                 XmlNode type = price.Attributes.GetNamedItem("Type");
@@ -325,13 +323,13 @@ public class ShopManager : MonoBehaviour
                     XmlNode stars = price.Attributes.GetNamedItem("Stars");
                     if (stars != null && condition != null)
                     {
-                        conditions.Add(stars.InnerText);
-                        starsList.Add(condition.InnerText);
+                        starCounts.Add(stars.InnerText);
+                        unlockConditions.Add(condition.InnerText);
                     }
                 }
             }
 
-            return (ConditionsManager.ReturnTrueConditionIndexes(conditions,starsList).Count > 0);
+            return (ConditionsManager.ReturnTrueConditionIndexes(starCounts,unlockConditions).Count > 0);
         }
 
         return false;
@@ -380,8 +378,8 @@ public class ShopManager : MonoBehaviour
         XmlDocument document = new XmlDocument();
         document.LoadXml(xmlString);
         XmlNode shopData = document.SelectSingleNode("ShopData");
-        XmlNodeList world_s = shopData.SelectNodes("Worlds/World");
-        foreach (XmlNode world in world_s)
+        XmlNodeList worlds = shopData.SelectNodes("Worlds/World");
+        foreach (XmlNode world in worlds)
         {
             XmlNodeList pricesList = world.SelectNodes("PriceCategories/PriceCategory");
             foreach (XmlNode price in pricesList)
@@ -410,8 +408,8 @@ public class ShopManager : MonoBehaviour
     /// </summary>
     public string GetWorldIdBySKU(string SKU)
     {
-        XmlNodeList world_s = shopData.SelectNodes("Worlds/World");
-        foreach (XmlNode world in world_s)
+        XmlNodeList worlds = shopData.SelectNodes("Worlds/World");
+        foreach (XmlNode world in worlds)
         {
             string worldId = world.Attributes.GetNamedItem("WorldId").InnerText;
             XmlNodeList pricesList = world.SelectNodes("PriceCategories/PriceCategory");
@@ -443,8 +441,8 @@ public class ShopManager : MonoBehaviour
     /// </summary>
     public void UnlockWorldsFromPurchases(string SKU)
     {
-        XmlNodeList world_s = shopData.SelectNodes("Worlds/World");
-        foreach (XmlNode world in world_s)
+        XmlNodeList worlds = shopData.SelectNodes("Worlds/World");
+        foreach (XmlNode world in worlds)
         {
             string worldId = world.Attributes.GetNamedItem("WorldId").InnerText;
             if (SaveManager.IsWorldUnlocked(worldId))
@@ -558,7 +556,7 @@ public class ShopManager : MonoBehaviour
         string[] worldsSKUS = GetWorldsSKUs(shopDataString);
         Debug.Log("WORLDSKUS " + worldsSKUS.Length);
         SKUS_MAP = new string[offersSKUS.Length + coinsSKUS.Length + worldsSKUS.Length];
-        List<string> skus_map = new List<string>();
+        List<string> uniqueSkus = new List<string>();
         offersSKUS.CopyTo(SKUS_MAP, 0);
         coinsSKUS.CopyTo(SKUS_MAP, offersSKUS.Length);
         worldsSKUS.CopyTo(SKUS_MAP, offersSKUS.Length + coinsSKUS.Length);
@@ -566,12 +564,12 @@ public class ShopManager : MonoBehaviour
         // world appears once. Nulls from entries without an SKU attribute are removed next.
         foreach (string sku in SKUS_MAP)
         {
-            if (!skus_map.Contains(sku))
+            if (!uniqueSkus.Contains(sku))
             {
-                skus_map.Add(sku);
+                uniqueSkus.Add(sku);
             }
         }
-        SKUS_MAP = NullLessArray(skus_map.ToArray());
+        SKUS_MAP = NullLessArray(uniqueSkus.ToArray());
         // IAPManager is initialised here only when the SKU map reflects the final catalogue: a
         // server copy, or local data when downloading is disabled.
         if (fromNet)
@@ -692,11 +690,11 @@ public class ShopManager : MonoBehaviour
     {
         Debug.LogWarning("Debug mode: " + DebugManager.Instance.DebugObjectsActive + "\nTrying to download ShopData.xml from server...");
         string url = string.Format("https://img.game-config.example/shop/getConfig.php?CompatLevel={0}&publisher={1}", "0", en_Publisher.LORLEZA) + (DebugManager.Instance.DebugObjectsActive ? "&debugMode=1" : string.Empty);
-        WWW w = new WWW(url);
-        yield return w;
+        WWW www = new WWW(url);
+        yield return www;
         // On a network error the stored catalogue stays active, and IAP is initialised from it,
         // since the Start pass held that back while waiting for the download.
-        if (!string.IsNullOrEmpty(w.error))
+        if (!string.IsNullOrEmpty(www.error))
         {
             Debug.LogWarning("Can't download ShopData.xml from\n" + url);
             InitIAPManager();
@@ -707,8 +705,8 @@ public class ShopManager : MonoBehaviour
         {
             // Parsing comes before storing, so malformed server text throws into the catch and
             // never replaces the stored catalogue or shopData.
-            newShopData.LoadXml(w.text);
-            SecurePlayerPrefs.SetString("ShopDataString", w.text, Serializer.PKey);
+            newShopData.LoadXml(www.text);
+            SecurePlayerPrefs.SetString("ShopDataString", www.text, Serializer.PKey);
             PlayerPrefs.Save();
             shopData = newShopData.SelectSingleNode("ShopData");
             newShopDataDownloaded = true;
@@ -772,8 +770,8 @@ public class ShopManager : MonoBehaviour
     {
         List<OfferInfo> returnOffersInfos = new List<OfferInfo>();
         OfferInfo info;
-        List<string> sOffersToShow = GetOffersToShow();
-        foreach (string id in sOffersToShow)
+        List<string> offersToShow = GetOffersToShow();
+        foreach (string id in offersToShow)
         {
             info = new OfferInfo(id).allOfferInfo;
             if (!(info.ERROR))
@@ -795,15 +793,15 @@ public class ShopManager : MonoBehaviour
     /// </summary>
     public List<string> SortByValidTime(List<string> inputList)
     {
-        bool flag = false;
-        while (!flag)
+        bool sorted = false;
+        while (!sorted)
         {
-            flag = true;
+            sorted = true;
             for (int i = 0; i < (inputList.Count - 1); i++)
             {
                 if (IsHaveValidTime(inputList[i]) && !IsHaveValidTime(inputList[i+1]))
                 {
-                    flag = false;
+                    sorted = false;
                     string tmp = inputList[i];
                     inputList[i] = inputList[i + 1];
                     inputList[i + 1] = tmp;
@@ -890,8 +888,8 @@ public class ShopManager : MonoBehaviour
         List<CoinsPackInfo> returnCoinsPackInfos = new List<CoinsPackInfo>();
         foreach (string id in coinsIdsArray)
         {
-            XmlNode coinsPackInfo = shopData.SelectSingleNode("CoinsPacks/CoinsPack[@Id='" + id + "']");
-            CoinsPackInfo info = new CoinsPackInfo(coinsPackInfo);
+            XmlNode coinsPack = shopData.SelectSingleNode("CoinsPacks/CoinsPack[@Id='" + id + "']");
+            CoinsPackInfo info = new CoinsPackInfo(coinsPack);
             returnCoinsPackInfos.Add(info);
         }
         return returnCoinsPackInfos;
@@ -905,8 +903,7 @@ public class ShopManager : MonoBehaviour
     {
         XmlNode offerItem = shopData.SelectSingleNode("SpecialOffers/SpecialOffer[@Id='" + purchaseId + "']");
         XmlNode coinsPackItem = shopData.SelectSingleNode("CoinsPacks/CoinsPack[@Id='" + purchaseId + "']");
-        string purchaseSku = offerItem != null ? offerItem.Attributes.GetNamedItem("SKU").InnerText : coinsPackItem != null ? coinsPackItem.Attributes.GetNamedItem("SKU").InnerText : string.Empty;
-        return purchaseSku;
+        return offerItem != null ? offerItem.Attributes.GetNamedItem("SKU").InnerText : coinsPackItem != null ? coinsPackItem.Attributes.GetNamedItem("SKU").InnerText : string.Empty;
     }
 
     /// <summary>
@@ -916,24 +913,24 @@ public class ShopManager : MonoBehaviour
     /// </summary>
     public string GetSpecialOfferItemName(string inputName)
     {
-        string returnStr = string.Empty;
+        string itemName = string.Empty;
         if (inputName.StartsWith("tool"))
         {
-            returnStr = "Tool " + ((en_ToolsTypes)int.Parse(inputName.Substring(4))).ToString();
+            itemName = "Tool " + ((en_ToolsTypes)int.Parse(inputName.Substring(4))).ToString();
         }
         else if (inputName.StartsWith("coin"))
         {
-            returnStr = "Gold";
+            itemName = "Gold";
         }
         else if (inputName.StartsWith("life"))
         {
-            returnStr = "Life";
+            itemName = "Life";
         }
         else if (inputName.StartsWith("move"))
         {
-            returnStr = "Move";
+            itemName = "Move";
         }
-        return returnStr;
+        return itemName;
     }
 
     /// <summary>
@@ -954,16 +951,16 @@ public class ShopManager : MonoBehaviour
                 offersInfo.Offers = new OfferInfoXml[offersIdsArray.Length];
                 for (int i = 0; i < offersIdsArray.Length; i++)
                 {
-                    bool isInfoFounded = false;
+                    bool isInfoFound = false;
                     foreach (OfferInfoXml info in oldOfferInfos)
                     {
                         if (info.Id.Equals(offersIdsArray[i]))
                         {
                             offersInfo.Offers[i] = info;
-                            isInfoFounded = true;
+                            isInfoFound = true;
                         }
                     }
-                    if (!isInfoFounded)
+                    if (!isInfoFound)
                     {
                         offersInfo.Offers[i] = new OfferInfoXml(offersIdsArray[i]);
                     }
@@ -994,49 +991,49 @@ public class ShopManager : MonoBehaviour
     /// </summary>
     void RefreshOffersData()
     {
-        bool havingInfos = false;
+        bool isInfoMissing = false;
         
         for (int i = 0; i < offersIdsArray.Length; i++)
         {
-            bool isInfoFounded = false;
+            bool isInfoFound = false;
             if (offersInfo.Offers == null)
             {
-                havingInfos = true;
+                isInfoMissing = true;
                 break;
             }
             foreach (OfferInfoXml info in offersInfo.Offers)
             {
                 if (info.Id.Equals(offersIdsArray[i]))
                 {
-                    isInfoFounded = true;
+                    isInfoFound = true;
                 }
             }
-            if (!isInfoFounded)
+            if (!isInfoFound)
             {
-                havingInfos = true;
+                isInfoMissing = true;
                 break;
             }
         }
-        if (havingInfos)
+        if (isInfoMissing)
         {
             OfferInfoXml[] newOfferInfos = new OfferInfoXml[offersIdsArray.Length];
             for (int i = 0; i < offersIdsArray.Length; i++)
             {
-                bool isInfoFounded = false;
+                bool isInfoFound = false;
                 if (offersInfo.Offers != null)
                 {
                     foreach (OfferInfoXml info in offersInfo.Offers)
                     {
-                        isInfoFounded = false;
+                        isInfoFound = false;
                         if (info.Id.Equals(offersIdsArray[i]))
                         {
                             newOfferInfos[i] = info;
-                            isInfoFounded = true;
+                            isInfoFound = true;
                             break;
                         }
                     }
                 }
-                if (!isInfoFounded)
+                if (!isInfoFound)
                 {
                     newOfferInfos[i] = new OfferInfoXml(offersIdsArray[i]);
                 }
@@ -1279,9 +1276,9 @@ public class ShopManager : MonoBehaviour
         return result;
     }
 
-    public int GetAvatarPrice(string t_lp_AvatarId)
+    public int GetAvatarPrice(string avatarId)
     {
-        return int.Parse(shopData.SelectSingleNode("Avatars/Avatar[@Index='" + t_lp_AvatarId + "']").Attributes.GetNamedItem("Price").InnerText);
+        return int.Parse(shopData.SelectSingleNode("Avatars/Avatar[@Index='" + avatarId + "']").Attributes.GetNamedItem("Price").InnerText);
     }
 
     /// <summary>
@@ -1303,8 +1300,7 @@ public class ShopManager : MonoBehaviour
             // image, and the sprite then covers the full image with a centred pivot.
             Texture2D texture = new Texture2D(1000, 2000, TextureFormat.ARGB32, false);
             texture.LoadImage(bytes);
-            Sprite image = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
-            return image;
+            return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
         }
         catch
         {
@@ -1346,8 +1342,7 @@ public class ShopManager : MonoBehaviour
         {
             return 0;
         }
-        int result = (int)Math.Round(((packCoinsCost / defaultCoinsCost * defaultCost - packCost) / (packCoinsCost / defaultCoinsCost * defaultCost)) * 100);
-        return result;
+        return (int)Math.Round(((packCoinsCost / defaultCoinsCost * defaultCost - packCost) / (packCoinsCost / defaultCoinsCost * defaultCost)) * 100);
     }
 
     /// <summary>
@@ -1359,24 +1354,24 @@ public class ShopManager : MonoBehaviour
     public int CalculateOfferDiscount(XmlNode offer)
     {
         float goldNominal = 1000f;
-        float defaultGoldPrice = 0;
-        float realGoldPrice = 0;
-        float defaultPrice = 0;
+        float goldPackPrice = 0;
+        float offerPrice = 0;
+        float contentsInGold = 0;
         string goldSku = GetFirstCoinsPackSku();
         if (skusDetails.Count > 0)
         {
-            string t_Default = GetPriceInCurrency(goldSku, true);
-            string t_Offer = GetPriceInCurrency(offer.Attributes.GetNamedItem("SKU").InnerText, true);
-            defaultGoldPrice = t_Default.Length > 0 ? float.Parse(t_Default) : 0;
-            realGoldPrice = t_Offer.Length > 0 ? float.Parse(t_Offer) : 0;
+            string goldPackPriceText = GetPriceInCurrency(goldSku, true);
+            string offerPriceText = GetPriceInCurrency(offer.Attributes.GetNamedItem("SKU").InnerText, true);
+            goldPackPrice = goldPackPriceText.Length > 0 ? float.Parse(goldPackPriceText) : 0;
+            offerPrice = offerPriceText.Length > 0 ? float.Parse(offerPriceText) : 0;
         }
 
-        if (defaultGoldPrice.Equals(0) || realGoldPrice.Equals(0))
+        if (goldPackPrice.Equals(0) || offerPrice.Equals(0))
         {
             if (offer.Attributes.GetNamedItem("DefaultPrice") != null)
             {
-                defaultGoldPrice = float.Parse(shopData.SelectSingleNode("CoinsPacks/CoinsPack[@SKU='" + goldSku + "']").Attributes.GetNamedItem("DefaultPrice").InnerText);
-                realGoldPrice = float.Parse(offer.Attributes.GetNamedItem("DefaultPrice").InnerText);
+                goldPackPrice = float.Parse(shopData.SelectSingleNode("CoinsPacks/CoinsPack[@SKU='" + goldSku + "']").Attributes.GetNamedItem("DefaultPrice").InnerText);
+                offerPrice = float.Parse(offer.Attributes.GetNamedItem("DefaultPrice").InnerText);
             }
         }
 
@@ -1391,29 +1386,28 @@ public class ShopManager : MonoBehaviour
             if (name.StartsWith("tool"))
             {
                 int idx = int.Parse(name[name.Length - 1] + "");
-                defaultPrice += count * (int)((float)int.Parse(shopData.SelectSingleNode("Tools/Tool[@Index='" + idx + "']").Attributes.GetNamedItem("Price").InnerText) / 3f);
+                contentsInGold += count * (int)(int.Parse(shopData.SelectSingleNode("Tools/Tool[@Index='" + idx + "']").Attributes.GetNamedItem("Price").InnerText) / 3f);
             }
             else if (name.StartsWith("lifes"))
             {
-                defaultPrice += (int)(count * (Instance.GetOtherCost("Lifes") / 5f));
+                contentsInGold += (int)(count * (Instance.GetOtherCost("Lifes") / 5f));
             }
             else if (name.StartsWith("coins"))
             {
-                defaultPrice += count;
+                contentsInGold += count;
             }
             else if (name.StartsWith("moves"))
             {
-                defaultPrice += (int)(count * (Instance.GetOtherCost("Moves") / 6f));
+                contentsInGold += (int)(count * (Instance.GetOtherCost("Moves") / 6f));
             }
         }
-        // goldCountToUse is the 1000-coin pack's price. goldCountToUse2 is the offer price per
-        // 1000 gold of content. For example, a pack price of 2.00, an offer price of 3.00 and a
+        // goldPricePer1000 is the 1000-coin pack's price. offerPricePer1000Gold is the offer price
+        // per 1000 gold of content. For example, a pack price of 2.00, an offer price of 3.00 and a
         // content value of 3000 give 3.00 / 3 = 1.00, and 100 - (100 / 2.00) * 1.00 = 50 percent.
         // The result is truncated toward zero.
-        float goldCountToUse = (defaultGoldPrice / (goldNominal / 1000));
-        float goldCountToUse2 = (realGoldPrice / (defaultPrice / 1000));
-        int discount = (int)(100 - (100 / goldCountToUse) * goldCountToUse2);
-        return discount;
+        float goldPricePer1000 = (goldPackPrice / (goldNominal / 1000));
+        float offerPricePer1000Gold = (offerPrice / (contentsInGold / 1000));
+        return (int)(100 - (100 / goldPricePer1000) * offerPricePer1000Gold);
     }
 
     /// <summary>
@@ -1440,10 +1434,10 @@ public class ShopManager : MonoBehaviour
     /// </summary>
     public void GetRewardDaily(string rewardId, ref RewardContentXML content)
     {
-        DailyRewardInfo dri = new DailyRewardInfo(rewardId);
-        if (!dri.ERROR)
+        DailyRewardInfo rewardInfo = new DailyRewardInfo(rewardId);
+        if (!rewardInfo.ERROR)
         {
-            CollectReward(dri.elementsNames, dri.elementsCounts, ref content);
+            CollectReward(rewardInfo.elementsNames, rewardInfo.elementsCounts, ref content);
         }
     }
 
@@ -1493,42 +1487,42 @@ public class ShopManager : MonoBehaviour
         // exactly one entry per group. A group with one entry always yields it. An entry with an
         // empty Name acts as a "nothing" outcome. Counts of the same name drawn from several
         // groups are added together.
-        AdditionalRewardInfo ari = new AdditionalRewardInfo(rewardId);
-        if (!ari.ERROR)
+        AdditionalRewardInfo rewardInfo = new AdditionalRewardInfo(rewardId);
+        if (!rewardInfo.ERROR)
         {
-            Dictionary<int, List<AdditionalRewardInfo.RewardData>> group2DataDic = new Dictionary<int, List<AdditionalRewardInfo.RewardData>>();
+            Dictionary<int, List<AdditionalRewardInfo.RewardData>> entriesByGroup = new Dictionary<int, List<AdditionalRewardInfo.RewardData>>();
             Dictionary<string, int> gained = new Dictionary<string, int>();
-            for (int i = 0; i < ari.dataList.Count; i++)
+            for (int i = 0; i < rewardInfo.dataList.Count; i++)
             {
-                if (!ConditionsManager.CheckCondition(ari.dataList[i].Condition))
+                if (!ConditionsManager.CheckCondition(rewardInfo.dataList[i].Condition))
                 {
                     // Removing while iterating requires stepping i back so that the entry shifted
                     // into this index is still checked.
-                    ari.dataList.RemoveAt(i);
+                    rewardInfo.dataList.RemoveAt(i);
                     i--;
                 }
                 else
                 {
                     List<AdditionalRewardInfo.RewardData> list;
-                    if (group2DataDic.ContainsKey(ari.dataList[i].probabilityGroup))
+                    if (entriesByGroup.ContainsKey(rewardInfo.dataList[i].probabilityGroup))
                     {
-                        list = group2DataDic[ari.dataList[i].probabilityGroup];
+                        list = entriesByGroup[rewardInfo.dataList[i].probabilityGroup];
                     }
                     else
                     {
                         list = new List<AdditionalRewardInfo.RewardData>();
                     }
-                    list.Add(ari.dataList[i]);
-                    group2DataDic[ari.dataList[i].probabilityGroup] = list;
+                    list.Add(rewardInfo.dataList[i]);
+                    entriesByGroup[rewardInfo.dataList[i].probabilityGroup] = list;
                 }
             }
-            foreach (int group in group2DataDic.Keys)
+            foreach (int group in entriesByGroup.Keys)
             {
-                List<AdditionalRewardInfo.RewardData> checkedList = group2DataDic[group];
+                List<AdditionalRewardInfo.RewardData> groupEntries = entriesByGroup[group];
                 AdditionalRewardInfo.RewardData gainedReward = null;
-                if (checkedList.Count == 1)
+                if (groupEntries.Count == 1)
                 {
-                    gainedReward = checkedList[0];
+                    gainedReward = groupEntries[0];
                 }
                 else
                 {
@@ -1536,14 +1530,14 @@ public class ShopManager : MonoBehaviour
                     // 0.25 and 0.75. A random value of 0.6 passes the first slot, leaving 0.35,
                     // which falls in the second slot.
                     float totalProbability = 0;
-                    float[] normProbabilityArr = new float[checkedList.Count];
-                    for (int i = 0; i < checkedList.Count; i++)
+                    float[] normProbabilityArr = new float[groupEntries.Count];
+                    for (int i = 0; i < groupEntries.Count; i++)
                     {
-                        totalProbability += checkedList[i].probability;
+                        totalProbability += groupEntries[i].probability;
                     }
                     for (int i = 0; i < normProbabilityArr.Length; i++)
                     {
-                        normProbabilityArr[i] = checkedList[i].probability / totalProbability;
+                        normProbabilityArr[i] = groupEntries[i].probability / totalProbability;
                     }
                     float randVal = UnityEngine.Random.value;
                     int j = 0;
@@ -1552,7 +1546,7 @@ public class ShopManager : MonoBehaviour
                         randVal -= normProbabilityArr[j];
                         j++;
                     }
-                    gainedReward = checkedList[j];
+                    gainedReward = groupEntries[j];
                 }
                 if (!string.IsNullOrEmpty(gainedReward.Name))
                 {
