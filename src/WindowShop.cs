@@ -5,7 +5,7 @@ using CatlikeCoding.TextBox;
 
 public class WindowShop : MonoBehaviour {
 
-	public List<GameObject> aws;
+	public List<GameObject> avatarElements;
 
 	public List<ButtonBuyGold> buttons;
 	public List<Tool> tools;
@@ -31,13 +31,11 @@ public class WindowShop : MonoBehaviour {
 
 	public GameObject fbCheckButton;
 
-	private RaycastHit2D hit;
-	private Vector3 ray;
 	private bool coinsPacksLoaded;
 	private bool offersLoaded;
 
 	string currentPage = string.Empty;
-	bool pageEnablig;
+	bool pageEnabling;
 
 
 
@@ -134,11 +132,11 @@ public class WindowShop : MonoBehaviour {
 
 		GameObject element = (GameObject)Instantiate(Avatars_ElementPrefab);
 
-		aws = new List<GameObject>();
+		avatarElements = new List<GameObject>();
 
 		for (int i = 0; i < AvatarsManager.AvatarsInfo.Avatars.Length; i++)
 		{
-			aws.Add(element);
+			avatarElements.Add(element);
 
 			// Настройка элемента
 
@@ -152,7 +150,7 @@ public class WindowShop : MonoBehaviour {
 		}
 
 		Destroy(element);
-		Avatars_StackPanel.Init(aws, ScrollManager.ScrollMode.Vertical);
+		Avatars_StackPanel.Init(avatarElements, ScrollManager.ScrollMode.Vertical);
 	}
 	
 	public void SetScrollArrows(bool upArrow, bool arrowDown){
@@ -166,7 +164,7 @@ public class WindowShop : MonoBehaviour {
 	{
 		for(int i = 0; i < AvatarsManager.AvatarsInfo.Avatars.Length; i++)
 		{
-			aws[i].GetComponentInChildren<WindowShop_AvatarElement>(true).SetBinding(AvatarsManager.AvatarsInfo.Avatars[i], (i + 1));
+			avatarElements[i].GetComponentInChildren<WindowShop_AvatarElement>(true).SetBinding(AvatarsManager.AvatarsInfo.Avatars[i], (i + 1));
 
 			if (AvatarsManager.AvatarsInfo.Avatars[i].SeenStatus == (int)AvatarStateSeen.NEW)
 			{
@@ -183,11 +181,11 @@ public class WindowShop : MonoBehaviour {
 
 	public void UpdateMaterials(){
 
-		var dex = currentPage.Equals("Avatars") ? 3 : currentPage.Equals("Tools") ? 2 : currentPage.Equals("Offers") ? 0 : 1;
+		var pageIndex = currentPage.Equals("Avatars") ? 3 : currentPage.Equals("Tools") ? 2 : currentPage.Equals("Offers") ? 0 : 1;
 
-		bookmarks[dex].pageObject.GetComponent<ScrollManager>().UpdateMaterials(OrientationManager.Instance.CurrentOrientation);
-		bookmarks[dex].pageObject.GetComponent<BoxCollider2D>().enabled = true;
-		if (bookmarks[dex].pageObject.GetComponent<Animator>() != null) {bookmarks[dex].pageObject.GetComponent<Animator>().enabled = true;}
+		bookmarks[pageIndex].pageObject.GetComponent<ScrollManager>().UpdateMaterials(OrientationManager.Instance.CurrentOrientation);
+		bookmarks[pageIndex].pageObject.GetComponent<BoxCollider2D>().enabled = true;
+		if (bookmarks[pageIndex].pageObject.GetComponent<Animator>() != null) {bookmarks[pageIndex].pageObject.GetComponent<Animator>().enabled = true;}
 	}
 	
 	IEnumerator DisablePage(){
@@ -196,11 +194,11 @@ public class WindowShop : MonoBehaviour {
 	}
 	
 	IEnumerator EnablePage(){
-		pageEnablig = true;
+		pageEnabling = true;
 		foreach (Bookmark bm in bookmarks) {bm.SetActivePage(false);}
 		yield return new WaitForSeconds(0.3f);
 		foreach (Bookmark bm in bookmarks) {if (currentPage == bm.name) {bm.SetActivePage(true);}}
-		pageEnablig = false;
+		pageEnabling = false;
 
 		if (currentPage == "Avatars" || currentPage == "Tools" || currentPage == "Offers"){
 			UpdateMaterials();
@@ -240,13 +238,13 @@ public class WindowShop : MonoBehaviour {
 
 	IEnumerator UpdateInventory()
 	{
-		RunAnimationWithDelay runnerL = ElementManager.Instance.Get<RunAnimationWithDelay>("InventoryLand");
-		RunAnimationWithDelay runnerP = ElementManager.Instance.Get<RunAnimationWithDelay>("InventoryPort");
-		if (runnerL){ 
-			runnerL.Run();
+		RunAnimationWithDelay runnerLand = ElementManager.Instance.Get<RunAnimationWithDelay>("InventoryLand");
+		RunAnimationWithDelay runnerPort = ElementManager.Instance.Get<RunAnimationWithDelay>("InventoryPort");
+		if (runnerLand){ 
+			runnerLand.Run();
 		}
-		if (runnerP){ 
-			runnerP.Run();
+		if (runnerPort){ 
+			runnerPort.Run();
 		}	
 		yield return new WaitForSeconds(2f);
 		EventManager.Instance.OnItemsCountUpdated();
@@ -276,7 +274,7 @@ public class WindowShop : MonoBehaviour {
 		{
 			UpdateAvatars();
 		}
-		if (pageEnablig) {foreach (Bookmark bm in bookmarks) {bm.SetActivePage(false);}}
+		if (pageEnabling) {foreach (Bookmark bm in bookmarks) {bm.SetActivePage(false);}}
 		UpdateMaterials();
 
 		UpdateNotification();
@@ -308,14 +306,14 @@ public class WindowShop : MonoBehaviour {
 
 		coinsPackObjects.Clear();
 
-		bool offersExisting = AppManager.Instance.adsManager.CheckAds (en_AdPlacementType.ShopGold);
+		bool adsAvailable = AppManager.Instance.adsManager.CheckAds (en_AdPlacementType.ShopGold);
 
 		bookmarks[1].pageObject.GetComponent<ScrollManager>().RemoveAll();
 
 		List<GameObject> cpObjs = new List<GameObject>();
 
 		//WITH ADS
-		if (offersExisting)	{
+		if (adsAvailable)	{
 			GameObject go = (GameObject)Instantiate(coinsPackWithAdsPrefab, bookmarks[1].pageObject.transform.position, Quaternion.identity);
 			coinsPackObjects.Add(go.GetComponent<CoinsPackControl>());		
 			go.transform.parent = bookmarks[1].pageObject.transform;
@@ -375,8 +373,8 @@ public class WindowShop : MonoBehaviour {
 		foreach (string offerId in offers)
 		{
 			if (!ShopManager.Instance.IsOfferShowingInShop(offerId)) continue;
-			OfferInfo oi = new OfferInfo(offerId).allOfferInfo;
-			if(oi.ERROR || oi.endDateTimestamp < ConditionsManager.Instance.GetTimeStamp())
+			OfferInfo offerInfo = new OfferInfo(offerId).allOfferInfo;
+			if(offerInfo.ERROR || offerInfo.endDateTimestamp < ConditionsManager.Instance.GetTimeStamp())
 			{
 				continue;
 			}
@@ -393,7 +391,7 @@ public class WindowShop : MonoBehaviour {
 				go.transform.localScale = new Vector3(0.85f, 0.85f, 1f);
 				go.transform.localPosition = new Vector3(0f, (2.5f - start * 3.5f), 0f);
 			}
-			offersObjects[start].SetOffer(oi.id, oi.elementsNames, oi.elementsCounts, oi.name, oi.description, oi.endDateTimestamp, oi.price, oi.discount, oi.imageLink);
+			offersObjects[start].SetOffer(offerInfo.id, offerInfo.elementsNames, offerInfo.elementsCounts, offerInfo.name, offerInfo.description, offerInfo.endDateTimestamp, offerInfo.price, offerInfo.discount, offerInfo.imageLink);
 			start ++;
 		}
 

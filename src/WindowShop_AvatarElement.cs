@@ -14,10 +14,10 @@ public class WindowShop_AvatarElement : BinderComponent
 	public ButtonControl buyButton;
 	public GameObject boughtMark;
 
-	public void SetBinding(PlayerDataAvatarXml t_Avatar, int t_Index)
+	public void SetBinding(PlayerDataAvatarXml avatar, int avatarIndex)
 	{
-		index = t_Index;
-		SetBinding(t_Avatar);
+		index = avatarIndex;
+		SetBinding(avatar);
 	}
 
 	public override void RefreshBindings()
