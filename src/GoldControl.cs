@@ -14,8 +14,6 @@ public class GoldControl : MonoBehaviour
 
 	bool initialized = false;
 	
-	float calcDeltaTime;
-	
 	int deltaGold;
 
 	bool isRightScene = false;
@@ -28,7 +26,7 @@ public class GoldControl : MonoBehaviour
 		"WorldMapScene"
 	};
 
-	Vector3 initSc;
+	Vector3 initialScale;
 
 	bool calculated = true;
 
@@ -169,22 +167,22 @@ public class GoldControl : MonoBehaviour
 
 	public void PopUp()
 	{
-		coinIcon = GameObject.Find("CoinIconP").gameObject;
+		coinIcon = GameObject.Find("CoinIconP");
 
-		initSc = new Vector3(-0.86f, 0.86f, 0.86f);
+		initialScale = new Vector3(-0.86f, 0.86f, 0.86f);
 
 		isPopping = true;
 		
-		Holoville.HOTween.TweenParms tp = new Holoville.HOTween.TweenParms();
-		tp.Prop("localScale", initSc * 1.1f);
-		tp.Ease(Holoville.HOTween.EaseType.EaseOutBack);
-		Holoville.HOTween.HOTween.To(coinIcon.transform, 0.2f, tp);
+		Holoville.HOTween.TweenParms popUpParms = new Holoville.HOTween.TweenParms();
+		popUpParms.Prop("localScale", initialScale * 1.1f);
+		popUpParms.Ease(Holoville.HOTween.EaseType.EaseOutBack);
+		Holoville.HOTween.HOTween.To(coinIcon.transform, 0.2f, popUpParms);
 		
-		Holoville.HOTween.TweenParms tpback = new Holoville.HOTween.TweenParms();
-		tpback.Prop("localScale", initSc);
-		tpback.Delay(0.2f);
-		tpback.Ease(Holoville.HOTween.EaseType.EaseOutBack);
-		Holoville.HOTween.HOTween.To(coinIcon.transform, 0.2f, tpback);
+		Holoville.HOTween.TweenParms popBackParms = new Holoville.HOTween.TweenParms();
+		popBackParms.Prop("localScale", initialScale);
+		popBackParms.Delay(0.2f);
+		popBackParms.Ease(Holoville.HOTween.EaseType.EaseOutBack);
+		Holoville.HOTween.HOTween.To(coinIcon.transform, 0.2f, popBackParms);
 		StartCoroutine(PopDown());
 	}
 	
