@@ -43,7 +43,6 @@ public class OfferControl:MonoBehaviour
 	public string offerId = string.Empty;
 	private DateTime end;
 	private bool timeless;
-	private string timeLeft;
 
 
 	#endregion FIELDS
@@ -159,7 +158,7 @@ public class OfferControl:MonoBehaviour
 
 
 		// A timestamp of 0 marks an offer with no end, which turns off the countdown in Update.
-		timeless=(endDateTimestamp.Equals(0))?true:false;
+		timeless=endDateTimestamp.Equals(0);
 		
 		if(!timeless)
 		{
