@@ -11,7 +11,7 @@ using GooglePlayGames.BasicApi;
 
 public class CurrencyManager {
 	private const string DATA_PATH = "XML/CurrencyCollection";
-	private const string PATERN = "XXX";
+	private const string PATTERN = "XXX";
 
 	private static CurrencyManager instance;
 	
@@ -55,20 +55,20 @@ public class CurrencyManager {
     }
 
     private static void ReportTransaction(TransactionType type, int amount, string toReplace = null) {
-        var value = string.IsNullOrEmpty(toReplace) ? type.ToString() : type.ToString().Replace(PATERN, toReplace);
+        var value = string.IsNullOrEmpty(toReplace) ? type.ToString() : type.ToString().Replace(PATTERN, toReplace);
 
         ProgressManager.Instance.ReportTransaction(value, amount.ToString(), DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"));
     }
 
     private static void ReportTransactionWithId(TransactionType type, int amount, string id, string toReplace = null) {
-        var value = string.IsNullOrEmpty(toReplace) ? type.ToString() : type.ToString().Replace(PATERN, toReplace);
+        var value = string.IsNullOrEmpty(toReplace) ? type.ToString() : type.ToString().Replace(PATTERN, toReplace);
 
         ProgressManager.Instance.ReportTransaction(value, amount.ToString(), DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"), id);
     }
 
     public static void ReportTransaction(TransactionType type, int amount, Purchase purchase) {
         var purchaseInfo = new PurchaseInfo(purchase);
-        var value = type.ToString().Replace(PATERN, purchaseInfo.sku);
+        var value = type.ToString().Replace(PATTERN, purchaseInfo.sku);
 
 		ProgressManager.Instance.ReportTransaction(value, amount.ToString(), purchaseInfo.time, purchaseInfo.store, purchaseInfo.signature, purchaseInfo.orderId, purchaseInfo.ip, purchaseInfo.mmc, purchaseInfo.mnc);
     }
@@ -277,7 +277,7 @@ public class CurrencyXML : ISerializable {
 	
 	// Deserialization Constructor 
 	public CurrencyXML(SerializationInfo info, StreamingContext ctxt) {
-		CurrencyType = (CurrencyType)(int)info.GetValue("CurrencyType", typeof(CurrencyType));
+		CurrencyType = (CurrencyType)info.GetValue("CurrencyType", typeof(CurrencyType));
 		Collected = (string)info.GetValue("Collected", typeof(string));
 		Spent = (string)info.GetValue("Spent", typeof(string));
 		Purchased = (string)info.GetValue("Purchased", typeof(string));

@@ -27,11 +27,9 @@ public class PurchaseInfo {
         sku = purchase.Sku;
     }
 
-    private string MSToTime(long miliseconds) {
-        string result = string.Empty;
+    private string MSToTime(long milliseconds) {
         DateTime origin = new DateTime(1970, 1, 1);
-        TimeSpan diff = TimeSpan.FromMilliseconds(miliseconds);
-        result = origin.Add(diff).ToString("yyyy-MM-dd HH:mm:ss");
-        return result;
+        TimeSpan diff = TimeSpan.FromMilliseconds(milliseconds);
+        return origin.Add(diff).ToString("yyyy-MM-dd HH:mm:ss");
     }
 }
