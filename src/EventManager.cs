@@ -116,10 +116,10 @@ public class EventManager : MonoBehaviour
     public delegate void PointsUpdatedEventHandler(int currentPointsValue);
     public static event PointsUpdatedEventHandler onPointsUpdated;
 
-    public delegate void CointsUpdatedEventHandler(int currentCointsValue);
-    public static event CointsUpdatedEventHandler onCointsUpdated;
+    public delegate void CoinsUpdatedEventHandler(int currentCoinsValue);
+    public static event CoinsUpdatedEventHandler onCoinsUpdated;
 
-    public delegate void UpdateGoalEventHandler(en_ItemsTypes t_GoalType, int newValue);
+    public delegate void UpdateGoalEventHandler(en_ItemsTypes goalType, int newValue);
     public static event UpdateGoalEventHandler onUpdateGoal;
 
     public delegate void UpdateGoalRobberEventHandler(en_ItemsTypes goalName, int newValue);
@@ -224,8 +224,8 @@ public class EventManager : MonoBehaviour
     public delegate void LanguageChangedEventHandler();
     public static event LanguageChangedEventHandler onLanguageChanged;
 
-    public delegate void IAPInventoryUpdayedEventHandler();
-    public static event IAPInventoryUpdayedEventHandler onIAPInventoryUpdated;
+    public delegate void IAPInventoryUpdatedEventHandler();
+    public static event IAPInventoryUpdatedEventHandler onIAPInventoryUpdated;
 
     public delegate void OnUpdateStandingsEventHandler(string worldId, int score, int level, string objectName);
     public static event OnUpdateStandingsEventHandler onUpdateStandings;
@@ -584,19 +584,19 @@ public class EventManager : MonoBehaviour
         }
     }
 
-    public void OnCointsUpdated(int currentPointsValue)
+    public void OnCoinsUpdated(int currentCoinsValue)
     {
-        if (onCointsUpdated != null)
+        if (onCoinsUpdated != null)
         {
-            onCointsUpdated(currentPointsValue);
+            onCoinsUpdated(currentCoinsValue);
         }
     }
 
-    public void OnUpdateGoal(en_ItemsTypes t_GoalType, int newValue)
+    public void OnUpdateGoal(en_ItemsTypes goalType, int newValue)
     {
         if (onUpdateGoal != null)
         {
-            onUpdateGoal(t_GoalType, newValue);
+            onUpdateGoal(goalType, newValue);
         }
     }
 

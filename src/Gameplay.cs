@@ -349,7 +349,7 @@ public class Gameplay : MonoBehaviour
         EventManager.Instance.OnPointsUpdated(CurrentScore);
         if (level.IsEpicMode)
         {
-            EventManager.Instance.OnCointsUpdated(CurrentCoin);
+            EventManager.Instance.OnCoinsUpdated(CurrentCoin);
         }
         yield return new WaitForSeconds(ItemSpeed);
     }
