@@ -892,13 +892,13 @@ public class Level : MonoBehaviour
                     case 4:
                         if (!IsEpicMode)
                         {
-                            VoiceManager.Instance.PlayOneSoundWithPriotity("super_02");
+                            VoiceManager.Instance.PlayOneSoundWithPriority("super_02");
                         }
                         break;
                     case 5:
                         if (!IsEpicMode)
                         {
-                            VoiceManager.Instance.PlayOneSoundWithPriotity("excelent_01");
+                            VoiceManager.Instance.PlayOneSoundWithPriority("excelent_01");
                         }
                         break;
                 }
@@ -915,7 +915,7 @@ public class Level : MonoBehaviour
 
                         if (!isThStart)
                         {
-                            VoiceManager.Instance.PlayOneSoundWithPriotity("use_a_compas_02");
+                            VoiceManager.Instance.PlayOneSoundWithPriority("use_a_compas_02");
                         }
                     }
                 }
@@ -929,7 +929,7 @@ public class Level : MonoBehaviour
         }
 
         isThStart = false;
-        VoiceManager.Instance.PlayChoosedSound(0.7f);
+        VoiceManager.Instance.PlayChosenSound(0.7f);
     }
 
     IEnumerator AddItem(ItemBase item, int x, int y)

@@ -1,7 +1,7 @@
 /*
  * Plays short voice lines loaded from Resources, either at once, after a delay through coroutines,
  * or as a random numbered variant made by appending an index to a base clip name. Callers queue
- * candidate lines with PlayOneSoundWithPriotity and later call PlayChoosedSound. That call plays
+ * candidate lines with PlayOneSoundWithPriority and later call PlayChosenSound. That call plays
  * only the highest-ranked queued line, shows a subtitle for some ranks and empties the queue. One
  * instance survives scene loads and later copies destroy themselves, and nothing plays while
  * SoundManager reports sound disabled.
@@ -35,7 +35,7 @@ public class VoiceManager : MonoBehaviour
 	/// A lower number means a higher rank. A queued clip takes the rank of any key that is a prefix
 	/// of its name, so "super2" ranks 3.
 	/// </summary>
-	public Dictionary<string, int> soundsPr = new Dictionary<string, int>
+	public Dictionary<string, int> soundPriorities = new Dictionary<string, int>
 	{
 		{"amazing", 1}, {"excelent", 2}, {"super", 3}, {"imp", 4}, {"spect", 5}, {"awesome", 6}, {"great", 7}, {"use", 8}, {"watch", 9}, {"beware", 10}, {"oh", 11}
 	};
@@ -99,39 +99,39 @@ public class VoiceManager : MonoBehaviour
 		StartCoroutine(PlaySound(clip, delay));
 	}
 
-	public void PlayOneSoundWithPriotity(string clip)
+	public void PlayOneSoundWithPriority(string clip)
 	{
-		// The clip is only stored here; nothing plays until PlayChoosedSound runs.
+		// The clip is only stored here; nothing plays until PlayChosenSound runs.
 		playlist.Add(clip);
 	}
 
-	public void PlayChoosedSound(float delay)
+	public void PlayChosenSound(float delay)
 	{ 
 		if(playlist.Count > 0)
 		{
-			string newClip = playlist[0];
+			string chosenClip = playlist[0];
 			// The search starts at 11 and uses a strict less-than test, so a clip wins only with a
 			// rank below 11; if none qualifies, the first queued clip plays. Example: for
 			// ["great2", "super1"], "great2" (7) is picked first and then replaced by "super1"
 			// (3), and the subtitle is "Super".
-			int newValue = 11;
+			int chosenRank = 11;
 		
 			foreach(string clip in playlist)
 			{
-				foreach(string sClip in soundsPr.Keys)
+				foreach(string prefix in soundPriorities.Keys)
 				{
-					if(clip.StartsWith(sClip) && soundsPr[sClip] < newValue)
+					if(clip.StartsWith(prefix) && soundPriorities[prefix] < chosenRank)
 					{
-						newClip = clip;
-						newValue = soundsPr[sClip];
+						chosenClip = clip;
+						chosenRank = soundPriorities[prefix];
 					}
 				}
 			}
 
-			PlayOneSound(delay, newClip);
+			PlayOneSound(delay, chosenClip);
 
 			// Only ranks 2, 3, 4 and 6 show a subtitle, and it uses the same delay as the sound.
-			switch (newValue)
+			switch (chosenRank)
 			{
 				case 2:
 					EventManager.Instance.ShowSubtitles("Excellent!", delay);
