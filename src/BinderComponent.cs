@@ -4,9 +4,9 @@ public abstract class BinderComponent : MonoBehaviour
 {
 	public object BindingSource{ get; private set; }
 
-    public virtual void SetBinding(object t_Source)
+    public virtual void SetBinding(object source)
     {
-        BindingSource = t_Source;
+        BindingSource = source;
         RefreshBindings();
     }
 

@@ -3,14 +3,14 @@ using System.Collections;
 
 internal class BinderUtil 
 {
-    public static void CreateElements<T>(GameObject t_Target, GameObject t_Prefab, IEnumerable t_Elements, Vector3 scale) where T : BinderComponent
+    public static void CreateElements<T>(GameObject target, GameObject prefab, IEnumerable elements, Vector3 scale) where T : BinderComponent
     {
-        foreach (System.Object elem in t_Elements)
+        foreach (System.Object element in elements)
         {
-            GameObject go = GameObject.Instantiate(t_Prefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject go = GameObject.Instantiate(prefab, Vector3.zero, Quaternion.identity) as GameObject;
             T comp = go.GetComponent<T>();
-            comp.SetBinding(elem);
-            go.transform.SetParent(t_Target.transform, false);
+            comp.SetBinding(element);
+            go.transform.SetParent(target.transform, false);
 
 			LORLEZAScaler scaler = go.GetComponent<LORLEZAScaler>();
 			if (scaler != null)
@@ -21,7 +21,7 @@ internal class BinderUtil
 			{
 				go.transform.localScale = scale;
 			}
-            go.ChangeLayersRecursively(t_Target.layer);
+            go.ChangeLayersRecursively(target.layer);
         }
     }
 }

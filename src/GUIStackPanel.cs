@@ -15,55 +15,55 @@ internal class GUIStackPanel : MonoBehaviour
 
 	public virtual void Refresh()
     {
-        float longitud = 0;
-        int elements = 0;
+        float offset = 0;
+        int elementCount = 0;
 
-        foreach (Transform t_Element in transform)
+        foreach (Transform element in transform)
         {
-			if (IgnoreInactives && !t_Element.gameObject.activeInHierarchy) 
+			if (IgnoreInactives && !element.gameObject.activeInHierarchy) 
 			{
 				continue;
 			}
 
-            var Bounds = t_Element.gameObject.GetSize();
+            var bounds = element.gameObject.GetSize();
 
-			longitud += (int)Orientation == 0 ? Bounds.Value.size.y/100 : Bounds.Value.size.x/100;
-            longitud += SpaceBetweenElements;
-            elements++;
+			offset += Orientation == en_Orientation.Vertical ? bounds.Value.size.y/100 : bounds.Value.size.x/100;
+            offset += SpaceBetweenElements;
+            elementCount++;
         }
 
-        longitud -= SpaceBetweenElements;
+        offset -= SpaceBetweenElements;
 
-        float counter = longitud / elements;
+        float step = offset / elementCount;
 
         if (Align == en_VerticalAlign.Middle)
         {
-            longitud = counter * elements * 0.5f + (elements % 2 == 0 ? -counter * 0.5f : -counter * 0.5f);
+            offset = step * elementCount * 0.5f + (elementCount % 2 == 0 ? -step * 0.5f : -step * 0.5f);
         }
         else
         {
-            longitud = counter * elements + (elements % 2 == 0 ? -counter * 0.5f : -counter * 0.5f);
+            offset = step * elementCount + (elementCount % 2 == 0 ? -step * 0.5f : -step * 0.5f);
         }
         if (Align != en_VerticalAlign.Bottom)
         {
-            longitud *= -1;
+            offset *= -1;
         }
 
-        foreach (Transform t_Element in transform)
+        foreach (Transform element in transform)
         {
-			if (IgnoreInactives && !t_Element.gameObject.activeInHierarchy) 
+			if (IgnoreInactives && !element.gameObject.activeInHierarchy) 
 			{
 				continue;
 			}
-			t_Element.localPosition = new Vector3((Orientation == en_Orientation.Horizontal) ? longitud : 0, (int)Orientation == 0 ? longitud : 0, t_Element.localPosition.z);
+			element.localPosition = new Vector3((Orientation == en_Orientation.Horizontal) ? offset : 0, Orientation == en_Orientation.Vertical ? offset : 0, element.localPosition.z);
 
             if (Align == en_VerticalAlign.Bottom)
             {
-                longitud -= counter;
+                offset -= step;
             }
             else
             {
-                longitud += counter;
+                offset += step;
             }
         }
     }

@@ -31,14 +31,14 @@ public class LORLEZAPositionLocker : MonoBehaviour
     /// <summary>
     /// Add LORLEZAPositionLocker to object and return it
     /// </summary>
-    public static LORLEZAPositionLocker AddToObject(GameObject t_GameObject)
+    public static LORLEZAPositionLocker AddToObject(GameObject target)
     {
-        Vector3 p = t_GameObject.transform.localPosition;
+        Vector3 position = target.transform.localPosition;
 
-        LORLEZAPositionLocker scaler = t_GameObject.AddComponent<LORLEZAPositionLocker>();
-        scaler.LockedPosition = p;
-        scaler.RefreshPosition();
+        LORLEZAPositionLocker locker = target.AddComponent<LORLEZAPositionLocker>();
+        locker.LockedPosition = position;
+        locker.RefreshPosition();
 
-        return scaler;
+        return locker;
     }
 }

@@ -42,7 +42,7 @@ public class LORLEZAScaler : MonoBehaviour
     public Vector3 RefreshScale()
     {
         Bounds? bounds = this.gameObject.GetSize(IncludeChildren);
-        Vector3 previusGlobalScale = this.transform.localScale;
+        Vector3 previousScale = this.transform.localScale;
         if (!bounds.HasValue)
             this.transform.localScale = Vector3.one;
         else
@@ -70,7 +70,7 @@ public class LORLEZAScaler : MonoBehaviour
             }
         }
 
-        if (this.transform.localScale != previusGlobalScale)
+        if (this.transform.localScale != previousScale)
             RefreshParentScale(this.transform.parent);
 
         return this.transform.localScale;
@@ -81,10 +81,10 @@ public class LORLEZAScaler : MonoBehaviour
         if (transform == null)
             return;
 
-        LORLEZAScaler lScaler = transform.GetComponent<LORLEZAScaler>();
-        if (lScaler && lScaler.IncludeChildren)
+        LORLEZAScaler parentScaler = transform.GetComponent<LORLEZAScaler>();
+        if (parentScaler && parentScaler.IncludeChildren)
         {
-            lScaler.RefreshScale();
+            parentScaler.RefreshScale();
         }
         else
         {
@@ -107,34 +107,34 @@ public class LORLEZAScaler : MonoBehaviour
     /// <summary>
     /// Add LORLEZAScaler to object and return it
     /// </summary>
-    public static LORLEZAScaler AddToObject(GameObject t_GameObject)
+    public static LORLEZAScaler AddToObject(GameObject target)
     {
-        Bounds? bounds = t_GameObject.gameObject.GetSize();
-        Vector3 previusGlobalScale = t_GameObject.transform.localScale;
+        Bounds? bounds = target.GetSize();
+        Vector3 previousScale = target.transform.localScale;
 
-        LORLEZAScaler scaler = t_GameObject.AddComponent<LORLEZAScaler>();
+        LORLEZAScaler scaler = target.AddComponent<LORLEZAScaler>();
         scaler.BaseSize = bounds.HasValue ? bounds.Value.size : new Vector3(100, 100, 0);
-        scaler.BaseScale = previusGlobalScale;
-        t_GameObject.transform.localScale = Vector3.one;
+        scaler.BaseScale = previousScale;
+        target.transform.localScale = Vector3.one;
 
         return scaler;
     }
 
-    public static void SetSprite(SpriteRenderer t_SpriteRenderer, Sprite t_TargetSprite, bool t_bl_AddScaler = true)
+    public static void SetSprite(SpriteRenderer spriteRenderer, Sprite sprite, bool addScaler = true)
     {
-        LORLEZAScaler scaler = t_SpriteRenderer.gameObject.GetComponent<LORLEZAScaler>();
-        if (!scaler && t_bl_AddScaler)
+        LORLEZAScaler scaler = spriteRenderer.gameObject.GetComponent<LORLEZAScaler>();
+        if (!scaler && addScaler)
         {
-            Sprite prevSprite = t_SpriteRenderer.sprite;
+            Sprite prevSprite = spriteRenderer.sprite;
             if (prevSprite)
-                scaler = AddToObject(t_SpriteRenderer.gameObject);
-            t_SpriteRenderer.sprite = t_TargetSprite;
+                scaler = AddToObject(spriteRenderer.gameObject);
+            spriteRenderer.sprite = sprite;
             if (!prevSprite)
-                scaler = AddToObject(t_SpriteRenderer.gameObject);
+                scaler = AddToObject(spriteRenderer.gameObject);
         }
         else
         {
-            t_SpriteRenderer.sprite = t_TargetSprite;
+            spriteRenderer.sprite = sprite;
         }
 
 
@@ -144,37 +144,37 @@ public class LORLEZAScaler : MonoBehaviour
         }
     }
 
-    internal static void SetScale(GameObject t_Target, Vector3 t_TargetScale)
+    internal static void SetScale(GameObject target, Vector3 scale)
     {
-        LORLEZAScaler scaler = t_Target.GetComponent<LORLEZAScaler>();
+        LORLEZAScaler scaler = target.GetComponent<LORLEZAScaler>();
         if (scaler)
         {
-            scaler.BaseScale = t_TargetScale;
+            scaler.BaseScale = scale;
             scaler.RefreshScale();
         }
         else
         {
-            t_Target.transform.localScale = t_TargetScale;
+            target.transform.localScale = scale;
         }
 
     }
 
 
-    public static Vector2 GetBaseSize(SpriteRenderer t_Renderer, float t_f_DefaultValue = 100.0f)
+    public static Vector2 GetBaseSize(SpriteRenderer renderer, float defaultValue = 100.0f)
     {
-        return t_Renderer.sprite == null ? new Vector2(t_f_DefaultValue, t_f_DefaultValue) : new Vector2(t_Renderer.sprite.textureRect.width, t_Renderer.sprite.textureRect.height);
+        return renderer.sprite == null ? new Vector2(defaultValue, defaultValue) : new Vector2(renderer.sprite.textureRect.width, renderer.sprite.textureRect.height);
     }
 
-    public static Vector2 GetSize(SpriteRenderer t_Renderer, float t_n_DefaultValue = 100)
+    public static Vector2 GetSize(SpriteRenderer renderer, float defaultValue = 100)
     {
-        LORLEZAScaler scaler = t_Renderer.GetComponent<LORLEZAScaler>();
+        LORLEZAScaler scaler = renderer.GetComponent<LORLEZAScaler>();
         if (scaler)
         {
             return Vector2.Scale(scaler.BaseSize, scaler.BaseScale);
         }
         else
         {
-            return Vector2.Scale(GetBaseSize(t_Renderer, t_n_DefaultValue), t_Renderer.transform.localScale);
+            return Vector2.Scale(GetBaseSize(renderer, defaultValue), renderer.transform.localScale);
         }
     }
 }

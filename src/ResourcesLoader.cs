@@ -52,14 +52,14 @@ public class ResourcesLoader : MonoBehaviour {
 
         if (!string.IsNullOrEmpty(objectsPath)) {
             foreach (string prefabName in Prefabs) {
-                string prefabNameTmp = prefabName;
+                string worldPrefabName = prefabName;
                 if (isWorldMapScene) {
-                    prefabNameTmp = string.Format(prefabName, MapScroller.worldId);
+                    worldPrefabName = string.Format(prefabName, MapScroller.worldId);
                 }
-                if (string.IsNullOrEmpty(prefabNameTmp)) {
+                if (string.IsNullOrEmpty(worldPrefabName)) {
                     continue;
                 }
-                var currentObjectPath = Path.Combine(objectsPath, prefabNameTmp);
+                var currentObjectPath = Path.Combine(objectsPath, worldPrefabName);
                 var gameObjectResources = Load(currentObjectPath) as GameObject;
                 if (gameObjectResources != null) {
                     GameObject objectInstance = null;
@@ -95,44 +95,43 @@ public class ResourcesLoader : MonoBehaviour {
     }
 
     // Loads and storage resource path. Resource Load method takes too much ram memory.
-    public static T Load<T>(string t_lp_Path) {
-        return (T)(object)Load(t_lp_Path);
+    public static T Load<T>(string path) {
+        return (T)(object)Load(path);
     }
 
-    public static Object Load(string t_lp_Path) {
-        Object result = null;
-        var t_lp_PathL = t_lp_Path.ToLower();
-        var kvp = ResourcesBuffer.FirstOrDefault(s => s.Key == t_lp_PathL);
-        if (kvp.Key != null) {
-            ResourcesBuffer.Remove(kvp);
-            ResourcesBuffer.AddFirst(kvp);
-            return kvp.Value;
+    public static Object Load(string path) {
+        var lowerPath = path.ToLower();
+        var cached = ResourcesBuffer.FirstOrDefault(s => s.Key == lowerPath);
+        if (cached.Key != null) {
+            ResourcesBuffer.Remove(cached);
+            ResourcesBuffer.AddFirst(cached);
+            return cached.Value;
         }
-        result = Resources.Load(t_lp_Path);
+        Object result = Resources.Load(path);
         if (ResourcesBuffer.Count >= BufferSize) {
             ResourcesBuffer.RemoveLast();
         }
-        ResourcesBuffer.AddFirst(new KeyValuePair<string, Object>(t_lp_Path.ToLower(), result));
+        ResourcesBuffer.AddFirst(new KeyValuePair<string, Object>(lowerPath, result));
 
         return result;
     }
 
-    internal static GameObject Instantiate(string t_lp_Path, GameObject t_Parent = null, bool t_bl_SetLayerFromParent = true) {
-        GameObject gmo = Load<GameObject>(t_lp_Path);
-        if (gmo == null) {
-            Debug.LogError("ResourcesLoader : Not found prefab : " + t_lp_Path);
+    internal static GameObject Instantiate(string path, GameObject parent = null, bool setLayerFromParent = true) {
+        GameObject prefab = Load<GameObject>(path);
+        if (prefab == null) {
+            Debug.LogError("ResourcesLoader : Not found prefab : " + path);
             return null;
         }
 
-        GameObject gmo_inst = Instantiate(gmo) as GameObject;
+        GameObject instance = Instantiate(prefab) as GameObject;
 
-        if (t_Parent != null && gmo_inst) {
-            gmo_inst.transform.SetParent(t_Parent.transform, false);
-            if (t_bl_SetLayerFromParent) {
-                gmo_inst.ChangeLayersRecursively(t_Parent.layer);
+        if (parent != null && instance) {
+            instance.transform.SetParent(parent.transform, false);
+            if (setLayerFromParent) {
+                instance.ChangeLayersRecursively(parent.layer);
             }
         }
 
-        return gmo_inst;
+        return instance;
     }
 }
