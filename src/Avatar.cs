@@ -69,7 +69,7 @@ public class Avatar : MonoBehaviour
     {
         CurrentLevel = ProgressManager.Instance.FindLastAvailableLevel().Id - 1;
 
-        var worldId = (WorldMapScene.LastWorldId);
+        var worldId = WorldMapScene.LastWorldId;
         var lastPlayedLevelInWorldId = worldId == null ? -1 : SaveManager.GetLastPlayedLevel(worldId);
 
         if (lastPlayedLevelInWorldId > 0 && lastPlayedLevelInWorldId < CurrentLevel)
@@ -107,14 +107,12 @@ public class Avatar : MonoBehaviour
     {
         CurrentLevel = ProgressManager.Instance.FindLastAvailableLevel().Id - 1;
         TouchManager.Instance.isWaiting = true;
-        int currentLevel   = CurrentLevel;
-
-        int baseCurrentLevel = currentLevel - 1 >=0 ? currentLevel - 1 : 0;
+        int baseCurrentLevel = CurrentLevel - 1 >=0 ? CurrentLevel - 1 : 0;
 
         var pos = WorldMapScene.MapLevelControls[baseCurrentLevel].transform.position;
         gameObject.transform.position = new Vector3(pos.x, pos.y, this.gameObject.transform.position.z);
 
-        var targetPos = WorldMapScene.MapLevelControls[currentLevel].transform.position;
+        var targetPos = WorldMapScene.MapLevelControls[CurrentLevel].transform.position;
 
         StartCoroutine(MoveTo(
             targetPos,
@@ -122,7 +120,7 @@ public class Avatar : MonoBehaviour
 			Holoville.HOTween.EaseType.Linear));
     }
 
-    public IEnumerator MoveTo(Vector3 _targetPos, float _durationTime, Holoville.HOTween.EaseType _easyType)
+    public IEnumerator MoveTo(Vector3 targetPos, float durationTime, Holoville.HOTween.EaseType easeType)
     {
         yield return new WaitForSeconds(2f);
 
@@ -135,8 +133,8 @@ public class Avatar : MonoBehaviour
         DuringTransform = true;
 
         Holoville.HOTween.TweenParms paramPos = new Holoville.HOTween.TweenParms().Prop("position", 
-		                                                                                 new Vector3(_targetPos.x, _targetPos.y, this.gameObject.transform.position.z)).Ease(_easyType).OnComplete(FinishMoveTo);
-        Holoville.HOTween.HOTween.To(gameObject.transform, _durationTime, paramPos);
+		                                                                                 new Vector3(targetPos.x, targetPos.y, this.gameObject.transform.position.z)).Ease(easeType).OnComplete(FinishMoveTo);
+        Holoville.HOTween.HOTween.To(gameObject.transform, durationTime, paramPos);
     }
 
     void SetParticle(bool value)
@@ -164,14 +162,14 @@ public class Avatar : MonoBehaviour
             && !TouchManager.Instance.isWaiting;
     }
 
-    public float CalculateDuration(Vector3 targetPos, float _durationTime)
+    public float CalculateDuration(Vector3 targetPos, float durationTime)
     {
         Vector2 v1 = new Vector2(targetPos.x, targetPos.y);
         Vector2 v2 = new Vector2(gameObject.transform.position.x, gameObject.transform.position.y);
 
         if (v1 != v2)
         {
-            return _durationTime;
+            return durationTime;
         }
         return 0f;
     }

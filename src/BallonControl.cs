@@ -57,7 +57,7 @@ public class BallonControl : MonoBehaviour {
 		
 		Vector3 tempPos = worldmap.MapLevelControls[currentLevel].transform.position;
 		gameObject.transform.position = new Vector3(tempPos.x, tempPos.y, gameObject.transform.position.z);
-		SetPartticle(true);
+		SetParticle(true);
 		
 		if(currentLevel < worldmap.MapLevelControls.Length - 1)
 			SetAvatarView(transform.position.x < worldmap.MapLevelControls[currentLevel + 1].transform.position.x);
@@ -67,7 +67,7 @@ public class BallonControl : MonoBehaviour {
 		initialized = true;
 	}
 	
-	public IEnumerator MoveTo(Vector3 _targetPos, float _durationTime, EaseType _easyType){
+	public IEnumerator MoveTo(Vector3 targetPos, float durationTime, EaseType easeType){
 		
 		yield return new WaitForSeconds(2);
 		
@@ -83,27 +83,26 @@ public class BallonControl : MonoBehaviour {
 		}
 		
 		SoundManager.Instance.PlayOneSound("footsteps");
-		SetAvatarView(transform.position.x < _targetPos.x);
-		SetPartticle(false);
+		SetAvatarView(transform.position.x < targetPos.x);
+		SetParticle(false);
 		duringTransform = true;
 
-		paramPos = new TweenParms().Prop("position",  new Vector3(_targetPos.x, _targetPos.y, gameObject.transform.position.z)).Ease(_easyType).OnComplete(FinishMoveTo);
-		HOTween.To(this.transform, _durationTime, paramPos);	
+		paramPos = new TweenParms().Prop("position",  new Vector3(targetPos.x, targetPos.y, gameObject.transform.position.z)).Ease(easeType).OnComplete(FinishMoveTo);
+		HOTween.To(this.transform, durationTime, paramPos);	
 	}
 	
-	public float CalculateDuration(Vector3 targetPos, float _durationTime)
+	public float CalculateDuration(Vector3 targetPos, float durationTime)
 	{
 		Vector2 targPos = new Vector2(targetPos.x,targetPos.y);
 		Vector2 currPos = new Vector2(transform.position.x,transform.position.y);
-		float dur = 0;
 		if(targPos == currPos)
-			return dur;
+			return 0;
 		else
-			return _durationTime;
+			return durationTime;
 	}
 	
 	private void FinishMoveTo(){
-		SetPartticle(true);
+		SetParticle(true);
 		StartCoroutine(worldMap.StartCurrentLevel());
 		duringTransform = false;
 	}
@@ -120,7 +119,7 @@ public class BallonControl : MonoBehaviour {
 		transform.localScale = avatarScale;
 	}
 	
-	private void SetPartticle(bool value){
+	private void SetParticle(bool value){
 		if(levelButtonEffect)
 		{
 			if(value)

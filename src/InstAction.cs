@@ -50,18 +50,18 @@ public class InstAction : MonoBehaviour
 		{
 			myCollider.enabled = false;
 			
-			int widhtDirection = 1;
+			int direction = 1;
 			
 			if (transform.position.x>0)
 			{
-				widhtDirection = 1;
+				direction = 1;
 			}
 			else 
 			{
-				widhtDirection = -1;
+				direction = -1;
 			}
 			
-			Holoville.HOTween.TweenParms paramPosCloud = new Holoville.HOTween.TweenParms().Prop("position", new Vector3(11*widhtDirection,
+			Holoville.HOTween.TweenParms paramPosCloud = new Holoville.HOTween.TweenParms().Prop("position", new Vector3(11*direction,
 			                                                                                                              transform.position.y,
 			                                                                                                              transform.position.z)).
 				Ease(Holoville.HOTween.EaseType.EaseInBack);
@@ -90,8 +90,8 @@ public class InstAction : MonoBehaviour
             }
             else
             {
-                GameObject _temp = Instantiate(particle, transform.position, Quaternion.identity) as GameObject;
-                Destroy(_temp, particleLifetime);
+                GameObject particleInstance = Instantiate(particle, transform.position, Quaternion.identity) as GameObject;
+                Destroy(particleInstance, particleLifetime);
             }
         }
 	}

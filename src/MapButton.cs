@@ -11,14 +11,14 @@ using UnityEngine;
 
 public class MapButton : MonoBehaviour {
 
-    const string COMMING_SOON = "COMMING_SOON";
+    const string COMING_SOON = "COMMING_SOON";
     const string FIRST_WORLD_ID = "Egypt";
 
     /// <summary>
     /// Set in Init from worldId; such entries skip unlocking, pricing and shading, and only toggle
     /// the lock object.
     /// </summary>
-    bool isCommingSoon = false;
+    bool isComingSoon = false;
 
     /// <summary>
     /// dX, dY and dZ are the ellipse radii from MapScroller, x, y and z are the centre taken from
@@ -79,14 +79,14 @@ public class MapButton : MonoBehaviour {
     /// Must run before Move or CheckWorldUnlock, because both read the centre, radii, collider and
     /// scroller stored here.
     /// </summary>
-    public void Init(MapScroller mapScroller, float o, float dX, float dZ, float dY)
+    public void Init(MapScroller mapScroller, float offset, float dX, float dZ, float dY)
     {
         this.mapScroller = mapScroller;
 
         x = transform.localPosition.x;
         y = transform.localPosition.y;
         z = transform.localPosition.z;
-        offset = o;
+        this.offset = offset;
         
         this.dX = dX;
         this.dZ = dZ;
@@ -97,12 +97,12 @@ public class MapButton : MonoBehaviour {
 
         camera = Camera.main;
 
-        isCommingSoon = worldId == COMMING_SOON;
+        isComingSoon = worldId == COMING_SOON;
     }
 
     public void CheckWorldUnlock()
     {
-        if (isCommingSoon) {
+        if (isComingSoon) {
             return;
         }
         Debug.Log("Checking unlocking world: " + worldId);
@@ -146,7 +146,7 @@ public class MapButton : MonoBehaviour {
 
     void SetPrice()
     {
-        if (isCommingSoon) {
+        if (isComingSoon) {
             return;
         }
         ShopManager.PriceCategory worldCategory = ShopManager.Instance.GetWorldPriceCategory(worldId);
@@ -255,7 +255,7 @@ public class MapButton : MonoBehaviour {
     public void SetColliderEnabled(bool enabled)
     {
         textBoxName.gameObject.SetActive(enabled);
-        if (isCommingSoon) {
+        if (isComingSoon) {
             locked.SetActive(enabled);
             return;
         }
@@ -284,10 +284,10 @@ public class MapButton : MonoBehaviour {
     void EnableAnimations(bool value)
     {
         animator.enabled = value;
-        ParticleSystem[] pss = animator.GetComponentsInChildren<ParticleSystem>();
-        foreach (var ps in pss)
+        ParticleSystem[] particleSystems = animator.GetComponentsInChildren<ParticleSystem>();
+        foreach (var particles in particleSystems)
         {
-            ps.enableEmission = value;
+            particles.enableEmission = value;
         }
 
     }
@@ -323,12 +323,9 @@ public class MapButton : MonoBehaviour {
 
     void Shadow(float z, float distance)
     {
-        if (isCommingSoon) {
+        if (isComingSoon) {
             return;
         }
-        float max = 1;
-        float min = distance - z;
-
         // Locked worlds are tinted to 60% grey and unlocked ones to full brightness, whatever the
         // depth.
         float shadow = unlocked ? 1 : 0.6f;

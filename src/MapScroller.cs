@@ -44,8 +44,6 @@ public class MapScroller : MonoBehaviour
 
     Camera camera;
 
-    float full;
-
     public static string worldId;
 
     public GameObject highlight;
@@ -77,8 +75,6 @@ public class MapScroller : MonoBehaviour
         ConditionsManager.Instance.ConditionsData.GameStatistics.TotalStarsCount = SaveManager.GetTotalStarsCount();
         ConditionsManager.Instance.RefreshAllData();
 
-
-        full = 2 * Mathf.PI;
 
         TouchManager.Instance.ShowHideableGUI();
 
@@ -179,18 +175,18 @@ public class MapScroller : MonoBehaviour
     {
         if (Input.touchCount > 0)
         {
-            Touch TC = Input.touches[0];
+            Touch touch = Input.touches[0];
 
-            if (TC.phase == TouchPhase.Began)
+            if (touch.phase == TouchPhase.Began)
             {
                 StopAllCoroutines();
-                deltaStart = TC.position.x;
+                deltaStart = touch.position.x;
                 deltaTime = 0;
                 startTimer = true;
                 allowTouch = false;
             }
 
-            if (TC.phase == TouchPhase.Stationary)
+            if (touch.phase == TouchPhase.Stationary)
             {
                 StopAllCoroutines();
                 allowTouch = false;
@@ -198,12 +194,12 @@ public class MapScroller : MonoBehaviour
             }
             else
             {
-                if (TC.phase == TouchPhase.Moved)
+                if (touch.phase == TouchPhase.Moved)
                 {
                     StopAllCoroutines();
                     // A drag starts only after 10 pixels of horizontal travel, and only when the
                     // touch is over the scroller or an object tagged Map.
-                    if (Mathf.Abs(deltaStart - TC.position.x) >= 10f)
+                    if (Mathf.Abs(deltaStart - touch.position.x) >= 10f)
                     {
                         isDragging = true;
 
@@ -218,7 +214,7 @@ public class MapScroller : MonoBehaviour
                                 {
                                     if (gameObject != null)
                                     {
-                                        alpha += FixTouchDelta(TC);
+                                        alpha += FixTouchDelta(touch);
                                         MoveMaps(alpha);
                                         allowTouch = true;
                                     }
@@ -228,12 +224,12 @@ public class MapScroller : MonoBehaviour
                     }
                 }
 
-                if (TC.phase == TouchPhase.Ended)
+                if (touch.phase == TouchPhase.Ended)
                 {
                     isDragging = false;
                     startTimer = false;
 
-                    float DX = deltaStart - TC.position.x;
+                    float dragDistance = deltaStart - touch.position.x;
 
                     // A flick is a touch of 0.3 s or less that moved the carousel. For example, a
                     // 200 px left swipe at 300 dpi in 0.2 s sets the target to alpha -
@@ -241,7 +237,7 @@ public class MapScroller : MonoBehaviour
                     if (deltaTime <= 0.3f && allowTouch)
                     {
                         allowTouch = false;
-                        distanceDelta = alpha - deltaTime * (DX * (Screen.dpi / 10000f));
+                        distanceDelta = alpha - deltaTime * (dragDistance * (Screen.dpi / 10000f));
                         deltaTime = 0f;
                         StartCoroutine("Inertia");
                     }
@@ -301,20 +297,20 @@ public class MapScroller : MonoBehaviour
         MoveToNearestMap();
     }
 
-    float FixTouchDelta(Touch aT)
+    float FixTouchDelta(Touch touch)
     {
         // Scales the touch delta to this frame's length; when the touch deltaTime is 0 and gives
         // NaN or infinity, it uses 1. The result is 0.5 rad per inch, so 100 px at 200 dpi gives
         // 0.25 rad.
-        float fixe = Time.deltaTime / aT.deltaTime;
+        float deltaTimeScale = Time.deltaTime / touch.deltaTime;
 
-        if (float.IsNaN(fixe) || float.IsInfinity(fixe))
-            fixe = 1;
+        if (float.IsNaN(deltaTimeScale) || float.IsInfinity(deltaTimeScale))
+            deltaTimeScale = 1;
 
-        return aT.deltaPosition.x * fixe * 0.5f / Screen.dpi;
+        return touch.deltaPosition.x * deltaTimeScale * 0.5f / Screen.dpi;
     }
 
-    void MoveMaps(float a)
+    void MoveMaps(float angle)
     {
         // Every move hides the highlight and disables all colliders, and only MoveToMap(int)
         // brings them back for the focused map.
@@ -322,7 +318,7 @@ public class MapScroller : MonoBehaviour
 
         for (int i = 0; i < maps.Length; i++)
         {
-            maps[i].Move(a);
+            maps[i].Move(angle);
         }
     }
 
