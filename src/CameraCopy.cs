@@ -19,7 +19,7 @@ public class CameraCopy : MonoBehaviour
         currentCamera = this.GetComponent<Camera>();
 
         EventManager.onScreenOrientationChange += HandleonScreenOrientationChange;
-        GetAspect();
+        CopyGuiCameraSize();
     }
 
     private void OnDestroy()
@@ -29,10 +29,10 @@ public class CameraCopy : MonoBehaviour
 
     void HandleonScreenOrientationChange(UnityEngine.ScreenOrientation orientation)
     {
-        GetAspect();
+        CopyGuiCameraSize();
     }
 
-    private void GetAspect()
+    private void CopyGuiCameraSize()
     {
         GameObject guiCameraObj = GameObject.FindGameObjectWithTag("GUICamera");
         Camera guiCamera = null;

@@ -10,7 +10,7 @@ using UnityEngine;
 
 public class CameraOrientationCullingMask : MonoBehaviour
 {
-    public string[] LayerNameInvisibleOnPortraite;
+    public string[] LayerNameInvisibleOnPortrait;
     public string[] LayerNameInvisibleOnLandscape;
     
     int rememberedCullingMask = 0;
@@ -68,11 +68,11 @@ public class CameraOrientationCullingMask : MonoBehaviour
     {
         this.camera.cullingMask = rememberedCullingMask;
 
-		for (int i = 0; i < LayerNameInvisibleOnPortraite.Length; i++)
+		for (int i = 0; i < LayerNameInvisibleOnPortrait.Length; i++)
         {
-			if (LayerNameInvisibleOnPortraite[i] != null)
+			if (LayerNameInvisibleOnPortrait[i] != null)
 			{
-				this.camera.cullingMask &= ~( 1 << ( LayerMask.NameToLayer(LayerNameInvisibleOnPortraite[i]) & 31 ) );
+				this.camera.cullingMask &= ~( 1 << ( LayerMask.NameToLayer(LayerNameInvisibleOnPortrait[i]) & 31 ) );
 			}
 		}
     }

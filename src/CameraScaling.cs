@@ -10,7 +10,7 @@ using System;
 public class CameraScaling : MonoBehaviour
 {
     public float portraitCameraSize = 7.4f;
-    public float lanscapeCameraSize = 1.0f;
+    public float landscapeCameraSize = 1.0f;
 
     void Awake ()
     {

@@ -13,7 +13,7 @@ public class GUIMovableScript : MonoBehaviour
 
     public bool reactOnHideAll = true;
     public bool objectShowed = true;
-    public bool isScaleble = true;
+    public bool isScalable = true;
 
 	public Transform positionHide;//Позиция сокрытого состояния
 	public Transform positionShow;//Позиция показаного состояния
@@ -162,18 +162,18 @@ public class GUIMovableScript : MonoBehaviour
 
     void EventManager_onScreenOrientationChange(ScreenOrientation orientation)
     {
-		GameObject tmpGameObject = GameObject.FindGameObjectWithTag ("GUICamera");
+		GameObject guiCameraObject = GameObject.FindGameObjectWithTag ("GUICamera");
 		
-		Camera tmpCamera = null;
+		Camera guiCamera = null;
 		
-		if (tmpGameObject != null)
+		if (guiCameraObject != null)
 		{
-			tmpCamera = tmpGameObject.GetComponent<Camera>();
+			guiCamera = guiCameraObject.GetComponent<Camera>();
 		} else {
-			tmpCamera = Camera.main;
+			guiCamera = Camera.main;
 		}
 
-        if (isScaleble)
+        if (isScalable)
         {
             if (windowName.Equals("WindowMain"))
             {
@@ -196,7 +196,7 @@ public class GUIMovableScript : MonoBehaviour
                 }
                 else if (orientation == ScreenOrientation.LandscapeLeft)
                 {
-                    targetObject.transform.localScale = new Vector3(baseScale.x * tmpCamera.aspect, baseScale.y * tmpCamera.aspect, baseScale.z);
+                    targetObject.transform.localScale = new Vector3(baseScale.x * guiCamera.aspect, baseScale.y * guiCamera.aspect, baseScale.z);
                 }
             }
         }
@@ -287,9 +287,9 @@ public class GUIMovableScript : MonoBehaviour
 		if (!objectShowed && targetObject != null) {
             objectIsAboutToShow = true;
 
-            GUIShowHideScript[] childs = targetObject.GetComponentsInChildren<GUIShowHideScript>();
+            GUIShowHideScript[] parts = targetObject.GetComponentsInChildren<GUIShowHideScript>();
 
-            foreach (GUIShowHideScript part in childs)
+            foreach (GUIShowHideScript part in parts)
             {
                 part.SetEnableRender(false);
             }

@@ -45,18 +45,18 @@ public class GUISnappingScript : MonoBehaviour
     {
         combineBounds = GetRenderSize();
 
-		GameObject tmpGameObject = GameObject.FindGameObjectWithTag ("GUICamera");
+		GameObject guiCameraObject = GameObject.FindGameObjectWithTag ("GUICamera");
 		
-		Camera tmpCamera = null;
+		Camera guiCamera = null;
 		
-		if (tmpGameObject != null)
+		if (guiCameraObject != null)
 		{
-			tmpCamera = tmpGameObject.GetComponent<Camera>();
+			guiCamera = guiCameraObject.GetComponent<Camera>();
 		} else {
-			tmpCamera = Camera.main;
+			guiCamera = Camera.main;
 		}
 
-        Vector3 range = tmpCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
+        Vector3 range = guiCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, 0));
         Vector3 position = transform.localPosition;
             
 

@@ -18,7 +18,7 @@ public class ObjectClipAndScroll : MonoBehaviour {
 	
 	public float changePageDuration = 1.0f;
 	public float changePageDistance = 1.0f;
-	public EaseType changePageEasyType;	
+	public EaseType changePageEaseType;	
 	public bool useChangePageDistanceBoundsSize;
 	
 	private float clip_top;
@@ -103,7 +103,7 @@ public class ObjectClipAndScroll : MonoBehaviour {
 		
 	}
 	
-	public void StartUpdateCouroutine(){
+	public void StartUpdateCoroutine(){
 		
 		StopCoroutine("UpdateShaderElementCoroutine");
 		
@@ -150,21 +150,21 @@ public class ObjectClipAndScroll : MonoBehaviour {
 			windowBoundsClipTop = GUICamera.camera.WorldToViewportPoint(new Vector3(windowBounds.transform.position.x, windowBounds.transform.position.y + (windowBounds.bounds.size.y/2), windowBounds.transform.position.z));
 			windowBoundsClipDown = GUICamera.camera.WorldToViewportPoint(new Vector3(windowBounds.transform.position.x, windowBounds.transform.position.y - (windowBounds.bounds.size.y/2), windowBounds.transform.position.z));
 			
-			clip_down = CalculateCooridinates(windowBoundsClipTop.y, true);
-			clip_top = CalculateCooridinates(windowBoundsClipDown.y, false);
+			clip_down = CalculateCoordinates(windowBoundsClipTop.y, true);
+			clip_top = CalculateCoordinates(windowBoundsClipDown.y, false);
 		}
 		
 		if(clipHorizontal){
 			windowBoundsClipRight = GUICamera.camera.WorldToViewportPoint(new Vector3(windowBounds.transform.position.x + (windowBounds.bounds.size.x/2), windowBounds.transform.position.y, windowBounds.transform.position.z));
 			windowBoundsClipLeft = GUICamera.camera.WorldToViewportPoint(new Vector3(windowBounds.transform.position.x - (windowBounds.bounds.size.x/2), windowBounds.transform.position.y, windowBounds.transform.position.z));
 			
-			clip_right = CalculateCooridinates(windowBoundsClipRight.x, true);
-			clip_left = CalculateCooridinates(windowBoundsClipLeft.x, false);
+			clip_right = CalculateCoordinates(windowBoundsClipRight.x, true);
+			clip_left = CalculateCoordinates(windowBoundsClipLeft.x, false);
 		}
 		
 	}
 	
-	private float CalculateCooridinates(float sourceValue, bool top_right){
+	private float CalculateCoordinates(float sourceValue, bool top_right){
 					
 					if(top_right){  //TOP  RIGHT
 						
@@ -334,7 +334,7 @@ public class ObjectClipAndScroll : MonoBehaviour {
 				
 				newPos = new Vector3(scrollableGameObject.transform.position.x, newY, scrollableGameObject.transform.position.z);
 				
-				paramChangePage = new TweenParms().Prop("position",  newPos).Ease(changePageEasyType).OnComplete(FinishChangePage);
+				paramChangePage = new TweenParms().Prop("position",  newPos).Ease(changePageEaseType).OnComplete(FinishChangePage);
 				HOTween.To(scrollableGameObject.transform, changePageDuration, paramChangePage);	
 				
 				return true;	  
@@ -353,7 +353,7 @@ public class ObjectClipAndScroll : MonoBehaviour {
 				
 				newPos = new Vector3(newX, scrollableGameObject.transform.position.y, scrollableGameObject.transform.position.z);
 				
-				paramChangePage = new TweenParms().Prop("position",  newPos).Ease(changePageEasyType).OnComplete(FinishChangePage);
+				paramChangePage = new TweenParms().Prop("position",  newPos).Ease(changePageEaseType).OnComplete(FinishChangePage);
 				HOTween.To(scrollableGameObject.transform, changePageDuration, paramChangePage);	
 				return true;
 				

@@ -8,7 +8,7 @@ public class ObjectScale : MonoBehaviour {
 	
 	private Vector3 rememberedScale;
 	private Vector3 newPortraitScale;
-	private Vector3 newLanscapeScale;
+	private Vector3 newLandscapeScale;
 	
 	private bool duringTranslation = false;
 	private bool initialized = false;
@@ -51,7 +51,7 @@ public class ObjectScale : MonoBehaviour {
 		rememberedScale = gameObject.transform.localScale;
 		
 		newPortraitScale = new Vector3(rememberedScale.x * portraitScale, rememberedScale.y * portraitScale, rememberedScale.z * portraitScale);
-		newLanscapeScale = new Vector3(rememberedScale.x * landscapeScale, rememberedScale.y * landscapeScale, rememberedScale.z * landscapeScale);
+		newLandscapeScale = new Vector3(rememberedScale.x * landscapeScale, rememberedScale.y * landscapeScale, rememberedScale.z * landscapeScale);
 		
 	}
 	
@@ -77,7 +77,7 @@ public class ObjectScale : MonoBehaviour {
 					transform.localScale = newPortraitScale;
 					break;
 				case ScreenOrientation.LandscapeLeft:
-					transform.localScale = newLanscapeScale;
+					transform.localScale = newLandscapeScale;
 					break;
 				}
 				

@@ -300,26 +300,26 @@ public class ScrollManager : MonoBehaviour {
 		last = lastPos.localPosition;
 	}
 	
-	private float FixTouchDeltaY(Touch aT)
+	private float FixTouchDeltaY(Touch touch)
 	{
 		// Scales the touch delta by frame time over touch time so movement stays even when touch
 		// samples and frames differ; a zero touch deltaTime gives NaN or infinity, and the scale
 		// falls back to 1.
-		float deltaTimeScale = Time.deltaTime / aT.deltaTime;
+		float deltaTimeScale = Time.deltaTime / touch.deltaTime;
 		if(float.IsNaN(deltaTimeScale) || float.IsInfinity(deltaTimeScale))
 			deltaTimeScale = 1;
 		
 		// Converts pixels to inches with Screen.dpi and multiplies by 3: a 30-pixel move at 300
 		// dpi with equal times gives 0.3 units.
-		return (aT.deltaPosition.y * deltaTimeScale * 3) / Screen.dpi;
+		return (touch.deltaPosition.y * deltaTimeScale * 3) / Screen.dpi;
 	}
 	
-	private float FixTouchDeltaX(Touch aT)
+	private float FixTouchDeltaX(Touch touch)
 	{
-		float deltaTimeScale = Time.deltaTime / aT.deltaTime;
+		float deltaTimeScale = Time.deltaTime / touch.deltaTime;
 		if(float.IsNaN(deltaTimeScale) || float.IsInfinity(deltaTimeScale))
 			deltaTimeScale = 1;
 		
-		return 	(aT.deltaPosition.x * deltaTimeScale * 3) / Screen.dpi;
+		return 	(touch.deltaPosition.x * deltaTimeScale * 3) / Screen.dpi;
 	}
 }

@@ -6,13 +6,13 @@ using UnityEngine;
 
 public class TouchPos : MonoBehaviour
 {
-	public enum TypeP
+	public enum ReadoutType
 	{
 		offset,
 		dpi,
 		aspect
 	};
-	public TypeP currentType;
+	public ReadoutType currentType;
 	
 	TextMesh text;
 	MovableCamera cam;
@@ -27,13 +27,13 @@ public class TouchPos : MonoBehaviour
 	{
 		switch(currentType)
 		{
-			case TypeP.offset:
+			case ReadoutType.offset:
 				text.text = cam.offset + string.Empty;
 				break;
-			case TypeP.dpi:
+			case ReadoutType.dpi:
 				text.text = Screen.dpi + string.Empty;
 				break;
-			case TypeP.aspect:
+			case ReadoutType.aspect:
 				text.text = cam.camera.aspect + string.Empty;
 				break;
 		}
