@@ -37,26 +37,25 @@ public class FontManager : MonoBehaviour
         DontDestroyOnLoad(gameObject);
     }
 
-    public string GetStyleWithKey(string key, FontManager.Style normalStyle)
+    public string GetStyleWithKey(string key, FontManager.Style style)
     {
-        string styleText = "<" + normalStyle.ToString() + ">";
+        string styleText = "<" + style.ToString() + ">";
         string keyText = ProgressManager.Instance.GetLanguageValue(key, true);
         string finalText = styleText + keyText;
         return finalText;
     }
 
-    public string GetStyleWithText(string text, FontManager.Style normalStyle)
+    public string GetStyleWithText(string text, FontManager.Style style)
     {
-        string styleText = "<" + normalStyle.ToString() + ">";
-        string keyText = text;
-        string finalText = styleText + keyText;
+        string styleText = "<" + style.ToString() + ">";
+        string finalText = styleText + text;
         return finalText;
     }
 
 
-    public void SetTextBoxWithKey(CatlikeCoding.TextBox.TextBox textBox, string key, FontManager.Style normalStyle = FontManager.Style.NORMAL, float scale = 0f)
+    public void SetTextBoxWithKey(CatlikeCoding.TextBox.TextBox textBox, string key, FontManager.Style style = FontManager.Style.NORMAL, float scale = 0f)
     {
-        string text = GetStyleWithKey( key, normalStyle );
+        string text = GetStyleWithKey( key, style );
         if ( scale > 0f )
         {
             textBox.textScale = scale;
@@ -65,9 +64,9 @@ public class FontManager : MonoBehaviour
         textBox.RenderText();
     }
 
-    public void SetTextBoxWithText(CatlikeCoding.TextBox.TextBox textBox, string text, FontManager.Style normalStyle = FontManager.Style.NORMAL, float scale = 0f)
+    public void SetTextBoxWithText(CatlikeCoding.TextBox.TextBox textBox, string text, FontManager.Style style = FontManager.Style.NORMAL, float scale = 0f)
     {
-        string finalText = GetStyleWithText(text, normalStyle);
+        string finalText = GetStyleWithText(text, style);
         if (scale > 0f)
         {
             textBox.textScale = scale;

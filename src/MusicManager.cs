@@ -156,7 +156,7 @@ public class MusicManager : MonoBehaviour {
 		}
 	}
 
-	IEnumerator FadeOut()
+	IEnumerator PlayCurrentClip()
 	{		
 
 		audioSource.Stop();
@@ -181,7 +181,7 @@ public class MusicManager : MonoBehaviour {
 			if(audioSource.volume ==0f)
 			{
 				fadeOut=false;
-				StartCoroutine(FadeOut());
+				StartCoroutine(PlayCurrentClip());
 			}
 		}
 

@@ -97,25 +97,25 @@ public class SceneLoader : MonoBehaviour
     {
         bool hasFacebook = FacebookManager.hasFacebookConnected;
         int totalStarsCount = SaveManager.GetTotalStarsCount();
-        int daysSin = FacebookManager.daysSinceStart;
-        int totCompLevelsCount = SaveManager.GetTotalCompletedLevelsCount();
+        int daysSinceStart = FacebookManager.daysSinceStart;
+        int totalCompletedLevelsCount = SaveManager.GetTotalCompletedLevelsCount();
 
         switch (levelName)
         {
             case "MainMenuScene":
-                AnalyticsGlobalScript.SendLogScreenEvent(AnalyticsScreen.MainMenu, hasFacebook, daysSin, totalStarsCount, totCompLevelsCount);
+                AnalyticsGlobalScript.SendLogScreenEvent(AnalyticsScreen.MainMenu, hasFacebook, daysSinceStart, totalStarsCount, totalCompletedLevelsCount);
                 break;
             case "WorldChooser":
-                AnalyticsGlobalScript.SendLogScreenEvent(AnalyticsScreen.WorldChooser, hasFacebook, daysSin, totalStarsCount, totCompLevelsCount);
+                AnalyticsGlobalScript.SendLogScreenEvent(AnalyticsScreen.WorldChooser, hasFacebook, daysSinceStart, totalStarsCount, totalCompletedLevelsCount);
                 break;
             case "WorldMapScene":
-                AnalyticsGlobalScript.SendLogScreenEvent(AnalyticsScreen.WorldMap, hasFacebook, daysSin, totalStarsCount, totCompLevelsCount);
+                AnalyticsGlobalScript.SendLogScreenEvent(AnalyticsScreen.WorldMap, hasFacebook, daysSinceStart, totalStarsCount, totalCompletedLevelsCount);
                 break;
             case "island_1":
                 string worldId = (!string.IsNullOrEmpty(SpecialLevelManager.CurrentLevelId)) ? SpecialLevelManager.CurrentLevelId : WorldMapScene.LastWorldId;
                 AnalyticsGlobalScript.SendLogScreenLevel(worldId
                     , ProgressManager.Instance.CurrentLevel.Id
-                    , hasFacebook, daysSin, totalStarsCount, totCompLevelsCount, false);
+                    , hasFacebook, daysSinceStart, totalStarsCount, totalCompletedLevelsCount, false);
                 break;
         }
     }
@@ -129,17 +129,17 @@ public class SceneLoader : MonoBehaviour
 	
 	private void SetProgressBarScale(float progress)
 	{
-		Vector3 _scale = progressBar.localPosition;
-		_scale.y = progress;
+		Vector3 position = progressBar.localPosition;
+		position.y = progress;
 		
-		progressBar.localPosition = _scale;
+		progressBar.localPosition = position;
 	}
 	
-	public IEnumerator LoadLevel(string levelname)
+	public IEnumerator LoadLevel(string levelName)
 	{
-        this.LogScreen(levelname);
+        this.LogScreen(levelName);
 
-		this.LastLevelName = levelname;
+		this.LastLevelName = levelName;
 		startSwitching = true;
 		if (!firstStart)
 		{
@@ -160,7 +160,7 @@ public class SceneLoader : MonoBehaviour
 			firstStart = false; 
 		}
 		#endregion	
-		async = Application.LoadLevelAsync(levelname);
+		async = Application.LoadLevelAsync(levelName);
 		yield return async;
 	}
 }

@@ -8,26 +8,26 @@ using UnityEngine;
 
 public class test_xml : MonoBehaviour {
 
-	PlayerDataXml xml_test;
+	PlayerDataXml playerData;
 	
 	// Use this for initialization
 	void Start () {
 
-		xml_test = new PlayerDataXml(8);
-		xml_test.Gold = 200;
-		xml_test.Lifes = 5;
+		playerData = new PlayerDataXml(8);
+		playerData.Gold = 200;
+		playerData.Lifes = 5;
 		// Times needs its own array here because the int constructor leaves it null.
-		xml_test.Times = new PlayerDataTimeXml[2];
-		xml_test.Times[0] = ConvertTime (System.DateTime.Now);
-		xml_test.Times[1] = ConvertTime(System.DateTime.Now);
-		xml_test.DuringRenewLife=0;
+		playerData.Times = new PlayerDataTimeXml[2];
+		playerData.Times[0] = ConvertTime (System.DateTime.Now);
+		playerData.Times[1] = ConvertTime(System.DateTime.Now);
+		playerData.DuringRenewLife=0;
 
 		// The second write reuses this storage name with _b appended.
-		Serializer.SerializeXML<PlayerDataXml>("zzzzzzzzzzzzzz333",xml_test);
+		Serializer.SerializeXML<PlayerDataXml>("zzzzzzzzzzzzzz333",playerData);
 
-		PlayerDataXml xml_test2 = Serializer.DeserializeXML<PlayerDataXml>("zzzzzzzzzzzzzz333");
+		PlayerDataXml loadedData = Serializer.DeserializeXML<PlayerDataXml>("zzzzzzzzzzzzzz333");
 
-		Serializer.SerializeXML<PlayerDataXml>("zzzzzzzzzzzzzz333_b",xml_test2);
+		Serializer.SerializeXML<PlayerDataXml>("zzzzzzzzzzzzzz333_b",loadedData);
 		Debug.Log("Doone");
 
 	}
