@@ -38,7 +38,7 @@ class AchievementsManager : MonoBehaviour {
                 _Instance = FindObjectOfType(typeof(AchievementsManager)) as AchievementsManager;
                 if (_Instance == null) {
                     GameObject container = new GameObject("__AchievementsManager__");
-                    _Instance = container.AddComponent<AchievementsManager>() as AchievementsManager;
+                    _Instance = container.AddComponent<AchievementsManager>();
                 }
             }
             return _Instance;
@@ -56,45 +56,45 @@ class AchievementsManager : MonoBehaviour {
     #endregion
 
 
-    public IEnumerator ReportAchievementAsync(string t_lp_AchievmentId, double t_d_Step, bool t_bl_Incremental) {
-        ReportAchievement(t_lp_AchievmentId, t_d_Step, t_bl_Incremental);
+    public IEnumerator ReportAchievementAsync(string achievementId, double step, bool incremental) {
+        ReportAchievement(achievementId, step, incremental);
         yield return null;
     }
 
-    public IEnumerator ReportAchievementAsync(string t_lp_AchievmentId) {
-        ReportAchievement(t_lp_AchievmentId);
+    public IEnumerator ReportAchievementAsync(string achievementId) {
+        ReportAchievement(achievementId);
         yield return null;
     }
 
-    public bool ReportAchievement(string t_lp_AchievmentId) {
-        return ReportAchievement(t_lp_AchievmentId, -1, false);
+    public bool ReportAchievement(string achievementId) {
+        return ReportAchievement(achievementId, -1, false);
     }
 
-    public bool ReportAchievement(string t_lp_AchievmentId, double t_d_Step, bool t_bl_Incremental, bool t_bl_ComputePercent = false) {
-        PlayerDataAchievmentXml achi = LocalAchievments[t_lp_AchievmentId];
-        bool wasUnlocked = IsUnlocked(t_lp_AchievmentId);
+    public bool ReportAchievement(string achievementId, double step, bool incremental, bool computePercent = false) {
+        PlayerDataAchievmentXml achi = LocalAchievments[achievementId];
+        bool wasUnlocked = IsUnlocked(achievementId);
 
         if (wasUnlocked)
             return true;
 
         if (achi == null) {
-            Debug.Log("Not found achievement : " + t_lp_AchievmentId);
+            Debug.Log("Not found achievement : " + achievementId);
             return false;
         }
 
-        double progress = !t_bl_Incremental
-            ? t_d_Step
-            : GetProgress(t_lp_AchievmentId) + (achi.MaxStep == 0 || achi.MaxStep == -1 ? 100 : t_d_Step * 100 / achi.MaxStep);
-        if (t_bl_ComputePercent) {
-            t_bl_Incremental = false;
+        double progress = !incremental
+            ? step
+            : GetProgress(achievementId) + (achi.MaxStep == 0 || achi.MaxStep == -1 ? 100 : step * 100 / achi.MaxStep);
+        if (computePercent) {
+            incremental = false;
             progress = progress * 100 / achi.MaxStep;
         }
 
         if (Social.Active.localUser.authenticated && !achi.IsLocal) {
             string onlineId = GetOnlineId(achi);
             if (onlineId != null) {
-                Social.Active.ReportProgress(onlineId, t_d_Step == -1 ? 100 : progress, (bool s) => {
-                    if (!s) {
+                Social.Active.ReportProgress(onlineId, step == -1 ? 100 : progress, (bool success) => {
+                    if (!success) {
                         Debug.Log("Achievements : ReportAchievement Failed.");
                     }
                     else {
@@ -104,34 +104,34 @@ class AchievementsManager : MonoBehaviour {
             }
         }
 
-        SetStep(achi.Id, (int)(!t_bl_Incremental ? t_d_Step : achi.Step + t_d_Step));
+        SetStep(achi.Id, (int)(!incremental ? step : achi.Step + step));
 
         string achieveID = PlayerPrefs.GetString("LastAchieveID");
 
-        bool isNowUnlocked = IsUnlocked(t_lp_AchievmentId);
+        bool isNowUnlocked = IsUnlocked(achievementId);
 
-        if (isNowUnlocked && !wasUnlocked && !achieveID.Split('+').Contains(t_lp_AchievmentId)) {
+        if (isNowUnlocked && !wasUnlocked && !achieveID.Split('+').Contains(achievementId)) {
             if (achieveID == string.Empty)
-                PlayerPrefs.SetString("LastAchieveID", t_lp_AchievmentId);
-            else if (!achieveID.Split('+').Contains(t_lp_AchievmentId))
-                PlayerPrefs.SetString("LastAchieveID", achieveID + "+" + t_lp_AchievmentId);
+                PlayerPrefs.SetString("LastAchieveID", achievementId);
+            else if (!achieveID.Split('+').Contains(achievementId))
+                PlayerPrefs.SetString("LastAchieveID", achieveID + "+" + achievementId);
         }
 
         return isNowUnlocked;
     }
 
-    private void SetStep(string t_lp_Id, int t_n_Step) {
-        LocalAchievments[t_lp_Id].Step = t_n_Step;
-        SecurePlayerPrefs.SetString(AchievementProgressPKey(t_lp_Id), t_n_Step.ToString(), Serializer.PKey);
+    private void SetStep(string id, int step) {
+        LocalAchievments[id].Step = step;
+        SecurePlayerPrefs.SetString(AchievementProgressPKey(id), step.ToString(), Serializer.PKey);
     }
 
-    int GetLocalStep(string t_lp_Id) {
-        if (SecurePlayerPrefs.HasKey(AchievementProgressPKey(t_lp_Id))) {
+    int GetLocalStep(string id) {
+        if (SecurePlayerPrefs.HasKey(AchievementProgressPKey(id))) {
             int progressOut = 0;
-            string progressValue = SecurePlayerPrefs.GetString(AchievementProgressPKey(t_lp_Id), "0", Serializer.PKey);
+            string progressValue = SecurePlayerPrefs.GetString(AchievementProgressPKey(id), "0", Serializer.PKey);
             if (int.TryParse(progressValue, out progressOut))
                 return progressOut;
-            Debug.Log("Can't parse Achievement progress : " + AchievementProgressPKey(t_lp_Id) + " string : " + progressValue.ToStringSafe());
+            Debug.Log("Can't parse Achievement progress : " + AchievementProgressPKey(id) + " string : " + progressValue.ToStringSafe());
             return 0;
         }
         else {
@@ -139,17 +139,17 @@ class AchievementsManager : MonoBehaviour {
         }
     }
 
-    bool GetLocalAchievementIsShared(string t_lp_Id) {
+    bool GetLocalAchievementIsShared(string id) {
         if (SecurePlayerPrefs.HasKey(PKey_SharedAchievment)) {
             string val = SecurePlayerPrefs.GetString(PKey_SharedAchievment, string.Empty, Serializer.PKey);
-            return val.Contains(t_lp_Id + ";");
+            return val.Contains(id + ";");
         }
         else {
             return false;
         }
     }
 
-    string AchievementProgressPKey(string t_lp_Id) { return "AchievementProgress_" + t_lp_Id; }
+    string AchievementProgressPKey(string id) { return "AchievementProgress_" + id; }
     string GetOnlineId(PlayerDataAchievmentXml achi) {
         if (achi.IsLocal)
             return null;
@@ -198,9 +198,9 @@ class AchievementsManager : MonoBehaviour {
 
         if (SecurePlayerPrefs.HasKey("Achievements")) {
             Debug.Log("AchievementsManager : old_but_new");
-            var massiveTemp = Serializer.Crypto2DeserializeXML<PlayerDataAchievmentsXml>("Achievements");
-            foreach (var temp in massiveTemp.Achievments) {
-                SetStep(temp.Id, temp.Step);
+            var oldAchievements = Serializer.Crypto2DeserializeXML<PlayerDataAchievmentsXml>("Achievements");
+            foreach (var oldAchi in oldAchievements.Achievments) {
+                SetStep(oldAchi.Id, oldAchi.Step);
             }
             SecurePlayerPrefs.DeleteKey("Achievements");
         }
@@ -229,13 +229,13 @@ class AchievementsManager : MonoBehaviour {
     }
 
 
-    void LoadProgressFromOldVersion(PlayerDataAchievmentsXml t_LocalAchievments) {
+    void LoadProgressFromOldVersion(PlayerDataAchievmentsXml localAchievments) {
         //Не удаляет старую версию файла, так как желательно чтоб предыдущие версии сохранялись (для полной потери данных необходимы user prefs)
-        PlayerDataAchievmentsXml achiOld = Serializer.Crypto2DeserializeXML<PlayerDataAchievmentsXml>("Achievments");
-        foreach (PlayerDataAchievmentXml achiNew in achiOld.Achievments) {
-            PlayerDataAchievmentXml SameAchievments = t_LocalAchievments.Achievments.FirstOrDefault(s => s.GoogleId == achiNew.Id);
-            if (SameAchievments != null) {
-                SetStep(SameAchievments.Id, achiNew.Step);
+        PlayerDataAchievmentsXml oldAchievements = Serializer.Crypto2DeserializeXML<PlayerDataAchievmentsXml>("Achievments");
+        foreach (PlayerDataAchievmentXml oldAchi in oldAchievements.Achievments) {
+            PlayerDataAchievmentXml sameAchievment = localAchievments.Achievments.FirstOrDefault(s => s.GoogleId == oldAchi.Id);
+            if (sameAchievment != null) {
+                SetStep(sameAchievment.Id, oldAchi.Step);
             }
         }
     }
@@ -258,25 +258,25 @@ class AchievementsManager : MonoBehaviour {
         });
     }
 
-    public Sprite GetAchievementIcon(string t_lp_Id) {
-        AchievementIcon foundIcon = Icons.FirstOrDefault(s => s.id == t_lp_Id);
+    public Sprite GetAchievementIcon(string id) {
+        AchievementIcon foundIcon = Icons.FirstOrDefault(s => s.id == id);
         if (foundIcon == null) {
             foundIcon = Icons.FirstOrDefault();
-            Debug.LogWarning("AchievementsManager : Not found icon for : " + t_lp_Id.ToStringSafe());
+            Debug.LogWarning("AchievementsManager : Not found icon for : " + id.ToStringSafe());
         }
         return foundIcon == null ? null : foundIcon.icon;
     }
 
-    public bool GetAchievementIsShared(string t_lp_Id) {
-        return LocalAchievments[t_lp_Id].IsShared;
+    public bool GetAchievementIsShared(string id) {
+        return LocalAchievments[id].IsShared;
     }
 
-    public void SetAchievementIsShared(string t_lp_Id) {
-        if (LocalAchievments[t_lp_Id].IsShared)
+    public void SetAchievementIsShared(string id) {
+        if (LocalAchievments[id].IsShared)
             return;
 
-        LocalAchievments[t_lp_Id].IsShared = true;
-        string currentValues = t_lp_Id + ";";
+        LocalAchievments[id].IsShared = true;
+        string currentValues = id + ";";
 
         if (SecurePlayerPrefs.HasKey(PKey_SharedAchievment)) {
             currentValues += SecurePlayerPrefs.GetString(PKey_SharedAchievment, string.Empty, Serializer.PKey);
@@ -284,8 +284,8 @@ class AchievementsManager : MonoBehaviour {
         SecurePlayerPrefs.SetString(PKey_SharedAchievment, currentValues, Serializer.PKey);
     }
 
-    public double GetProgress(string t_lp_Id) {
-        PlayerDataAchievmentXml achi = LocalAchievments[t_lp_Id];
+    public double GetProgress(string id) {
+        PlayerDataAchievmentXml achi = LocalAchievments[id];
 
         double progress = 0;
         IAchievement onlineAchi = null;
@@ -294,7 +294,7 @@ class AchievementsManager : MonoBehaviour {
             progress = onlineAchi.percentCompleted;
         else {
             if (achi == null) {
-                Debug.Log("Not found achievement : " + t_lp_Id.ToStringSafe());
+                Debug.Log("Not found achievement : " + id.ToStringSafe());
                 return 0;
             }
 
@@ -304,12 +304,12 @@ class AchievementsManager : MonoBehaviour {
         return progress;
     }
 
-    public bool IsUnlocked(string t_lp_Id) {
-        return GetProgress(t_lp_Id) >= 100f;
+    public bool IsUnlocked(string id) {
+        return GetProgress(id) >= 100f;
     }
 
-    public bool IsHidden(string t_lp_Id) {
-        return LocalAchievments[t_lp_Id].IsHidden;
+    public bool IsHidden(string id) {
+        return LocalAchievments[id].IsHidden;
     }
 
     void SyncLocalAchievments() {
@@ -349,8 +349,8 @@ class AchievementsManager : MonoBehaviour {
 
             if (localAchi.Step != 0) {
                 startSyncTimeOut = true;
-                Social.Active.ReportProgress(GetOnlineId(localAchi), GetProgress(localAchi.Id), (bool s) => {
-                    if (!s) {
+                Social.Active.ReportProgress(GetOnlineId(localAchi), GetProgress(localAchi.Id), (bool success) => {
+                    if (!success) {
                         Debug.Log("Unsuccess SyncLocalAchievments achivment: " + localAchi.Id + " w/ " + GetOnlineId(localAchi));
                     }
                 });
@@ -374,15 +374,15 @@ class AchievementsManager : MonoBehaviour {
     private void SyncJackADandy(double progress) {
         Debug.Log("Syncing Jack-a-dandy");
 
-        PlayerDataAvatarXml[] avas = AvatarsManager.AvatarsInfo.Avatars;
-        if (avas.Length <= 0)
+        PlayerDataAvatarXml[] avatars = AvatarsManager.AvatarsInfo.Avatars;
+        if (avatars.Length <= 0)
             return;
 
         int count = -1;
-        double step = 100d / avas.Length;
+        double step = 100d / avatars.Length;
         int onlineCount = (int)(progress / step);
 
-        foreach (PlayerDataAvatarXml currAvatar in avas) {
+        foreach (PlayerDataAvatarXml currAvatar in avatars) {
             if (AvatarsManager.GetAvatarIsBought(currAvatar.Id))
                 count += 1;
         }
