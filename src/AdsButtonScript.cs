@@ -21,7 +21,7 @@ public class AdsButtonScript : MonoBehaviour
 	private BoxCollider2D myCollider;
 	
 	private Color activeColor = new Color(1,1,1);
-	private Color disActiveColor = new Color(.65f,.65f,.65f);
+	private Color inactiveColor = new Color(.65f,.65f,.65f);
 
 	private bool isActiveButton = true;
 
@@ -90,7 +90,7 @@ public class AdsButtonScript : MonoBehaviour
 			LocalUpdate();
 			// The button stays disabled only while the cooldown is positive and the stored
 			// "isAdsPlayed" flag equals 1; otherwise it is re-enabled every step.
-			if(AppManager.Instance.adsManager.AdsUnableTime >0 && PlayerPrefs.GetInt("isAdsPlayed") == 1)
+			if(AppManager.Instance.adsManager.AdsUnableTime >0 && PlayerPrefs.GetInt(AdsManager.PKey_AdsIsPlayed) == 1)
 			{
 				SetActiveButton(false);
 			}
@@ -139,7 +139,7 @@ public class AdsButtonScript : MonoBehaviour
 			// Clearing the text hides the countdown once the button is usable again.
 			FontManager.Instance.SetTextBoxWithText(timerText,string.Empty,FontManager.Style.NORMAL,0);
 		}else{
-			playSign.color = disActiveColor;
+			playSign.color = inactiveColor;
 			// Scaling the bubble to zero hides it without deactivating the object.
 			bubble.transform.localScale = Vector3.zero;
 		}

@@ -142,7 +142,7 @@ public class AdsManager : MonoBehaviour
             _LastTimeAds = DateTime.UtcNow;
 	}
 	
-	public T GetImplatmentation<T>()
+	public T GetImplementation<T>()
 	{
 		if (_Implementation is T)
 		{
@@ -154,10 +154,10 @@ public class AdsManager : MonoBehaviour
 		}
 	}
 
-    public void PlayAds(en_AdPlacementType t_Placement)
+    public void PlayAds(en_AdPlacementType placement)
     {
         foreach (AdsItem item in AdsItems)
-            if (item.placement.Equals(t_Placement) && CheckPaymentAds(item))
+            if (item.placement.Equals(placement) && CheckPaymentAds(item))
             {
                 ShowAds(item);
                 PlayerPrefs.SetInt(PKey_AdsIsPlayed, 1);
@@ -354,31 +354,31 @@ public class AdsManager : MonoBehaviour
         _Implementation.AfterFailedShowAction();
     }
 
-    public void ResetLastTimeAds(DateTime? t_ForceTime = null)
+    public void ResetLastTimeAds(DateTime? forceTime = null)
     {
-        _LastTimeAds = (t_ForceTime == null ? DateTime.UtcNow : (DateTime)t_ForceTime);
+        _LastTimeAds = (forceTime == null ? DateTime.UtcNow : (DateTime)forceTime);
         _LastTimeAds = _LastTimeAds.AddSeconds(_Implementation.MaxTimeAds);
 
         SecurePlayerPrefs.SetString(PKey_LastTimeAds, _LastTimeAds.ToString(), Serializer.PKey);
         PlayerPrefs.Save();
     }
 
-    public bool CheckAvalibleDayAds()
+    public bool CheckAvailableDayAds()
     {
-		return _Implementation.CheckAvalibleDayAds();
+		return _Implementation.CheckAvailableDayAds();
     }
 
-    public bool CheckPaymentAds(AdsItem t_AdsItem)
+    public bool CheckPaymentAds(AdsItem adsItem)
     {
-        if (t_AdsItem.customerPaying == null)
+        if (adsItem.customerPaying == null)
             return true;
-        return t_AdsItem.customerPaying.Equals("true", StringComparison.OrdinalIgnoreCase) ||
-            (t_AdsItem.customerPaying.Equals("false", StringComparison.OrdinalIgnoreCase) && !IsPaymentUser);
+        return adsItem.customerPaying.Equals("true", StringComparison.OrdinalIgnoreCase) ||
+            (adsItem.customerPaying.Equals("false", StringComparison.OrdinalIgnoreCase) && !IsPaymentUser);
     }
 
-    public bool CheckAds(en_AdPlacementType t_Placement)
+    public bool CheckAds(en_AdPlacementType placement)
     {
-        return AdsItems.Any(s => s.placement == t_Placement && CheckPaymentAds(s));
+        return AdsItems.Any(s => s.placement == placement && CheckPaymentAds(s));
     }
 
     #region Methods

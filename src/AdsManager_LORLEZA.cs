@@ -43,9 +43,9 @@ public class AdsManager_LORLEZA : IAdsManagerImplementation
 
     /// <summary>
     /// Returns the download coroutine without running it, so the caller must start it before
-    /// t_AdsList gets any items.
+    /// adsList gets any items.
     /// </summary>
-    public IEnumerator Start(List<AdsItem> t_AdsList)
+    public IEnumerator Start(List<AdsItem> adsList)
     {
         Advertisement.Initialize("YOUR_UNITY_ADS_GAME_ID", false);
 
@@ -56,7 +56,7 @@ public class AdsManager_LORLEZA : IAdsManagerImplementation
             Serializer.Crypto2SerializeXML<AdsSettingsXML>(_SettingsKey, _AdsSetting);
         }
 
-        return DownloadSettings(t_AdsList);
+        return DownloadSettings(adsList);
     }
 
     public void AfterFailedShowAction()
@@ -71,14 +71,14 @@ public class AdsManager_LORLEZA : IAdsManagerImplementation
     {
     }
 
-    public void AfterAdShowAction(AdsItem t_AdItem)
+    public void AfterAdShowAction(AdsItem adItem)
     {
         EventManager.Instance.OnCloudConnectionHide();
 
         // For gold placements the ad timer is reset and a 300-gold transaction is logged with a
         // UTC timestamp, then the gold is added and saved. Placements other than the three handled
         // here only get the cloud connection hidden.
-        if (t_AdItem.placement == en_AdPlacementType.ShopGold || t_AdItem.placement == en_AdPlacementType.WorldMap)
+        if (adItem.placement == en_AdPlacementType.ShopGold || adItem.placement == en_AdPlacementType.WorldMap)
         {
             AdsManager.Instance.ResetLastTimeAds(null);
             ProgressManager.Instance.ReportTransaction("GOLD", _GoldValue.ToString(), DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss"), "watchAds");
@@ -88,12 +88,12 @@ public class AdsManager_LORLEZA : IAdsManagerImplementation
             ProgressManager.Instance.StartCoroutine(ProgressManager.Instance.SavePlayerData());
             EventManager.Instance.OnGoldUpdated();
         }
-        else if (t_AdItem.placement == en_AdPlacementType.ShopTool)
+        else if (adItem.placement == en_AdPlacementType.ShopTool)
         {
             AdsManager.Instance.ResetLastTimeAds(null);
             TouchManager.Instance.Buy(true);
         }
-        else if (t_AdItem.placement == en_AdPlacementType.ShopMove)
+        else if (adItem.placement == en_AdPlacementType.ShopMove)
         {
             AdsManager.Instance.ResetLastTimeAds(null);
             TouchManager.Instance.Buy(true);
@@ -102,7 +102,7 @@ public class AdsManager_LORLEZA : IAdsManagerImplementation
         }
     }
 
-    private IEnumerator DownloadSettings(List<AdsItem> t_AdsList)
+    private IEnumerator DownloadSettings(List<AdsItem> adsList)
     {
         WWW www = new WWW(_SettingsUrl);
         yield return www;
@@ -123,10 +123,10 @@ public class AdsManager_LORLEZA : IAdsManagerImplementation
             _AdsSetting = Serializer.Crypto2DeserializeXML<AdsSettingsXML>(_SettingsKey);
         }
 
-        CreateItems(t_AdsList);
+        CreateItems(adsList);
     }
 
-    private void CreateItems(List<AdsItem> t_AdsList)
+    private void CreateItems(List<AdsItem> adsList)
     {
         // A placement whose configs all fail the checks adds no item. Enum.Parse ignores case but
         // throws if a name matches no enum value.
@@ -149,51 +149,51 @@ public class AdsManager_LORLEZA : IAdsManagerImplementation
                 item.customerPaying = string.IsNullOrEmpty(config.CustomerPaying) ? null : config.CustomerPaying;
                 item.place = config.Place;
                 item.incentivized = config.Incentivized;
-                t_AdsList.Add(item);
+                adsList.Add(item);
                 break;
             }
         }
     }
 
-    private bool CheckConfigItem(AdsSettingsConfigXML t_Config)
+    private bool CheckConfigItem(AdsSettingsConfigXML config)
     {
         // A filter left null places no limit. A set filter is a case-insensitive regex that can
         // match anywhere in the value unless anchored, so "sam" matches "Samsung".
-        if (t_Config.GameName != null && !Regex.IsMatch(AppManager.Instance.appName, t_Config.GameName, RegexOptions.IgnoreCase))
+        if (config.GameName != null && !Regex.IsMatch(AppManager.Instance.appName, config.GameName, RegexOptions.IgnoreCase))
         {
-            bool gameNameMismatch = !Regex.IsMatch(AppManager.Instance.appName, t_Config.GameName, RegexOptions.IgnoreCase);
-            LORLEZADebug.Log(t_Config.GameName + " | " + (t_Config.GameName != null).ToString() + "\t" + AppManager.Instance.appName + " " + gameNameMismatch);
+            bool gameNameMismatch = !Regex.IsMatch(AppManager.Instance.appName, config.GameName, RegexOptions.IgnoreCase);
+            LORLEZADebug.Log(config.GameName + " | " + (config.GameName != null).ToString() + "\t" + AppManager.Instance.appName + " " + gameNameMismatch);
             return false;
         }
 
-        if (t_Config.DeviceBrand != null && !Regex.IsMatch(LORLEZAExternalPluginsWrapper.GetInfo(LORLEZAExternalPluginsWrapper.InfoType.BRAND, true), t_Config.DeviceBrand, RegexOptions.IgnoreCase))
-        {
-            return false;
-        }
-
-        if (t_Config.DeviceManufacturer != null && !Regex.IsMatch(LORLEZAExternalPluginsWrapper.GetInfo(LORLEZAExternalPluginsWrapper.InfoType.MANUFACTURER, true), t_Config.DeviceManufacturer, RegexOptions.IgnoreCase))
+        if (config.DeviceBrand != null && !Regex.IsMatch(LORLEZAExternalPluginsWrapper.GetInfo(LORLEZAExternalPluginsWrapper.InfoType.BRAND, true), config.DeviceBrand, RegexOptions.IgnoreCase))
         {
             return false;
         }
 
-        if (t_Config.DeviceModel != null && !Regex.IsMatch(LORLEZAExternalPluginsWrapper.GetInfo(LORLEZAExternalPluginsWrapper.InfoType.MODEL, true), t_Config.DeviceModel, RegexOptions.IgnoreCase))
+        if (config.DeviceManufacturer != null && !Regex.IsMatch(LORLEZAExternalPluginsWrapper.GetInfo(LORLEZAExternalPluginsWrapper.InfoType.MANUFACTURER, true), config.DeviceManufacturer, RegexOptions.IgnoreCase))
         {
             return false;
         }
 
-        if (t_Config.DeviceOS != null && !Regex.IsMatch(LORLEZAExternalPluginsWrapper.GetInfo(LORLEZAExternalPluginsWrapper.InfoType.RELEASE, true), t_Config.DeviceOS, RegexOptions.IgnoreCase))
+        if (config.DeviceModel != null && !Regex.IsMatch(LORLEZAExternalPluginsWrapper.GetInfo(LORLEZAExternalPluginsWrapper.InfoType.MODEL, true), config.DeviceModel, RegexOptions.IgnoreCase))
+        {
+            return false;
+        }
+
+        if (config.DeviceOS != null && !Regex.IsMatch(LORLEZAExternalPluginsWrapper.GetInfo(LORLEZAExternalPluginsWrapper.InfoType.RELEASE, true), config.DeviceOS, RegexOptions.IgnoreCase))
         {
             return false;
         }
 
         // The version bounds reject a config when CompareGameVersion returns below zero for the
         // minimum or above zero for the maximum.
-        if (t_Config.GameVersionMin != null && AppManager.CompareGameVersion(t_Config.GameVersionMin) < 0)
+        if (config.GameVersionMin != null && AppManager.CompareGameVersion(config.GameVersionMin) < 0)
         {
             return false;
         }
 
-        if (t_Config.GameVersionMax != null && AppManager.CompareGameVersion(t_Config.GameVersionMax) > 0)
+        if (config.GameVersionMax != null && AppManager.CompareGameVersion(config.GameVersionMax) > 0)
         {
             return false;
         }
@@ -204,7 +204,7 @@ public class AdsManager_LORLEZA : IAdsManagerImplementation
     /// <summary>
     /// Always reports false.
     /// </summary>
-    public bool CheckAvalibleDayAds()
+    public bool CheckAvailableDayAds()
     {
         return false;
     }

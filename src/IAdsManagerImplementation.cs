@@ -7,17 +7,17 @@ using System.Collections.Generic;
 
 public interface IAdsManagerImplementation
 {
-	IEnumerator Start(List<AdsItem> t_AdsList);
+	IEnumerator Start(List<AdsItem> adsList);
 
 	void Destroy();
 
 	void Update();
 
-	void AfterAdShowAction(AdsItem t_AdItem);
+	void AfterAdShowAction(AdsItem adItem);
 
 	void AfterFailedShowAction();
 
-	bool CheckAvalibleDayAds();
+	bool CheckAvailableDayAds();
 
 	double MaxTimeAds
 	{
