@@ -56,24 +56,23 @@ public class LORLEZADebug : MonoBehaviour
 	/// </summary>
 	public static string ColorToHex (Color color)
 	{
-		string temp = ToHex((int)(color.r * 255)).Replace("0x", string.Empty); 
-		if (temp.Length == 1)
+		string red = ToHex((int)(color.r * 255)).Replace("0x", string.Empty); 
+		if (red.Length == 1)
 		{
-			temp = temp.Insert(0, "0");
+			red = red.Insert(0, "0");
 		}
-		string temp2 = ToHex((int)(color.g * 255)).Replace("0x", string.Empty);
-		if (temp2.Length == 1)
+		string green = ToHex((int)(color.g * 255)).Replace("0x", string.Empty);
+		if (green.Length == 1)
 		{
-			temp2 = temp2.Insert(0, "0");
+			green = green.Insert(0, "0");
 		}
-		string temp3 = ToHex((int)(color.b * 255)).Replace("0x", string.Empty);
-		if (temp3.Length == 1)
+		string blue = ToHex((int)(color.b * 255)).Replace("0x", string.Empty);
+		if (blue.Length == 1)
 		{
-			temp3 = temp3.Insert(0, "0");
+			blue = blue.Insert(0, "0");
 		}
 			
-		string hex = temp + temp2 + temp3;
-		return hex; 
+		return red + green + blue; 
 	}
 			
 	public static string ToHex (int value){

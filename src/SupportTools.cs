@@ -13,7 +13,7 @@ public class UserSupportModule_Log : UserSupportModule
 		return "Log";
 	}
 
-	public override void FillMail (System.Net.Mail.MailMessage t_Mail)
+	public override void FillMail (System.Net.Mail.MailMessage mail)
 	{
 		string body = string.Empty;
 		
@@ -27,7 +27,7 @@ public class UserSupportModule_Log : UserSupportModule
 			body += Convert.ToBase64String(Encoding.UTF8.GetBytes(DebugManager.Log.ToStringSafe()), Base64FormattingOptions.InsertLineBreaks);
 		}
 
-		t_Mail.Body += body;
+		mail.Body += body;
 	}		
 }
 
@@ -35,7 +35,7 @@ class UserSupportModule_PlayerInfo : UserSupportModule
 {
 	public override string GetName (){return "Player info";}
 	
-	public override void FillMail (System.Net.Mail.MailMessage t_Mail)
+	public override void FillMail (System.Net.Mail.MailMessage mail)
 	{
 		string body = string.Empty;
 		
@@ -48,7 +48,7 @@ class UserSupportModule_PlayerInfo : UserSupportModule
 	
 		body += "LEVELS CurrentVersion: " + LevelsManager.LevelConf.CurrentVersion + "\n";
 		body += "LEVELS ComatibilityId : " + LevelsManager.LevelConf.ComatibilityId + "\n";
-		t_Mail.Body += body;
+		mail.Body += body;
 	}
 
 }
@@ -60,7 +60,7 @@ class UserSupportModule_SystemInfo : UserSupportModule
 		return "System info";
 	}
 
-	public override void FillMail (System.Net.Mail.MailMessage t_Mail)
+	public override void FillMail (System.Net.Mail.MailMessage mail)
 	{
 		string body = string.Empty;
 
@@ -84,7 +84,7 @@ class UserSupportModule_SystemInfo : UserSupportModule
 			body += "OS: "+SystemInfo.operatingSystem+"\n";
 			body += "BUILD_PROFILE: NPJ RELEASE (LORLEZA-ANDROID-GOOGLE)\n";
 	
-		t_Mail.Body += body;
+		mail.Body += body;
 	}
 
 	public static string GetIP()
@@ -94,9 +94,9 @@ class UserSupportModule_SystemInfo : UserSupportModule
 		WebClient ipRequest = new WebClient();
 		ip = (ipRequest.DownloadString("http://icanhazip.com").Trim(new char[]{'\r', '\n'}));
 		
-		IPAddress TempAddress;
+		IPAddress address;
 		
-		if (IPAddress.TryParse(ip, out TempAddress))
+		if (IPAddress.TryParse(ip, out address))
 		{
 			return ip;
 		}
@@ -121,7 +121,7 @@ class UserSupportModule_GameplayBoard : UserSupportModule
 
     public override string GetName() { return "GameplayBoard"; }
 
-    public override void FillMail(System.Net.Mail.MailMessage t_Mail)
+    public override void FillMail(System.Net.Mail.MailMessage mail)
     {
         Level level = UnityEngine.Object.FindObjectsOfType<Level>().FirstOrDefault();
         if (level == null) return;
@@ -219,6 +219,6 @@ class UserSupportModule_GameplayBoard : UserSupportModule
 
         body += boardInfo;
 
-        t_Mail.Body += body;
+        mail.Body += body;
     }
 }

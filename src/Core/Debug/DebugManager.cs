@@ -52,8 +52,8 @@ public class DebugManager : MonoBehaviour
 					return _Instance;
 				}
 
-				GameObject t_Obj = new GameObject( "__Debug Manager__" );
-				_Instance = t_Obj.AddComponent<DebugManager>();
+				GameObject container = new GameObject( "__Debug Manager__" );
+				_Instance = container.AddComponent<DebugManager>();
 			}
 
 			return _Instance;
@@ -170,7 +170,7 @@ public class DebugManager : MonoBehaviour
 	/// With debug info, every module writes into the mail in list order. Without it, only the
 	/// system-info module does, and First throws if no such module was added.
 	/// </summary>
-	public void SendMessageToSupport( bool t_bl_WithDebugInfo = true )
+	public void SendMessageToSupport( bool withDebugInfo = true )
 	{
 		System.Net.Mail.MailMessage mail = new System.Net.Mail.MailMessage()
 		{
@@ -178,11 +178,11 @@ public class DebugManager : MonoBehaviour
 			Body = string.Empty
 		};
 
-		if( t_bl_WithDebugInfo )
+		if( withDebugInfo )
 		{
-			foreach( UserSupportModule userSModule in UserSupportModules )
+			foreach( UserSupportModule module in UserSupportModules )
 			{
-				userSModule.FillMail( mail );
+				module.FillMail( mail );
 			}
 		}
 		else
@@ -279,7 +279,7 @@ namespace Core.Debug
 	/// </summary>
 	public class FPSCounter
 	{
-		public float IpdateInterval = 0.5f;
+		public float UpdateInterval = 0.5f;
 		float _Accum;
 		int _Frames = 1;
 		float _Timeleft;
@@ -287,7 +287,7 @@ namespace Core.Debug
 
 		public FPSCounter()
 		{
-			_Timeleft = IpdateInterval;
+			_Timeleft = UpdateInterval;
 		}
 
 		public float Current { get; private set; }
@@ -308,7 +308,7 @@ namespace Core.Debug
 				if( _Timeleft <= 0.0 )
 				{
 					Current = _Accum / _Frames;
-					_Timeleft = IpdateInterval;
+					_Timeleft = UpdateInterval;
 					_Accum = 0.0F;
 					_Frames = 0;
 				}
@@ -333,7 +333,7 @@ public class UserSupportModule
 		return "Unknown. Type : " + GetType().Name;
 	}
 
-	public virtual void FillMail( System.Net.Mail.MailMessage t_Mail ) { }
+	public virtual void FillMail( System.Net.Mail.MailMessage mail ) { }
 }
 
 #endregion
