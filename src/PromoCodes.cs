@@ -187,11 +187,11 @@ public class PromoCodes : MonoBehaviour {
 			if(decoder != null) {
 				if(decoder.Result.Success && decoder.Result.Text != code && !isSend && !caughtCode) {
 					caughtCode = true;
-					string s = decoder.Result.Text;
+					string scannedText = decoder.Result.Text;
 					string cleanCode = string.Empty;
-					cleanCode = GetCleanCode(s);
+					cleanCode = GetCleanCode(scannedText);
 					if(CodeUtils.isChecksumOk(cleanCode)==true && cleanCode.Length==20) {
-						code = s;
+						code = scannedText;
 						Debug.Log("CODE Start: " + code);
 						if((cleanCode=="6LAGLDVLDEBUGGODMODE" && Debug.isDebugBuild) || (cleanCode=="ABAGLDVLRELEAGODMODE" && !Debug.isDebugBuild)) {
 							DebugManager.Instance.DebugObjectsActive = !DebugManager.Instance.DebugObjectsActive;
@@ -278,26 +278,26 @@ public class PromoCodes : MonoBehaviour {
 		return text;	
 	}
 	
-	public static string GetCleanCode(string sInput)
+	public static string GetCleanCode(string input)
 	{
-		string sRet = sInput;
-		if (sRet.IndexOf("promocodes/") >= 0)
+		string cleaned = input;
+		if (cleaned.IndexOf("promocodes/") >= 0)
 		{
-			sRet = sRet.Substring(sRet.IndexOf("promocodes/") + 11);
+			cleaned = cleaned.Substring(cleaned.IndexOf("promocodes/") + 11);
 		}
 		// delete new line and -
-		sRet = sRet.Replace("\n", string.Empty);		
-		sRet = sRet.Replace("-", string.Empty);
-		sRet = sRet.Replace(" ", string.Empty);
-		sRet = sRet.ToUpper();
-		return sRet;
+		cleaned = cleaned.Replace("\n", string.Empty);		
+		cleaned = cleaned.Replace("-", string.Empty);
+		cleaned = cleaned.Replace(" ", string.Empty);
+		cleaned = cleaned.ToUpper();
+		return cleaned;
 	}
 
-	public void SendCodeFromIntent(string c) 
+	public void SendCodeFromIntent(string intentCode) 
 	{
-		c = GetCleanCode(c);
-		if(CodeUtils.isChecksumOk(c)==true && c.Length==20) {
-			code = c;
+		intentCode = GetCleanCode(intentCode);
+		if(CodeUtils.isChecksumOk(intentCode)==true && intentCode.Length==20) {
+			code = intentCode;
 			UpdateText(codeBox, code);
 			EventManager.Instance.OnPromoCodeOk();
 			EventManager.Instance.OnPromoQROff();
@@ -340,16 +340,16 @@ public class PromoCodes : MonoBehaviour {
 	void ParseAnswer(string data) 
 	{
 		codeWrong = false;
-		SimpleJSON.JSONNode dd = SimpleJSON.JSON.Parse(data);
-		if(dd["answer"].Value == "USED") {
+		SimpleJSON.JSONNode json = SimpleJSON.JSON.Parse(data);
+		if(json["answer"].Value == "USED") {
 			codeWrong = true;	
 			textMessage = UpdateText(messageBox, ProgressManager.Instance.GetLanguageValue("WindowpromoUsed"));
 		}
-		else if(dd["answer"].Value == "INCORRECT") {
+		else if(json["answer"].Value == "INCORRECT") {
 			textMessage = UpdateText(messageBox, ProgressManager.Instance.GetLanguageValue("WindowpromoFailed"));
 			codeWrong = true;
 		}
-		SimpleJSON.JSONNode result = dd["answer"];
+		SimpleJSON.JSONNode result = json["answer"];
 		
 		if(!codeWrong) {
 			code = string.Empty;
@@ -405,8 +405,8 @@ public class PromoCodes : MonoBehaviour {
 			}
 			
 			StartCoroutine(ProgressManager.Instance.SavePlayerData());
-			string _code = GetCleanCode(cleanCode);
-			AnalyticsGlobalScript.SendPromoCode(_code, 1);
+			string promoCode = GetCleanCode(cleanCode);
+			AnalyticsGlobalScript.SendPromoCode(promoCode, 1);
 		}	
 		
 		isSend = false;

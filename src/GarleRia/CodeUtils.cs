@@ -18,20 +18,20 @@ namespace GarleRia
 		
 		private static System.Random random = new System.Random((int)DateTime.Now.Ticks);
 		
-		public static string getRandomString (int iSize){
+		public static string getRandomString (int size){
 			StringBuilder result = new StringBuilder();
 			{
-				for (int i = 0; i < iSize; i++){
+				for (int i = 0; i < size; i++){
 					// Next(Length) gives each index in 0..Length-1 the same chance.
-					char len = aDictionary[random.Next(aDictionary.Length)];
-					result.Append(len);
+					char character = aDictionary[random.Next(aDictionary.Length)];
+					result.Append(character);
 				}
 			}
 			return result.ToString();
 		}
 		
-		public static string getChecksum (string sInput){
-			byte[] ascii = Encoding.ASCII.GetBytes(sInput);
+		public static string getChecksum (string input){
+			byte[] ascii = Encoding.ASCII.GetBytes(input);
 			Int64 checksum = 0;
 			// Starts at index 2 so the leading checksum slot is ignored. Each character's
 			// dictionary position is weighted by its index, wrapping over aWeights.
@@ -46,16 +46,16 @@ namespace GarleRia
 			return aDictionary[(int)(checksum/aDictionary.Length)].ToString()+aDictionary[(int)(checksum%aDictionary.Length)].ToString();
 		}
 		
-		public static bool isChecksumOk (string sInput){
-			return sInput.StartsWith(getChecksum(sInput));
+		public static bool isChecksumOk (string input){
+			return input.StartsWith(getChecksum(input));
 		}
 		
-		public static string generateCode (string sFamily, string sSingleCode, bool bFormatcode){
+		public static string generateCode (string family, string singleCode, bool formatCode){
 			// The "00" placeholder holds the checksum's place, and the checksum is taken over the
-			// unformatted code. Formatting requires sSingleCode to have at least six characters.
-			return getChecksum("00" + sFamily + sSingleCode) + (bFormatcode?"-":"") +
-				sFamily + (bFormatcode?"-":"") +  
-				((!bFormatcode)?sSingleCode:sSingleCode.Substring(0,6) + "-" + sSingleCode.Substring(6));
+			// unformatted code. Formatting requires singleCode to have at least six characters.
+			return getChecksum("00" + family + singleCode) + (formatCode?"-":"") +
+				family + (formatCode?"-":"") +  
+				((!formatCode)?singleCode:singleCode.Substring(0,6) + "-" + singleCode.Substring(6));
 		}
 		
         public static byte[] GetSHA1Hash(string inputString)
