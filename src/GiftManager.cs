@@ -75,17 +75,17 @@ public class GiftManager: MonoBehaviour
 			
 			StartCoroutine(ProgressManager.Instance.SavePlayerData());
 			
-			PlayerDataAvatarsXml developersList = Serializer.Crypto2DeserializeXML<PlayerDataAvatarsXml>("Gifts");
-			developersList.Avatars[id].State = 1;
+			PlayerDataAvatarsXml giftsList = Serializer.Crypto2DeserializeXML<PlayerDataAvatarsXml>("Gifts");
+			giftsList.Avatars[id].State = 1;
 			
-			Serializer.Crypto2SerializeXML<PlayerDataAvatarsXml>("Gifts", developersList);
+			Serializer.Crypto2SerializeXML<PlayerDataAvatarsXml>("Gifts", giftsList);
 		}
 	}
 	
 	private bool CheckIfGifted(int id)
 	{
-		PlayerDataAvatarsXml developersList = Serializer.Crypto2DeserializeXML<PlayerDataAvatarsXml>("Gifts");
-		if (developersList.Avatars[id].State == 0)
+		PlayerDataAvatarsXml giftsList = Serializer.Crypto2DeserializeXML<PlayerDataAvatarsXml>("Gifts");
+		if (giftsList.Avatars[id].State == 0)
 		{
 			return false;
 		}

@@ -42,14 +42,14 @@ public class MailBox :MonoBehaviour
 		RefreshMaterials();
 	}
 
-	void HandleonChangeMails (int m)
+	void HandleonChangeMails (int count)
 	{
 		acceptAll.SetActiveButton(true);	
-		if(m<=0) {
+		if(count<=0) {
 			acceptAll.SetActiveButton(false);	
 		}
-		if(m<=10) {
-			FontManager.Instance.SetTextBoxWithText(messagesCount, m.ToString(), FontManager.Style.NORMAL, 0.0F);	
+		if(count<=10) {
+			FontManager.Instance.SetTextBoxWithText(messagesCount, count.ToString(), FontManager.Style.NORMAL, 0.0F);	
 		}
 		else {
 			FontManager.Instance.SetTextBoxWithText(messagesCount, "10+", FontManager.Style.NORMAL, 0.0F);	
@@ -72,46 +72,46 @@ public class MailBox :MonoBehaviour
 
 			List<string> moveSends = new List<string>();
 			elements.Clear();
-			SimpleJSON.JSONNode list = SimpleJSON.JSON.Parse(result.Text);
-			if(list["data"].Count > 0) {
-				for(int i = 0; i <list["data"].Count; i++) {
-					if(list["data"][i]["data"].ToString().Contains("ASK_LIFE")) { // ASK FOR LIFE
-						if(!asks.Contains((string)list["data"][i]["from"]["id"])) {
-							messages.Add(new MailMessage((string)list["data"][i]["from"]["id"],  ((string)list["data"][i]["from"]["name"]).Split(' ')[0], "ASK_LIFE", (string)list["data"][i]["id"]));
-							asks.Add((string)list["data"][i]["from"]["id"]);
+			SimpleJSON.JSONNode requests = SimpleJSON.JSON.Parse(result.Text);
+			if(requests["data"].Count > 0) {
+				for(int i = 0; i <requests["data"].Count; i++) {
+					if(requests["data"][i]["data"].ToString().Contains("ASK_LIFE")) { // ASK FOR LIFE
+						if(!asks.Contains((string)requests["data"][i]["from"]["id"])) {
+							messages.Add(new MailMessage((string)requests["data"][i]["from"]["id"],  ((string)requests["data"][i]["from"]["name"]).Split(' ')[0], "ASK_LIFE", (string)requests["data"][i]["id"]));
+							asks.Add((string)requests["data"][i]["from"]["id"]);
 						}
 						else {
-							FB.API(((string)list["data"][i]["id"]) + "?access_token="+FB.AccessToken, Facebook.HttpMethod.DELETE, deleteRequestCallback);
+							FB.API(((string)requests["data"][i]["id"]) + "?access_token="+FB.AccessToken, Facebook.HttpMethod.DELETE, deleteRequestCallback);
 						}
 					}
-					else if(list["data"][i]["data"].ToString().Contains("SEND_LIFE")) { // SEND LIFE
-						if(!sends.Contains((string)list["data"][i]["from"]["id"])) {
-							messages.Add(new MailMessage((string)list["data"][i]["from"]["id"],  ((string)list["data"][i]["from"]["name"]).Split(' ')[0], "SEND_LIFE", (string)list["data"][i]["id"]));
-							sends.Add((string)list["data"][i]["from"]["id"]);
+					else if(requests["data"][i]["data"].ToString().Contains("SEND_LIFE")) { // SEND LIFE
+						if(!sends.Contains((string)requests["data"][i]["from"]["id"])) {
+							messages.Add(new MailMessage((string)requests["data"][i]["from"]["id"],  ((string)requests["data"][i]["from"]["name"]).Split(' ')[0], "SEND_LIFE", (string)requests["data"][i]["id"]));
+							sends.Add((string)requests["data"][i]["from"]["id"]);
 						}
 						else {
-							FB.API(((string)list["data"][i]["id"]) + "?access_token="+FB.AccessToken, Facebook.HttpMethod.DELETE, deleteRequestCallback);
+							FB.API(((string)requests["data"][i]["id"]) + "?access_token="+FB.AccessToken, Facebook.HttpMethod.DELETE, deleteRequestCallback);
 						}
 					}
-					else if(list["data"][i]["data"].ToString().Contains("SEND_MOVES")) { // SEND MOVES
-						messages.Add(new MailMessage((string)list["data"][i]["from"]["id"],  ((string)list["data"][i]["from"]["name"]).Split(' ')[0], "SEND_MOVES", (string)list["data"][i]["id"]));
-						moveSends.Add((string)list["data"][i]["from"]["id"]);
+					else if(requests["data"][i]["data"].ToString().Contains("SEND_MOVES")) { // SEND MOVES
+						messages.Add(new MailMessage((string)requests["data"][i]["from"]["id"],  ((string)requests["data"][i]["from"]["name"]).Split(' ')[0], "SEND_MOVES", (string)requests["data"][i]["id"]));
+						moveSends.Add((string)requests["data"][i]["from"]["id"]);
 					}
 				}
 				spawnPos = 2.8f;
 				
-				foreach(MailMessage ms in messages) {
-					GameObject s = Instantiate(mes,new Vector3(0,0,0) , transform.rotation) as GameObject;
-					s.transform.parent = transform;
-					s.transform.localPosition = new Vector3(0, spawnPos,-0.15f);
+				foreach(MailMessage message in messages) {
+					GameObject messageObject = Instantiate(mes,new Vector3(0,0,0) , transform.rotation) as GameObject;
+					messageObject.transform.parent = transform;
+					messageObject.transform.localPosition = new Vector3(0, spawnPos,-0.15f);
 					spawnPos -= 2.5f;
-					MessageElement me = s.GetComponent<MessageElement>();
-					elements.Add(me);
-					me.name = ms.name;
-					me.fID = ms.fid;
-					me.key = "Messages."+ms.data;
-					me.parameter = ms.data + ";" + ms.fid + "&" + ms.id;
-					me.Init();
+					MessageElement element = messageObject.GetComponent<MessageElement>();
+					elements.Add(element);
+					element.name = message.name;
+					element.fID = message.fid;
+					element.key = "Messages."+message.data;
+					element.parameter = message.data + ";" + message.fid + "&" + message.id;
+					element.Init();
 				}
 
 				RefreshMaterials();
@@ -157,17 +157,17 @@ public class MailBox :MonoBehaviour
 	{
 		elements.Clear();
 		spawnPos = 2.8f;
-		GameObject s = Instantiate(mes,new Vector3(0,0,0) , transform.rotation) as GameObject;
-		s.transform.parent = transform;
-		s.transform.localPosition = new Vector3(0, spawnPos,-0.15f);
+		GameObject messageObject = Instantiate(mes,new Vector3(0,0,0) , transform.rotation) as GameObject;
+		messageObject.transform.parent = transform;
+		messageObject.transform.localPosition = new Vector3(0, spawnPos,-0.15f);
 		spawnPos -= 2.5f;
-		MessageElement me = s.GetComponent<MessageElement>();
-		elements.Add(me);
-		me.name = "Dupsko";
-		me.fID = "100000000000001";
-		me.key = "Messages.ASK_LIFE";
-		me.parameter = "ASK_LIFE;100000000000001&234234234324";
-		me.Init();
+		MessageElement element = messageObject.GetComponent<MessageElement>();
+		elements.Add(element);
+		element.name = "Dupsko";
+		element.fID = "100000000000001";
+		element.key = "Messages.ASK_LIFE";
+		element.parameter = "ASK_LIFE;100000000000001&234234234324";
+		element.Init();
 		RefreshMaterials();
 	}
 
@@ -228,12 +228,12 @@ public class MailBox :MonoBehaviour
 		}
 	}
 	
-	float FixTouchDelta(Touch aT)
+	float FixTouchDelta(Touch touch)
 	{
-		float ret = Time.deltaTime/aT.deltaTime;
-		if(float.IsNaN(ret) || float.IsInfinity(ret))
-			ret = 1;
-		return ( aT.deltaPosition.y * ret * 3f / Screen.dpi);
+		float frameRatio = Time.deltaTime/touch.deltaTime;
+		if(float.IsNaN(frameRatio) || float.IsInfinity(frameRatio))
+			frameRatio = 1;
+		return ( touch.deltaPosition.y * frameRatio * 3f / Screen.dpi);
 	}	
 	
 	void CheckList()
@@ -258,9 +258,9 @@ public class MailBox :MonoBehaviour
 			clipTop = CLIP_TOP_LAND;
 		}
 
-		foreach(MessageElement m in elements) {
-			if(m!= null) {
-				m.UpdateClipping(clipTop,clipDown);
+		foreach(MessageElement element in elements) {
+			if(element!= null) {
+				element.UpdateClipping(clipTop,clipDown);
 			}
 		}
 	}

@@ -9,7 +9,7 @@ public class NellySummary : MonoBehaviour
         Win,
     }
 
-    const string languaheKey = "WindowSummary.Nelly.";
+    const string languageKey = "WindowSummary.Nelly.";
 	public CatlikeCoding.TextBox.TextBox textBox;
     public GameObject[] faces;
     public GameObject bubble;
@@ -35,7 +35,7 @@ public class NellySummary : MonoBehaviour
         faces[(int)state].SetActive(true);
 
         int tip = 1;
-        string key = languaheKey + state.ToString() + "." + tip;
+        string key = languageKey + state.ToString() + "." + tip;
         FontManager.Instance.SetTextBoxWithKey(textBox, key, FontManager.Style.NORMAL, 0);
     }
 }
