@@ -225,8 +225,8 @@ public class FacebookManager : MonoBehaviour
 
         if(SecurePlayerPrefs.HasKey(SYNC_KEY))
         {
-            var stime = SecurePlayerPrefs.GetString(SYNC_KEY);
-            long.TryParse(stime, out time);
+            var storedTime = SecurePlayerPrefs.GetString(SYNC_KEY);
+            long.TryParse(storedTime, out time);
         }
 
         return time;
@@ -253,10 +253,10 @@ public class FacebookManager : MonoBehaviour
                     var time = response.ScriptData.GetLong("time");
                     if (time != null)
                     {
-                        long sTime = (long)time;
-                        long cTime = GetLastSyncTime();
+                        long serverTime = (long)time;
+                        long localTime = GetLastSyncTime();
 
-                        if (sTime > 0 && cTime > 0 && sTime == cTime)
+                        if (serverTime > 0 && localTime > 0 && serverTime == localTime)
                         {
                             result(2); // dialog "you are lastest"
                         }
@@ -367,9 +367,9 @@ public class FacebookManager : MonoBehaviour
                                                                                 var time = response.ScriptData.GetLong("time");
                                                                                 if (time != null)
                                                                                 {
-                                                                                    long sTime = (long)time;
+                                                                                    long serverTime = (long)time;
 
-                                                                                    SecurePlayerPrefs.SetString(SYNC_KEY, sTime.ToString());
+                                                                                    SecurePlayerPrefs.SetString(SYNC_KEY, serverTime.ToString());
                                                                                     PlayerPrefs.Save();
                                                                                 }
 
@@ -862,41 +862,41 @@ public class FacebookManager : MonoBehaviour
         if (GameSparks.Core.GS.Available && GameSparks.Core.GS.Authenticated&&hasFacebookConnected)
         {
             GameSparks.Core.GSData data = new GameSparks.Core.GSData();
-            bool session = false;
+            bool hasScores = false;
             foreach (KeyValuePair<string, LocalProgressXML> save in SaveManager.GetSaves())
             {
-                JSONArray scoreArray1 = new JSONArray();
-                for (int i = 0; i < (save.Value as LocalProgressXML).Levels.Length; i++)
+                JSONArray scores = new JSONArray();
+                for (int i = 0; i < save.Value.Levels.Length; i++)
                 {
-                    LocalProgressLevelXML levelArray = (save.Value as LocalProgressXML).Levels[i];
-                    if (levelArray.Points > 0)
+                    LocalProgressLevelXML level = save.Value.Levels[i];
+                    if (level.Points > 0)
                     {
-                        scoreArray1[i]["ID_LEVEL"] = levelArray.Id.ToString();
-                        scoreArray1[i]["SCORE"].AsInt = levelArray.Points;
+                        scores[i]["ID_LEVEL"] = level.Id.ToString();
+                        scores[i]["SCORE"].AsInt = level.Points;
                     }
                 }
-                if (scoreArray1.Count > 0)
+                if (scores.Count > 0)
                 {
-                    session = true;
-                    data.BaseData.Add(save.Key, GameSparks.Core.GSJson.From(scoreArray1.ToString()));
+                    hasScores = true;
+                    data.BaseData.Add(save.Key, GameSparks.Core.GSJson.From(scores.ToString()));
                 }
             }
             foreach (KeyValuePair<string, LocalProgressLevelXML> save in SaveManager.GetSpecialLevels())
             {
-                JSONArray scoreArray2 = new JSONArray();
-                LocalProgressLevelXML levelArray = (save.Value as LocalProgressLevelXML);
-                if (levelArray.Points > 0)
+                JSONArray scores = new JSONArray();
+                LocalProgressLevelXML level = save.Value;
+                if (level.Points > 0)
                 {
-                    scoreArray2[0]["ID_LEVEL"] = levelArray.Id.ToString();
-                    scoreArray2[0]["SCORE"].AsInt = levelArray.Points;
+                    scores[0]["ID_LEVEL"] = level.Id.ToString();
+                    scores[0]["SCORE"].AsInt = level.Points;
                 }
-                if (scoreArray2.Count > 0)
+                if (scores.Count > 0)
                 {
-                    session = true;
-                    data.BaseData.Add(save.Key, GameSparks.Core.GSJson.From(scoreArray2.ToString()));
+                    hasScores = true;
+                    data.BaseData.Add(save.Key, GameSparks.Core.GSJson.From(scores.ToString()));
                 }
             }
-            if (session)
+            if (hasScores)
             {
                 new GameSparks.Api.Requests.LogEventRequest_UPDATE_SCORES()
                     .Set_LEVELS(data).Send((response) =>
@@ -1012,14 +1012,13 @@ public class FacebookManager : MonoBehaviour
                   {
             if (!response.HasErrors)
             {
-                long? created = (long?)response.ScriptData.GetLong("created");
+                long? created = response.ScriptData.GetLong("created");
                 long timestamp = created != null ? (long)created : 0;
-                DateTime timebegin = new System.DateTime(1970, 1, 1);
+                DateTime epoch = new System.DateTime(1970, 1, 1);
 
-                DateTime dt = timebegin.AddMilliseconds(timestamp);
+                DateTime createdDate = epoch.AddMilliseconds(timestamp);
                 DateTime currentTime = System.DateTime.UtcNow;
-                int daysSinceStart = timestamp == 0 ? 0 : (int)(currentTime - dt).TotalDays;
-                FacebookManager.daysSinceStart = daysSinceStart;
+                daysSinceStart = timestamp == 0 ? 0 : (int)(currentTime - createdDate).TotalDays;
             }
         });
     }
@@ -1087,10 +1086,10 @@ public class FacebookManager : MonoBehaviour
     public void SendLife(string fid, string id)
     {
         ids.Clear();
-        string[] ff = new string[1];
-        ff[0] = fid;
+        string[] fids = new string[1];
+        fids[0] = fid;
         ids.Add(id);
-        FB.AppRequest(ProgressManager.Instance.GetLanguageValue("FB.GrabLife"), OGActionType.Send, PublisherSetting.FB_Objects["Lifes"], ff, "SEND_LIFE", ProgressManager.Instance.GetLanguageValue("FB.SendLife"), SendRequestCallback);
+        FB.AppRequest(ProgressManager.Instance.GetLanguageValue("FB.GrabLife"), OGActionType.Send, PublisherSetting.FB_Objects["Lifes"], fids, "SEND_LIFE", ProgressManager.Instance.GetLanguageValue("FB.SendLife"), SendRequestCallback);
     }
     public void SendMoves()
     {
@@ -1102,9 +1101,9 @@ public class FacebookManager : MonoBehaviour
 					if (!response.HasErrors)
 					{
 					Debug.Log("SENT REQUEST");
-						SimpleJSON.JSONNode N = SimpleJSON.JSON.Parse(response.JSONString);
-						string json = (string)N["scriptData"]["answer"];
-					if (json.Contains("true"))
+						SimpleJSON.JSONNode responseJSON = SimpleJSON.JSON.Parse(response.JSONString);
+						string answer = (string)responseJSON["scriptData"]["answer"];
+					if (answer.Contains("true"))
 						{
 						Debug.Log("sending moves");
 						FB.AppRequest(ProgressManager.Instance.GetLanguageValue("FB.SendMoves"), OGActionType.Send, PublisherSetting.FB_Objects["Moves"], null, "SEND_MOVES", ProgressManager.Instance.GetLanguageValue("FB.SendingMoves"), SendMovesRequestCallback);
@@ -1146,7 +1145,7 @@ public class FacebookManager : MonoBehaviour
 
         TouchManager.Instance.ShowHideableGUI ();
 
-        GameObject splash= (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/GUI/lifesGiftSpiral"));
+        Instantiate(Resources.Load<GameObject>("Prefabs/GUI/lifesGiftSpiral"));
 
     }
     public void AcceptMoves(string id)
@@ -1161,7 +1160,7 @@ public class FacebookManager : MonoBehaviour
 
         TouchManager.Instance.ShowHideableGUI ();
 
-        GameObject splash= (GameObject)Instantiate(Resources.Load<GameObject>("Prefabs/GUI/movesGiftSpiral"));
+        Instantiate(Resources.Load<GameObject>("Prefabs/GUI/movesGiftSpiral"));
 
     }
     #endregion
@@ -1200,11 +1199,11 @@ public class FacebookManager : MonoBehaviour
     {
         SimpleJSON.JSONNode request = SimpleJSON.JSON.Parse(result.Text);
         List<string> lifesQueued = new List<string>();
-        List<string> lifesQueued1 = new List<string>();
+        List<string> lifesReceived = new List<string>();
         List<string> movesQueued = new List<string>();
 
-        List<string> lifesAskes1 = new List<string>();
-        List<string> lifesAskesFID = new List<string>();
+        List<string> lifeSenders = new List<string>();
+        List<string> lifeAskers = new List<string>();
 
         List<string> movesFrom = new List<string>();
 
@@ -1214,11 +1213,11 @@ public class FacebookManager : MonoBehaviour
             {
                 if (request["data"][i]["data"].ToString().Contains("ASK_LIFE"))
                 {
-                    if(!lifesAskesFID.Contains(request["data"][i]["from"]["id"]))
+                    if(!lifeAskers.Contains(request["data"][i]["from"]["id"]))
                     {
                     lifesQueued.Add(request["data"][i]["from"]["id"]);
                     ids.Add(request["data"][i]["id"]);
-                    lifesAskesFID.Add(request["data"][i]["from"]["id"]);
+                    lifeAskers.Add(request["data"][i]["from"]["id"]);
                 }
                 else
                 {
@@ -1227,10 +1226,10 @@ public class FacebookManager : MonoBehaviour
                 }
                 else if (request["data"][i]["data"].ToString().Contains("SEND_LIFE"))
                 {
-                    if(!lifesAskes1.Contains(request["data"][i]["from"]["id"]))
+                    if(!lifeSenders.Contains(request["data"][i]["from"]["id"]))
                     {
-                    lifesQueued1.Add(request["data"][i]["id"]);
-                    lifesAskes1.Add(request["data"][i]["from"]["id"]);
+                    lifesReceived.Add(request["data"][i]["id"]);
+                    lifeSenders.Add(request["data"][i]["from"]["id"]);
                 }
                 else
                 {
@@ -1246,12 +1245,12 @@ public class FacebookManager : MonoBehaviour
 
             if (lifesQueued.Count > 0)
             {
-                string[] ff1 = new string[lifesQueued.Count];
+                string[] fids = new string[lifesQueued.Count];
                 for (int i = 0; i < lifesQueued.Count; i++)
                 {
-                    ff1 [i] = lifesQueued[i];
+                    fids [i] = lifesQueued[i];
                 }
-                SendGift(ff1, ProgressManager.Instance.GetLanguageValue("FB.GrabLife"), PublisherSetting.FB_Objects["Lifes"], "SEND_LIFE", ProgressManager.Instance.GetLanguageValue("FB.SendLife"));
+                SendGift(fids, ProgressManager.Instance.GetLanguageValue("FB.GrabLife"), PublisherSetting.FB_Objects["Lifes"], "SEND_LIFE", ProgressManager.Instance.GetLanguageValue("FB.SendLife"));
             }
             if(movesQueued.Count>0)
             {
@@ -1261,9 +1260,9 @@ public class FacebookManager : MonoBehaviour
                 }
                 
             }
-            if(lifesQueued1.Count>0)
+            if(lifesReceived.Count>0)
             {
-                foreach(string id in lifesQueued1)
+                foreach(string id in lifesReceived)
                 {
                     CurrencyManager.AddLives(1);
                     FB.API(id + "?access_token=" + FB.AccessToken, HttpMethod.DELETE, DeleteAllRequestCallback);
@@ -1315,7 +1314,7 @@ public class FacebookManager : MonoBehaviour
         int requestcount = 0;
         SimpleJSON.JSONNode request = SimpleJSON.JSON.Parse(result.Text);
         List<string> lifesQueued = new List<string>();
-        List<string> lifesQueued1 = new List<string>();
+        List<string> lifesReceived = new List<string>();
         List<string> movesQueued = new List<string>();
         if (request["data"].Count > 0)
         {
@@ -1339,10 +1338,10 @@ public class FacebookManager : MonoBehaviour
                 }
                 else if (request["data"][i]["data"].ToString().Contains("SEND_LIFE"))
                 {
-                    if (!lifesQueued1.Contains((string)request ["data"] [i] ["from"] ["id"]))
+                    if (!lifesReceived.Contains((string)request ["data"] [i] ["from"] ["id"]))
                     {
                         requestcount++;
-                        lifesQueued1.Add((string)request ["data"] [i] ["from"] ["id"]);
+                        lifesReceived.Add((string)request ["data"] [i] ["from"] ["id"]);
 
                     }
                     else
