@@ -1197,7 +1197,7 @@ public class FacebookManager : MonoBehaviour
     }
     void AcceptAllRequestsCallback(FBResult result)
     {
-        SimpleJSON.JSONNode request = SimpleJSON.JSON.Parse(result.Text);
+        SimpleJSON.JSONNode requests = SimpleJSON.JSON.Parse(result.Text);
         List<string> lifesQueued = new List<string>();
         List<string> lifesReceived = new List<string>();
         List<string> movesQueued = new List<string>();
@@ -1207,39 +1207,39 @@ public class FacebookManager : MonoBehaviour
 
         List<string> movesFrom = new List<string>();
 
-        if (request["data"].Count > 0)
+        if (requests["data"].Count > 0)
         {
-            for (int i = 0; i < request["data"].Count; i++)
+            for (int i = 0; i < requests["data"].Count; i++)
             {
-                if (request["data"][i]["data"].ToString().Contains("ASK_LIFE"))
+                if (requests["data"][i]["data"].ToString().Contains("ASK_LIFE"))
                 {
-                    if(!lifeAskers.Contains(request["data"][i]["from"]["id"]))
+                    if(!lifeAskers.Contains(requests["data"][i]["from"]["id"]))
                     {
-                    lifesQueued.Add(request["data"][i]["from"]["id"]);
-                    ids.Add(request["data"][i]["id"]);
-                    lifeAskers.Add(request["data"][i]["from"]["id"]);
+                    lifesQueued.Add(requests["data"][i]["from"]["id"]);
+                    ids.Add(requests["data"][i]["id"]);
+                    lifeAskers.Add(requests["data"][i]["from"]["id"]);
                 }
                 else
                 {
-                    FB.API(request["data"][i]["id"] + "?access_token=" + FB.AccessToken, HttpMethod.DELETE, DeleteAllRequestCallback);
+                    FB.API(requests["data"][i]["id"] + "?access_token=" + FB.AccessToken, HttpMethod.DELETE, DeleteAllRequestCallback);
                 }
                 }
-                else if (request["data"][i]["data"].ToString().Contains("SEND_LIFE"))
+                else if (requests["data"][i]["data"].ToString().Contains("SEND_LIFE"))
                 {
-                    if(!lifeSenders.Contains(request["data"][i]["from"]["id"]))
+                    if(!lifeSenders.Contains(requests["data"][i]["from"]["id"]))
                     {
-                    lifesReceived.Add(request["data"][i]["id"]);
-                    lifeSenders.Add(request["data"][i]["from"]["id"]);
+                    lifesReceived.Add(requests["data"][i]["id"]);
+                    lifeSenders.Add(requests["data"][i]["from"]["id"]);
                 }
                 else
                 {
-                    FB.API(request["data"][i]["id"] + "?access_token=" + FB.AccessToken, HttpMethod.DELETE, DeleteAllRequestCallback);
+                    FB.API(requests["data"][i]["id"] + "?access_token=" + FB.AccessToken, HttpMethod.DELETE, DeleteAllRequestCallback);
                 }
                 }
-                else if (request["data"][i]["data"].ToString().Contains("SEND_MOVES"))
+                else if (requests["data"][i]["data"].ToString().Contains("SEND_MOVES"))
                 {
-                    movesQueued.Add(request["data"][i]["id"]);
-                    movesFrom.Add(request["data"][i]["from"]["id"]);
+                    movesQueued.Add(requests["data"][i]["id"]);
+                    movesFrom.Add(requests["data"][i]["from"]["id"]);
                 }
             }
 
@@ -1312,47 +1312,47 @@ public class FacebookManager : MonoBehaviour
     void GetAllRequestsCallback(FBResult result)
     {
         int requestcount = 0;
-        SimpleJSON.JSONNode request = SimpleJSON.JSON.Parse(result.Text);
+        SimpleJSON.JSONNode requests = SimpleJSON.JSON.Parse(result.Text);
         List<string> lifesQueued = new List<string>();
         List<string> lifesReceived = new List<string>();
         List<string> movesQueued = new List<string>();
-        if (request["data"].Count > 0)
+        if (requests["data"].Count > 0)
         {
-            for (int i = 0; i < request["data"].Count; i++)
+            for (int i = 0; i < requests["data"].Count; i++)
             {
-                if(request["data"][i]["data"].ToString().Contains("INVITE"))
+                if(requests["data"][i]["data"].ToString().Contains("INVITE"))
                 {
-                    FB.API(request["data"][i]["id"] + "?access_token=" + FB.AccessToken, HttpMethod.DELETE, DeleteRequestCallback);
+                    FB.API(requests["data"][i]["id"] + "?access_token=" + FB.AccessToken, HttpMethod.DELETE, DeleteRequestCallback);
                 }
-                else if (request["data"][i]["data"].ToString().Contains("ASK_LIFE"))
+                else if (requests["data"][i]["data"].ToString().Contains("ASK_LIFE"))
                 {
-                    if (!lifesQueued.Contains((string)request ["data"] [i] ["from"] ["id"]))
+                    if (!lifesQueued.Contains((string)requests ["data"] [i] ["from"] ["id"]))
                     {
                         requestcount++;
-                        lifesQueued.Add((string)request ["data"] [i] ["from"] ["id"]);
+                        lifesQueued.Add((string)requests ["data"] [i] ["from"] ["id"]);
                     }
                     else
                     {
-                        FB.API(request["data"][i]["id"] + "?access_token=" + FB.AccessToken, HttpMethod.DELETE, DeleteAllRequestCallback);
+                        FB.API(requests["data"][i]["id"] + "?access_token=" + FB.AccessToken, HttpMethod.DELETE, DeleteAllRequestCallback);
                     }
                 }
-                else if (request["data"][i]["data"].ToString().Contains("SEND_LIFE"))
+                else if (requests["data"][i]["data"].ToString().Contains("SEND_LIFE"))
                 {
-                    if (!lifesReceived.Contains((string)request ["data"] [i] ["from"] ["id"]))
+                    if (!lifesReceived.Contains((string)requests ["data"] [i] ["from"] ["id"]))
                     {
                         requestcount++;
-                        lifesReceived.Add((string)request ["data"] [i] ["from"] ["id"]);
+                        lifesReceived.Add((string)requests ["data"] [i] ["from"] ["id"]);
 
                     }
                     else
                     {
-                        FB.API(request["data"][i]["id"] + "?access_token=" + FB.AccessToken, HttpMethod.DELETE, DeleteAllRequestCallback);
+                        FB.API(requests["data"][i]["id"] + "?access_token=" + FB.AccessToken, HttpMethod.DELETE, DeleteAllRequestCallback);
                     }
                 }
-                else if (request["data"][i]["data"].ToString().Contains("SEND_MOVES"))
+                else if (requests["data"][i]["data"].ToString().Contains("SEND_MOVES"))
                 {
                     requestcount++;
-                    movesQueued.Add((string)request["data"][i]["from"]["id"]);
+                    movesQueued.Add((string)requests["data"][i]["from"]["id"]);
                 }
             }
 

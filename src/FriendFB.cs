@@ -8,7 +8,7 @@ public class FriendFB {
 
 	private Dictionary<string, int> levelsScore;
 	
-	public bool updateComplite;
+	public bool updateComplete;
 
 	public FriendFB(string name, string playerID){
 
@@ -41,7 +41,7 @@ public class FriendFB {
 
 	public void GetLevelInfo(string levelID){
 
-		updateComplite = false;
+		updateComplete = false;
 		Dictionary<string, object> args = new Dictionary<string, object> ();
 		args.Add ("FRIEND_ID", playerID);
 		args.Add ("LEVEL_ID", levelID);

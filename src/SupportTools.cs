@@ -133,9 +133,9 @@ class UserSupportModule_GameplayBoard : UserSupportModule
         body += "Moves: " + level.CurrentMoves + "\n";
 
         string modes = string.Empty;
-        foreach (var e in level.gameModes.Keys)
+        foreach (var mode in level.gameModes.Keys)
         {
-            modes += e + "\n";
+            modes += mode + "\n";
         }
 
         body +=  "Modes: " + modes;
