@@ -47,14 +47,14 @@ internal class AvatarsManager
         //Deprecated:
         if (SecurePlayerPrefs.HasKey("Avatars"))
         {
-            PlayerDataAvatarsXml PlayerDataAvatars = Serializer.Crypto2DeserializeXML<PlayerDataAvatarsXml>("Avatars");
-            foreach (PlayerDataAvatarXml avatar in PlayerDataAvatars.Avatars)
+            PlayerDataAvatarsXml storedAvatars = Serializer.Crypto2DeserializeXML<PlayerDataAvatarsXml>("Avatars");
+            foreach (PlayerDataAvatarXml avatar in storedAvatars.Avatars)
             {
-                PlayerDataAvatarXml pdAvatar = AvatarsInfo.Avatars.FirstOrDefault(s => s.Id == avatar.Id);
-                if (pdAvatar != null)
+                PlayerDataAvatarXml knownAvatar = AvatarsInfo.Avatars.FirstOrDefault(s => s.Id == avatar.Id);
+                if (knownAvatar != null)
                 {
-                    pdAvatar.IsBought = pdAvatar.IsBought || avatar.State == (int)Avatar.AvatarStatus.OWNED;
-                    pdAvatar.State = pdAvatar.IsBought ? (int)Avatar.AvatarStatus.OWNED : (int)Avatar.AvatarStatus.LOCKED;
+                    knownAvatar.IsBought = knownAvatar.IsBought || avatar.State == (int)Avatar.AvatarStatus.OWNED;
+                    knownAvatar.State = knownAvatar.IsBought ? (int)Avatar.AvatarStatus.OWNED : (int)Avatar.AvatarStatus.LOCKED;
                 }
             }
             SecurePlayerPrefs.DeleteKey("Avatars");
@@ -74,29 +74,29 @@ internal class AvatarsManager
         }
     }
 
-    public static void SetAvatarIsBought(string t_lp_AvatarId, bool t_bl_IsBought = true, bool t_bl_SetAsCurrentAvatar = true)
+    public static void SetAvatarIsBought(string avatarId, bool isBought = true, bool setAsCurrentAvatar = true)
     {
-        if (t_lp_AvatarId == AvatarsInfo.DefaultAvatarId)
+        if (avatarId == AvatarsInfo.DefaultAvatarId)
         {
-            Debug.Log("AvatarsManager : SetAvatarIsBought : \"" + t_lp_AvatarId + "\" is default avatar so, cannot be processed.");
+            Debug.Log("AvatarsManager : SetAvatarIsBought : \"" + avatarId + "\" is default avatar so, cannot be processed.");
             return;
         }
 
-        PlayerDataAvatarXml avatar = AvatarsInfo.Avatars.FirstOrDefault(s => s.Id == t_lp_AvatarId);
+        PlayerDataAvatarXml avatar = AvatarsInfo.Avatars.FirstOrDefault(s => s.Id == avatarId);
         if(avatar == null)
         {
-            Debug.LogWarning("AvatarsManager : SetAvatarIsBought : Not found avatar with Id : " + t_lp_AvatarId);
+            Debug.LogWarning("AvatarsManager : SetAvatarIsBought : Not found avatar with Id : " + avatarId);
         }
         else
         {
-            avatar.IsBought = t_bl_IsBought;
-            avatar.State = t_bl_IsBought ? (int)Avatar.AvatarStatus.OWNED : (int)Avatar.AvatarStatus.LOCKED;
+            avatar.IsBought = isBought;
+            avatar.State = isBought ? (int)Avatar.AvatarStatus.OWNED : (int)Avatar.AvatarStatus.LOCKED;
             SecurePlayerPrefs.SetString(string.Format(PKey_AvatarIsBoughtFormat, avatar.Id), avatar.IsBought.ToString(), Serializer.PKey);
         }
 
-        if(t_bl_SetAsCurrentAvatar && t_bl_IsBought)
+        if(setAsCurrentAvatar && isBought)
         {
-            SetCurrentAvatar(t_lp_AvatarId);
+            SetCurrentAvatar(avatarId);
         }
         else
         {
@@ -106,12 +106,12 @@ internal class AvatarsManager
         PlayerPrefs.Save();
     }
 
-    public static void SetAvatarSeenStatus(string t_lp_AvatarId, int status)
+    public static void SetAvatarSeenStatus(string avatarId, int status)
     {
-        PlayerDataAvatarXml avatar = AvatarsInfo.Avatars.FirstOrDefault(s => s.Id == t_lp_AvatarId);
+        PlayerDataAvatarXml avatar = AvatarsInfo.Avatars.FirstOrDefault(s => s.Id == avatarId);
         if (avatar == null)
         {
-            Debug.LogWarning("AvatarsManager : SetAvatarIsBought : Not found avatar with Id : " + t_lp_AvatarId);
+            Debug.LogWarning("AvatarsManager : SetAvatarIsBought : Not found avatar with Id : " + avatarId);
         }
         else
         {
@@ -124,24 +124,24 @@ internal class AvatarsManager
         }
     }
 
-    public static bool GetAvatarIsBought(string t_lp_AvatarId)
+    public static bool GetAvatarIsBought(string avatarId)
     {
-        if (t_lp_AvatarId == AvatarsInfo.DefaultAvatarId)
+        if (avatarId == AvatarsInfo.DefaultAvatarId)
             return true;
 
-        PlayerDataAvatarXml avatar = AvatarsInfo.Avatars.FirstOrDefault(s => s.Id == t_lp_AvatarId);
+        PlayerDataAvatarXml avatar = AvatarsInfo.Avatars.FirstOrDefault(s => s.Id == avatarId);
         if (avatar == null)
         {
-            Debug.LogWarning("AvatarsManager : GetAvatarIsBought : Not found avatar with Id : " + t_lp_AvatarId);
+            Debug.LogWarning("AvatarsManager : GetAvatarIsBought : Not found avatar with Id : " + avatarId);
             return false;
         }
 
         return avatar.IsBought;
     }
 
-    public static void SetCurrentAvatar(string t_lp_AvatarId)
+    public static void SetCurrentAvatar(string avatarId)
     {
-        CurrentAvatarId = t_lp_AvatarId;
+        CurrentAvatarId = avatarId;
         CurrentAvatar = AvatarsInfo.Avatars.FirstOrDefault(s => s.Id == CurrentAvatarId);
 
         if (CurrentAvatar == null)

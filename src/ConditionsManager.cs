@@ -132,15 +132,15 @@ public class ConditionsManager : MonoBehaviour {
 		conditionsData.SpecialOffers = ShopManager.Instance.OffersInfo.Offers;
 		conditionsData.PlayerRewards = ProgressManager.Instance.PlayerRewards;
 
-		var tmp = new List<WorldLocalProgressXML>();
+		var levels = new List<WorldLocalProgressXML>();
 
-		tmp.Add(new WorldLocalProgressXML { WorldId = "Default", Progress = GetTotalProgress() });
+		levels.Add(new WorldLocalProgressXML { WorldId = "Default", Progress = GetTotalProgress() });
 
 		foreach (var info in SaveManager.instance.saves) {
-			tmp.Add(new WorldLocalProgressXML { WorldId = info.Key, Progress = info.Value });
+			levels.Add(new WorldLocalProgressXML { WorldId = info.Key, Progress = info.Value });
 		}
 
-		conditionsData.Levels = tmp.ToArray();
+		conditionsData.Levels = levels.ToArray();
 
 		var achievements = AchievementsManager.LocalAchievments.Achievments;
 
@@ -166,9 +166,9 @@ public class ConditionsManager : MonoBehaviour {
 		var importantWorldIds = new List<string>() { "Egypt", "Jungle", "Tibet", "Piratebay", "Atlantis" };
 		var points = 0;
 		foreach (var worldId in importantWorldIds) {
-			foreach (var curProgress in SaveManager.instance.saves) {
-				if (worldId == curProgress.Key) {
-					foreach (var level in curProgress.Value.Levels) {
+			foreach (var worldProgress in SaveManager.instance.saves) {
+				if (worldId == worldProgress.Key) {
+					foreach (var level in worldProgress.Value.Levels) {
 						progress.Levels[i] = new LocalProgressLevelXML(i + 1, level.State, level.Points, level.Stars, "Default")
 						{
 							FirstAttempTimestamp = level.FirstAttempTimestamp,
@@ -241,9 +241,7 @@ public class ConditionsManager : MonoBehaviour {
     }
 
     private void RefreshPlayerData() {
-		var data = ProgressManager.Instance.PlayerDataXml;
-
-		conditionsData.PlayerData = new ConditionsDataPlayerDataXML(data);
+		conditionsData.PlayerData = new ConditionsDataPlayerDataXML(ProgressManager.Instance.PlayerDataXml);
 	}
 
     public void SaveDynamicData() {
@@ -254,7 +252,7 @@ public class ConditionsManager : MonoBehaviour {
         return ExpressionEngine.ReturnTrueIndexes(Instance.ConditionsDataXML, ids, conditions);
     }
 
-	public static bool CheckCondition(string t_lp_Condition) {
-		return ExpressionEngine.CheckCondition(Instance.ConditionsDataXML, t_lp_Condition);
+	public static bool CheckCondition(string condition) {
+		return ExpressionEngine.CheckCondition(Instance.ConditionsDataXML, condition);
 	}
 }

@@ -14,21 +14,20 @@ public class ExpressionEngine
         }
     }
 
-    public static System.Boolean CheckCondition(System.String conditionsXMLString, System.String xPathCondition)
+    public static bool CheckCondition(string conditionsXMLString, string xPathCondition)
     {
         XmlReader reader = XmlReader.Create(new System.IO.StringReader(conditionsXMLString));
-        XPathDocument myXPathDoc = new XPathDocument(reader);
-        XPathNavigator nav = myXPathDoc.CreateNavigator();
-        System.Boolean result = (Boolean)nav.Evaluate(xPathCondition);
-        return result;
+        XPathDocument document = new XPathDocument(reader);
+        XPathNavigator nav = document.CreateNavigator();
+        return (bool)nav.Evaluate(xPathCondition);
     }
 
     public static string[] GetStringValues(string xmlString, string path)
     {
-        XmlDocument myXML = new XmlDocument();
-        myXML.XmlResolver = null;
-        myXML.LoadXml(xmlString);
-        XmlNodeList nodes = myXML.SelectNodes(path);
+        XmlDocument document = new XmlDocument();
+        document.XmlResolver = null;
+        document.LoadXml(xmlString);
+        XmlNodeList nodes = document.SelectNodes(path);
 
         string[] values = new string[nodes.Count];
 
@@ -40,21 +39,21 @@ public class ExpressionEngine
         return values;
     }
 
-    public static List<string> ReturnTrueIndexes(System.String conditionsXMLString, List<string> ids, List<string> conditions)
+    public static List<string> ReturnTrueIndexes(string conditionsXMLString, List<string> ids, List<string> conditions)
     {
-        List<string> res = new List<string>();
+        List<string> trueIds = new List<string>();
 
         XmlReader reader = XmlReader.Create(new System.IO.StringReader(conditionsXMLString));
-        XPathDocument myXPathDoc = new XPathDocument(reader);
-        XPathNavigator nav = myXPathDoc.CreateNavigator();
+        XPathDocument document = new XPathDocument(reader);
+        XPathNavigator nav = document.CreateNavigator();
 
         for (int i = 0; i < ids.Count; i++ )
         {
             try
             {
-                if ((Boolean)nav.Evaluate(conditions[i]) == true)
+                if ((bool)nav.Evaluate(conditions[i]))
                 {
-                    res.Add(ids[i]);
+                    trueIds.Add(ids[i]);
                 }
             }
             catch
@@ -63,6 +62,6 @@ public class ExpressionEngine
             }
         }
 
-        return res;
+        return trueIds;
     }
 }

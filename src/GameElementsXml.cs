@@ -61,54 +61,54 @@ public class GameElementsXml : ISerializable
 
     internal GameplayModeInfoXml ReturnGameMode(LocalProgressLevelXML level)
     {
-        LevelDataXML lvlData = LevelsManager.GetLevel(level.Id.ToString(), level.WorldId);
-        return GameplayModesInfo.FirstOrDefault(s => s.Mode == lvlData.GameModes.First().GameMode);
+        LevelDataXML levelData = LevelsManager.GetLevel(level.Id.ToString(), level.WorldId);
+        return GameplayModesInfo.FirstOrDefault(s => s.Mode == levelData.GameModes.First().GameMode);
     }
     internal GameplayModeInfoXml ReturnGameModeStart(LocalProgressLevelXML level)
     {
-        LevelDataXML lvlData = LevelsManager.GetLevel(level.Id.ToString(), level.WorldId);
-        if (lvlData.GameModes.Length > 1)
+        LevelDataXML levelData = LevelsManager.GetLevel(level.Id.ToString(), level.WorldId);
+        if (levelData.GameModes.Length > 1)
         {
             return GameplayModesInfo.FirstOrDefault(s => s.Mode == en_GameModes.Mixed);
         }
-        return GameplayModesInfo.FirstOrDefault(s => s.Mode == lvlData.GameModes.First().GameMode);
+        return GameplayModesInfo.FirstOrDefault(s => s.Mode == levelData.GameModes.First().GameMode);
     }
 
     /// <summary>
     /// Возвращает данные по котенку/подарку
     /// </summary>
-    /// <param name="t_Type">Тип элемента</param>
+    /// <param name="type">Тип элемента</param>
     /// <returns>Данные по котенку/подарку</returns>
-    public GameElementsItemXml ReturnItem(en_ItemsTypes t_Type)
+    public GameElementsItemXml ReturnItem(en_ItemsTypes type)
     {
-        return Items.FirstOrDefault(s => s.Type == t_Type);
+        return Items.FirstOrDefault(s => s.Type == type);
     }
 
     /// <summary>
     /// Возвращает данные по котенку/подарку
     /// </summary>
-    /// <param name="t_Item">Элемент</param>
+    /// <param name="itemBase">Элемент</param>
     /// <returns>Данные по котенку/подарку</returns>
-    public GameElementsItemXml ReturnItem(ItemBase t_Item)
+    public GameElementsItemXml ReturnItem(ItemBase itemBase)
     {
         foreach (var item in this.Items)
-            if (t_Item.name.Replace("(Clone)", string.Empty).Equals(item.Path.Substring(item.Path.LastIndexOf('/') + 1), System.StringComparison.OrdinalIgnoreCase))
+            if (itemBase.name.Replace("(Clone)", string.Empty).Equals(item.Path.Substring(item.Path.LastIndexOf('/') + 1), System.StringComparison.OrdinalIgnoreCase))
                 return item;
 
-        Debug.LogError("GameElementsXml : Not found item : " + t_Item.name);
+        Debug.LogError("GameElementsXml : Not found item : " + itemBase.name);
         return null;
     }
     
     /// <summary>
     /// Возвращает данные по инструменту
     /// </summary>
-    /// <param name="_id">Id инструмента</param>
+    /// <param name="id">Id инструмента</param>
     /// <returns>Данные по инструменту</returns>
-    public GameElementsToolXml ReturnTool(int _id)
+    public GameElementsToolXml ReturnTool(int id)
     {
         for (int i = 0; i < this.Tools.Length ; i++)
         {
-            if (this.Tools[i].Id == _id)
+            if (this.Tools[i].Id == id)
                 return this.Tools[i];
         }
 
@@ -118,13 +118,13 @@ public class GameElementsXml : ISerializable
     /// <summary>
     /// Возвращает данные по Other
     /// </summary>
-    /// <param name="_id">Id Other</param>
+    /// <param name="id">Id Other</param>
     /// <returns>Данные по Other</returns>
-    public GameElementsOtherXml ReturnOther(int _id)
+    public GameElementsOtherXml ReturnOther(int id)
     {
         for (int i = 0; i < this.Others.Length; i++)
         {
-            if (this.Others[i].Id == _id)
+            if (this.Others[i].Id == id)
                 return this.Others[i];
         }
 

@@ -11,7 +11,7 @@ class LevelsManager
 {
     public static LevelsConfig LevelConf { get; private set; }
     public static AdditionalWorldsCollection AdditionalWorldsCollection { get; private set; }
-    public static string m_OnlineLevelsFolder { get; set; }
+    public static string OnlineLevelsFolder { get; set; }
     private static readonly object levelsLock = new object();
 
     #region Constant
@@ -36,11 +36,11 @@ class LevelsManager
 
     public static IEnumerator Init()
     {
-        m_OnlineLevelsFolder = Path.Combine(Application.persistentDataPath, OnlineLevelsDirectory);
+        OnlineLevelsFolder = Path.Combine(Application.persistentDataPath, OnlineLevelsDirectory);
 
-        if (!Directory.Exists(m_OnlineLevelsFolder))
+        if (!Directory.Exists(OnlineLevelsFolder))
         {
-            Directory.CreateDirectory(m_OnlineLevelsFolder);
+            Directory.CreateDirectory(OnlineLevelsFolder);
         }
 
         LevelConf = GetLevelsConfig();
@@ -113,13 +113,13 @@ class LevelsManager
         }
     }
 
-    private static bool UnpackLevelsLogic(object obj)
+    private static bool UnpackLevelsLogic(object zipBytes)
     {
-        using (var zipMemoryStream = new MemoryStream(obj as byte[]))
+        using (var zipMemoryStream = new MemoryStream(zipBytes as byte[]))
         {
             try
             {
-                if (!EntriesStayInFolder(zipMemoryStream, m_OnlineLevelsFolder))
+                if (!EntriesStayInFolder(zipMemoryStream, OnlineLevelsFolder))
                 {
                     Debug.LogWarning("Levels archive contains entries outside the levels folder.");
                     return false;
@@ -129,7 +129,7 @@ class LevelsManager
 
                 lock (levelsLock)
                     fastZip.ExtractZip(zipMemoryStream,
-                        m_OnlineLevelsFolder, FastZip.Overwrite.Always, null, string.Empty, null, false, false);
+                        OnlineLevelsFolder, FastZip.Overwrite.Always, null, string.Empty, null, false, false);
 
                 LevelConf.UseLevelsFromResources = false;
 
@@ -169,7 +169,7 @@ class LevelsManager
 
     private static LevelsConfig GetLevelsConfig()
     {
-        string levels_conf_path = Path.Combine(m_OnlineLevelsFolder, LevelsConfFileName + ".xml");
+        string levels_conf_path = Path.Combine(OnlineLevelsFolder, LevelsConfFileName + ".xml");
 
         if (File.Exists(levels_conf_path))
         {
@@ -196,13 +196,13 @@ class LevelsManager
         }
     }
 
-    public static LevelDataXML GetLevel(string t_lp_LevelId, string t_lp_WorldId = "Default")
+    public static LevelDataXML GetLevel(string levelId, string worldId = "Default")
     {
-        if (t_lp_WorldId == "Default")
-            t_lp_WorldId = string.Empty;
+        if (worldId == "Default")
+            worldId = string.Empty;
 
-        string relative_online_path = string.IsNullOrEmpty(t_lp_WorldId) ? t_lp_LevelId : Path.Combine(t_lp_WorldId, t_lp_LevelId);
-        string absolute_online_path = Path.Combine(m_OnlineLevelsFolder, relative_online_path).Replace("\\", "/");
+        string relative_online_path = string.IsNullOrEmpty(worldId) ? levelId : Path.Combine(worldId, levelId);
+        string absolute_online_path = Path.Combine(OnlineLevelsFolder, relative_online_path).Replace("\\", "/");
 
         if (!LevelConf.UseLevelsFromResources && File.Exists(absolute_online_path + ".xml"))
         {
@@ -211,22 +211,20 @@ class LevelsManager
         }
         else
         {
-            string resourses_path = "XML/Levels/" + relative_online_path;
-            return Serializer.DeserializeResourceLoadXML<LevelDataXML>(resourses_path.Replace("\\", "/"));
+            string resources_path = "XML/Levels/" + relative_online_path;
+            return Serializer.DeserializeResourceLoadXML<LevelDataXML>(resources_path.Replace("\\", "/"));
         }
     }
 
     public static string GetLevelPackId()
     {
-        string levelsVersion = string.Format("{0:D3}.{1:D3}", LevelConf.ComatibilityId, LevelConf.CurrentVersion);
-
-        return levelsVersion;
+        return string.Format("{0:D3}.{1:D3}", LevelConf.ComatibilityId, LevelConf.CurrentVersion);
     }
 
-    public static AdditionalWorld GetWorldInfo(string t_lp_WorldId)
+    public static AdditionalWorld GetWorldInfo(string worldId)
     {
-        t_lp_WorldId = t_lp_WorldId.ToLower();
-        return AdditionalWorldsCollection.AdditionalWorlds.FirstOrDefault(s => s.WorldId.ToLower() == t_lp_WorldId);
+        worldId = worldId.ToLower();
+        return AdditionalWorldsCollection.AdditionalWorlds.FirstOrDefault(s => s.WorldId.ToLower() == worldId);
     }
     public static SpecialLevel GetSpecialLevel(string id)
     {
@@ -253,23 +251,23 @@ class LevelsManager
     }
 
     #region GameElements
-    public static GameObject GetLevelItemPrefab(GameElementsItemXml t_Item)
+    public static GameObject GetLevelItemPrefab(GameElementsItemXml item)
     {
-        return GetLevelElement(t_Item.Path);
+        return GetLevelElement(item.Path);
     }
 
-    public static GameObject GetLevelItemPrefab(en_ItemsTypes t_Item)
+    public static GameObject GetLevelItemPrefab(en_ItemsTypes itemType)
     {
-        GameElementsItemXml item = ProgressManager.Instance.GameElementsXml.ReturnItem(t_Item);
+        GameElementsItemXml item = ProgressManager.Instance.GameElementsXml.ReturnItem(itemType);
 
         return GetLevelItemPrefab(item);
     }
 
-    public static GameObject GetLevelBackgroundPrefab(LocalProgressLevelXML t_Level)
+    public static GameObject GetLevelBackgroundPrefab(LocalProgressLevelXML level)
     {
-        int level_id = Math.Abs(t_Level.Id - 1);
+        int level_id = Math.Abs(level.Id - 1);
 
-        if (string.IsNullOrEmpty(t_Level.WorldId) || t_Level.WorldId.Equals(DefaultWorldId, StringComparison.OrdinalIgnoreCase))
+        if (string.IsNullOrEmpty(level.WorldId) || level.WorldId.Equals(DefaultWorldId, StringComparison.OrdinalIgnoreCase))
         {
             string bgName = "w0" + ((level_id % 20) / 5).ToString();
             return GetLevelElement("Prefabs/Levels/{0}/" + bgName);
@@ -282,25 +280,25 @@ class LevelsManager
 
     }
 
-    internal static GameObject GetLevelEffectPrefab(string t_lp_SpeicalEffectName)
+    internal static GameObject GetLevelEffectPrefab(string specialEffectName)
     {
-        return GetLevelElement("Prefabs/Specials/{0}/" + t_lp_SpeicalEffectName);
+        return GetLevelElement("Prefabs/Specials/{0}/" + specialEffectName);
     }
 
-    public static GameObject GetLevelBoardElementPrefab(string t_lp_FieldId, bool t_bl_IsEpic)
+    public static GameObject GetLevelBoardElementPrefab(string fieldId, bool isEpic)
     {
-        if (t_bl_IsEpic)
+        if (isEpic)
         {
-            return GetLevelElement("Prefabs/Board/Epic/" + t_lp_FieldId);
+            return GetLevelElement("Prefabs/Board/Epic/" + fieldId);
         }
         else
         {
-            return GetLevelElement("Prefabs/Board/Common/" + t_lp_FieldId);
+            return GetLevelElement("Prefabs/Board/Common/" + fieldId);
         }
 
     }
 
-    private static GameObject GetLevelElement(string t_lp_PathFormat)
+    private static GameObject GetLevelElement(string pathFormat)
     {
         string worldName = ProgressManager.Instance.CurrentWorldId;
         LocalProgressLevelXML level = ProgressManager.Instance.CurrentLevel;
@@ -309,24 +307,24 @@ class LevelsManager
             worldName = "World_" + (((level.Id - 1) / 20) + 1).ToString();
         }
 
-        GameObject goPrefab = ResourcesLoader.Load<GameObject>(string.Format(t_lp_PathFormat, worldName));
+        GameObject prefab = ResourcesLoader.Load<GameObject>(string.Format(pathFormat, worldName));
 
-        if (!goPrefab)
+        if (!prefab)
         {
-            goPrefab = ResourcesLoader.Load<GameObject>(string.Format(t_lp_PathFormat, DefaultWorldId));
+            prefab = ResourcesLoader.Load<GameObject>(string.Format(pathFormat, DefaultWorldId));
         }
 
 
-        return goPrefab;
+        return prefab;
     }
     #endregion
 
-    public static string GetSceneName(string t_lp_WorldId)
+    public static string GetSceneName(string worldId)
     {
-        if (t_lp_WorldId == "Default")
+        if (worldId == "Default")
             return "WorldMapScene";
 
-        return GetWorldInfo(t_lp_WorldId).SceneName;
+        return GetWorldInfo(worldId).SceneName;
     }
 
     public static string GetNextWorld(string current)
@@ -339,18 +337,18 @@ class LevelsManager
 
     public static int GetLevelOrderNumber(string worldId, int levelNumber)
     {
-        int totalLevelNumberTemp = levelNumber;
-        int worldIndexTemp = AdditionalWorldsCollection.AdditionalWorlds.FindIndex(w => w.WorldId == worldId);
+        int totalLevelNumber = levelNumber;
+        int worldIndex = AdditionalWorldsCollection.AdditionalWorlds.FindIndex(w => w.WorldId == worldId);
 
-        if (worldIndexTemp > 0)
+        if (worldIndex > 0)
         {
-            for (int i = 0; i < worldIndexTemp; i++)
+            for (int i = 0; i < worldIndex; i++)
             {
-                totalLevelNumberTemp += AdditionalWorldsCollection.AdditionalWorlds[i].LevelsCount;
+                totalLevelNumber += AdditionalWorldsCollection.AdditionalWorlds[i].LevelsCount;
             }
         }
 
-        return totalLevelNumberTemp;
+        return totalLevelNumber;
     }
 
 	public static AdditionalWorld GetActualEvent()
@@ -372,9 +370,9 @@ class LevelsManager
         return null;
     }
 
-    public static void WorldLastLevelWon(string t_lp_WorldId)
+    public static void WorldLastLevelWon(string worldId)
     {
-        var worldInfo = GetWorldInfo(t_lp_WorldId);
+        var worldInfo = GetWorldInfo(worldId);
 
         if (worldInfo != null && !string.IsNullOrEmpty(worldInfo.EventAchievementId)
             && !AchievementsManager.Instance.IsUnlocked(worldInfo.EventAchievementId))

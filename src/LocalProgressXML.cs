@@ -37,13 +37,13 @@ using System.Linq;
             info.AddValue("Levels", Levels);
         }
 
-        public void UpdateLevel(LocalProgressLevelXML newLvl)
+        public void UpdateLevel(LocalProgressLevelXML newLevel)
         {
-            int LvlIndex = newLvl.Id-1;
+            int levelIndex = newLevel.Id-1;
 
-            Levels[LvlIndex].State = newLvl.State;
-            Levels[LvlIndex].Points = newLvl.Points;
-            Levels[LvlIndex].Stars = newLvl.Stars;
+            Levels[levelIndex].State = newLevel.State;
+            Levels[levelIndex].Points = newLevel.Points;
+            Levels[levelIndex].Stars = newLevel.Stars;
         }
 
         
@@ -51,19 +51,19 @@ using System.Linq;
         {
             int points = 0;
 
-            foreach (LocalProgressLevelXML lvl in Levels)
+            foreach (LocalProgressLevelXML level in Levels)
             {
-                points += lvl.Points;
+                points += level.Points;
             }
 
             Points = points;
         }
 
         
-        public void SetLevelState(int lvlId, int state)
+        public void SetLevelState(int levelId, int state)
         {
-            int lvlIndex = lvlId-1;
-            Levels[lvlIndex].State = state;
+            int levelIndex = levelId-1;
+            Levels[levelIndex].State = state;
         }
 
         public LocalProgressLevelXML FindLastAvailableLevel()
@@ -91,33 +91,33 @@ using System.Linq;
             return 0;
         }
 
-        public string GetWorldName(int lvlId)
+        public string GetWorldName(int levelId)
         {
             string result;
-            string worldId = string.Empty;
+            string titleKey = string.Empty;
 
-            if (lvlId <= 20)
+            if (levelId <= 20)
             {
-                worldId = "Island_1.Title.1";
+                titleKey = "Island_1.Title.1";
             }
-            else if (lvlId > 20 && lvlId <= 40)
+            else if (levelId > 20 && levelId <= 40)
             {
-                worldId = "Island_2.Title.2";
+                titleKey = "Island_2.Title.2";
             }
-            else if (lvlId > 40 && lvlId <= 60)
+            else if (levelId > 40 && levelId <= 60)
             {
-                worldId = "Island_3.Title.3";
+                titleKey = "Island_3.Title.3";
             }
-            else if (lvlId > 60 && lvlId <= 80)
+            else if (levelId > 60 && levelId <= 80)
             {
-                worldId = "Island_4.Title.4";
+                titleKey = "Island_4.Title.4";
             }
-            else if (lvlId > 80 && lvlId <= 100)
+            else if (levelId > 80 && levelId <= 100)
             {
-                worldId = "Island_5.Title.5";
+                titleKey = "Island_5.Title.5";
             }
 
-            if ((result = ProgressManager.Instance.GetLanguageValue(worldId, false)) != null)
+            if ((result = ProgressManager.Instance.GetLanguageValue(titleKey, false)) != null)
             {
                 return result;
             }
@@ -201,12 +201,11 @@ using System.Linq;
             Achievments = (PlayerDataAchievmentXml[])info.GetValue("Achievments", typeof(PlayerDataAchievmentXml[]));
         }
         
-        public PlayerDataAchievmentXml this[string t_lp_AchievmentId]
+        public PlayerDataAchievmentXml this[string achievmentId]
         {
             get
             {
-                PlayerDataAchievmentXml tt_Achievment = Achievments.FirstOrDefault(s => s.Id == t_lp_AchievmentId);
-                return tt_Achievment;
+                return Achievments.FirstOrDefault(s => s.Id == achievmentId);
             }
         }
         

@@ -245,7 +245,7 @@ public class ConditionsDataAchievementXML : ISerializable
 	public ConditionsDataAchievementXML(string id, int step, int maxStep)
 	{
 		Id 		 = id;
-		Unlocked = step.Equals(-1) ? true : false;
+		Unlocked = step.Equals(-1);
 
 		if (Unlocked)
 		{
@@ -413,18 +413,18 @@ public class ConditionsDataPlayerDataXML : ISerializable
 	/// Copies every field from a PlayerDataXml. Tools is an array, so the snapshot shares the same
 	/// array object with the source, and changes through either one show in both.
 	/// </summary>
-	public ConditionsDataPlayerDataXML(PlayerDataXml tmpPlayerData)
+	public ConditionsDataPlayerDataXML(PlayerDataXml playerData)
 	{
-		Gold = tmpPlayerData.Gold;
-		Lifes = tmpPlayerData.Lifes;
-		Steps = tmpPlayerData.Steps;
-		Tools = tmpPlayerData.Tools;
-		FirstSessionTimestamp = tmpPlayerData.FirstSessionTimestamp;
-		CurrentSessionTimestamp = tmpPlayerData.CurrentSessionTimestamp;
-		PreviousSessionTimestamp = tmpPlayerData.PreviousSessionTimestamp;
-		NextAllowTimestampToShow = tmpPlayerData.NextAllowTimestampToShow;
-		PlayedConsecutiveDays = tmpPlayerData.PlayedConsecutiveDays;
-		VisitShopCount = tmpPlayerData.VisitShopCount;
+		Gold = playerData.Gold;
+		Lifes = playerData.Lifes;
+		Steps = playerData.Steps;
+		Tools = playerData.Tools;
+		FirstSessionTimestamp = playerData.FirstSessionTimestamp;
+		CurrentSessionTimestamp = playerData.CurrentSessionTimestamp;
+		PreviousSessionTimestamp = playerData.PreviousSessionTimestamp;
+		NextAllowTimestampToShow = playerData.NextAllowTimestampToShow;
+		PlayedConsecutiveDays = playerData.PlayedConsecutiveDays;
+		VisitShopCount = playerData.VisitShopCount;
 	}
 
 	public ConditionsDataPlayerDataXML(SerializationInfo info, StreamingContext ctxt)

@@ -52,8 +52,7 @@ public class PlayerDataAvatarXml : ISerializable
 		PrefabPath	= (string)	info.GetString ("PrefabPath");
 		SeenStatus	= (int)		info.GetValue ("SeenStatus",	typeof(int));
 
-		// The enum value is read, cast to int and then cast back to AvatarAbility.
-		AvatarAbility	= (AvatarAbility)((int)info.GetValue ("AvatarAbility",	typeof(AvatarAbility)));
+		AvatarAbility	= (AvatarAbility)info.GetValue ("AvatarAbility",	typeof(AvatarAbility));
 		AbilityParameter	= (float)info.GetValue ("AbilityParameter",	typeof(float));
 	}
 

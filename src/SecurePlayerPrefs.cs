@@ -78,10 +78,10 @@ public static class SecurePlayerPrefs
 {
     public static void SetString(string key, string value, string password)
     {
-        DESEncryption e = new DESEncryption();
+        DESEncryption encryption = new DESEncryption();
         string md5Key = GenerateMD5(key);
-        string encriptedValue = e.Encrypt(value, password);
-        UnityEngine.PlayerPrefs.SetString(md5Key, encriptedValue);
+        string encryptedValue = encryption.Encrypt(value, password);
+        UnityEngine.PlayerPrefs.SetString(md5Key, encryptedValue);
     }
     
     public static string GetString(string key, string password)
@@ -89,11 +89,11 @@ public static class SecurePlayerPrefs
         string md5Key = GenerateMD5(key);
         if (UnityEngine.PlayerPrefs.HasKey(md5Key))
         {
-            DESEncryption d = new DESEncryption();
-            string safedValue = UnityEngine.PlayerPrefs.GetString(md5Key);
-            string unsafedValue;
-            d.TryDecrypt(safedValue, password, out unsafedValue);
-            return unsafedValue;
+            DESEncryption encryption = new DESEncryption();
+            string encryptedValue = UnityEngine.PlayerPrefs.GetString(md5Key);
+            string decryptedValue;
+            encryption.TryDecrypt(encryptedValue, password, out decryptedValue);
+            return decryptedValue;
         }
 
         return string.Empty;
@@ -124,8 +124,7 @@ public static class SecurePlayerPrefs
     public static bool HasKey(string key)
     {
         string md5Key = GenerateMD5(key);
-        bool result = UnityEngine.PlayerPrefs.HasKey(md5Key);
-        return result;
+        return UnityEngine.PlayerPrefs.HasKey(md5Key);
     }
     
     private static string GenerateMD5(string text)
