@@ -465,7 +465,7 @@ public class ProgressManager : MonoBehaviour
             Debug.LogError("TIME " + instance.GetRenewLifeTime + "\tLife " + PlayerDataXml.Lifes);
         }
 
-        if (this.IsDuringLifeCountdow())
+        if (this.IsDuringLifeCountdown())
         {
             LORLEZADebug.Log("DuringRenewLife: " + this.PlayerDataXml.DuringRenewLife);
             LORLEZADebug.Log("PlayerDataXml.Times[0]: " + this.PlayerDataXml.Times[0]);
@@ -503,7 +503,7 @@ public class ProgressManager : MonoBehaviour
 
         // Only a running countdown needs saving here, because Update changes its timestamps every
         // frame.
-        if (this.IsDuringLifeCountdow())
+        if (this.IsDuringLifeCountdown())
         {
             LORLEZADebug.Log("DuringRenewLife: " + this.PlayerDataXml.DuringRenewLife);
             LORLEZADebug.Log("PlayerDataXml.Times[0]: " + this.PlayerDataXml.Times[0]);
@@ -604,7 +604,7 @@ public class ProgressManager : MonoBehaviour
     /// <summary>
     /// Reports whether a refill countdown is running; returns false when no player data is loaded.
     /// </summary>
-    public bool IsDuringLifeCountdow()
+    public bool IsDuringLifeCountdown()
     {
         if (this.PlayerDataXml != null)
         {
@@ -617,26 +617,26 @@ public class ProgressManager : MonoBehaviour
     {
         if (Instance.PlayerDataXml != null)
         {
-            int oldValue = Instance.PlayerDataXml.Lifes;
+            int lives = Instance.PlayerDataXml.Lifes;
 
-            LORLEZADebug.Log("[AddLifes] Lifes before add: " + oldValue);
+            LORLEZADebug.Log("[AddLifes] Lifes before add: " + lives);
             LORLEZADebug.Log("[AddLifes] Lifes to add: " + numberToAdd);
 
             // The sum is clamped to the range 0 to LivesLimit, and only the difference from the
             // current count goes to CurrencyManager.AddLives. With 4 lives, a cap of 5 and 3 to
             // add, 7 is clamped to 5 and 1 life is added.
-            oldValue += numberToAdd;
+            lives += numberToAdd;
 
-            if (oldValue > LivesLimit)
+            if (lives > LivesLimit)
             {
-                oldValue = LivesLimit;
+                lives = LivesLimit;
             }
-            else if (oldValue < 0)
+            else if (lives < 0)
             {
-                oldValue = 0;
+                lives = 0;
             }
 
-            int toAdd = Mathf.Abs(oldValue - Instance.PlayerDataXml.Lifes);
+            int toAdd = Mathf.Abs(lives - Instance.PlayerDataXml.Lifes);
             CurrencyManager.AddLives(toAdd);
         }
         else
@@ -669,11 +669,11 @@ public class ProgressManager : MonoBehaviour
     /// </summary>
     public bool CheckLevelControls()
     {
-        WorldMapScene WorldMapScene = ElementManager.Instance.Get("WorldMapSceneComponentId").GetComponent<WorldMapScene>();
+        WorldMapScene worldMapScene = ElementManager.Instance.Get("WorldMapSceneComponentId").GetComponent<WorldMapScene>();
 
-        for (int i = 0; i < WorldMapScene.MapLevelControls.Length; i++)
+        for (int i = 0; i < worldMapScene.MapLevelControls.Length; i++)
         {
-            if (WorldMapScene.MapLevelControls[i] == null)
+            if (worldMapScene.MapLevelControls[i] == null)
             {
                 return false;
             }
@@ -685,9 +685,9 @@ public class ProgressManager : MonoBehaviour
     /// Only 0, 1 and 2 are accepted; any other value leaves StartMap unchanged. UpdateGame passes 2
     /// after a first completion and 1 after a replay or a loss.
     /// </summary>
-    public void SetStartMapConditions(int i)
+    public void SetStartMapConditions(int condition)
     {
-        switch (i)
+        switch (condition)
         {
             case 0:
                 this.StartMap = 0;
@@ -1173,18 +1173,18 @@ public class ProgressManager : MonoBehaviour
         return new DateTime(time.Year, time.Month, time.Day, time.Hour, time.Minutes, time.Seconds);
     }
 
-    public void UpdateProgress(LocalProgressLevelXML lvl)
+    public void UpdateProgress(LocalProgressLevelXML level)
     {
         // "Default" writes to the local array and refreshes it; any other world goes through
         // SaveManager.
         if (this.currentWorldId == "Default")
         {
-            LocalProgress.UpdateLevel(lvl);
+            LocalProgress.UpdateLevel(level);
             LocalProgress.UpdateLocalProgress();
         }
         else
         {
-            SaveManager.UpdateLevel(this.currentWorldId, lvl);
+            SaveManager.UpdateLevel(this.currentWorldId, level);
         }
     }
 
@@ -1206,7 +1206,7 @@ public class ProgressManager : MonoBehaviour
     public LocalProgressLevelXML FindLastAvailableLevel ()
     {
         // Always goes through SaveManager, also for the "Default" world.
-        return SaveManager.FindLastAvailableLevele(this.currentWorldId);
+        return SaveManager.FindLastAvailableLevel(this.currentWorldId);
     }
 
     public int GetLevelsCount()

@@ -101,7 +101,7 @@ public class SaveManager : MonoBehaviour
         return GetWorld(worldId).Levels.Length;
     }
 
-    public static LocalProgressLevelXML FindLastAvailableLevele(string worldId)
+    public static LocalProgressLevelXML FindLastAvailableLevel(string worldId)
     {
         return GetWorld(worldId).FindLastAvailableLevel();
     }
