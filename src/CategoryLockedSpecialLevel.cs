@@ -21,17 +21,17 @@ public class CategoryLockedSpecialLevel : CategoryBaseSpecialLevel
 		int goalStars = (int)parameters[1];
 
 		string description = ProgressManager.Instance.GetLanguageValue(descriptionKey);
-		description = description.Replace(patern, goalStars.ToString());
+		description = description.Replace(pattern, goalStars.ToString());
 		FontManager.Instance.SetTextBoxWithText(textBoxGoal, description, FontManager.Style.NORMAL, 0f);
 
 		string goal = stars + "/" + goalStars;
 		FontManager.Instance.SetTextBoxWithText(textBoxSteps, goal, FontManager.Style.NORMAL, 0f);
 
 		string toGo = ProgressManager.Instance.GetLanguageValue(toGoKey);
-		// Example: 7 of 10 stars shows the counter 7/10 and puts 3 in place of patern in the to-go
+		// Example: 7 of 10 stars shows the counter 7/10 and puts 3 in place of pattern in the to-go
 		// text.
-		int techStars = goalStars - stars;
-		toGo = toGo.Replace(patern, techStars.ToString());
+		int starsToGo = goalStars - stars;
+		toGo = toGo.Replace(pattern, starsToGo.ToString());
 		FontManager.Instance.SetTextBoxWithText(textBoxStarsToGo, toGo, FontManager.Style.NORMAL, 0f);
 	}
 

@@ -1,7 +1,7 @@
 /*
  * Shows how many required levels the player has finished as a row of active and inactive sprites.
  * It enables the sacrifice-with-levels button only when enough levels are finished. Init expects
- * three boxed ints: a height, the number of levels needed and the number finished.
+ * three boxed ints: the lives to play, the number of levels needed and the number finished.
  */
 using UnityEngine;
 
@@ -18,7 +18,7 @@ public class CategorySacrificePlaySpecialLevel : CategoryBaseSpecialLevel
 
 	public override void Init(params object[] parameters)
 	{
-		int height = (int)parameters[0];
+		int livesToPlay = (int)parameters[0];
 		int countLevelsNeeded = (int)parameters[1];
 		int countLevelsFinished = (int)parameters[2];
 

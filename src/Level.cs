@@ -559,9 +559,9 @@ public class Level : MonoBehaviour
                         if (!ProgressManager.Instance.PlayerStartPlaying)
                         {
                             int livesLimit = 1;
-                            if (SpecialLevelManager.Instance.LivesToSubstract >= 0)
+                            if (SpecialLevelManager.Instance.LivesToSubtract >= 0)
                             {
-                                livesLimit = SpecialLevelManager.Instance.LivesToSubstract;
+                                livesLimit = SpecialLevelManager.Instance.LivesToSubtract;
                             }
                             ProgressManager.Instance.PlayerStartPlaying = true;
 

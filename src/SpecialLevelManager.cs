@@ -14,7 +14,7 @@ public class SpecialLevelManager : MonoBehaviour
     public static string CurrentLevelId = string.Empty;
 
     public int CurrentPlayedLevels;
-    public int LivesToSubstract = -1;
+    public int LivesToSubtract = -1;
 
     AdditionalWorld currentEvent;
 

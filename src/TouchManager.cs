@@ -135,14 +135,14 @@ public class TouchManager : MonoBehaviour
                 break;
             case "ButtonPlaySpecialLevel":
                 SpecialLevelManager.CurrentLevelId = parameter;
-                SpecialLevelManager.Instance.LivesToSubstract = SpecialLevelManager.Instance.GetLivesToPlay(parameter);
+                SpecialLevelManager.Instance.LivesToSubtract = SpecialLevelManager.Instance.GetLivesToPlay(parameter);
                 ProgressManager.Instance.CurrentWorldId = parameter;
                 ProgressManager.Instance.CurrentLevel = SaveManager.GetSpecialLevelProgress(parameter);
                 StartCoroutine(ElementManager.Instance.Get<WorldMapScene>(ElementManager.WorldMapSceneComponentId).StartLevelCoroutine());
                 break;
             case "ButtonSpecialLevelFinish":
                 SpecialLevelManager.CurrentLevelId = string.Empty;
-                SpecialLevelManager.Instance.LivesToSubstract = -1;
+                SpecialLevelManager.Instance.LivesToSubtract = -1;
                 ProgressManager.Instance.CurrentWorldId = WorldMapScene.LastWorldId;
                 LoadScene("WorldMapScene");
                 break;

@@ -49,8 +49,8 @@ public class WindowSpecialLevelFinishLevel : MonoBehaviour {
 
 	void UpdateScores ()
 	{
-		Level l = ElementManager.Instance.Get<Level>(en_Element.LevelMain.ToString());
-		int curScore = l.gameplay.CurrentScore;
+		Level level = ElementManager.Instance.Get<Level>(en_Element.LevelMain.ToString());
+		int curScore = level.gameplay.CurrentScore;
 
         FontManager.Instance.SetTextBoxWithText(textBoxScore, curScore.ToString(), FontManager.Style.PREMIUM);
 
@@ -83,7 +83,7 @@ public class WindowSpecialLevelFinishLevel : MonoBehaviour {
 
 		EventManager.Instance.OnUpdateStandings(id, curScore, 1, windowName);
 
-		GameplayExcavation ge = l.GetGameMode<GameplayExcavation> (en_GameModes.Excavation);
+		GameplayExcavation excavation = level.GetGameMode<GameplayExcavation> (en_GameModes.Excavation);
 
 		int coinsCount = 0;
 		int livesCount = 0;
@@ -93,7 +93,7 @@ public class WindowSpecialLevelFinishLevel : MonoBehaviour {
 		{
 			collectedTools[i].Amount = 0;
 		}
-		foreach (GameplayExcavation.Bonus bonus in ge.bonuses) {
+		foreach (GameplayExcavation.Bonus bonus in excavation.bonuses) {
 			switch(bonus.bonusType) {
 				case ExcavationBonus.BonusType.Coin: 
 					coinsCount += bonus.amount;
@@ -127,7 +127,7 @@ public class WindowSpecialLevelFinishLevel : MonoBehaviour {
 		SetTool();
 		initialized = true;
 
-		AnalyticsGlobalScript.SendLevelResult(en_LevelResult.Won, l.gameplay, ge.destroyedRows);
+		AnalyticsGlobalScript.SendLevelResult(en_LevelResult.Won, level.gameplay, excavation.destroyedRows);
 	}
 
 	void Update () {
@@ -149,7 +149,7 @@ public class WindowSpecialLevelFinishLevel : MonoBehaviour {
 
 	void SetTool ()
 	{
-		FontManager.Instance.SetTextBoxWithText(textBoxToolsAmount, @collectedTools[index].Amount.ToString(), FontManager.Style.NORMAL);
-		toolIcon.sprite = @collectedTools[index].sprite;
+		FontManager.Instance.SetTextBoxWithText(textBoxToolsAmount, collectedTools[index].Amount.ToString(), FontManager.Style.NORMAL);
+		toolIcon.sprite = collectedTools[index].sprite;
 	}
 }

@@ -46,7 +46,7 @@ public class WindowSpecialLevelStartLevel : MonoBehaviour {
 
 	void Init ()
 	{
-		SpecialLevelManager.Instance.LivesToSubstract = -1;
+		SpecialLevelManager.Instance.LivesToSubtract = -1;
 
 		foreach (Transform t in states)
 		{
@@ -56,17 +56,17 @@ public class WindowSpecialLevelStartLevel : MonoBehaviour {
 		int curState = (int)currentState;
 
 		SetVisibleChildren (states[curState], true);
-		object[] objs = new object[1];
+		object[] parameters = new object[1];
 
 		switch(currentState)
 		{
-			case State.Locked: objs = new object[2]; objs[0] = starsCount; objs [1] = specialLevel.StarsToUnlock; break;
+			case State.Locked: parameters = new object[2]; parameters[0] = starsCount; parameters [1] = specialLevel.StarsToUnlock; break;
 			case State.FirstPlay: break;
-			case State.SacrificePlay: objs = new object[5]; objs[0] = specialLevel.LivesToPlay; objs[1] = specialLevel.LevelsToPlay; objs[2] = SpecialLevelManager.Instance.CurrentPlayedLevels; break;
-			case State.UnlimitedPlay: objs = new object[1]; objs[0] = unlimitedAccessTime; break;
+			case State.SacrificePlay: parameters = new object[5]; parameters[0] = specialLevel.LivesToPlay; parameters[1] = specialLevel.LevelsToPlay; parameters[2] = SpecialLevelManager.Instance.CurrentPlayedLevels; break;
+			case State.UnlimitedPlay: parameters = new object[1]; parameters[0] = unlimitedAccessTime; break;
 		}
 
-		states [curState].GetComponent<CategoryBaseSpecialLevel> ().Init (objs);
+		states [curState].GetComponent<CategoryBaseSpecialLevel> ().Init (parameters);
 	}
 
 	void InitState ()
