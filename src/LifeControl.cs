@@ -195,30 +195,30 @@ public class LifeControl : MonoBehaviour
 	
 	private void ShowCounter(int hours, int minutes, int seconds)
 	{
-		string timer = string.Empty;
+		string timerText = string.Empty;
 		
 		if(hours > 0)
 		{
-			timer += hours < 10 ? "0" + hours.ToString() + ":" : hours.ToString() + ":";
+			timerText += hours < 10 ? "0" + hours.ToString() + ":" : hours.ToString() + ":";
 		}
 		
-		timer += minutes < 10 ? "0" + minutes.ToString() + ":" : minutes.ToString() + ":";
+		timerText += minutes < 10 ? "0" + minutes.ToString() + ":" : minutes.ToString() + ":";
 		
-		timer += seconds < 10 ? "0" + seconds.ToString() : seconds.ToString();;
+		timerText += seconds < 10 ? "0" + seconds.ToString() : seconds.ToString();;
 		
 		//Set the counter
-		SetTimers(timer);
+		SetTimers(timerText);
 		
 	}
 	
 
 	
-	private void OnLifeCounterChanged(bool _show, int _hours, int _minutes, int _seconds)
+	private void OnLifeCounterChanged(bool show, int hours, int minutes, int seconds)
 	{
 		//If should show
-		if(_show)
+		if(show)
 		{
-			ShowCounter(_hours, _minutes, _seconds);
+			ShowCounter(hours, minutes, seconds);
 		}
 		//If should hide
 		else

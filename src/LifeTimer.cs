@@ -17,12 +17,12 @@ public class LifeTimer : MonoBehaviour {
 		EventManager.onLifeCounterChanged -= OnLifeCounterChanged;
 	}
 
-	private void OnLifeCounterChanged(bool _show, int _hours, int _minutes, int _seconds)
+	private void OnLifeCounterChanged(bool show, int hours, int minutes, int seconds)
 	{
 		//If should show
-		if(_show)
+		if(show)
 		{
-			ShowCounter(_hours, _minutes, _seconds);
+			ShowCounter(hours, minutes, seconds);
 		}
 		//If should hide
 		else
