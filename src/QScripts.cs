@@ -9,82 +9,82 @@ using UnityEngine;
 
 class QScripts
 {
-    public static bool HasQS( string t_lp_Text )
+    public static bool HasQS( string text )
     {
-        return t_lp_Text.Contains( "{@" );
+        return text.Contains( "{@" );
     }
 
-    public static T Invoke<T>( string t_lp_Text )
+    public static T Invoke<T>( string text )
     {
-        if( string.IsNullOrEmpty( t_lp_Text ) )
+        if( string.IsNullOrEmpty( text ) )
             return default( T );
 
-        if( t_lp_Text.StartsWith( "{@Tutorial" ) )
+        if( text.StartsWith( "{@Tutorial" ) )
         {
-            string l_NameTutorial = string.Empty;
+            string tutorialName = string.Empty;
             // Drops the leading {@ and the final character. For {@Tutorial_X hand={0;0;URIGHT}}
             // this leaves Tutorial_X hand={0;0;URIGHT}, whose name is the text before the first
             // space.
-            string l_TempQueryScript = t_lp_Text.Substring( 2, t_lp_Text.Length - 3 ); // {@Tutorial Default_Tutorial hand={0;0;URIGHT} message=It's cool! position={700;0;URIGHT}} 
-            int spaceIndex = l_TempQueryScript.IndexOf( ' ' );
+            string query = text.Substring( 2, text.Length - 3 ); // {@Tutorial Default_Tutorial hand={0;0;URIGHT} message=It's cool! position={700;0;URIGHT}} 
+            int spaceIndex = query.IndexOf( ' ' );
 
             if( spaceIndex != -1 )
             {
-                l_NameTutorial = l_TempQueryScript.Substring( 0, spaceIndex );
+                tutorialName = query.Substring( 0, spaceIndex );
             }
             else
             {
-                l_NameTutorial = l_TempQueryScript;
+                tutorialName = query;
             }
 
             // The lowercased remainder splits on '=' into [" hand", "{0;0;uright}"]. With no
             // settings it gives one empty entry, so the hand check fails and index 1 is never
             // read.
-            var l_Settings = l_TempQueryScript.ToLower( ).Substring( l_NameTutorial.Length ).Split( '=' );
+            var settings = query.ToLower( ).Substring( tutorialName.Length ).Split( '=' );
 
-            if( l_NameTutorial.StartsWith( "Tutorial_Default_Tool" ) )
+            if( tutorialName.StartsWith( "Tutorial_Default_Tool" ) )
             {
-                l_NameTutorial = l_NameTutorial.Split( ';' )[ 0 ]; // Название обучения есть в виде Tutorial_Default_Tool;1 Tutorial_Default_Tool;2
+                tutorialName = tutorialName.Split( ';' )[ 0 ]; // Название обучения есть в виде Tutorial_Default_Tool;1 Tutorial_Default_Tool;2
             }
 
             // A plain name is searched only in the calling assembly and the core library, and it
             // must include any namespace.
-            Type l_Type = Type.GetType( l_NameTutorial );
+            Type type = Type.GetType( tutorialName );
 
-            if( l_Type == null )
+            if( type == null )
             {
-                Debug.LogError( "QScripts : Not found type : " + l_NameTutorial );
+                Debug.LogError( "QScripts : Not found type : " + tutorialName );
                 return default( T );
             }
 
-            TutorialBase l_Instance = ( TutorialBase )Activator.CreateInstance( l_Type );
+            TutorialBase instance = ( TutorialBase )Activator.CreateInstance( type );
 
-            if( l_NameTutorial.StartsWith( "Tutorial_Default_Tool" ) )
+            if( tutorialName.StartsWith( "Tutorial_Default_Tool" ) )
             {
-                Tutorial_Default_Tool l_ToolInstance = ( Tutorial_Default_Tool )( object )l_Instance;
-                l_ToolInstance.toolNumber = int.Parse( l_TempQueryScript.Split( ' ' )[ 0 ].Split( ';' )[ 1 ] );
+                Tutorial_Default_Tool toolInstance = ( Tutorial_Default_Tool )instance;
+                toolInstance.toolNumber = int.Parse( query.Split( ' ' )[ 0 ].Split( ';' )[ 1 ] );
             }
 
-            //l_Settings[ 0 ], здесь находится название сверяемого значения обучения(например : hand)
-            //l_Settings[ 1 ], здесь находится сам сеттинг(например : {0;0;URIGHT} message=It's cool! position={700;0;URIGHT}})
-            if( l_Settings[ 0 ].Trim( ) == "hand" )
+            //settings[ 0 ], здесь находится название сверяемого значения обучения(например : hand)
+            //settings[ 1 ], здесь находится сам сеттинг(например : {0;0;URIGHT} message=It's cool! position={700;0;URIGHT}})
+            if( settings[ 0 ].Trim( ) == "hand" )
             {
                 // {0;0;uright} splits into ["", "0", "0", "uright", ""], so indexes 1 and 2 give
                 // the position and index 3 the direction, parsed ignoring case.
-                var tt = l_Settings[ 1 ].Split( new char[] { '{', ';', '}' } );
-                l_Instance.HandSetting = new HandSetting( )
+                var handValues = settings[ 1 ].Split( new char[] { '{', ';', '}' } );
+                instance.HandSetting = new HandSetting( )
                 {
-                    StartPosition = new Vector2( int.Parse( tt[ 1 ] ), int.Parse( tt[ 2 ] ) ),
-                    Direction = ( TutorialsManager.Direction )Enum.Parse( typeof( TutorialsManager.Direction ), tt[ 3 ], true )
+                    StartPosition = new Vector2( int.Parse( handValues[ 1 ] ), int.Parse( handValues[ 2 ] ) ),
+                    Direction = ( TutorialsManager.Direction )Enum.Parse( typeof( TutorialsManager.Direction ), handValues[ 3 ], true )
                 };
             }
 
-            return ( T )( object )l_Instance;
+            return ( T )( object )instance;
         }
         else
         {
             // T must be string here for the cast to succeed.
-            return ( T )( object )t_lp_Text.Replace( "{@PublisherSetting.AppName}", "Nelly's Puzzle Jam" )
+            return ( T )( object )text.Replace( "{@PublisherSetting.AppName}", "Nelly's Puzzle Jam" )
                 .Replace( "{@PublisherSetting.HeroName}", "Nelly" )
                 .Replace( "{@PublisherSetting.SupportMailAdress}", "support@publisher.example" )
 

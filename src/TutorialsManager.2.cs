@@ -53,31 +53,31 @@ public class TutorialsManager : MonoBehaviour
 		}
 	}
 	
-	public void SetTutorial (ItemBase[,] t_Board)
+	public void SetTutorial (ItemBase[,] board)
 	{
 		Tutorial = ProgressManager.Instance.LevelDataXML.LevelInfo.Tutorial;
 
-		PlayTutorial(Tutorial, t_Board);
+		PlayTutorial(Tutorial, board);
 	}
 	
-	public void PlayTutorial (TutorialBase t_Tutorial, ItemBase[,] t_Board)
+	public void PlayTutorial (TutorialBase tutorial, ItemBase[,] board)
 	{
-		Tutorial = t_Tutorial;
+		Tutorial = tutorial;
 
 		if (Tutorial != null) 
 		{
 			CheckTutorialsManagerData();
-			if (t_Tutorial.GetType() != typeof(Tutorial_None) && TutorialsManagerData.PlayedTutorials.Contains(Tutorial.GetTutorialId()))
+			if (tutorial.GetType() != typeof(Tutorial_None) && TutorialsManagerData.PlayedTutorials.Contains(Tutorial.GetTutorialId()))
 			{
-				PlayTutorial(new Tutorial_None(), t_Board);
-				Debug.Log("TutorialsManager : Tutorial : \"" + t_Tutorial.GetTutorialId() + "\" skipped becouse played.");
+				PlayTutorial(new Tutorial_None(), board);
+				Debug.Log("TutorialsManager : Tutorial : \"" + tutorial.GetTutorialId() + "\" skipped becouse played.");
 				return;
 			}
 			
 			isPlaying = true;
-			Tutorial.SetTutorial(this, t_Board);
+			Tutorial.SetTutorial(this, board);
 			
-			if (t_Tutorial.GetType() != typeof(Tutorial_None))
+			if (tutorial.GetType() != typeof(Tutorial_None))
 			{
 				TutorialsManagerData.PlayedTutorials.Add(Tutorial.GetTutorialId());
 				SaveTutorialsManagerData();
@@ -85,7 +85,7 @@ public class TutorialsManager : MonoBehaviour
 		} 
 		else
 		{
-			PlayTutorial(new Tutorial_None(), t_Board);
+			PlayTutorial(new Tutorial_None(), board);
 		}
 	}
 	

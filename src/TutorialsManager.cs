@@ -12,7 +12,7 @@ public abstract class TutorialBase
     protected Transform hand;
     protected Animator handAnimator;
 
-    public abstract void SetTutorial(ItemBase[,] t_Board);
+    public abstract void SetTutorial(ItemBase[,] board);
     protected ItemBase[,] Board = new ItemBase[8, 8];
 
 	protected int waitForClick;
@@ -29,18 +29,18 @@ public abstract class TutorialBase
 
     protected TutorialBase() { }
 
-    public virtual void SetTutorial(TutorialsManager t_Manager, ItemBase[,] t_Board)
+    public virtual void SetTutorial(TutorialsManager manager, ItemBase[,] board)
     {
-        this.Board = t_Board;
-        Manager = t_Manager;
-		shadows			= t_Manager.shadows;
-		tutorialText	= t_Manager.tutorialText;
-		hand			= t_Manager.hand;
-		handAnimator	= t_Manager.handAnimator;
+        this.Board = board;
+        Manager = manager;
+		shadows			= manager.shadows;
+		tutorialText	= manager.tutorialText;
+		hand			= manager.hand;
+		handAnimator	= manager.handAnimator;
 		gameplay	= GameObject.FindObjectOfType<Gameplay>();
 		level	    = GameObject.FindObjectOfType<Level>();
 		levelBoard	= GameObject.FindObjectOfType<Board>();
-		SetTutorial(t_Board);
+		SetTutorial(board);
     }
 
     public virtual string GetTutorialId()
@@ -205,9 +205,9 @@ protected void ShadowsReset()
             }
         }
     }
-    protected void SetHand(bool boing, HandSetting t_HandSetting)
+    protected void SetHand(bool boing, HandSetting handSetting)
     {
-        SetHand(boing, t_HandSetting.Direction, t_HandSetting.StartPosition);
+        SetHand(boing, handSetting.Direction, handSetting.StartPosition);
     }
     protected void ZeroHand()
     {
@@ -216,13 +216,13 @@ protected void ShadowsReset()
         handAnimator.SetTrigger("Boing");
     }
 
-    protected void SetTools(int t_ToolId, bool value)
+    protected void SetTools(int toolId, bool value)
     {
         var gameObjects = GameObject.FindGameObjectsWithTag("Tool");
         foreach (GameObject t in gameObjects)
         {
             ToolElement tool = t.GetComponentInChildren<ToolElement>();
-            if (tool != null && tool.Source.Type == t_ToolId)
+            if (tool != null && tool.Source.Type == toolId)
             {
                 tool.SetTutorial();
                 if (OrientationManager.Instance.CurrentOrientation == ScreenOrientation.LandscapeLeft)
@@ -299,7 +299,7 @@ public class HandSetting
 class Tutorial_Default_Shooter : TutorialBase
 {
     public Tutorial_Default_Shooter() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Shooter;
         PlayTutorialAnim(Board);
@@ -333,7 +333,7 @@ class Tutorial_Default_Shooter : TutorialBase
 class Tutorial_Default_Mine : TutorialBase
 {
     public Tutorial_Default_Mine() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Mine;
         PlayTutorialAnim(Board);
@@ -358,11 +358,11 @@ class Tutorial_Default_Mine : TutorialBase
 class Tutorial_Default_Sigil : TutorialBase
 {
     public Tutorial_Default_Sigil() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Sigil;
-        PlayTutorialAnim(t_Board);
-        SetShadows(t_Board, false);
+        PlayTutorialAnim(board);
+        SetShadows(board, false);
         tutorialText.RefreshText("Tutorial.Sigil.1");
         SetHand(false, HandSetting);
     }
@@ -370,18 +370,18 @@ class Tutorial_Default_Sigil : TutorialBase
 class Tutorial_Default_Super4 : TutorialBase
 {
     public Tutorial_Default_Super4() { }
-    public override void SetTutorial(ItemBase[,] t_Board) { tutorialType = TutorialType.Super4; PlayTutorialAnim(t_Board); SetShadows(t_Board, false); tutorialText.RefreshText("Tutorial.Super4.1"); SetHand(false, HandSetting); }
+    public override void SetTutorial(ItemBase[,] board) { tutorialType = TutorialType.Super4; PlayTutorialAnim(board); SetShadows(board, false); tutorialText.RefreshText("Tutorial.Super4.1"); SetHand(false, HandSetting); }
 }
 class Tutorial_Default_Super5 : TutorialBase
 {
     public Tutorial_Default_Super5() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Super5;
-        PlayTutorialAnim(t_Board);
+        PlayTutorialAnim(board);
         isToolTutorial = true;
         isToolTutorialAnother = true;
-        SetShadows(t_Board, false);
+        SetShadows(board, false);
         tutorialText.RefreshText("Tutorial.Super5.1");
         SetHand(false, HandSetting);
     }
@@ -400,22 +400,22 @@ class Tutorial_Default_Super5 : TutorialBase
 class Tutorial_Default_Boss : TutorialBase
 {
     public Tutorial_Default_Boss() { }
-    public override void SetTutorial(ItemBase[,] t_Board) { tutorialType = TutorialType.Boss; PlayTutorialAnim(t_Board); SetShadows(t_Board, false); tutorialText.RefreshText("Tutorial.Boss.1"); SetHand(false, HandSetting); }
+    public override void SetTutorial(ItemBase[,] board) { tutorialType = TutorialType.Boss; PlayTutorialAnim(board); SetShadows(board, false); tutorialText.RefreshText("Tutorial.Boss.1"); SetHand(false, HandSetting); }
 }
 class Tutorial_Default_SuperL : TutorialBase
 {
     public Tutorial_Default_SuperL() { }
-    public override void SetTutorial(ItemBase[,] t_Board) { tutorialType = TutorialType.SuperL; PlayTutorialAnim(t_Board); SetShadows(t_Board, false); tutorialText.RefreshText("Tutorial.SuperL.1"); SetHand(false, HandSetting); }
+    public override void SetTutorial(ItemBase[,] board) { tutorialType = TutorialType.SuperL; PlayTutorialAnim(board); SetShadows(board, false); tutorialText.RefreshText("Tutorial.SuperL.1"); SetHand(false, HandSetting); }
 }
 class Tutorial_Default_SuperT : TutorialBase
 {
     public Tutorial_Default_SuperT() { }
-    public override void SetTutorial(ItemBase[,] t_Board) { tutorialType = TutorialType.SuperT; PlayTutorialAnim(t_Board); SetShadows(t_Board, false); tutorialText.RefreshText("Tutorial.SuperT.1"); SetHand(false, HandSetting); }
+    public override void SetTutorial(ItemBase[,] board) { tutorialType = TutorialType.SuperT; PlayTutorialAnim(board); SetShadows(board, false); tutorialText.RefreshText("Tutorial.SuperT.1"); SetHand(false, HandSetting); }
 }
 class Tutorial_Default_Ghost : TutorialBase
 {
     public Tutorial_Default_Ghost() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Ghost;
         PlayTutorialAnim(Board);
@@ -449,10 +449,10 @@ class Tutorial_Default_Ghost : TutorialBase
 class Tutorial_Default_Hatch : TutorialBase
 {
     public Tutorial_Default_Hatch() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Hatch;
-        PlayTutorialAnim(t_Board);
+        PlayTutorialAnim(board);
         ShadowsFill();
         SetHatchesLayer(6, 5);
         tutorialText.RefreshText("Tutorial.Hatch.1");
@@ -472,11 +472,11 @@ class Tutorial_Default_Hatch : TutorialBase
 class Tutorial_Default_Pick : TutorialBase
 {
     public Tutorial_Default_Pick() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Pick;
-        PlayTutorialAnim(t_Board);
-        SetShadows(t_Board, false);
+        PlayTutorialAnim(board);
+        SetShadows(board, false);
         tutorialText.RefreshText("Tutorial.Pick.1");
         SetHand(false, this.HandSetting);
     }
@@ -509,11 +509,11 @@ class Tutorial_Default_Obstracle : TutorialBase
 {
     public Tutorial_Default_Obstracle() { }
 
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Obstracle;
-        PlayTutorialAnim(t_Board);
-        SetShadows(t_Board, false);
+        PlayTutorialAnim(board);
+        SetShadows(board, false);
         tutorialText.RefreshText("Tutorial.Obstracle.1");
         SetHand(false, HandSetting);
     }
@@ -545,16 +545,16 @@ class Tutorial_Default_Torch : TutorialBase
 {
     public Tutorial_Default_Torch() { }
 
-    public override void SetTutorial(ItemBase[,] t_Board) { tutorialType = TutorialType.Torch; PlayTutorialAnim(t_Board); SetShadows(t_Board, false); tutorialText.RefreshText("Tutorial.Torch.1"); SetHand(false, HandSetting); }
+    public override void SetTutorial(ItemBase[,] board) { tutorialType = TutorialType.Torch; PlayTutorialAnim(board); SetShadows(board, false); tutorialText.RefreshText("Tutorial.Torch.1"); SetHand(false, HandSetting); }
 }
 class Tutorial_Default_Mirror : TutorialBase
 {
     public Tutorial_Default_Mirror() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Mirror;
-        PlayTutorialAnim(t_Board);
-        SetShadows(t_Board, false);
+        PlayTutorialAnim(board);
+        SetShadows(board, false);
         tutorialText.RefreshText("Tutorial.Mirror.1");
         SetHand(false, HandSetting);
     }
@@ -585,11 +585,11 @@ class Tutorial_Default_Mirror : TutorialBase
 class Tutorial_Default_Bomb : TutorialBase
 {
     public Tutorial_Default_Bomb() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Bomb;
-        PlayTutorialAnim(t_Board);
-        SetShadows(t_Board, false);
+        PlayTutorialAnim(board);
+        SetShadows(board, false);
         tutorialText.RefreshText("Tutorial.Bomb.1");
         SetHand(false, HandSetting);
     }
@@ -620,7 +620,7 @@ class Tutorial_Default_Bomb : TutorialBase
 class Tutorial_Default_DropDown : TutorialBase
 {
     public Tutorial_Default_DropDown() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.DropDown;
         ShadowsFill();
@@ -640,11 +640,11 @@ class Tutorial_Default_DropDown : TutorialBase
 class Tutorial_Default_Ballance : TutorialBase
 {
     public Tutorial_Default_Ballance() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Ballance;
-        PlayTutorialAnim(t_Board);
-        SetShadows(t_Board, false);
+        PlayTutorialAnim(board);
+        SetShadows(board, false);
         tutorialText.RefreshText("Tutorial.Ballance.1");
         SetHand(false, HandSetting);
     }
@@ -675,7 +675,7 @@ class Tutorial_Default_Ballance : TutorialBase
 class Tutorial_Default_Epic : TutorialBase
 {
     public Tutorial_Default_Epic() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Epic;
         SetShadows(Board, true);
@@ -703,12 +703,12 @@ class Tutorial_Default_Epic : TutorialBase
 class Tutorial_Default_SpiderWeb : TutorialBase
 {
     public Tutorial_Default_SpiderWeb() { }
-    public override void SetTutorial(ItemBase[,] t_Board) { tutorialType = TutorialType.SpiderWeb; PlayTutorialAnim(t_Board); SetShadows(t_Board, false); tutorialText.RefreshText("Tutorial.SpiderWeb.1"); SetHand(false, HandSetting); }
+    public override void SetTutorial(ItemBase[,] board) { tutorialType = TutorialType.SpiderWeb; PlayTutorialAnim(board); SetShadows(board, false); tutorialText.RefreshText("Tutorial.SpiderWeb.1"); SetHand(false, HandSetting); }
 }
 class Tutorial_None : TutorialBase
 {
     public Tutorial_None() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.None;
         ZeroHand();
@@ -721,7 +721,7 @@ class Tutorial_Default_Tool : TutorialBase
     public int toolNumber;
     private Tools.State? LastToolState = null;
     public Tutorial_Default_Tool() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         EventManager.onScreenOrientationChange += EventManager_onScreenOrientationChange;
         tutorialType = TutorialType.Tool;
@@ -794,7 +794,7 @@ class Tutorial_Default_Tool : TutorialBase
 class Tutorial_Default_Key : TutorialBase
 {
     public Tutorial_Default_Key() { }
-    public override void SetTutorial(ItemBase[,] t_Board)
+    public override void SetTutorial(ItemBase[,] board)
     {
         tutorialType = TutorialType.Key;
         ShadowsFill();
