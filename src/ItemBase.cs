@@ -211,12 +211,12 @@ public class ItemBase : MonoBehaviour
 	{
 		this.CheckComponentFields();
 
-		GameObject t_lp_NGUI = GameObject.Find("LevelMain");
-		if(t_lp_NGUI != null)
+		GameObject levelMain = GameObject.Find("LevelMain");
+		if(levelMain != null)
 		{
-			m_Level = t_lp_NGUI.GetComponent<Level>();
-			m_Gameplay = t_lp_NGUI.GetComponent<Gameplay>();
-			m_LevelBoard = t_lp_NGUI.GetComponent<Board>();
+			m_Level = levelMain.GetComponent<Level>();
+			m_Gameplay = levelMain.GetComponent<Gameplay>();
+			m_LevelBoard = levelMain.GetComponent<Board>();
 		}
 	}
 
@@ -253,14 +253,14 @@ public class ItemBase : MonoBehaviour
 			{
 				if(HasLight && !m_Level.IsEpicMode)
 				{
-					(targ as Transform).gameObject.SetActive(true);
+					targ.gameObject.SetActive(true);
 					target.position = Vector3.MoveTowards(target.position, m_BeamDest, Time.deltaTime * 20f);
 
 				}
 				else if(!HasLight || (HasLight && m_Level.IsEpicMode))
 				{
 					target.localPosition = Vector3.zero;
-					(targ as Transform).gameObject.SetActive(false);
+					targ.gameObject.SetActive(false);
 					
 					if(m_Next)
 					{
@@ -272,7 +272,7 @@ public class ItemBase : MonoBehaviour
 			if(Type == en_ItemsTypes.MirrorStart && m_Level.IsEpicMode)
 			{
 				target.localPosition = Vector3.zero;
-				(targ as Transform).gameObject.SetActive(false);
+				targ.gameObject.SetActive(false);
 			}
 			
 			if(m_Prev)
@@ -333,23 +333,23 @@ public class ItemBase : MonoBehaviour
 
 	public static void SwapMotion(ItemBase a, ItemBase b)
 	{
-		var q = a.transform.position;
-		var z = b.transform.position;
-		TweenParms parms = new TweenParms().Prop ("position", z).Ease(EaseType.EaseOutQuart);
+		var positionA = a.transform.position;
+		var positionB = b.transform.position;
+		TweenParms parms = new TweenParms().Prop ("position", positionB).Ease(EaseType.EaseOutQuart);
 		HOTween.To(a.transform, a.m_Gameplay.ItemSpeed, parms).WaitForCompletion();
-		parms = new TweenParms().Prop ("position", q).Ease(EaseType.EaseOutQuart);
+		parms = new TweenParms().Prop ("position", positionA).Ease(EaseType.EaseOutQuart);
 		HOTween.To(b.transform, a.m_Gameplay.ItemSpeed, parms).WaitForCompletion();
 	}
 
-	public void PlayAnim(string t_lp_AnimationName)
+	public void PlayAnim(string animationName)
 	{
 		if(!animation)
 			return;
 		
-		if(animation.GetClip(t_lp_AnimationName))
+		if(animation.GetClip(animationName))
 		{
 			animation.Stop();
-			animation.Play(t_lp_AnimationName);
+			animation.Play(animationName);
 		}
 	}
 	#endregion
@@ -383,20 +383,20 @@ public class ItemBase : MonoBehaviour
 
     Material currentMaterial;
 	
-	public void SetMaterial(Material t_Material)
+	public void SetMaterial(Material material)
 	{
-        currentMaterial = t_Material;
-        var b = GetComponentsInChildren<SpriteRenderer>();
-        foreach (var sprite in b)
+        currentMaterial = material;
+        var renderers = GetComponentsInChildren<SpriteRenderer>();
+        foreach (var sprite in renderers)
         {
-            sprite.material = t_Material;
+            sprite.material = material;
         }
     }
 
     private void UpdateMaterial()
     {
-        var b = GetComponentsInChildren<SpriteRenderer>();
-        foreach (var sprite in b)
+        var renderers = GetComponentsInChildren<SpriteRenderer>();
+        foreach (var sprite in renderers)
         {
             sprite.material = currentMaterial;
         }
@@ -415,29 +415,29 @@ public class ItemBase : MonoBehaviour
 	
 	public List<ItemBase> CheckNeighbours(ItemBase item)
 	{
-		List<ItemBase> n = new List<ItemBase>();
+		List<ItemBase> neighbours = new List<ItemBase>();
 		
 		if(item != null)
 		{
 			if(X - 1 >= 0)
 			{
-				n.Add(m_LevelBoard.board[X - 1, Y]);
+				neighbours.Add(m_LevelBoard.board[X - 1, Y]);
 			}
 			if(X + 1 <= m_LevelBoard.board.GetUpperBound(0))
 			{
-				n.Add(m_LevelBoard.board[X + 1, Y]);
+				neighbours.Add(m_LevelBoard.board[X + 1, Y]);
 			}
 			if(Y - 1 >= 0)
 			{
-				n.Add(m_LevelBoard.board[X, Y - 1]);
+				neighbours.Add(m_LevelBoard.board[X, Y - 1]);
 			}
 			if(Y + 1 <= m_LevelBoard.board.GetUpperBound(1))
 			{				
-				n.Add(m_LevelBoard.board[X, Y + 1]);
+				neighbours.Add(m_LevelBoard.board[X, Y + 1]);
 			}
 		}
 		
-		return n;
+		return neighbours;
 	}
 	
 	
@@ -520,8 +520,7 @@ public class ItemBase : MonoBehaviour
 							if(m_LevelBoard.board[(int)transform.localPosition.x, i] != this)
 							{
 								
-								Vector3 tmp = m_LevelBoard.board[(int)transform.localPosition.x, i].transform.position;
-								m_BeamDest = new Vector3(tmp.x, tmp.y, tmp.z);
+								m_BeamDest = m_LevelBoard.board[(int)transform.localPosition.x, i].transform.position;
 								
 								m_Next = m_LevelBoard.board[(int)transform.localPosition.x, i];
 								if(!m_LevelBoard.board[(int)transform.localPosition.x, i].m_Prev)
@@ -545,8 +544,7 @@ public class ItemBase : MonoBehaviour
 							if(m_LevelBoard.board[i, (int)transform.localPosition.y] != this)
 							{
 								
-								Vector3 tmp = m_LevelBoard.board[i, (int)transform.localPosition.y].transform.position;
-								m_BeamDest = new Vector3(tmp.x, tmp.y, tmp.z);
+								m_BeamDest = m_LevelBoard.board[i, (int)transform.localPosition.y].transform.position;
 								
 								m_Next = m_LevelBoard.board[i, (int)transform.localPosition.y];
 								if(!m_LevelBoard.board[i, (int)transform.localPosition.y].m_Prev)
@@ -575,8 +573,7 @@ public class ItemBase : MonoBehaviour
 							if(m_LevelBoard.board[i, (int)transform.localPosition.y] != this)
 							{
 								
-								Vector3 tmp = m_LevelBoard.board[i, (int)transform.localPosition.y].transform.position;
-								m_BeamDest = new Vector3(tmp.x, tmp.y, tmp.z);
+								m_BeamDest = m_LevelBoard.board[i, (int)transform.localPosition.y].transform.position;
 								
 								m_Next = m_LevelBoard.board[i, (int)transform.localPosition.y];
 								if(!m_LevelBoard.board[i, (int)transform.localPosition.y].m_Prev)
@@ -600,8 +597,7 @@ public class ItemBase : MonoBehaviour
 							if(m_LevelBoard.board[(int)transform.localPosition.x, i] != this)
 							{
 								
-								Vector3 tmp = m_LevelBoard.board[(int)transform.localPosition.x, i].transform.position;
-								m_BeamDest = new Vector3(tmp.x, tmp.y, tmp.z);
+								m_BeamDest = m_LevelBoard.board[(int)transform.localPosition.x, i].transform.position;
 								
 								m_Next = m_LevelBoard.board[(int)transform.localPosition.x, i];
 								if(!m_LevelBoard.board[(int)transform.localPosition.x, i].m_Prev)
@@ -630,8 +626,7 @@ public class ItemBase : MonoBehaviour
 							if(m_LevelBoard.board[(int)transform.localPosition.x, i] != this)
 							{
 								
-								Vector3 tmp = m_LevelBoard.board[(int)transform.localPosition.x, i].transform.position;
-								m_BeamDest = new Vector3(tmp.x, tmp.y, tmp.z);
+								m_BeamDest = m_LevelBoard.board[(int)transform.localPosition.x, i].transform.position;
 								
 								m_Next = m_LevelBoard.board[(int)transform.localPosition.x, i];
 								if(!m_LevelBoard.board[(int)transform.localPosition.x, i].m_Prev)
@@ -655,8 +650,7 @@ public class ItemBase : MonoBehaviour
 							if(m_LevelBoard.board[i, (int)transform.localPosition.y] != this)
 							{
 								
-								Vector3 tmp = m_LevelBoard.board[i, (int)transform.localPosition.y].transform.position;
-								m_BeamDest = new Vector3(tmp.x, tmp.y, tmp.z);
+								m_BeamDest = m_LevelBoard.board[i, (int)transform.localPosition.y].transform.position;
 								
 								m_Next = m_LevelBoard.board[i, (int)transform.localPosition.y];
 								if(!m_LevelBoard.board[i, (int)transform.localPosition.y].m_Prev)
@@ -685,8 +679,7 @@ public class ItemBase : MonoBehaviour
 							if(m_LevelBoard.board[i, (int)transform.localPosition.y] != this)
 							{
 								
-								Vector3 tmp = m_LevelBoard.board[i, (int)transform.localPosition.y].transform.position;
-								m_BeamDest = new Vector3(tmp.x, tmp.y, tmp.z);
+								m_BeamDest = m_LevelBoard.board[i, (int)transform.localPosition.y].transform.position;
 								
 								m_Next = m_LevelBoard.board[i, (int)transform.localPosition.y];
 								if(!m_LevelBoard.board[i, (int)transform.localPosition.y].m_Prev)
@@ -710,8 +703,7 @@ public class ItemBase : MonoBehaviour
 							if(m_LevelBoard.board[(int)transform.localPosition.x, i] != this)
 							{
 								
-								Vector3 tmp = m_LevelBoard.board[(int)transform.localPosition.x, i].transform.position;
-								m_BeamDest = new Vector3(tmp.x, tmp.y, tmp.z);
+								m_BeamDest = m_LevelBoard.board[(int)transform.localPosition.x, i].transform.position;
 								
 								m_Next = m_LevelBoard.board[(int)transform.localPosition.x, i];
 								if(!m_LevelBoard.board[(int)transform.localPosition.x, i].m_Prev)

@@ -7,7 +7,7 @@ class ItemNew : ItemBase
     public override void ScaleDown()
     {
         
-        TweenParms t = new TweenParms().Prop("localScale", new Vector3(0, 0, 0)).Id("Scale Down");
-        HOTween.To(transform, m_Gameplay.ItemSpeed/2, t);
+        TweenParms parms = new TweenParms().Prop("localScale", new Vector3(0, 0, 0)).Id("Scale Down");
+        HOTween.To(transform, m_Gameplay.ItemSpeed/2, parms);
     }
 }
