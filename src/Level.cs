@@ -82,11 +82,11 @@ public class Level : MonoBehaviour
     /// <summary>
     /// control if any shuffle animation is executed and block input in such moment
     /// </summary>
-    private bool b_isReshuffling;
+    private bool isReshuffling;
     /// <summary>
     /// indicates if particular was win
     /// </summary>
-    private bool b_isWin = false;
+    private bool isWin = false;
     [HideInInspector]
     public bool robberKilled = false;
 
@@ -136,7 +136,7 @@ public class Level : MonoBehaviour
 
     float delta = 0f;
 
-    bool isThStart = false;
+    bool isEpicStarting = false;
 
     #region Singling
     private void Awake()
@@ -378,25 +378,25 @@ public class Level : MonoBehaviour
         LevelDataAnimalXML[] animals = ProgressManager.Instance.LevelDataXML.Animals;
         for (int n = 0; n < animals.Length; n++)
         {
-            GameElementsItemXml item2 = ProgressManager.Instance.GameElementsXml.ReturnItem(animals[n].Type);
-            this.levelBoard.Items.Insert(n, LevelsManager.GetLevelItemPrefab(item2));
+            GameElementsItemXml itemInfo = ProgressManager.Instance.GameElementsXml.ReturnItem(animals[n].Type);
+            this.levelBoard.Items.Insert(n, LevelsManager.GetLevelItemPrefab(itemInfo));
         }
 
-        LevelDataRowXML[] array = ProgressManager.Instance.LevelDataXML.Board;
+        LevelDataRowXML[] rows = ProgressManager.Instance.LevelDataXML.Board;
 
-        for (int i = 0; i < 8; i++ )
+        for (int i = 0; i < Board.Row; i++ )
         {
-            string[] array3 = array[i].Row.ToString().Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
-            for (int j = 0; j < array3.Length; j++)
+            string[] cells = rows[i].Row.ToString().Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
+            for (int j = 0; j < cells.Length; j++)
             {
-                levelBoard.LevelData[i, j] = array3[j].Trim();
+                levelBoard.LevelData[i, j] = cells[j].Trim();
             }
         }
 
-        LevelDataGameModeXML[] array2 = ProgressManager.Instance.LevelDataXML.GameModes;
-        for (int k = 0; k < array2.Length; k++)
+        LevelDataGameModeXML[] modes = ProgressManager.Instance.LevelDataXML.GameModes;
+        for (int k = 0; k < modes.Length; k++)
         {
-            this.gameModes.Add(array2[k].GameMode, new GameplayBase());
+            this.gameModes.Add(modes[k].GameMode, new GameplayBase());
         }
 
         SetGamePlayMode();
@@ -414,18 +414,18 @@ public class Level : MonoBehaviour
 
         if (this.gameModes.ContainsKey(en_GameModes.Mine))
         {
-            int firtstCount = 8;
-            int secondCount = array.Length - 8;
+            int firstCount = Board.Column;
+            int secondCount = rows.Length - Board.Row;
 
-            this.levelBoard.GroundData = new string[firtstCount, secondCount];
+            this.levelBoard.GroundData = new string[firstCount, secondCount];
 
-            for (int k = array.Length - 1; k >= 8; k--) 
+            for (int k = rows.Length - 1; k >= Board.Row; k--) 
             {
-                string[] ground = array[k].Row.Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
+                string[] ground = rows[k].Row.Split(new string[] { " " }, StringSplitOptions.RemoveEmptyEntries);
 
                 for (int l = 0; l < ground.Length; l++)
                 {
-                    this.levelBoard.GroundData[l, array.Length - 1 - k] = ground[l].Trim();
+                    this.levelBoard.GroundData[l, rows.Length - 1 - k] = ground[l].Trim();
                 }
             }
         }
@@ -819,11 +819,11 @@ public class Level : MonoBehaviour
                     hintTime = initHintTime;
                     gameplay.UnHint(levelBoard.board);
 
-                    if (this.b_isReshuffling && HOTween.GetAllTweens().Count <= 0)
+                    if (this.isReshuffling && HOTween.GetAllTweens().Count <= 0)
                     {
                         currentState = State.isPlaying;
                         EventManager.Instance.OnClick("Reshuffling", this.gameObject, "hide");
-                        b_isReshuffling = false;
+                        isReshuffling = false;
                     }
                     break;
                 case State.isFinished:
@@ -885,7 +885,7 @@ public class Level : MonoBehaviour
         }
         if (!gameplay.allChecked)
         {
-            if (gameplay.currentMatchCount > 3 && currentState == State.isPlaying && !voiceDisabled && !isThStart)
+            if (gameplay.currentMatchCount > 3 && currentState == State.isPlaying && !voiceDisabled && !isEpicStarting)
             {
                 switch (gameplay.currentMatchCount)
                 {
@@ -913,7 +913,7 @@ public class Level : MonoBehaviour
                     {
                         this.keyStand = 0;
 
-                        if (!isThStart)
+                        if (!isEpicStarting)
                         {
                             VoiceManager.Instance.PlayOneSoundWithPriotity("use_a_compas_02");
                         }
@@ -928,7 +928,7 @@ public class Level : MonoBehaviour
             gameplay.allChecked = true;
         }
 
-        isThStart = false;
+        isEpicStarting = false;
         VoiceManager.Instance.PlayChoosedSound(0.7f);
     }
 
@@ -943,34 +943,34 @@ public class Level : MonoBehaviour
     {
         delta += 0.4f;
         VoiceManager.Instance.PlayOneSound(delta, "th_03");
-        isThStart = true;
+        isEpicStarting = true;
 
         SoundManager.Instance.PlayOneSound("epic_start");
         if (WorldMapScene.LastWorldId != "Xmas")
         {
             MusicManager.Instance.PlayClip("puzzle_special");
         }
-        GameObject epicP = null;
+        GameObject epicEffect = null;
 
         if (OrientationManager.Instance.CurrentOrientation == ScreenOrientation.Portrait)
         {
-            epicP =
+            epicEffect =
               Instantiate(this.gameplay.effectsManager.EpicP, Vector3.zero, Quaternion.identity) as GameObject;
         }
         else if (OrientationManager.Instance.CurrentOrientation == ScreenOrientation.LandscapeLeft)
         {
-            epicP =
+            epicEffect =
               Instantiate(this.gameplay.effectsManager.EpicL, Vector3.zero, Quaternion.identity) as GameObject;
         }
 
-        ItemBase[,] array = this.levelBoard.board;
-        int i = array.GetLength(0);
-        int j = array.GetLength(1);
-        for (int row = 0; row < i; row++)
+        ItemBase[,] board = this.levelBoard.board;
+        int rows = board.GetLength(0);
+        int columns = board.GetLength(1);
+        for (int row = 0; row < rows; row++)
         {
-            for (int col = 0; col < j; col++)
+            for (int col = 0; col < columns; col++)
             {
-                ItemBase item = array[row, col];
+                ItemBase item = board[row, col];
                 if (item.gameObject.CompareTag("Match"))
                 {
                     gameplay.RemoveItem(item, false);
@@ -990,11 +990,11 @@ public class Level : MonoBehaviour
         }
 
         ItemBase[,] spiderWebs = this.levelBoard.SpiderWebs;
-        int num = spiderWebs.GetLength(0);
-        int column = spiderWebs.GetLength(1);
-        for (int row = 0; row < num; row++)
+        int webRows = spiderWebs.GetLength(0);
+        int webColumns = spiderWebs.GetLength(1);
+        for (int row = 0; row < webRows; row++)
         {
-            for (int col = 0; col < column; col++)
+            for (int col = 0; col < webColumns; col++)
             {
                 ItemBase item = spiderWebs[row, col];
                 if (item)
@@ -1005,11 +1005,11 @@ public class Level : MonoBehaviour
         if (levelBoard.mine != null)
         {
             ItemBase[,] mine = this.levelBoard.mine;
-            int length = mine.GetLength(0);
-            int length2 = mine.GetLength(1);
-            for (int row = 0; row < length; row++)
+            int mineRows = mine.GetLength(0);
+            int mineColumns = mine.GetLength(1);
+            for (int row = 0; row < mineRows; row++)
             {
-                for (int col = 0; col < length2; col++)
+                for (int col = 0; col < mineColumns; col++)
                 {
                     ItemBase item = mine[row, col];
                     if (item)
@@ -1042,8 +1042,8 @@ public class Level : MonoBehaviour
         }
 
         TweenParms paramShow = new TweenParms().Prop("localScale", Vector3.zero).Ease(EaseType.EaseInBack).Delay(1.2f);
-        HOTween.To(epicP.transform, 0.5f, paramShow);
-        Destroy(epicP, 2.0f);
+        HOTween.To(epicEffect.transform, 0.5f, paramShow);
+        Destroy(epicEffect, 2.0f);
 
         if (WorldMapScene.LastWorldId == "Egypt")
         {
@@ -1056,7 +1056,7 @@ public class Level : MonoBehaviour
     {
         if (CurrentMoves == 0)
         {
-            b_isWin = true;
+            isWin = true;
             StartCoroutine(this.levelBoard.CleanEpicBoard(false));
             if (!sendAnalytics)
             {
@@ -1074,8 +1074,8 @@ public class Level : MonoBehaviour
     {
         this.currentState = State.isPaused;
 
-        int keys_Sigil_Torches_Bombs = 0;
-        int gameplayes_Sigil_Torches_Bombs = this.gameModes.Keys.Count;
+        int modesWon = 0;
+        int modesCount = this.gameModes.Keys.Count;
 
         foreach (KeyValuePair<en_GameModes, GameplayBase> entry in this.gameModes)
         {
@@ -1090,7 +1090,7 @@ public class Level : MonoBehaviour
                 case en_GameModes.Ghost:
                     if (entry.Value.CheckWin())
                     {
-                        keys_Sigil_Torches_Bombs++;
+                        modesWon++;
                     }
                     break;
                 default:
@@ -1105,7 +1105,7 @@ public class Level : MonoBehaviour
                     if (CheckTableConditions() && !isGoalsComplete)
                     {
                         GoalsWin.Clear();
-                        b_isWin = true;
+                        isWin = true;
                         this.isGoalsComplete = true;
 
 
@@ -1124,12 +1124,12 @@ public class Level : MonoBehaviour
             }
         }
 
-        if (keys_Sigil_Torches_Bombs >= gameplayes_Sigil_Torches_Bombs)
+        if (modesWon >= modesCount)
         {
             CheckMoveAndGoals();
         }
 
-        if (currentMoves == 0 && !b_isWin)
+        if (currentMoves == 0 && !isWin)
         {
             currentState = State.isFinished;
             EventManager.Instance.OnClick("FinishLevel", this.gameObject, "no_moves");
@@ -1214,28 +1214,28 @@ public class Level : MonoBehaviour
 
         LORLEZADebug.Log("         WIN              ");
         currentState = State.isFinished;
-        this.b_isWin = true;
+        this.isWin = true;
 
         ProgressManager.Instance.UpdateGame(wonInFact ? 1 : 0);
     }
 
-    IEnumerator MoveToLuggage(bool t_bl_Win)
+    IEnumerator MoveToLuggage(bool win)
     {
-        if (!played && t_bl_Win)
+        if (!played && win)
         {
             SoundManager.Instance.PlayOneSound("epic_end");
             played = true;
             voiceDisabled = true;
         }
 
-        ItemBase[,] array = this.levelBoard.board;
-        int i = array.GetLength(0);
-        int j = array.GetLength(1);
-        for (int row = 0; row < i; row++)
+        ItemBase[,] board = this.levelBoard.board;
+        int rows = board.GetLength(0);
+        int columns = board.GetLength(1);
+        for (int row = 0; row < rows; row++)
         {
-            for (int col = 0; col < j; col++)
+            for (int col = 0; col < columns; col++)
             {
-                ItemBase item = array[row, col];
+                ItemBase item = board[row, col];
                 item.transform.localScale = new Vector3(0f, 0f, 0f);
             }
         }
@@ -1548,8 +1548,8 @@ public class Level : MonoBehaviour
     {
         if (spiral)
         {
-            GameObject ps = Instantiate(gameplay.effectsManager.Reshufle, Vector3.zero, Quaternion.identity) as GameObject;
-            Destroy(ps, 1.0f);
+            GameObject reshuffleEffect = Instantiate(gameplay.effectsManager.Reshufle, Vector3.zero, Quaternion.identity) as GameObject;
+            Destroy(reshuffleEffect, 1.0f);
         }
 
         for (int x = 0; x <= b.GetUpperBound(0); x++)
@@ -1566,8 +1566,8 @@ public class Level : MonoBehaviour
                     bool notslide = item.IsNotSlide;
                     bool tutHelp = item.IsTutorialHelp;
                     bool tutSelect = item.IsTutorialSelectable;
-                    bool predifined = item.IsPredifined;
-                    bool isntslideble = item.ForceNotSlidable;
+                    bool predefined = item.IsPredifined;
+                    bool forceNotSlidable = item.ForceNotSlidable;
 
                     ItemBase.SpecialType spType = item.specialType; 
 
@@ -1593,8 +1593,8 @@ public class Level : MonoBehaviour
                     b[x, y] = go.GetComponent<ItemBase>();
                     b[x, y].IsTutorialHelp = tutHelp;
                     b[x, y].IsTutorialSelectable = tutSelect;
-                    b[x, y].IsPredifined = predifined;
-                    b[x, y].ForceNotSlidable = isntslideble;
+                    b[x, y].IsPredifined = predefined;
+                    b[x, y].ForceNotSlidable = forceNotSlidable;
                     b[x, y].SetSpecialType(spType);
                 }
             }
@@ -1617,8 +1617,8 @@ public class Level : MonoBehaviour
                 bool notslide = match.IsNotSlide;
                 bool tutHelp = match.IsTutorialHelp;
                 bool tutSelect = match.IsTutorialSelectable;
-                bool predifined = match.IsPredifined;
-                bool isntslideble = match.ForceNotSlidable;
+                bool predefined = match.IsPredifined;
+                bool forceNotSlidable = match.ForceNotSlidable;
 
                 ItemBase.SpecialType spType = match.specialType; 
 
@@ -1647,8 +1647,8 @@ public class Level : MonoBehaviour
                 b[x, y] = go.GetComponent<ItemBase>();
                 b[x, y].IsTutorialHelp = tutHelp;
                 b[x, y].IsTutorialSelectable = tutSelect;
-                b[x, y].IsPredifined = predifined;
-                b[x, y].ForceNotSlidable = isntslideble;
+                b[x, y].IsPredifined = predefined;
+                b[x, y].ForceNotSlidable = forceNotSlidable;
                 b[x, y].SetSpecialType(spType);
             }
             Matches = gameplay.CheckMatches(levelBoard.board, false);
@@ -1696,7 +1696,7 @@ public class Level : MonoBehaviour
                     BoardShuffle(this.levelBoard.board, true);
                     Moves = this.gameplay.NextMove(this.levelBoard.board);
                 } while (Moves.Count == 0);
-                b_isReshuffling = true;
+                isReshuffling = true;
 
                 StartCoroutine(this.HideReshuffling());
             }
@@ -1704,7 +1704,7 @@ public class Level : MonoBehaviour
             {
                 this.blockInput = false;
                 this.currentState = Level.State.isPlaying;
-                this.b_isReshuffling = false;
+                this.isReshuffling = false;
                 EventManager.Instance.OnClick("Reshuffling", this.gameObject, "hide");
             }
         }
