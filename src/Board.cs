@@ -137,9 +137,9 @@ public class Board : MonoBehaviour
 	#endregion
 	
 	#region private methods
-	public ItemBase InstantiateItem(en_ItemsTypes t_Item, Vector3 position, int? angle = null)
+	public ItemBase InstantiateItem(en_ItemsTypes itemType, Vector3 position, int? angle = null)
 	{
-		GameObject go = Instantiate(LevelsManager.GetLevelItemPrefab(t_Item), position, transform.rotation) as GameObject;
+		GameObject go = Instantiate(LevelsManager.GetLevelItemPrefab(itemType), position, transform.rotation) as GameObject;
 		go.transform.parent = transform;
 
 		if(angle.HasValue)
@@ -167,15 +167,15 @@ public class Board : MonoBehaviour
 		return board[x,y]; 
 	}
 
-	private ItemBase AddTile2Board(en_ItemsTypes nameTile, ref ItemBase[,] board, int x, int y, int depth, bool disactiveParticle)
+	private ItemBase AddTile2Board(en_ItemsTypes nameTile, ref ItemBase[,] board, int x, int y, int depth, bool deactivateParticle)
 	{
 		board[x,y] = InstantiateItem(nameTile, new Vector3(x, y, depth));
 
 		if(board[x,y].GetType() == typeof(Item))
 		{
-			Item tItem = (Item) board[x,y];
-			if(disactiveParticle && tItem.particle != null)
-				tItem.particle.DeActive();
+			Item item = (Item) board[x,y];
+			if(deactivateParticle && item.particle != null)
+				item.particle.DeActive();
 		}
 
 		return board[x,y]; 
@@ -400,16 +400,16 @@ public class Board : MonoBehaviour
 			numDropDown = 1;
 		
 		for(int k = 0; k < numDropDown; k++) {
-			ItemBase rndck = RandomGenerate.GetRandomItem(cells);
+			ItemBase cell = RandomGenerate.GetRandomItem(cells);
 
 			GameObject log = Instantiate(LevelsManager.GetLevelItemPrefab(en_ItemsTypes.Log), 
-											                               new Vector3(rndck.transform.position.x, 
-											                                           rndck.transform.position.y, -1), transform.rotation) as GameObject;
+											                               new Vector3(cell.transform.position.x, 
+											                                           cell.transform.position.y, -1), transform.rotation) as GameObject;
 			log.transform.parent = transform;
-			board[(int)rndck.transform.localPosition.x, (int)rndck.transform.localPosition.y] = log.GetComponent<ItemBase>();
+			board[(int)cell.transform.localPosition.x, (int)cell.transform.localPosition.y] = log.GetComponent<ItemBase>();
 			log.GetComponent<ItemBase>().IsPredifined = true;
-			cells.Remove(rndck);
-            DestroyObject(rndck.gameObject);
+			cells.Remove(cell);
+            DestroyObject(cell.gameObject);
 
             cherrySpawned++;
 		}
@@ -434,14 +434,14 @@ public class Board : MonoBehaviour
 	/* Method for generating backgrounds under the board and presenting them.
 	   Goes in turn to each list element, creates a new instance of the object, 
 	   appoints him a parent and change its x and y */
-	public void GenerateBackground(float xTranslate, float yTranslate, bool t_bl_IsEpic = false) {
+	public void GenerateBackground(float xTranslate, float yTranslate, bool isEpic = false) {
 			
 		for(int i = 0; i < grid.transform.childCount; i++) {
 			grid.transform.GetChild(i).gameObject.SetActive(false);
 		}
 				
 		int[,] w = new int[maxRow, maxColumn];
-        string TilePos = string.Empty;
+        string tileName = string.Empty;
 
 		for(int x = 0; x <= maxRow - 1; x++) {
 			for(int y = 0; y <= maxColumn - 1; y++) {
@@ -466,22 +466,22 @@ public class Board : MonoBehaviour
                             if (x % 2 > 0) 
                             {
                                 if (y % 2 > 0)
-                                    TilePos = "Pole_ciemne";
+                                    tileName = "Pole_ciemne";
                                 else
-                                    TilePos = "Pole_jasne";
+                                    tileName = "Pole_jasne";
                             } 
                             else 
                             {
                                 if (y % 2 > 0)
-                                    TilePos = "Pole_jasne";
+                                    tileName = "Pole_jasne";
                                 else
-                                    TilePos = "Pole_ciemne";
+                                    tileName = "Pole_ciemne";
                             }
 
-                            GameObject temp = (GameObject) Instantiate(LevelsManager.GetLevelBoardElementPrefab(TilePos, t_bl_IsEpic));
-                            temp.transform.parent = grid.transform;
+                            GameObject tile = (GameObject) Instantiate(LevelsManager.GetLevelBoardElementPrefab(tileName, isEpic));
+                            tile.transform.parent = grid.transform;
                             
-                            temp.transform.localPosition = new Vector3(x + xTranslate, y + yTranslate, -1);
+                            tile.transform.localPosition = new Vector3(x + xTranslate, y + yTranslate, -1);
                         break;
 				}
 			}
@@ -547,12 +547,12 @@ public class Board : MonoBehaviour
 			for(int y = 0; y <= board.GetUpperBound(1); y++) {
 				if(board[x, y].name != "Block(Clone)" && board[x, y].name != "Slide(Clone)" && board[x, y].name != "Torch(Clone)") {
 					
-                    GameObject GO = (GameObject) Instantiate(RandomGenerate.GetRandom(Crystals));
-					GO.transform.parent = transform;
-					GO.transform.localPosition = new Vector3(x, y, -1);
+                    GameObject crystal = (GameObject) Instantiate(RandomGenerate.GetRandom(Crystals));
+					crystal.transform.parent = transform;
+					crystal.transform.localPosition = new Vector3(x, y, -1);
 					
                     Destroy(board[x, y].gameObject);
-					board[x, y] = GO.GetComponent<ItemBase>();
+					board[x, y] = crystal.GetComponent<ItemBase>();
 				}
 			}
 		}
