@@ -302,7 +302,7 @@ public class FacebookManager : MonoBehaviour
     }
     public void SyncToGS(bool forceSync, Action<bool> action)
     {
-        if (TouchManager.Instance.CurrentUseItemm.ItemToBuy == CurrentUseItem.Item.Gold)
+        if (TouchManager.Instance.CurrentUseItem.ItemToBuy == CurrentUseItem.Item.Gold)
         {
             EventManager.Instance.OnHideGUIWindow("WindowMain", "WindowShop", false);
             TouchManager.currentWindow = string.Empty;

@@ -30,8 +30,8 @@ public class Tools : MonoBehaviour
 	private Vector3 startMirrorPos = Vector3.zero;
 	private string currentEffect = string.Empty;
 
-	public bool b_useToolSelected;
-	public bool b_useAccepted;
+	public bool useToolSelected;
+	public bool useAccepted;
 	private Transform whipPos;
 	private Transform dynamitePos;
 	private Transform shovelPos;
@@ -136,11 +136,11 @@ public class Tools : MonoBehaviour
 					if(hit.transform.gameObject.CompareTag("Match") || IsDestroyableByTool(hit.transform.gameObject))
 					{
 						Destroy(_squareHighlight);
-						if(!b_useToolSelected)
+						if(!useToolSelected)
 						{
 							EventManager.Instance.OnUseToolSelected();
-							b_useToolSelected = true;
-							b_useAccepted = false;
+							useToolSelected = true;
+							useAccepted = false;
 						}
 						go = hit.transform.GetComponent<ItemBase>();
 						_squareHighlight = Instantiate(SquareHighlight, hit.transform.position, Quaternion.identity) as GameObject;
@@ -151,11 +151,11 @@ public class Tools : MonoBehaviour
 			}
 		}
 
-		if (go != null && HOTween.GetTweenInfos() == null && b_useAccepted)
+		if (go != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
 			SoundManager.Instance.PlayOneSound("shovel");
 			DestroyItem(go);
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
 			go = null;
@@ -183,11 +183,11 @@ public class Tools : MonoBehaviour
 				{
 					if(hit.transform.gameObject.CompareTag("Match") || IsDestroyableByTool(hit.transform.gameObject))
 					{
-						if(!b_useToolSelected)
+						if(!useToolSelected)
 						{
-							b_useAccepted = false;
+							useAccepted = false;
 							EventManager.Instance.OnUseToolSelected();
-							b_useToolSelected = true;
+							useToolSelected = true;
 						}
 						
 						_lineHighlight.transform.position = new Vector3(-3.5f, hit.transform.position.y);
@@ -198,7 +198,7 @@ public class Tools : MonoBehaviour
 			}
 		}
 
-		if(whipPos != null && HOTween.GetTweenInfos() == null && b_useAccepted)
+		if(whipPos != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
 			int row = (int)whipPos.localPosition.y;
 			for (int j = 0; j <= levelBoard.board.GetUpperBound(0); j++)
@@ -217,7 +217,7 @@ public class Tools : MonoBehaviour
 				level.GetGameMode<GameplayShooter>(en_GameModes.Shooter).CheckMatchesMethod(row, false);
 			}
 			
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
 			whipPos = null;
@@ -245,11 +245,11 @@ public class Tools : MonoBehaviour
 				{
 					if(hit.transform.gameObject.CompareTag("Match") || IsDestroyableByTool(hit.transform.gameObject))
 					{
-						if(!b_useToolSelected)
+						if(!useToolSelected)
 						{
-							b_useAccepted = false;
+							useAccepted = false;
 							EventManager.Instance.OnUseToolSelected();
-							b_useToolSelected = true;
+							useToolSelected = true;
 						}
 						
 						_columnHighlight.transform.position = new Vector3(hit.transform.position.x, -3.5f);
@@ -260,7 +260,7 @@ public class Tools : MonoBehaviour
 			}
 		}
 
-		if(shovelPos != null && HOTween.GetTweenInfos() == null && b_useAccepted)
+		if(shovelPos != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
 			int column = (int)shovelPos.localPosition.x;
 			for (int j = 0; j <= levelBoard.board.GetUpperBound(1); j++)
@@ -280,7 +280,7 @@ public class Tools : MonoBehaviour
 			}
 			SoundManager.Instance.PlayOneSound("scope");
 			
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
 			shovelPos = null;
@@ -307,11 +307,11 @@ public class Tools : MonoBehaviour
 				{
 					if(hit.transform.gameObject.CompareTag("Match") || IsDestroyableByTool(hit.transform.gameObject))
 					{
-						if(!b_useToolSelected)
+						if(!useToolSelected)
 						{
-							b_useAccepted = false;
+							useAccepted = false;
 							EventManager.Instance.OnUseToolSelected();
-							b_useToolSelected = true;
+							useToolSelected = true;
 						}
 						
 						if(hit.transform.localPosition.y <= (levelBoard.board.GetUpperBound(1) - 1) && hit.transform.transform.localPosition.y >= 1)
@@ -335,7 +335,7 @@ public class Tools : MonoBehaviour
 			}
 		}
 
-		if (dynamitePos != null && HOTween.GetTweenInfos() == null && b_useAccepted)
+		if (dynamitePos != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
 			int exRow = (int)dynamitePos.localPosition.y;
 
@@ -366,7 +366,7 @@ public class Tools : MonoBehaviour
 				}
 			}
 			
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
 			dynamitePos = null;
@@ -394,11 +394,11 @@ public class Tools : MonoBehaviour
 					if(hit.transform.gameObject.CompareTag("Match")|| IsDestroyableByTool(hit.transform.gameObject))
 					{
 						Destroy(_squareHighlight);
-						if(!b_useToolSelected)
+						if(!useToolSelected)
 						{
 							EventManager.Instance.OnUseToolSelected();
-							b_useToolSelected = true;
-							b_useAccepted = false;
+							useToolSelected = true;
+							useAccepted = false;
 						}
 						go = hit.transform.GetComponent<ItemBase>();
 						_squareHighlight = Instantiate(SquareHighlight, hit.transform.position, Quaternion.identity) as GameObject;
@@ -409,7 +409,7 @@ public class Tools : MonoBehaviour
 			}
 		}
 		
-		if (go != null && HOTween.GetTweenInfos() == null && b_useAccepted)
+		if (go != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
 			gameplay.doNotMinusMoves = true;
 			SoundManager.Instance.PlayOneSound("scroll");
@@ -425,7 +425,7 @@ public class Tools : MonoBehaviour
 			}
 
 			DestroyItem(go);
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
 			go = null;
@@ -436,13 +436,13 @@ public class Tools : MonoBehaviour
 	
 	public IEnumerator RandomCleaner()
 	{
-		if(!b_useToolSelected)
+		if(!useToolSelected)
 		{
-			b_useAccepted = false;
+			useAccepted = false;
 			EventManager.Instance.OnUseToolSelected();
-			b_useToolSelected = true;
+			useToolSelected = true;
 		}
-		if(b_useAccepted)
+		if(useAccepted)
 		{
 			int randX = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(0) + 1);
 			int randY = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(1) + 1);
@@ -472,7 +472,7 @@ public class Tools : MonoBehaviour
 			yield return new WaitForSeconds(0.1f);
 			StartCoroutine(gameplay.FillEmpty(levelBoard.board));
 			
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
 
@@ -516,10 +516,10 @@ public class Tools : MonoBehaviour
 		tutorial.Tutorial.tool = this;
 		state = State.Choosen;
 		gameplay.DeselectTile();
-		if (!b_useToolSelected)
+		if (!useToolSelected)
 		{
-			b_useAccepted = false;
-			b_useToolSelected = true;
+			useAccepted = false;
+			useToolSelected = true;
 			EventManager.Instance.OnUseToolSelected();
 			for (int j = 0; j <= levelBoard.board.GetUpperBound(0); j++)
 			{
@@ -557,13 +557,13 @@ public class Tools : MonoBehaviour
 			initGridPos = _grid.transform.localPosition;
 		}
 
-		if (b_useAccepted)
+		if (useAccepted)
 		{
 			currentEffect = string.Empty;
 			level.MaterialUpdate();
 			levelBoard.CompassUsed++;
 			level.MadeMove = true;
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.usingTool = false;
 
 			StartCoroutine(gameplay.FillEmpty(levelBoard.board));
@@ -585,7 +585,7 @@ public class Tools : MonoBehaviour
 			gameplay.effectsManager.EffectInstanceDestroy(currentEffect, new Vector3(positionEffect.x, positionEffect.y, -5), 2);
 			currentEffect = string.Empty;
 		}
-		b_useAccepted = true;
+		useAccepted = true;
 		_lineHighlight.transform.position = new Vector3(0, -100);
 		_threeLineHighlight.transform.position = new Vector3(0, -100);
 		_columnHighlight.transform.position = new Vector3(0, -100);
@@ -597,7 +597,7 @@ public class Tools : MonoBehaviour
 	{
 		currentEffect = string.Empty;
 		state = State.Denied;
-		b_useAccepted = false;
+		useAccepted = false;
 		_lineHighlight.transform.position = new Vector3(0, -100);
 		_columnHighlight.transform.position = new Vector3(0, -100);
 		_threeLineHighlight.transform.position = new Vector3(0, -100);
@@ -658,8 +658,8 @@ public class Tools : MonoBehaviour
 		}
 		_rotateAmount = 0;
 		_rotateCounter = 0;
-		b_useToolSelected = false;
-		b_useAccepted = false;
+		useToolSelected = false;
+		useAccepted = false;
 		level.usingTool = false;
 		level.MadeMove = true;
 		if(startMirror)
@@ -672,7 +672,7 @@ public class Tools : MonoBehaviour
 	private void OnRotateBoardClicked(string direction)
 	{
 		SoundManager.Instance.PlayOneSound("compass");
-		int N = 8;
+		int N = Board.Row;
 
 		if (direction.Equals("left") || (direction.Equals("left1") && HOTween.GetTweenInfos() == null && !level.MadeMove))
 		{

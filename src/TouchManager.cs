@@ -21,7 +21,7 @@ public class TouchManager : MonoBehaviour
     public SceneLoader clouds;
     public string previouslyWindow = "empty";
     public CurrentUseItem currentUseItem = new CurrentUseItem();
-    public CurrentUseItem CurrentUseItemm
+    public CurrentUseItem CurrentUseItem
     {
         get { return currentUseItem; }
     }
@@ -459,7 +459,7 @@ public class TouchManager : MonoBehaviour
                 }
                 break;
             case "ButtonToolAccept":
-                if (currentUseItem.DuringUseTool && Tools.Instance.b_useToolSelected)
+                if (currentUseItem.DuringUseTool && Tools.Instance.useToolSelected)
                 {
                     if (!ToolIsFree(currentUseItem.ToolType))
                         CurrencyManager.SpendTool((en_ToolsTypes)currentUseItem.ToolType, 1);
