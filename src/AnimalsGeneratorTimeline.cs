@@ -23,17 +23,17 @@ public class AnimalsGenerator_Timeline {
 	/// Trigger. E.g. triggers 0 and 30 at time 45 return the value set at 30, and at time 10 the
 	/// one set at 0. Returns -1 when no fired event mentions the type.
 	/// </summary>
-	public static float ActualValue(AnimalsGenerator_Timeline[] t_Timeline, float t_f_Time, en_ItemsTypes t_Type)
+	public static float ActualValue(AnimalsGenerator_Timeline[] timeline, float time, en_ItemsTypes type)
 	{
 		float ret = -1;
-		foreach(AnimalsGenerator_Timeline timelineEvent in t_Timeline)
+		foreach(AnimalsGenerator_Timeline timelineEvent in timeline)
 		{
-			if(timelineEvent.Trigger > t_f_Time)
+			if(timelineEvent.Trigger > time)
 				break;
 			
 			foreach(AnimalsGenerator_Changer change in timelineEvent.Changers)
 			{
-				if(change.Type == t_Type)
+				if(change.Type == type)
 					ret = change.Value;
 			}
 		}

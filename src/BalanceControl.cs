@@ -11,14 +11,14 @@ public class BalanceControl : MonoBehaviour {
 	public GameObject firstItem;
 	public GameObject secondItem;
 	public GameObject progressCircle;
-	private Animator animat;
+	private Animator animator;
 	public EaseType easeTypeRotate;
 	public float durationRotate = 0.2f;
 	public float onePointToAngle = 0f;
 	private float startAngle = 80f;
 	private float maxIndexAngle = 40f;
 	private bool blockRotate = false;
-	private Level lvl;
+	private Level level;
 	public SpriteRenderer nel;
 	public Sprite norm;
 	public Sprite scared;
@@ -27,11 +27,11 @@ public class BalanceControl : MonoBehaviour {
 		
 		Level lvlChk = ElementManager.Instance.Get<Level>("LevelMain");
 		if(lvlChk.gameModes.ContainsKey(en_GameModes.Balance)){
-			animat = GetComponent<Animator>();
+			animator = GetComponent<Animator>();
 			
 			balanceMax = ProgressManager.Instance.LevelDataXML.BalanceMax;
 			
-			lvl = GameObject.Find("LevelMain").GetComponent<Level>();
+			level = GameObject.Find("LevelMain").GetComponent<Level>();
 			
 			onePointToAngle = maxIndexAngle/balanceMax;
 			
@@ -92,28 +92,28 @@ public class BalanceControl : MonoBehaviour {
 		if((balanceMax - Mathf.Abs(BalanceCount))<=5)
 		{
 			if(BalanceCount<0){
-				animat.SetBool("FirstPopUp",true );
-				animat.SetBool("SecondPopUp", false);
+				animator.SetBool("FirstPopUp",true );
+				animator.SetBool("SecondPopUp", false);
 				
 			}
 			else
 			{
-				animat.SetBool("FirstPopUp", false);
-				animat.SetBool("SecondPopUp", true);
+				animator.SetBool("FirstPopUp", false);
+				animator.SetBool("SecondPopUp", true);
 				
 			}
 		}
 		else
 		{
-			animat.SetBool("FirstPopUp", false);
-			animat.SetBool("SecondPopUp", false);
+			animator.SetBool("FirstPopUp", false);
+			animator.SetBool("SecondPopUp", false);
 			
 		}
 		
 		if(Mathf.Abs(BalanceCount) >= balanceMax){
 			BalanceCount = 0;
 			SoundManager.Instance.PlayOneSound("balancelost");
-			lvl.LevelLost();
+			level.LevelLost();
 			Destroy(gameObject);
 		}
 		

@@ -82,9 +82,9 @@ public class EffectsManager : MonoBehaviour
 
 	public GameObject EffectInstanceDestroy(string effectName, Vector3 position, float timeDestroy)
 	{
-		GameObject gameObject = this.InstantiateFromBuffer(effectName, position, 0);
-		base.StartCoroutine(this.DestroyToBuffer(gameObject, timeDestroy));
-		return gameObject;
+		GameObject effect = this.InstantiateFromBuffer(effectName, position, 0);
+		base.StartCoroutine(this.DestroyToBuffer(effect, timeDestroy));
+		return effect;
 	}
 
 	public IEnumerator DestroyToBuffer(GameObject go, float time)
@@ -99,77 +99,77 @@ public class EffectsManager : MonoBehaviour
 
 	public GameObject InstantiateFromBuffer(string name, Vector3 position, int index = 0)
 	{
-		foreach (GameObject current in this.objBuffer)
+		foreach (GameObject pooled in this.objBuffer)
 		{
-			if (current.name.Contains(name))
+			if (pooled.name.Contains(name))
 			{
-				this.objBuffer.Remove(current);
-				current.transform.position = position;
-				current.SetActive(true);
-				return current;
+				this.objBuffer.Remove(pooled);
+				pooled.transform.position = position;
+				pooled.SetActive(true);
+				return pooled;
 			}
 		}
-		GameObject gameObject = null;
+		GameObject effect = null;
 		switch (name)
 		{
 			case "Selector":
-				gameObject = (UnityEngine.Object.Instantiate(this.Indicator, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.Indicator, position, base.transform.rotation) as GameObject);
 				break;
 			case "xBlast":
-				gameObject = (UnityEngine.Object.Instantiate(this.ParticleMatch, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.ParticleMatch, position, base.transform.rotation) as GameObject);
 				break;
 			case "xSpecialGhost":
-				gameObject = (UnityEngine.Object.Instantiate(this.GhostPrefab, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.GhostPrefab, position, base.transform.rotation) as GameObject);
 				break;
 			case "xColumn":
-				gameObject = (UnityEngine.Object.Instantiate(this.Stripes4V, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.Stripes4V, position, base.transform.rotation) as GameObject);
 				break;
 			case "xLine":
-				gameObject = (UnityEngine.Object.Instantiate(this.Stripes4H, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.Stripes4H, position, base.transform.rotation) as GameObject);
 				break;
 			case "xLightning":
-				gameObject = (UnityEngine.Object.Instantiate(this.Special5Crown, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.Special5Crown, position, base.transform.rotation) as GameObject);
 				break;
 			case "xMovesAdd":
-				gameObject = (UnityEngine.Object.Instantiate(this.SuperT, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.SuperT, position, base.transform.rotation) as GameObject);
 				break;
 			case "xMovesSub":
-				gameObject = (UnityEngine.Object.Instantiate(this.GhostParticle, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.GhostParticle, position, base.transform.rotation) as GameObject);
 				break;
 			case "xLSpecial":
-				gameObject = (UnityEngine.Object.Instantiate(this.SuperL, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.SuperL, position, base.transform.rotation) as GameObject);
 				break;
 			case "BlingBlingDiamond":
-				gameObject = (UnityEngine.Object.Instantiate(this.BlingBlingDiamond, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.BlingBlingDiamond, position, base.transform.rotation) as GameObject);
 				break;
 			case "xWhipSlash":
-				gameObject = (UnityEngine.Object.Instantiate(this.WhipSlashTool, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.WhipSlashTool, position, base.transform.rotation) as GameObject);
 				break;
 			case "xShovel":
-				gameObject = (UnityEngine.Object.Instantiate(this.ShovelTool, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.ShovelTool, position, base.transform.rotation) as GameObject);
 				break;
 			case "xScope":
-				gameObject = (UnityEngine.Object.Instantiate(this.ScopeTool, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.ScopeTool, position, base.transform.rotation) as GameObject);
 				break;
 			case "xRepelScroll":
-				gameObject = (UnityEngine.Object.Instantiate(this.RepelScroolTool, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.RepelScroolTool, position, base.transform.rotation) as GameObject);
 				break;
 			case "xDynamite":
-				gameObject = (UnityEngine.Object.Instantiate(this.DynamiteTool, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.DynamiteTool, position, base.transform.rotation) as GameObject);
 				break;
 			case "xSpiderWeb":
-				gameObject = (UnityEngine.Object.Instantiate(this.SpiderWeb, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.SpiderWeb, position, base.transform.rotation) as GameObject);
 				break;
 			case "xGhostFear":
-				gameObject = (UnityEngine.Object.Instantiate(this.GhosteDead, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.GhosteDead, position, base.transform.rotation) as GameObject);
 				break;
 			case "ExcavationBonus1":
-				gameObject = (UnityEngine.Object.Instantiate(this.ExcavationBonus1, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.ExcavationBonus1, position, base.transform.rotation) as GameObject);
 				break;
 			case "ExcavationBonus2":
-				gameObject = (UnityEngine.Object.Instantiate(this.ExcavationBonus2, position, base.transform.rotation) as GameObject);
+				effect = (UnityEngine.Object.Instantiate(this.ExcavationBonus2, position, base.transform.rotation) as GameObject);
 				break;
 		}
-		return gameObject;
+		return effect;
 	}
 }

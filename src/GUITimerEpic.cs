@@ -13,14 +13,14 @@ public class GUITimerEpic : MonoBehaviour
 	private int lastTime = 15;
 
 	void Start () {
-		GameObject _tmpTimerPortraitGO = ElementManager.Instance.Get("TimerEpicP");
-		GameObject _tmpTimerLandscapeGO = ElementManager.Instance.Get("TimerEpicL");
+		GameObject timerPortraitObject = ElementManager.Instance.Get("TimerEpicP");
+		GameObject timerLandscapeObject = ElementManager.Instance.Get("TimerEpicL");
 
-		clockPortrait = _tmpTimerPortraitGO.GetComponent<Animator> ();
-		timerPortrait = _tmpTimerPortraitGO.GetComponent<ReferenceManager>().Get<TextBox>("timerTextBox");
+		clockPortrait = timerPortraitObject.GetComponent<Animator> ();
+		timerPortrait = timerPortraitObject.GetComponent<ReferenceManager>().Get<TextBox>("timerTextBox");
 
-		clockLandscape = _tmpTimerLandscapeGO.GetComponent<Animator> ();
-		timerLandscape = _tmpTimerLandscapeGO.GetComponent<ReferenceManager>().Get<TextBox>("timerTextBox");
+		clockLandscape = timerLandscapeObject.GetComponent<Animator> ();
+		timerLandscape = timerLandscapeObject.GetComponent<ReferenceManager>().Get<TextBox>("timerTextBox");
 
         UpdateTextBox(timerPortrait, (currentTime.ToString() + " s"));
         UpdateTextBox(timerLandscape, (currentTime .ToString()+ " s"));

@@ -60,15 +60,15 @@ public class GameplayModeInfoXml : ISerializable
 
     #endregion
 
-    public bool ToolIsInfinity(en_ToolsTypes t_Tool) {
-        return ToolIsInfinity((int)t_Tool);
+    public bool ToolIsInfinity(en_ToolsTypes tool) {
+        return ToolIsInfinity((int)tool);
     }
-    public bool ToolIsInfinity(int t_n_ToolId)
+    public bool ToolIsInfinity(int toolId)
     {
         if (string.IsNullOrEmpty(InfinityToolsIds)) {
             return false;
         }
-        string[] t_toolsIdsArray = InfinityToolsIds.Split(';');
-        return t_toolsIdsArray.Any(s => s.Equals(t_n_ToolId.ToString(), System.StringComparison.OrdinalIgnoreCase));
+        string[] toolIds = InfinityToolsIds.Split(';');
+        return toolIds.Any(s => s.Equals(toolId.ToString(), System.StringComparison.OrdinalIgnoreCase));
     }
 }

@@ -97,7 +97,7 @@ public class GoalControl : MonoBehaviour
 	
 	private en_GameModes currentMode;
 
-	private Vector3 initSc;
+	private Vector3 initialScale;
 	
 	void Start()
 	{
@@ -119,7 +119,7 @@ public class GoalControl : MonoBehaviour
 			skinStyle = 5;
 		}
 
-		initSc = goalGO.transform.localScale;
+		initialScale = goalGO.transform.localScale;
 
 		ResetGUIElements();
 		
@@ -152,12 +152,12 @@ public class GoalControl : MonoBehaviour
 		isPopping = true;
 		
 		Holoville.HOTween.TweenParms tp = new Holoville.HOTween.TweenParms();
-		tp.Prop("localScale", initSc * 1.5f);
+		tp.Prop("localScale", initialScale * 1.5f);
 		tp.Ease(Holoville.HOTween.EaseType.EaseOutBack);
 		Holoville.HOTween.HOTween.To(goalGO.transform, 0.2f, tp);
 		
 		Holoville.HOTween.TweenParms tpback = new Holoville.HOTween.TweenParms();
-		tpback.Prop("localScale", initSc);
+		tpback.Prop("localScale", initialScale);
 		tpback.Delay(0.2f);
 		tpback.Ease(Holoville.HOTween.EaseType.EaseOutBack);
 		Holoville.HOTween.HOTween.To(goalGO.transform, 0.2f, tpback);
@@ -308,11 +308,11 @@ public class GoalControl : MonoBehaviour
 		}	
 	}
 	
-	private void SetLayerForChildren(GameObject obj, int levelIndex)
+	private void SetLayerForChildren(GameObject obj, int layer)
 	{
 		for(int i=0; i < obj.transform.childCount; i++)
 		{
-			obj.transform.GetChild(i).gameObject.layer = levelIndex;	
+			obj.transform.GetChild(i).gameObject.layer = layer;	
 		}
 	}
 

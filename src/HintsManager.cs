@@ -12,25 +12,25 @@ public class HintsManager : MonoBehaviour {
 	
 	private Vector3 baseScale;
 
-	private bool OK;
+	private bool hintChosen;
 	private int hintNum;
 
-	Dictionary<int, int> dic = new Dictionary<int, int>();
+	Dictionary<int, int> hintLevelLimits = new Dictionary<int, int>();
 
 	void Start () {
-		dic.Add(7, 4);
-		dic.Add(11, 101);
-		dic.Add(13, 4);
-		dic.Add(14, 5);
-		dic.Add(15, 6);
-		dic.Add(16, 6);
-		dic.Add(17, 6);
-		dic.Add(18, 6);
-		dic.Add(20, 64);
-		dic.Add(21, 94);
-		dic.Add(22, 9);
-		dic.Add(23, 18);
-		dic.Add(26, 35);
+		hintLevelLimits.Add(7, 4);
+		hintLevelLimits.Add(11, 101);
+		hintLevelLimits.Add(13, 4);
+		hintLevelLimits.Add(14, 5);
+		hintLevelLimits.Add(15, 6);
+		hintLevelLimits.Add(16, 6);
+		hintLevelLimits.Add(17, 6);
+		hintLevelLimits.Add(18, 6);
+		hintLevelLimits.Add(20, 64);
+		hintLevelLimits.Add(21, 94);
+		hintLevelLimits.Add(22, 9);
+		hintLevelLimits.Add(23, 18);
+		hintLevelLimits.Add(26, 35);
 
 		baseScale = transform.localScale;
 		
@@ -77,17 +77,17 @@ public class HintsManager : MonoBehaviour {
 		}
 		avatarsTable[UnityEngine.Random.Range(0, avatarsTable.Count)].SetActive(true);
 
-		OK = false;
-		while (!OK)
+		hintChosen = false;
+		while (!hintChosen)
 		{
 			hintNum = UnityEngine.Random.Range(0, hintsTable.Count);
-			if (!dic.ContainsKey(hintNum))
+			if (!hintLevelLimits.ContainsKey(hintNum))
 			{
-				OK = true;
+				hintChosen = true;
 			}
-			else if (dic[hintNum] > ProgressManager.Instance.CurrentLevel.Id)
+			else if (hintLevelLimits[hintNum] > ProgressManager.Instance.CurrentLevel.Id)
 			{
-				OK = true;
+				hintChosen = true;
 			}
 		}
 		dialog.SetDialogWithKey(hintsTable[hintNum]);
