@@ -25,7 +25,7 @@ public class Tools : MonoBehaviour
 	private Vector3 initGridPos = new Vector3(0, 0, 0);
 	private ItemBase[,] initBoard = new ItemBase[8,8];
 	private ItemBase[,] initSpiderWebs = new ItemBase[8,8];
-	private ItemBase[,] initHathes = new ItemBase[8,8];
+	private ItemBase[,] initHatches = new ItemBase[8,8];
 	public List<int> initMirrors = new List<int> ();
 	private Vector3 startMirrorPos = Vector3.zero;
 	private string currentEffect = string.Empty;
@@ -34,8 +34,8 @@ public class Tools : MonoBehaviour
 	public bool useAccepted;
 	private Transform whipPos;
 	private Transform dynamitePos;
-	private Transform shovelPos;
-	private ItemBase go;
+	private Transform scopePos;
+	private ItemBase selectedItem;
 	private int _rotateAmount = 0;
 	private int rotates = 0;
 
@@ -64,10 +64,10 @@ public class Tools : MonoBehaviour
 
 	void Start()
 	{
-		var board = GameObject.Find ("LevelMain");
-		gameplay = board.GetComponent<Gameplay>();
-		level = board.GetComponent<Level>();
-		levelBoard = board.GetComponent<Board>();
+		var levelMain = GameObject.Find ("LevelMain");
+		gameplay = levelMain.GetComponent<Gameplay>();
+		level = levelMain.GetComponent<Level>();
+		levelBoard = levelMain.GetComponent<Board>();
 		tutorial = FindObjectOfType<TutorialsManager>();
 
 		EventManager.onUseToolAccepted += OnUseToolAccepted;
@@ -142,7 +142,7 @@ public class Tools : MonoBehaviour
 							useToolSelected = true;
 							useAccepted = false;
 						}
-						go = hit.transform.GetComponent<ItemBase>();
+						selectedItem = hit.transform.GetComponent<ItemBase>();
 						_squareHighlight = Instantiate(SquareHighlight, hit.transform.position, Quaternion.identity) as GameObject;
 						_squareHighlight.transform.parent = transform;
 						positionEffect = hit.transform.position;
@@ -151,14 +151,14 @@ public class Tools : MonoBehaviour
 			}
 		}
 
-		if (go != null && HOTween.GetTweenInfos() == null && useAccepted)
+		if (selectedItem != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
 			SoundManager.Instance.PlayOneSound("shovel");
-			DestroyItem(go);
+			DestroyItem(selectedItem);
 			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
-			go = null;
+			selectedItem = null;
 			levelBoard.ShovelsUsed++;
 			AnalyticsGlobalScript.SendEvent(AnalyticsCategory.Tools, AnalyticsAction.Used, en_ToolsTypes.Shovel.ToString(), 1);
 		}
@@ -253,16 +253,16 @@ public class Tools : MonoBehaviour
 						}
 						
 						_columnHighlight.transform.position = new Vector3(hit.transform.position.x, -3.5f);
-						shovelPos = hit.transform;
+						scopePos = hit.transform;
 						positionEffect = _columnHighlight.transform.position;
 					}
 				}
 			}
 		}
 
-		if(shovelPos != null && HOTween.GetTweenInfos() == null && useAccepted)
+		if(scopePos != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
-			int column = (int)shovelPos.localPosition.x;
+			int column = (int)scopePos.localPosition.x;
 			for (int j = 0; j <= levelBoard.board.GetUpperBound(1); j++)
 			{
 				if(levelBoard.board[column, j] != null && !levelBoard.board[column,j].name.Contains("Empty"))
@@ -283,7 +283,7 @@ public class Tools : MonoBehaviour
 			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
-			shovelPos = null;
+			scopePos = null;
 			levelBoard.SpyGlassesUsed++;
 			AnalyticsGlobalScript.SendEvent(AnalyticsCategory.Tools, AnalyticsAction.Used, en_ToolsTypes.Spyglass.ToString(), 1);
 		}
@@ -314,7 +314,7 @@ public class Tools : MonoBehaviour
 							useToolSelected = true;
 						}
 						
-						if(hit.transform.localPosition.y <= (levelBoard.board.GetUpperBound(1) - 1) && hit.transform.transform.localPosition.y >= 1)
+						if(hit.transform.localPosition.y <= (levelBoard.board.GetUpperBound(1) - 1) && hit.transform.localPosition.y >= 1)
 						{
 							_threeLineHighlight.transform.position = new Vector3(-3.5f, hit.transform.position.y);
 							dynamitePos = hit.transform;
@@ -337,21 +337,21 @@ public class Tools : MonoBehaviour
 
 		if (dynamitePos != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
-			int exRow = (int)dynamitePos.localPosition.y;
+			int blastRow = (int)dynamitePos.localPosition.y;
 
-			if(exRow == levelBoard.board.GetUpperBound(1))
+			if(blastRow == levelBoard.board.GetUpperBound(1))
 			{
-				exRow--;
+				blastRow--;
 			}
-			else if(exRow == 0)
+			else if(blastRow == 0)
 			{
-				exRow++;
+				blastRow++;
 			}
 
 			SoundManager.Instance.PlayOneSound("dynamite");
 			for (int j = 0; j <= levelBoard.board.GetUpperBound(0); j++)
 			{
-				for (int i = exRow - 1; i <= exRow + 1; i++)
+				for (int i = blastRow - 1; i <= blastRow + 1; i++)
 				{
 					if (i >= 0 && i <= levelBoard.board.GetUpperBound(1) &&
 					    levelBoard.board [j, i] != null &&
@@ -400,7 +400,7 @@ public class Tools : MonoBehaviour
 							useToolSelected = true;
 							useAccepted = false;
 						}
-						go = hit.transform.GetComponent<ItemBase>();
+						selectedItem = hit.transform.GetComponent<ItemBase>();
 						_squareHighlight = Instantiate(SquareHighlight, hit.transform.position, Quaternion.identity) as GameObject;
 						_squareHighlight.transform.parent = transform;
 						positionEffect = hit.transform.position;
@@ -409,7 +409,7 @@ public class Tools : MonoBehaviour
 			}
 		}
 		
-		if (go != null && HOTween.GetTweenInfos() == null && useAccepted)
+		if (selectedItem != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
 			gameplay.doNotMinusMoves = true;
 			SoundManager.Instance.PlayOneSound("scroll");
@@ -417,18 +417,18 @@ public class Tools : MonoBehaviour
 			{
 				for (int i = 0; i <= levelBoard.board.GetUpperBound(1); i++)
 				{
-					if (levelBoard.board[j,i].Type == go.Type && levelBoard.board[j,i] != go)
+					if (levelBoard.board[j,i].Type == selectedItem.Type && levelBoard.board[j,i] != selectedItem)
 					{
 						DestroyItem(levelBoard.board[j,i]);
 					}
 				}
 			}
 
-			DestroyItem(go);
+			DestroyItem(selectedItem);
 			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
-			go = null;
+			selectedItem = null;
 			levelBoard.MagicScrollesUsed++;
 			AnalyticsGlobalScript.SendEvent(AnalyticsCategory.Tools, AnalyticsAction.Used, en_ToolsTypes.MagicScroll.ToString(), 1);
 		}
@@ -491,7 +491,7 @@ public class Tools : MonoBehaviour
 		{
 			for (int i = 0; i <= levelBoard.board.GetUpperBound(1); i++)
 			{
-				initHathes[j, i] = levelBoard.hatches[j, i];
+				initHatches[j, i] = levelBoard.hatches[j, i];
 				initBoard[j, i] = levelBoard.board[j, i];
 				initSpiderWebs[j,i] = levelBoard.SpiderWebs[j, i];
 			}
@@ -525,7 +525,7 @@ public class Tools : MonoBehaviour
 			{
 				for (int i = 0; i <= levelBoard.board.GetUpperBound(1); i++)
 				{
-					initHathes[j, i] = levelBoard.hatches[j, i];
+					initHatches[j, i] = levelBoard.hatches[j, i];
 					initBoard[j, i] = levelBoard.board[j, i];
 					initSpiderWebs[j,i] = levelBoard.SpiderWebs[j, i];
 				}
@@ -616,7 +616,7 @@ public class Tools : MonoBehaviour
 				for (int i = 0; i <= levelBoard.board.GetUpperBound(1); i++)
 				{
 					levelBoard.board[j,i] = initBoard[j, i];
-					levelBoard.hatches[j,i] = initHathes[j, i];
+					levelBoard.hatches[j,i] = initHatches[j, i];
 					levelBoard.SpiderWebs[j, i] = initSpiderWebs[j,i];
 
 					TweenParms parms = new TweenParms().Prop(
@@ -653,7 +653,7 @@ public class Tools : MonoBehaviour
 			                                          new Vector3(0, 0, initRotation));
 			HOTween.To(_grid.transform, 0, parms1).WaitForCompletion();
 
-			parms1 = new TweenParms().Prop("localPosition", new Vector3(initGridPos.x, initGridPos.y, initGridPos.z));
+			parms1 = new TweenParms().Prop("localPosition", initGridPos);
 			HOTween.To(_grid.transform, 0f, parms1).WaitForCompletion();
 		}
 		_rotateAmount = 0;
@@ -973,7 +973,7 @@ public class Tools : MonoBehaviour
 		if(_rotateAmount == 0)
 		{
 			Debug.Log(_rotateAmount);
-			parms2 = new TweenParms().Prop("localPosition", new Vector3(_gridPos.x, _gridPos.y, _gridPos.z));
+			parms2 = new TweenParms().Prop("localPosition", _gridPos);
 			HOTween.To(_grid.transform, 0f, parms2).WaitForCompletion();
 		}
 		if(_rotateAmount == 90)
