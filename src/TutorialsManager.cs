@@ -89,25 +89,25 @@ public abstract class TutorialBase
             shadows[i].transform.localScale = scales[i];
         }
     }
-    protected void SetShadows(ItemBase[,] b, bool full)
+    protected void SetShadows(ItemBase[,] board, bool full)
     {
         List<Vector3> positions = new List<Vector3>();
         if (!full)
         {
-            foreach (ItemBase t in b)
+            foreach (ItemBase item in board)
             {
-                if(t != null)
-                    if (t.IsTutorial)
-                        positions.Add(t.transform.localPosition);
+                if(item != null)
+                    if (item.IsTutorial)
+                        positions.Add(item.transform.localPosition);
             }
         }
         if (full)
         {
-            foreach (ItemBase t in b)
+            foreach (ItemBase item in board)
             {
-                if (t != null)
-                    if (!t.name.Contains("Block") && !t.name.Contains("Slide"))
-                        positions.Add(t.transform.localPosition);
+                if (item != null)
+                    if (!item.name.Contains("Block") && !item.name.Contains("Slide"))
+                        positions.Add(item.transform.localPosition);
             }
         }
         int[] xLocs = new int[positions.Count];
@@ -168,12 +168,12 @@ protected void ShadowsReset()
             shadows[i].renderer.sortingOrder = (index);
         }
     }
-    protected void PlayTutorialAnim(ItemBase[,] b)
+    protected void PlayTutorialAnim(ItemBase[,] board)
 {
-    foreach (ItemBase t in b)
+    foreach (ItemBase item in board)
     {
-        if (t != null && t.IsTutorial)
-            t.animation.Play("Item_paired");
+        if (item != null && item.IsTutorial)
+            item.animation.Play("Item_paired");
     }
 }
     protected void SetHatchesLayer(int layer, int layer2)
@@ -219,15 +219,15 @@ protected void ShadowsReset()
     protected void SetTools(int toolId, bool value)
     {
         var gameObjects = GameObject.FindGameObjectsWithTag("Tool");
-        foreach (GameObject t in gameObjects)
+        foreach (GameObject toolObject in gameObjects)
         {
-            ToolElement tool = t.GetComponentInChildren<ToolElement>();
+            ToolElement tool = toolObject.GetComponentInChildren<ToolElement>();
             if (tool != null && tool.Source.Type == toolId)
             {
                 tool.SetTutorial();
                 if (OrientationManager.Instance.CurrentOrientation == ScreenOrientation.LandscapeLeft)
                 {
-                    if (t.gameObject.layer == 13)
+                    if (toolObject.layer == 13)
                     {
                     hand.gameObject.layer = 13;
                     foreach (Transform tr in this.hand.GetComponentsInChildren<Transform>())
@@ -239,11 +239,11 @@ protected void ShadowsReset()
                         sr.sortingOrder = 0;
                     }
                     hand.localScale = new Vector3(1.5f, 1.5f, 1f);
-                    SetHand(true, TutorialsManager.Direction.Down, t.transform.position + new Vector3(4f, 4f, 0f));
+                    SetHand(true, TutorialsManager.Direction.Down, toolObject.transform.position + new Vector3(4f, 4f, 0f));
                     }
                 }
                 else if (OrientationManager.Instance.CurrentOrientation == ScreenOrientation.LandscapeRight)
-                            if (t.gameObject.layer == 14)
+                            if (toolObject.layer == 14)
                             {
                                 hand.gameObject.layer = 14;
                                 foreach (Transform tr in this.hand.GetComponentsInChildren<Transform>())
@@ -255,11 +255,11 @@ protected void ShadowsReset()
                                     sr.sortingOrder = 0;
                                 }
                                 hand.localScale = new Vector3(1.5f, 1.5f, 1f);
-                                SetHand(true, TutorialsManager.Direction.Right, t.transform.position + new Vector3(2f, 4f, 0f));
+                                SetHand(true, TutorialsManager.Direction.Right, toolObject.transform.position + new Vector3(2f, 4f, 0f));
                             }
             }
             else
-                t.GetComponent<TutorialTool>().SetTutorial(value);
+                toolObject.GetComponent<TutorialTool>().SetTutorial(value);
         }
     }
     protected void ShowTools()
@@ -773,11 +773,11 @@ class Tutorial_Default_Tool : TutorialBase
     }
     void HardToolHack(bool value)
     {
-        ToolElement[] tls = GameObject.FindObjectsOfType<ToolElement>();
-        foreach (ToolElement tc in tls)
+        ToolElement[] toolElements = GameObject.FindObjectsOfType<ToolElement>();
+        foreach (ToolElement toolElement in toolElements)
         {
-            if (tc.collider2D != null)
-                tc.collider2D.transform.localPosition = value ? new Vector3(tc.collider2D.transform.localPosition.x, tc.collider2D.transform.localPosition.y, 1000f) : new Vector3(tc.collider2D.transform.localPosition.x, tc.collider2D.transform.localPosition.y, -.5f);
+            if (toolElement.collider2D != null)
+                toolElement.collider2D.transform.localPosition = value ? new Vector3(toolElement.collider2D.transform.localPosition.x, toolElement.collider2D.transform.localPosition.y, 1000f) : new Vector3(toolElement.collider2D.transform.localPosition.x, toolElement.collider2D.transform.localPosition.y, -.5f);
         }
     }
     public override void Destroy()
