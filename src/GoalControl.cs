@@ -220,12 +220,12 @@ public class GoalControl : MonoBehaviour
 	#endregion
 	
 	#region OnUpdateGoal
-	private void OnUpdateGoal(en_ItemsTypes _goalName, int _newValue)
+	private void OnUpdateGoal(en_ItemsTypes itemType, int newValue)
 	{
 		//the same goal has been updated, update it
-		if(_goalName.Equals(goalType))
+		if(itemType.Equals(goalType))
 		{
-			CurrentPoints = _newValue;
+			CurrentPoints = newValue;
 			CheckConditionsComplete();
 		}
 	}

@@ -7,10 +7,10 @@ public class RandomBlikEffect : MonoBehaviour{
     public GameObject effect;
     ParticleSystem particle;
     float currentTime=0;
-    float timeBlick = 2;
+    float blinkTime = 2;
 
     void Start () {
-        timeBlick = Random.Range(minTime, maxTime);
+        blinkTime = Random.Range(minTime, maxTime);
 	
         if (effect != null)
         {
@@ -28,7 +28,7 @@ public class RandomBlikEffect : MonoBehaviour{
 
 	void Update () {
 	    currentTime+=Time.deltaTime;
-        if (currentTime >= timeBlick )
+        if (currentTime >= blinkTime )
         {
             switch (GetComponent<ItemBase>().Type)
             {
@@ -72,7 +72,7 @@ public class RandomBlikEffect : MonoBehaviour{
                     break;
             }
             currentTime = 0;
-            timeBlick = Random.Range(minTime, maxTime);
+            blinkTime = Random.Range(minTime, maxTime);
             StartCoroutine(DeActiveEffect());
 
 

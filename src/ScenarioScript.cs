@@ -20,8 +20,8 @@ public class ScenarioScript : MonoBehaviour
 	private DialogWindow dialogWindow;
 	private	int currentDialogIndex;
 	private bool firstPlay;
-	private bool isPlayAnimationBefor = true;
-	private bool isPlaydialogs = true;
+	private bool isPlayAnimationBefore = true;
+	private bool isPlayDialogs = true;
 	private bool isPlayAnimationAfter = true;
 
 	void Awake ()
@@ -37,13 +37,13 @@ public class ScenarioScript : MonoBehaviour
 		{
 			currentTime += Time.deltaTime;
 			
-				if(CheckActionList(isPlayAnimationBefor, animationsBefore.Count))
+				if(CheckActionList(isPlayAnimationBefore, animationsBefore.Count))
 				{
 					PlayAnimationList(animationsBefore);
-					isPlayAnimationBefor = false;
+					isPlayAnimationBefore = false;
 					currentTime = 0;
 				}
-				else if(CheckActionList(isPlaydialogs, dialogs.Count))
+				else if(CheckActionList(isPlayDialogs, dialogs.Count))
 				{
 					if(!firstPlay)
 					{	
@@ -93,11 +93,11 @@ public class ScenarioScript : MonoBehaviour
 		{
 			if(Input.GetMouseButtonUp (0))
 			{
-				if(isPlaydialogs)
+				if(isPlayDialogs)
 				{
 					dialogWindow.ClearWindow();
 				}
-				isPlaydialogs = false;
+				isPlayDialogs = false;
 				currentDialogIndex = 0;
 			}
 		}
@@ -116,13 +116,13 @@ public class ScenarioScript : MonoBehaviour
 	{	
 		firstPlay = false;
 		currentDialogIndex = 0;
-		isPlayAnimationBefor = true;
-		isPlaydialogs = true;
+		isPlayAnimationBefore = true;
+		isPlayDialogs = true;
 		isPlayAnimationAfter = true;
 		scenarioComplete = false;
-		foreach(DialogItem cdi in dialogs)
+		foreach(DialogItem dialog in dialogs)
 		{
-			cdi.isComplete = false;
+			dialog.isComplete = false;
 		}
 	}
 
@@ -139,8 +139,8 @@ public class ScenarioScript : MonoBehaviour
 	{
 		scenarioComplete = true;
 		firstPlay = false;
-		isPlayAnimationBefor = false;
-		isPlaydialogs = false;
+		isPlayAnimationBefore = false;
+		isPlayDialogs = false;
 		isPlayAnimationAfter = false;
 		
 		foreach (DialogItem item in dialogs) {
