@@ -183,7 +183,7 @@ public class Level : MonoBehaviour
         {
             timerEpic = GetComponent<GUITimerEpic>();
         }
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < Board.Column; i++)
         {
             materials.Add(Resources.Load("Material/ItemsClipping_" + (i + 1)) as Material);
         }
@@ -433,59 +433,59 @@ public class Level : MonoBehaviour
 
     void SetGamePlayMode()
     {
-        List<en_GameModes> gamemodes = new List<en_GameModes>(gameModes.Keys);
+        List<en_GameModes> modes = new List<en_GameModes>(gameModes.Keys);
 
-        foreach (en_GameModes key in gamemodes)
+        foreach (en_GameModes key in modes)
         {
-            GameplayBase gameplay = new GameplayBase();
+            GameplayBase mode = new GameplayBase();
             switch (key)
             {
                 case en_GameModes.Sigil:
-                    gameplay = new GameplayDestroy();
+                    mode = new GameplayDestroy();
                     break;
                 case en_GameModes.Torches:
-                    gameplay = new GameplayTorches();
+                    mode = new GameplayTorches();
                     break;
                 case en_GameModes.Bombs:
-                    gameplay = new GameplayBombs();
+                    mode = new GameplayBombs();
                     break;
                 case en_GameModes.Mirrors:
-                    gameplay = new GameplayMirrors();
+                    mode = new GameplayMirrors();
                     break;
                 case en_GameModes.Hatches:
-                    gameplay = new GameplayHatches();
+                    mode = new GameplayHatches();
                     break;
                 case en_GameModes.Robber:
-                    gameplay = new GameplayRobber();
+                    mode = new GameplayRobber();
                     break;
                 case en_GameModes.Lead:
-                    gameplay = new GameplayLead();
+                    mode = new GameplayLead();
                     break;
                 case en_GameModes.DropDown:
-                    gameplay = new GameplayDropDown();
+                    mode = new GameplayDropDown();
                     break;
                 case en_GameModes.Mine:
-                    gameplay = new GameplayMine();
+                    mode = new GameplayMine();
                     break;
                 case en_GameModes.Excavation:
-                    gameplay = new GameplayExcavation();
+                    mode = new GameplayExcavation();
                     break;
                 case en_GameModes.Ghost:
-                    gameplay = new GameplayGhost();
+                    mode = new GameplayGhost();
                     break;
                 case en_GameModes.Shooter:
-                    gameplay = new GameplayShooter();
+                    mode = new GameplayShooter();
                     break;
                 case en_GameModes.SpiderWeb:
-                    gameplay = new GameplaySpiderWeb();
+                    mode = new GameplaySpiderWeb();
                     break;
                 case en_GameModes.Digger:
-                    gameplay = new GameplayDigger();
+                    mode = new GameplayDigger();
                     break;
 
             }
-            gameplay.Init(this);
-            gameModes[key] = gameplay;
+            mode.Init(this);
+            gameModes[key] = mode;
         }
     }
 
@@ -517,9 +517,9 @@ public class Level : MonoBehaviour
                 {
                     yield return StartCoroutine(gameplay.CheckSpecialItems(levelBoard.board));
                 }
-                foreach (GameplayBase gp in gameModes.Values)
+                foreach (GameplayBase mode in gameModes.Values)
                 {
-                    gp.CheckMatchesMethod(false);
+                    mode.CheckMatchesMethod(false);
                 }
                 if ((!levelBoard.IsMatch && gameplay.Selected != null && gameplay.Destination != null) && !moveMineUp)
                 {
@@ -1165,8 +1165,8 @@ public class Level : MonoBehaviour
             this.sendAnalytics = true;
         }
 
-        BigCounterControl ts = FindObjectOfType<BigCounterControl>();
-        ts.starsCount = 0;
+        BigCounterControl counter = FindObjectOfType<BigCounterControl>();
+        counter.starsCount = 0;
 
         currentState = State.isFinished;
         LORLEZADebug.Log("         LOSE              ");
@@ -1182,7 +1182,7 @@ public class Level : MonoBehaviour
 
         foreach (LevelDataGoalXML goalXML in ProgressManager.Instance.LevelDataXML.Goals)
         {
-            percentsList.Add(((float)this.gameplay.GoalsAmount[i] / (float)goalXML.Limit));
+            percentsList.Add(((float)this.gameplay.GoalsAmount[i] / goalXML.Limit));
             i++;
         }
 
@@ -1325,13 +1325,13 @@ public class Level : MonoBehaviour
                 }
             }
         }
-        int column = levelBoard.mine.GetUpperBound(1);
-        for (int y = column; y > 0; y--)
+        int lastMineRow = levelBoard.mine.GetUpperBound(1);
+        for (int y = lastMineRow; y > 0; y--)
         {
             for (int x = 0; x <= levelBoard.mine.GetUpperBound(0); x++)
             {
                 toDrop.Add(levelBoard.mine[x, y - 1]);
-                dropPosition.Add(new Vector3(x, y - (column + 1), -1));
+                dropPosition.Add(new Vector3(x, y - (lastMineRow + 1), -1));
                 levelBoard.mine[x, y] = levelBoard.mine[x, y - 1];
             }
         }
@@ -1374,19 +1374,19 @@ public class Level : MonoBehaviour
 
         if (Level.CheckIsGround(item.Type))
         {
-            GameplayExcavation gp = this.GetGameMode<GameplayExcavation>(en_GameModes.Excavation);
+            GameplayExcavation excavation = this.GetGameMode<GameplayExcavation>(en_GameModes.Excavation);
 
             this.canShuffle = false;
             this.excavationFail = true;
 
-            gp.allowCountDown = false;
+            excavation.allowCountDown = false;
 
 
             int gold = 0;
             int life = 0;
             int[] tools = new int[8];
 
-            foreach (GameplayExcavation.Bonus bonus in gp.bonuses)
+            foreach (GameplayExcavation.Bonus bonus in excavation.bonuses)
             {
                 switch (bonus.bonusType)
                 {
@@ -1507,12 +1507,12 @@ public class Level : MonoBehaviour
         {
             if ((-width / 2 <= x) && (x <= width / 2) && (-height / 2 <= y) && (y <= height /2))
             {
-                int x_board = x + 3;
-                int y_board = y + 3;
+                int boardX = x + 3;
+                int boardY = y + 3;
 
-                if (levelBoard.board[x_board, y_board].CompareTag("Match"))
+                if (levelBoard.board[boardX, boardY].CompareTag("Match"))
                 {
-                    this.positions.Add(new Vector3(x_board, y_board));
+                    this.positions.Add(new Vector3(boardX, boardY));
                 }
             }
 
@@ -1622,27 +1622,27 @@ public class Level : MonoBehaviour
 
                 ItemBase.SpecialType spType = match.specialType; 
 
-                Transform position = match.transform;
+                Transform matchTransform = match.transform;
                 Destroy(match.gameObject);
 
                 GameObject go = null;
 
                 if (IsEpicMode)
                 {
-                    go = Instantiate(RandomGenerate.GetRandom(levelBoard.Crystals), new Vector3(position.transform.position.x, position.transform.position.y, -1), transform.rotation) as GameObject;
+                    go = Instantiate(RandomGenerate.GetRandom(levelBoard.Crystals), new Vector3(matchTransform.position.x, matchTransform.position.y, -1), transform.rotation) as GameObject;
                 }
                 else if (match.IsTutorialHelp)
                 {
-                    go = Instantiate(RandomGenerate.GetRandom(levelBoard.Items, 1, levelBoard.Items.Count - 1), new Vector3(position.transform.position.x, position.transform.position.y, -1), transform.rotation) as GameObject;
+                    go = Instantiate(RandomGenerate.GetRandom(levelBoard.Items, 1, levelBoard.Items.Count - 1), new Vector3(matchTransform.position.x, matchTransform.position.y, -1), transform.rotation) as GameObject;
                 }
                 else if (!IsEpicMode && !match.IsTutorialHelp)
                 {
-                    go = Instantiate(RandomGenerate.GetRandom(levelBoard.Items), new Vector3(position.transform.position.x, position.transform.position.y, -1), transform.rotation) as GameObject;
+                    go = Instantiate(RandomGenerate.GetRandom(levelBoard.Items), new Vector3(matchTransform.position.x, matchTransform.position.y, -1), transform.rotation) as GameObject;
                 }
                 go.transform.parent = transform;
 
-                int x = (int)position.localPosition.x;
-                int y = (int)position.localPosition.y;
+                int x = (int)matchTransform.localPosition.x;
+                int y = (int)matchTransform.localPosition.y;
                 
                 b[x, y] = go.GetComponent<ItemBase>();
                 b[x, y].IsTutorialHelp = tutHelp;
@@ -1656,14 +1656,14 @@ public class Level : MonoBehaviour
         Matches.Clear();
     }
 
-    public bool CheckJellies(ItemBase[,] s)
+    public bool CheckJellies(ItemBase[,] board)
     {
         bool result = false;
-        for (int i = 0; i <= s.GetUpperBound(0); i++)
+        for (int i = 0; i <= board.GetUpperBound(0); i++)
         {
-            for (int j = 0; j <= s.GetUpperBound(1); j++)
+            for (int j = 0; j <= board.GetUpperBound(1); j++)
             {
-                if (s[i, j] != null)
+                if (board[i, j] != null)
                 {
                     result = true;
                     break;
