@@ -25,17 +25,17 @@ public class Tools : MonoBehaviour
 	private Vector3 initGridPos = new Vector3(0, 0, 0);
 	private ItemBase[,] initBoard = new ItemBase[8,8];
 	private ItemBase[,] initSpiderWebs = new ItemBase[8,8];
-	private ItemBase[,] initHathes = new ItemBase[8,8];
+	private ItemBase[,] initHatches = new ItemBase[8,8];
 	public List<int> initMirrors = new List<int> ();
 	private Vector3 startMirrorPos = Vector3.zero;
 	private string currentEffect = string.Empty;
 
-	public bool b_useToolSelected;
-	public bool b_useAccepted;
+	public bool useToolSelected;
+	public bool useAccepted;
 	private Transform whipPos;
 	private Transform dynamitePos;
-	private Transform shovelPos;
-	private ItemBase go;
+	private Transform scopePos;
+	private ItemBase selectedItem;
 	private int _rotateAmount = 0;
 	private int rotates = 0;
 
@@ -64,10 +64,10 @@ public class Tools : MonoBehaviour
 
 	void Start()
 	{
-		var board = GameObject.Find ("LevelMain");
-		gameplay = board.GetComponent<Gameplay>();
-		level = board.GetComponent<Level>();
-		levelBoard = board.GetComponent<Board>();
+		var levelMain = GameObject.Find ("LevelMain");
+		gameplay = levelMain.GetComponent<Gameplay>();
+		level = levelMain.GetComponent<Level>();
+		levelBoard = levelMain.GetComponent<Board>();
 		tutorial = FindObjectOfType<TutorialsManager>();
 
 		EventManager.onUseToolAccepted += OnUseToolAccepted;
@@ -136,13 +136,13 @@ public class Tools : MonoBehaviour
 					if(hit.transform.gameObject.CompareTag("Match") || IsDestroyableByTool(hit.transform.gameObject))
 					{
 						Destroy(_squareHighlight);
-						if(!b_useToolSelected)
+						if(!useToolSelected)
 						{
 							EventManager.Instance.OnUseToolSelected();
-							b_useToolSelected = true;
-							b_useAccepted = false;
+							useToolSelected = true;
+							useAccepted = false;
 						}
-						go = hit.transform.GetComponent<ItemBase>();
+						selectedItem = hit.transform.GetComponent<ItemBase>();
 						_squareHighlight = Instantiate(SquareHighlight, hit.transform.position, Quaternion.identity) as GameObject;
 						_squareHighlight.transform.parent = transform;
 						positionEffect = hit.transform.position;
@@ -151,14 +151,14 @@ public class Tools : MonoBehaviour
 			}
 		}
 
-		if (go != null && HOTween.GetTweenInfos() == null && b_useAccepted)
+		if (selectedItem != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
 			SoundManager.Instance.PlayOneSound("shovel");
-			DestroyItem(go);
-			b_useToolSelected = false;
+			DestroyItem(selectedItem);
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
-			go = null;
+			selectedItem = null;
 			levelBoard.ShovelsUsed++;
 			AnalyticsGlobalScript.SendEvent(AnalyticsCategory.Tools, AnalyticsAction.Used, en_ToolsTypes.Shovel.ToString(), 1);
 		}
@@ -183,11 +183,11 @@ public class Tools : MonoBehaviour
 				{
 					if(hit.transform.gameObject.CompareTag("Match") || IsDestroyableByTool(hit.transform.gameObject))
 					{
-						if(!b_useToolSelected)
+						if(!useToolSelected)
 						{
-							b_useAccepted = false;
+							useAccepted = false;
 							EventManager.Instance.OnUseToolSelected();
-							b_useToolSelected = true;
+							useToolSelected = true;
 						}
 						
 						_lineHighlight.transform.position = new Vector3(-3.5f, hit.transform.position.y);
@@ -198,7 +198,7 @@ public class Tools : MonoBehaviour
 			}
 		}
 
-		if(whipPos != null && HOTween.GetTweenInfos() == null && b_useAccepted)
+		if(whipPos != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
 			int row = (int)whipPos.localPosition.y;
 			for (int j = 0; j <= levelBoard.board.GetUpperBound(0); j++)
@@ -217,7 +217,7 @@ public class Tools : MonoBehaviour
 				level.GetGameMode<GameplayShooter>(en_GameModes.Shooter).CheckMatchesMethod(row, false);
 			}
 			
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
 			whipPos = null;
@@ -245,24 +245,24 @@ public class Tools : MonoBehaviour
 				{
 					if(hit.transform.gameObject.CompareTag("Match") || IsDestroyableByTool(hit.transform.gameObject))
 					{
-						if(!b_useToolSelected)
+						if(!useToolSelected)
 						{
-							b_useAccepted = false;
+							useAccepted = false;
 							EventManager.Instance.OnUseToolSelected();
-							b_useToolSelected = true;
+							useToolSelected = true;
 						}
 						
 						_columnHighlight.transform.position = new Vector3(hit.transform.position.x, -3.5f);
-						shovelPos = hit.transform;
+						scopePos = hit.transform;
 						positionEffect = _columnHighlight.transform.position;
 					}
 				}
 			}
 		}
 
-		if(shovelPos != null && HOTween.GetTweenInfos() == null && b_useAccepted)
+		if(scopePos != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
-			int column = (int)shovelPos.localPosition.x;
+			int column = (int)scopePos.localPosition.x;
 			for (int j = 0; j <= levelBoard.board.GetUpperBound(1); j++)
 			{
 				if(levelBoard.board[column, j] != null && !levelBoard.board[column,j].name.Contains("Empty"))
@@ -280,10 +280,10 @@ public class Tools : MonoBehaviour
 			}
 			SoundManager.Instance.PlayOneSound("scope");
 			
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
-			shovelPos = null;
+			scopePos = null;
 			levelBoard.SpyGlassesUsed++;
 			AnalyticsGlobalScript.SendEvent(AnalyticsCategory.Tools, AnalyticsAction.Used, en_ToolsTypes.Spyglass.ToString(), 1);
 		}
@@ -307,14 +307,14 @@ public class Tools : MonoBehaviour
 				{
 					if(hit.transform.gameObject.CompareTag("Match") || IsDestroyableByTool(hit.transform.gameObject))
 					{
-						if(!b_useToolSelected)
+						if(!useToolSelected)
 						{
-							b_useAccepted = false;
+							useAccepted = false;
 							EventManager.Instance.OnUseToolSelected();
-							b_useToolSelected = true;
+							useToolSelected = true;
 						}
 						
-						if(hit.transform.localPosition.y <= (levelBoard.board.GetUpperBound(1) - 1) && hit.transform.transform.localPosition.y >= 1)
+						if(hit.transform.localPosition.y <= (levelBoard.board.GetUpperBound(1) - 1) && hit.transform.localPosition.y >= 1)
 						{
 							_threeLineHighlight.transform.position = new Vector3(-3.5f, hit.transform.position.y);
 							dynamitePos = hit.transform;
@@ -335,23 +335,23 @@ public class Tools : MonoBehaviour
 			}
 		}
 
-		if (dynamitePos != null && HOTween.GetTweenInfos() == null && b_useAccepted)
+		if (dynamitePos != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
-			int exRow = (int)dynamitePos.localPosition.y;
+			int blastRow = (int)dynamitePos.localPosition.y;
 
-			if(exRow == levelBoard.board.GetUpperBound(1))
+			if(blastRow == levelBoard.board.GetUpperBound(1))
 			{
-				exRow--;
+				blastRow--;
 			}
-			else if(exRow == 0)
+			else if(blastRow == 0)
 			{
-				exRow++;
+				blastRow++;
 			}
 
 			SoundManager.Instance.PlayOneSound("dynamite");
 			for (int j = 0; j <= levelBoard.board.GetUpperBound(0); j++)
 			{
-				for (int i = exRow - 1; i <= exRow + 1; i++)
+				for (int i = blastRow - 1; i <= blastRow + 1; i++)
 				{
 					if (i >= 0 && i <= levelBoard.board.GetUpperBound(1) &&
 					    levelBoard.board [j, i] != null &&
@@ -366,7 +366,7 @@ public class Tools : MonoBehaviour
 				}
 			}
 			
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
 			dynamitePos = null;
@@ -394,13 +394,13 @@ public class Tools : MonoBehaviour
 					if(hit.transform.gameObject.CompareTag("Match")|| IsDestroyableByTool(hit.transform.gameObject))
 					{
 						Destroy(_squareHighlight);
-						if(!b_useToolSelected)
+						if(!useToolSelected)
 						{
 							EventManager.Instance.OnUseToolSelected();
-							b_useToolSelected = true;
-							b_useAccepted = false;
+							useToolSelected = true;
+							useAccepted = false;
 						}
-						go = hit.transform.GetComponent<ItemBase>();
+						selectedItem = hit.transform.GetComponent<ItemBase>();
 						_squareHighlight = Instantiate(SquareHighlight, hit.transform.position, Quaternion.identity) as GameObject;
 						_squareHighlight.transform.parent = transform;
 						positionEffect = hit.transform.position;
@@ -409,7 +409,7 @@ public class Tools : MonoBehaviour
 			}
 		}
 		
-		if (go != null && HOTween.GetTweenInfos() == null && b_useAccepted)
+		if (selectedItem != null && HOTween.GetTweenInfos() == null && useAccepted)
 		{
 			gameplay.doNotMinusMoves = true;
 			SoundManager.Instance.PlayOneSound("scroll");
@@ -417,18 +417,18 @@ public class Tools : MonoBehaviour
 			{
 				for (int i = 0; i <= levelBoard.board.GetUpperBound(1); i++)
 				{
-					if (levelBoard.board[j,i].Type == go.Type && levelBoard.board[j,i] != go)
+					if (levelBoard.board[j,i].Type == selectedItem.Type && levelBoard.board[j,i] != selectedItem)
 					{
 						DestroyItem(levelBoard.board[j,i]);
 					}
 				}
 			}
 
-			DestroyItem(go);
-			b_useToolSelected = false;
+			DestroyItem(selectedItem);
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
-			go = null;
+			selectedItem = null;
 			levelBoard.MagicScrollesUsed++;
 			AnalyticsGlobalScript.SendEvent(AnalyticsCategory.Tools, AnalyticsAction.Used, en_ToolsTypes.MagicScroll.ToString(), 1);
 		}
@@ -436,13 +436,13 @@ public class Tools : MonoBehaviour
 	
 	public IEnumerator RandomCleaner()
 	{
-		if(!b_useToolSelected)
+		if(!useToolSelected)
 		{
-			b_useAccepted = false;
+			useAccepted = false;
 			EventManager.Instance.OnUseToolSelected();
-			b_useToolSelected = true;
+			useToolSelected = true;
 		}
-		if(b_useAccepted)
+		if(useAccepted)
 		{
 			int randX = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(0) + 1);
 			int randY = UnityEngine.Random.Range(0, levelBoard.board.GetUpperBound(1) + 1);
@@ -472,7 +472,7 @@ public class Tools : MonoBehaviour
 			yield return new WaitForSeconds(0.1f);
 			StartCoroutine(gameplay.FillEmpty(levelBoard.board));
 			
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.MadeMove = true;
 			level.usingTool = false;
 
@@ -491,7 +491,7 @@ public class Tools : MonoBehaviour
 		{
 			for (int i = 0; i <= levelBoard.board.GetUpperBound(1); i++)
 			{
-				initHathes[j, i] = levelBoard.hatches[j, i];
+				initHatches[j, i] = levelBoard.hatches[j, i];
 				initBoard[j, i] = levelBoard.board[j, i];
 				initSpiderWebs[j,i] = levelBoard.SpiderWebs[j, i];
 			}
@@ -516,16 +516,16 @@ public class Tools : MonoBehaviour
 		tutorial.Tutorial.tool = this;
 		state = State.Choosen;
 		gameplay.DeselectTile();
-		if (!b_useToolSelected)
+		if (!useToolSelected)
 		{
-			b_useAccepted = false;
-			b_useToolSelected = true;
+			useAccepted = false;
+			useToolSelected = true;
 			EventManager.Instance.OnUseToolSelected();
 			for (int j = 0; j <= levelBoard.board.GetUpperBound(0); j++)
 			{
 				for (int i = 0; i <= levelBoard.board.GetUpperBound(1); i++)
 				{
-					initHathes[j, i] = levelBoard.hatches[j, i];
+					initHatches[j, i] = levelBoard.hatches[j, i];
 					initBoard[j, i] = levelBoard.board[j, i];
 					initSpiderWebs[j,i] = levelBoard.SpiderWebs[j, i];
 				}
@@ -557,13 +557,13 @@ public class Tools : MonoBehaviour
 			initGridPos = _grid.transform.localPosition;
 		}
 
-		if (b_useAccepted)
+		if (useAccepted)
 		{
 			currentEffect = string.Empty;
 			level.MaterialUpdate();
 			levelBoard.CompassUsed++;
 			level.MadeMove = true;
-			b_useToolSelected = false;
+			useToolSelected = false;
 			level.usingTool = false;
 
 			StartCoroutine(gameplay.FillEmpty(levelBoard.board));
@@ -585,7 +585,7 @@ public class Tools : MonoBehaviour
 			gameplay.effectsManager.EffectInstanceDestroy(currentEffect, new Vector3(positionEffect.x, positionEffect.y, -5), 2);
 			currentEffect = string.Empty;
 		}
-		b_useAccepted = true;
+		useAccepted = true;
 		_lineHighlight.transform.position = new Vector3(0, -100);
 		_threeLineHighlight.transform.position = new Vector3(0, -100);
 		_columnHighlight.transform.position = new Vector3(0, -100);
@@ -597,7 +597,7 @@ public class Tools : MonoBehaviour
 	{
 		currentEffect = string.Empty;
 		state = State.Denied;
-		b_useAccepted = false;
+		useAccepted = false;
 		_lineHighlight.transform.position = new Vector3(0, -100);
 		_columnHighlight.transform.position = new Vector3(0, -100);
 		_threeLineHighlight.transform.position = new Vector3(0, -100);
@@ -616,7 +616,7 @@ public class Tools : MonoBehaviour
 				for (int i = 0; i <= levelBoard.board.GetUpperBound(1); i++)
 				{
 					levelBoard.board[j,i] = initBoard[j, i];
-					levelBoard.hatches[j,i] = initHathes[j, i];
+					levelBoard.hatches[j,i] = initHatches[j, i];
 					levelBoard.SpiderWebs[j, i] = initSpiderWebs[j,i];
 
 					TweenParms parms = new TweenParms().Prop(
@@ -653,13 +653,13 @@ public class Tools : MonoBehaviour
 			                                          new Vector3(0, 0, initRotation));
 			HOTween.To(_grid.transform, 0, parms1).WaitForCompletion();
 
-			parms1 = new TweenParms().Prop("localPosition", new Vector3(initGridPos.x, initGridPos.y, initGridPos.z));
+			parms1 = new TweenParms().Prop("localPosition", initGridPos);
 			HOTween.To(_grid.transform, 0f, parms1).WaitForCompletion();
 		}
 		_rotateAmount = 0;
 		_rotateCounter = 0;
-		b_useToolSelected = false;
-		b_useAccepted = false;
+		useToolSelected = false;
+		useAccepted = false;
 		level.usingTool = false;
 		level.MadeMove = true;
 		if(startMirror)
@@ -672,7 +672,7 @@ public class Tools : MonoBehaviour
 	private void OnRotateBoardClicked(string direction)
 	{
 		SoundManager.Instance.PlayOneSound("compass");
-		int N = 8;
+		int N = Board.Row;
 
 		if (direction.Equals("left") || (direction.Equals("left1") && HOTween.GetTweenInfos() == null && !level.MadeMove))
 		{
@@ -973,7 +973,7 @@ public class Tools : MonoBehaviour
 		if(_rotateAmount == 0)
 		{
 			Debug.Log(_rotateAmount);
-			parms2 = new TweenParms().Prop("localPosition", new Vector3(_gridPos.x, _gridPos.y, _gridPos.z));
+			parms2 = new TweenParms().Prop("localPosition", _gridPos);
 			HOTween.To(_grid.transform, 0f, parms2).WaitForCompletion();
 		}
 		if(_rotateAmount == 90)
