@@ -248,8 +248,8 @@ public class ConditionsManager : MonoBehaviour {
 		ConditionsDataXML = Serializer.ConvertObjectToXml(conditionsData);
 	}
 
-	public static List<string> ReturnTrueConditionIndexes(List<string> ids, List<string> conditions) {
-        return ExpressionEngine.ReturnTrueIndexes(Instance.ConditionsDataXML, ids, conditions);
+	public static List<string> ReturnTrueConditionIds(List<string> ids, List<string> conditions) {
+        return ExpressionEngine.ReturnTrueIds(Instance.ConditionsDataXML, ids, conditions);
     }
 
 	public static bool CheckCondition(string condition) {

@@ -39,7 +39,7 @@ public class ExpressionEngine
         return values;
     }
 
-    public static List<string> ReturnTrueIndexes(string conditionsXMLString, List<string> ids, List<string> conditions)
+    public static List<string> ReturnTrueIds(string conditionsXMLString, List<string> ids, List<string> conditions)
     {
         List<string> trueIds = new List<string>();
 

@@ -329,7 +329,7 @@ public class ShopManager : MonoBehaviour
                 }
             }
 
-            return (ConditionsManager.ReturnTrueConditionIndexes(starCounts,unlockConditions).Count > 0);
+            return (ConditionsManager.ReturnTrueConditionIds(starCounts,unlockConditions).Count > 0);
         }
 
         return false;
@@ -866,7 +866,7 @@ public class ShopManager : MonoBehaviour
             {
                 allOffersIds.Add(offersList.Item(i).Attributes.GetNamedItem("Id").InnerText);
                 // Ids and conditions are added in pairs so that both lists stay index-aligned for
-                // ReturnTrueConditionIndexes. Every in-date offer must therefore have a Condition
+                // ReturnTrueConditionIds. Every in-date offer must therefore have a Condition
                 // child.
                 allOffersConditions.Add(offersList.Item(i).SelectSingleNode("Condition").InnerText);
             }
@@ -876,7 +876,7 @@ public class ShopManager : MonoBehaviour
             }
         }
         
-        return ConditionsManager.ReturnTrueConditionIndexes(allOffersIds, allOffersConditions);
+        return ConditionsManager.ReturnTrueConditionIds(allOffersIds, allOffersConditions);
     }
 
     /// <summary>
@@ -1425,7 +1425,7 @@ public class ShopManager : MonoBehaviour
             allRewardsConditions.Add(rewardsList.Item(i).SelectSingleNode("Condition").InnerText);
         }
 
-        return ConditionsManager.ReturnTrueConditionIndexes(allRewardsIds, allRewardsConditions);
+        return ConditionsManager.ReturnTrueConditionIds(allRewardsIds, allRewardsConditions);
     }
 
     /// <summary>
