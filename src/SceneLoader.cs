@@ -146,7 +146,7 @@ public class SceneLoader : MonoBehaviour
 			SetProgressBarScale(0f);
 			background.SetActive(true);
 			
-			TouchManager.Instance.previouslyWindow = "empty";
+			TouchManager.Instance.previousWindow = "empty";
 			TouchManager.loadingLevel = true;
 			TouchManager.Instance.currentUseItem.DuringUseTool = false;
 			EventManager.Instance.OnHideGUIWindow ("WindowMain", string.Empty);

@@ -19,7 +19,7 @@ public class TouchManager : MonoBehaviour
     }
 
     public SceneLoader clouds;
-    public string previouslyWindow = "empty";
+    public string previousWindow = "empty";
     public CurrentUseItem currentUseItem = new CurrentUseItem();
     public CurrentUseItem CurrentUseItem
     {
